@@ -1,0 +1,9 @@
+using Calrebex.Debugging.Common.Model;
+
+namespace Calrebex.Debugging.BLE.Model
+{
+    public class MeshMCUModel : BaseModel
+    {
+        public MeshMCUModel() { }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Calrebex.Debugging.Common.Enum
+{
+    /// <summary>
+    /// 存在类型
+    /// </summary>
+    public enum ExistType
+    {
+        Customize,
+        Null,
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace Calrebex.Debugging.Common.Enum
+{
+    public enum FuncSupportType
+    {
+        NotSupport,
+        Support,
+        None
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Calrebex.Debugging.Common.Enum
+{
+    public enum ModuleWorkStatus
+    {
+        Unbound,
+        BindUnconnect,
+        BindedConnected
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Calrebex.Debugging.Common.Enum
+{
+    public enum MsgType
+    {
+        Default,
+        Error,
+        Waring,
+        Tooltip
+    }
+}

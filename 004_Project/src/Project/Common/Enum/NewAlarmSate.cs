@@ -1,0 +1,14 @@
+namespace Calrebex.Debugging.Common.Enum
+{
+    public enum NewAlarmSate
+    {
+        /// <summary>
+        /// 取消报警
+        /// </summary>
+        CancelAlarm,
+        /// <summary>
+        /// 正在报警
+        /// </summary>
+        Alarming
+    }
+}

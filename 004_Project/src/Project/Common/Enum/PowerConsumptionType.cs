@@ -1,0 +1,9 @@
+namespace Calrebex.Debugging.Common.Enum
+{
+    public enum PowerConsumptionType
+    {
+        StandardPowerConsumption,
+        LowPowerConsumption,
+        None
+    }
+}

@@ -1,0 +1,8 @@
+namespace Calrebex.Debugging.Common.Enum
+{
+    public enum RfAckStates
+    {
+        Success,
+        Fail
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Calrebex.Debugging.Common.Enum
+{
+    public enum SleepLockFuncType
+    {
+        UnlockSleepLock,
+        LockSleepLock
+    }
+}
