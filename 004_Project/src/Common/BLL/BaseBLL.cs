@@ -1,6 +1,5 @@
 #region Using Directives
 
-using HandyControl.Tools.Extension;
 
 using Microsoft.Win32;
 
