@@ -8,7 +8,7 @@ namespace GalaSoft.MvvmLight.Command
     {
         private readonly Action execute;
 
-        public RelayCommand(Action execute)
+        public RelayCommand(Action execute, bool keepTargetAlive = false)
         {
             this.execute = execute ?? throw new ArgumentNullException(nameof(execute));
         }
@@ -24,7 +24,7 @@ namespace GalaSoft.MvvmLight.Command
     {
         private readonly Action<T> execute;
 
-        public RelayCommand(Action<T> execute)
+        public RelayCommand(Action<T> execute, bool keepTargetAlive = false)
         {
             this.execute = execute ?? throw new ArgumentNullException(nameof(execute));
         }

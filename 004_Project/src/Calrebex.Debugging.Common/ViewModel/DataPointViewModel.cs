@@ -12,7 +12,6 @@ using Calrebex.Debugging.Common.Enum.WiFi;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.View.Windows;
-using Calrebex.Debugging.Utils;
 
 namespace Calrebex.Debugging.Common.ViewModel
 {

@@ -65,7 +65,7 @@ namespace Calrebex.Debugging.Common.BLL
         /// <summary>
         /// 串口服务
         /// </summary>
-        public object PortSever;
+        public dynamic PortSever;
 
         public byte[] PortVer;
 
@@ -100,6 +100,27 @@ namespace Calrebex.Debugging.Common.BLL
         public bool SendData(byte[] data)
         {
             return ((dynamic)PortSever).SendData(data);
+        }
+
+        /// <summary>
+        /// 通过串口服务发送一帧：命令字、数据（byte、byte[]、字符串或对象的JSON）、协议版本
+        /// </summary>
+        public bool SendData(dynamic sever, int cmd, byte[] data, byte[] version, DPCmdInfo cmdInfo = null)
+        {
+            return SendData<byte[]>(sever, cmd, data, version, cmdInfo);
+        }
+
+        public bool SendData<T>(dynamic sever, int cmd, T data, byte[] version, DPCmdInfo cmdInfo = null)
+        {
+            return sever.SendData<T>(cmd, data, version, cmdInfo);
+        }
+
+        /// <summary>
+        /// 通过ZigBee串口服务发送一帧（带帧序号）
+        /// </summary>
+        public bool SendData<T>(dynamic sever, int cmd, T data, byte[] version, byte[] serialNumber, DPCmdInfo cmdInfo = null, bool isActiveWakeUp = false)
+        {
+            return sever.SendData<T>(cmd, data, version, serialNumber, cmdInfo, isActiveWakeUp);
         }
 
         protected void StopCheckProdInfoTimer()
@@ -447,7 +468,7 @@ namespace Calrebex.Debugging.Common.BLL
         {
             if (GlobalParas.CurrentConf.ToolType == ToolType.ZigBeeApartmentDoorLock
                 || GlobalParas.CurrentConf.ToolType == ToolType.ZigbeeDoorLock
-                || GlobalParas.CurrentConf.ToolType == ToolType.ZigBeeLockSingle
+                || GlobalParas.CurrentConf.ToolType == ToolType.UARTCommon
                 || GlobalParas.CurrentConf.ToolType == ToolType.ApartmentDoorLock
                 )
             {
@@ -488,7 +509,7 @@ namespace Calrebex.Debugging.Common.BLL
             GalaSoft.MvvmLight.Messaging.Messenger.Default.Send<T>(msg, ShowMessageId);
         }
 
-        protected void DefaultSend<T>(T data, DebugHelperType type)
+        protected void DefaultSend<T>(T data, DebugHelperType type = DebugHelperType.None)
         {
             if (type == DebugHelperType.ZigBee)
             {
@@ -638,32 +659,32 @@ namespace Calrebex.Debugging.Common.BLL
             {
                 case "bool":
                     #region
-                    bytes.Add((byte)DpType.Bool);
+                    bytes.Add((byte)CommonTools.AGDPDataType.BOOL);
                     bytes.Add((byte)0);
                     bytes.Add((byte)1);
                     bytes.Add((byte)1);
                     break;
                 #endregion
                 case "value":
-                    bytes.Add((byte)DpType.Value);
+                    bytes.Add((byte)CommonTools.AGDPDataType.VALUE);
                     bytes.Add((byte)0);
                     bytes.Add((byte)4);
                     bytes.AddRange(Function.Int32toByte(dp.Property.Min));
                     break;
                 case "string":
-                    bytes.Add((byte)DpType.String);
+                    bytes.Add((byte)CommonTools.AGDPDataType.STRING);
                     bytes.Add((byte)0);
                     bytes.Add((byte)1);
                     bytes.Add((byte)'a');
                     break;
                 case "enum":
-                    bytes.Add((byte)DpType.Enum);
+                    bytes.Add((byte)CommonTools.AGDPDataType.ENUM);
                     bytes.Add((byte)0);
                     bytes.Add((byte)1);
                     bytes.Add((byte)0);
                     break;
                 case "bitmap":
-                    bytes.Add((byte)DpType.BitMap);
+                    bytes.Add((byte)CommonTools.AGDPDataType.BITMAP);
                     bytes.Add((byte)0);
                     bytes.Add((byte)1);
                     bytes.Add((byte)0x00);

@@ -1,6 +1,4 @@
 using Calrebex.Debugging.Common.Enum;
-using Calrebex.Module.BottomCommunication.Model;
-using Calrebex.Module.BottomCommunication.Sever;
 using Calrebex.Util;
 using Calrebex.Debugging.Common.Sever;
 using Calrebex.Debugging.Common;

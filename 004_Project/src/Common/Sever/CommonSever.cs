@@ -9,11 +9,7 @@ using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
-using Calrebex.Module.BottomCommunication.Model;
-using Calrebex.Module.BottomCommunication.Sever;
-using Calrebex.Module.BottomCommunication.Service;
 using Calrebex.Util;
-using Calrebex.Module.BottomCommunication.ToolBar;
 
 namespace Calrebex.Debugging.Common.Sever
 {
@@ -46,7 +42,7 @@ namespace Calrebex.Debugging.Common.Sever
         /// <param name="req">请求数据</param>
         /// <param name="version">版本</param>
         /// <returns></returns>
-        public bool SendData<TReq>(byte cmd, TReq req, byte[] version, DPCmdInfo cmdInfo = null)
+        public bool SendData<TReq>(int cmd, TReq req, byte[] version, DPCmdInfo cmdInfo = null)
         {
             try
             {
@@ -72,7 +68,7 @@ namespace Calrebex.Debugging.Common.Sever
                 {
                     Header = new byte[] { 0x55, 0xAA },
                     Version = version,
-                    CMD = new byte[] { cmd },
+                    CMD = new byte[] { (byte)cmd },
                     DataLength = data == null ? new byte[2] : CommunicationHelper.CalculateLength(data.Length),
                     Data = data,
 

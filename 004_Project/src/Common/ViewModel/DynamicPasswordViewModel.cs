@@ -1,17 +1,12 @@
-using AutomaticAddress;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using System.Linq;
-using Calrebex.Debugging.Common.Commands;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
 using Calrebex.Debugging.Common.Sever;
-using Calrebex.Module.BottomCommunication.Model;
-using Calrebex.Module.BottomCommunication.Service;
-using Calrebex.Module.BottomCommunication.Sever;
 using Calrebex.Util;
 
 namespace Calrebex.Debugging.Common.ViewModel

@@ -13,7 +13,6 @@ using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
-using Calrebex.Module.BottomCommunication.Model;
 using Calrebex.Util;
 
 namespace Calrebex.Debugging.Common.ViewModel

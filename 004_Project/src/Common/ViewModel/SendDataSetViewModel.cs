@@ -64,7 +64,7 @@ namespace Calrebex.Debugging.Common.ViewModel
             if (toolType != null && ((ToolType)toolType) == ToolType.WiFi)
             {
                 SendDataSet.WiFiDataFormat = SendDataSet.Dataformat == DataFormat.Combination?"combine":"subsection";
-                SendDataSet.TimeFlag = SendDataSet.DataSendmode == SendMode.Person ? false : true;
+                SendDataSet.TimeFlag = SendDataSet.DataSendmode == DataSendMode.Single ? false : true;
                 SendDataSet.DelayTimes = String.IsNullOrEmpty(SendDataSet.TimingTime) == true ? 100: int.Parse(SendDataSet.TimingTime);
                 SendDataSet.IntervalTimes = String.IsNullOrEmpty(SendDataSet.IntervalTime)==true? 100:int.Parse(SendDataSet.IntervalTime);
                 SendDataSet.DataType = Convert.ToInt32(SendDataSet.DataCurrentType);

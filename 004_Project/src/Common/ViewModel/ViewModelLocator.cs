@@ -1,9 +1,5 @@
-using AutomaticAddress;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Module.BottomCommunication.ToolBar;
-using Module.BottomCommunication.ViewModel;
-using Calrebex.Debugging.Common.Commands;
 using Calrebex.Debugging.Common.Help;
 
 namespace Calrebex.Debugging.Common.ViewModel

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
-using Calrebex.Debugging.Common.Commands;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
@@ -19,7 +18,7 @@ namespace Calrebex.Debugging.Common.View.Controls
     /// <summary>
     /// DataPointListUC.xaml 的交互逻辑
     /// </summary>
-    public partial class DataPointListUC : UserControlCustom
+    public partial class DataPointListUC : CommonTools.UserControlCustom
     {
         public DataPointListUC()
         {

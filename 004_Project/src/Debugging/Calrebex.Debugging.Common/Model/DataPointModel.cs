@@ -587,5 +587,7 @@ namespace Calrebex.Debugging.Common.Model
         /// 此对象主要用于dp数据
         /// </summary>
         public List<DpDataItem> Dp_Data { get; set; }
+
+        public DpModel Clone() => Help.Function.Clone(this);
     }
 }

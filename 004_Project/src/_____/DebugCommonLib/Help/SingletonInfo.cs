@@ -46,5 +46,25 @@ namespace Calrebex.Debugging.Common.Help
         /// </summary>
         public int ZigbeeMcuDoorClockOTAFlag = 0;
         #endregion
+
+        /// <summary>
+        /// MCU调试用到的语言字典键名（键名即枚举名）
+        /// </summary>
+        public enum dicTempMCULanNames
+        {
+            Cmd_DataLenError, Cmd_DownDpInfo, Cmd_HeartbeatInfoReq, Cmd_ModSenWorkMode, Cmd_ModSendAccessoriesFunc,
+            Cmd_ModSendAutoMcuVersion, Cmd_ModSendBleBroadcastEnable, Cmd_ModSendBroadcastInterval,
+            Cmd_ModSendCloseCalcTime, Cmd_ModSendDisconnectBluetooth, Cmd_ModSendGetMcuInfo, Cmd_ModSendMCUWakeUpConfig,
+            Cmd_ModSendOfflinePwdReport, Cmd_ModSendOta, Cmd_ModSendOtaData, Cmd_ModSendOtaEnd, Cmd_ModSendOtaFileInfo,
+            Cmd_ModSendOtaFileOffset, Cmd_ModSendQueryMCUVersion, Cmd_ModSendQueryModuleVersion, Cmd_ModSendRFTest,
+            Cmd_ModSendRealTime, Cmd_ModSendRecordReport, Cmd_ModSendReqDynamicPassword, Cmd_ModSendRequestOnline,
+            Cmd_ModSendRestoreFactorySettings, Cmd_ModSendStatusReport, Cmd_ModSendUnbound, Cmd_ModeNoSupport,
+            Cmd_ModuleQueryStatusReq, Cmd_ModuleResetRsp, Cmd_ModuleWorkStatusReq, Cmd_PIDIsNull, Cmd_PIDLenMoreThan8,
+            Cmd_UnknownTimeType, Dict_Administrator, Dict_BindUnconnect, Dict_BindedConnected, Dict_ClearAllSuccessfully,
+            Dict_ClearSingleSuccessfully, Dict_DoorCard, Dict_DoorCardEntry, Dict_FaceEntry, Dict_Fail, Dict_Fingerprint,
+            Dict_FingerprintInput, Dict_HumanFace, Dict_OrdinaryMember, Dict_PassCodeVerification, Dict_Password,
+            Dict_PasswordVerificationFailed, Dict_PermanentValidity, Dict_Success, Dict_TimeExpired, Dict_Unbound,
+            Dict_Unknown, Dict_ValidationSuccessful, Msg_ClearHistoryFail, Msg_ClearHistorySuccess, Msg_EnterPwd,
+        }
     }
 }

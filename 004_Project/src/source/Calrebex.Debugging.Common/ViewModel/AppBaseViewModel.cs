@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Threading;
-using System.Windows;
 using Calrebex.Debugging.Common.BLL;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;

@@ -17,7 +17,7 @@ namespace Calrebex.Debugging.Common.ViewModel
         {
             ObservableCollection<ComboBoxInfoModel<T>> typesLists = new ObservableCollection<ComboBoxInfoModel<T>>();
 
-            Array sectionTypes = Enum.GetValues(typeof(T));
+            Array sectionTypes = System.Enum.GetValues(typeof(T));
             foreach (var item in sectionTypes)
             {
                 ComboBoxInfoModel<T> sectionTypeModel = new ComboBoxInfoModel<T>();
@@ -47,7 +47,7 @@ namespace Calrebex.Debugging.Common.ViewModel
         {
             ObservableCollection<ComboBoxInfoModel<T>> typesLists = new ObservableCollection<ComboBoxInfoModel<T>>();
 
-            Array sectionTypes = Enum.GetValues(typeof(T));
+            Array sectionTypes = System.Enum.GetValues(typeof(T));
             foreach (var item in sectionTypes)
             {
                 ComboBoxInfoModel<T> sectionTypeModel = new ComboBoxInfoModel<T>();
@@ -78,7 +78,7 @@ namespace Calrebex.Debugging.Common.ViewModel
         {
             ObservableCollection<ComboBoxInfoModel<T>> typesLists = new ObservableCollection<ComboBoxInfoModel<T>>();
 
-            Array sectionTypes = Enum.GetValues(typeof(T));
+            Array sectionTypes = System.Enum.GetValues(typeof(T));
             foreach (var item in sectionTypes)
             {
                 ComboBoxInfoModel<T> sectionTypeModel = new ComboBoxInfoModel<T>();
@@ -137,7 +137,7 @@ namespace Calrebex.Debugging.Common.ViewModel
         {
             ObservableCollection < CommonCheckModel<T>> typesLists = new ObservableCollection<CommonCheckModel<T>>();
 
-            Array sectionTypes = Enum.GetValues(typeof(T));
+            Array sectionTypes = System.Enum.GetValues(typeof(T));
             foreach (var item in sectionTypes)
             {
                 CommonCheckModel<T> sectionTypeModel = new CommonCheckModel<T>();

@@ -14,7 +14,6 @@ using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Enum.BLE;
 using Calrebex.Debugging.Common.Help;
-using Calrebex.Debugging.Common.Model.NB;
 using System.Data;
 using Calrebex.Debugging.Common.Enum.WiFi;
 

@@ -22,7 +22,7 @@ namespace Calrebex.Debugging.Common.Sever
             Messenger.Default.Send(zigBeeFrameMsgModel, SendMessageId);
             return DataHandler.SendNoWait(bytes, 1);
         }
-        public bool SendData<TReq>(byte cmd, TReq req, byte[] version, byte[] serialNumber, DPCmdInfo cmdInfo = null, bool isActiveWakeUp = false)
+        public bool SendData<TReq>(int cmd, TReq req, byte[] version, byte[] serialNumber, DPCmdInfo cmdInfo = null, bool isActiveWakeUp = false)
         {
             bool result;
             try
@@ -50,7 +50,7 @@ namespace Calrebex.Debugging.Common.Sever
                     Header = isActiveWakeUp ? new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x55, 0xAA } : new byte[] { 0x55, 0xaa },
                     Version = version,
                     SerialNumber = serialNumber,
-                    CMD = new[] { cmd },
+                    CMD = new[] { (byte)cmd },
                     DataLength = _data == null ? new byte[2] : _data.Length.CalculateLength(2),
                     Data = _data
                 };

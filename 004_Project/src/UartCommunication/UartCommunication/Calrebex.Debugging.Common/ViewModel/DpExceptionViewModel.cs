@@ -345,7 +345,7 @@ namespace Calrebex.Debugging.Common.ViewModel
             }
             if (dpUseType == DpUseType.ZigBeeApartmentDoorLock || dpUseType == DpUseType.ZigBeeDoorLock)
             {
-                list.Add(DpModel.TimeType.Key == TimeType.NoTime ? (byte)0x00 : (byte)0x01);
+                list.Add(DpModel.TimeType.Key == DpTimeType.GetWayTime ? (byte)0x00 : (byte)0x01);
                 list.AddRange(Function.CalculateUTC(DateTime.Now));
             }
             else if (dpUseType == DpUseType.WiFiDoorLock)

@@ -12,7 +12,6 @@ using System.Windows.Documents;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model.Frame;
-using Calrebex.Debugging.Utils;
 using Calrebex.Util;
 
 namespace Calrebex.Debugging.Common.View.Controls
@@ -118,7 +117,7 @@ namespace Calrebex.Debugging.Common.View.Controls
 
                 var para = new Paragraph()
                 {
-                    Foreground = type == MsgType.Normal ? GlobalParas.FrameNormalColor : (type == MsgType.Waring ? GlobalParas.FrameWarnColor : GlobalParas.FrameErrorColor),
+                    Foreground = type == MsgType.Default ? GlobalParas.FrameNormalColor : (type == MsgType.Waring ? GlobalParas.FrameWarnColor : GlobalParas.FrameErrorColor),
                     FontWeight = FontWeights.Regular,
                     FontSize = 12,
                     Padding = new System.Windows.Thickness(0, 10, 0, 0),
@@ -126,7 +125,7 @@ namespace Calrebex.Debugging.Common.View.Controls
                 };
                 var circle = new Run("●")
                 {
-                    Foreground = type == MsgType.Normal ? GlobalParas.CircleNormalColor : (type == MsgType.Waring ? GlobalParas.DescWarnColor : GlobalParas.DescErrorColor),
+                    Foreground = type == MsgType.Default ? GlobalParas.CircleNormalColor : (type == MsgType.Waring ? GlobalParas.DescWarnColor : GlobalParas.DescErrorColor),
                     FontSize = 14,
                     FontWeight = FontWeights.Regular
                 };
@@ -137,7 +136,7 @@ namespace Calrebex.Debugging.Common.View.Controls
                     var run = new Run((i == 0 ? " " : "   ") + TitleTxt.GetLineText(i))
                     {
                         FontSize = 14,
-                        Foreground = type == MsgType.Normal ? GlobalParas.DescNormalColor : (type == MsgType.Waring ? GlobalParas.DescWarnColor : GlobalParas.DescErrorColor)
+                        Foreground = type == MsgType.Default ? GlobalParas.DescNormalColor : (type == MsgType.Waring ? GlobalParas.DescWarnColor : GlobalParas.DescErrorColor)
                     };
                     para.Inlines.Add(run);
                     if (i + 1 == TitleTxt.LineCount)
@@ -145,7 +144,7 @@ namespace Calrebex.Debugging.Common.View.Controls
                         var timerun = new Run("             " + timeStr)
                         {
                             FontSize = 10,
-                            Foreground = type == MsgType.Normal ? GlobalParas.TimeNormalColor : (type == MsgType.Waring ? GlobalParas.TimeWarnColor : GlobalParas.TimeErrorColor)
+                            Foreground = type == MsgType.Default ? GlobalParas.TimeNormalColor : (type == MsgType.Waring ? GlobalParas.TimeWarnColor : GlobalParas.TimeErrorColor)
                         };
                         para.Inlines.Add(timerun);
                         para.Inlines.Add(new LineBreak());
