@@ -166,6 +166,26 @@ namespace Calrebex.Debugging.Common.ViewModel
         }
 
         /// <summary>
+        /// 连接视图与其承载的公共控件：以控件名称作为消息ID，订阅消息，设置消息展示区，初始化串口和波特率
+        /// </summary>
+        /// <param name="isMCU">MCU页（true）或模组页（false）</param>
+        /// <param name="register">视图模型的Register方法（在消息ID设置之后订阅）</param>
+        /// <param name="dataPointName">DataPointUC的名称</param>
+        /// <param name="dpExceptionName">DpExceptionUC的名称</param>
+        /// <param name="hexSendName">HexSendUC的名称</param>
+        /// <param name="dpCacheControlName">DataPointListUC（DP缓存）的名称</param>
+        public void JoinView(bool isMCU, Action register, string dataPointName, string dpExceptionName = null, string hexSendName = null, string dpCacheControlName = null)
+        {
+            DataPointName = dataPointName;
+            DPExceptionName = dpExceptionName;
+            HexSendName = hexSendName;
+            baseModel.DpCacheControlName = dpCacheControlName;
+            register?.Invoke();
+            SetSendMessageId(isMCU);
+            InitSetControl();
+        }
+
+        /// <summary>
         /// 当新界面打开时，显示出来
         /// </summary>
         public void InitSetControl ()
