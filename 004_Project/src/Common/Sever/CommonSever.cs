@@ -36,6 +36,11 @@ namespace Calrebex.Debugging.Common.Sever
         }
 
         /// <summary>
+        /// 发送数据（数据为字节数组或null）
+        /// </summary>
+        public bool SendData(int cmd, byte[] req, byte[] version, DPCmdInfo cmdInfo = null) => SendData<byte[]>(cmd, req, version, cmdInfo);
+
+        /// <summary>
         /// 发送数据
         /// </summary>
         /// <param name="cmd">命令</param>

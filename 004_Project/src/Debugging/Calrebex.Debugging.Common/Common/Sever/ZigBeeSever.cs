@@ -22,6 +22,8 @@ namespace Calrebex.Debugging.Common.Sever
             Messenger.Default.Send(zigBeeFrameMsgModel, SendMessageId);
             return DataHandler.SendNoWait(bytes, 1);
         }
+        public bool SendData(int cmd, byte[] req, byte[] version, byte[] serialNumber, DPCmdInfo cmdInfo = null, bool isActiveWakeUp = false) => SendData<byte[]>(cmd, req, version, serialNumber, cmdInfo, isActiveWakeUp);
+
         public bool SendData<TReq>(int cmd, TReq req, byte[] version, byte[] serialNumber, DPCmdInfo cmdInfo = null, bool isActiveWakeUp = false)
         {
             bool result;
