@@ -10,7 +10,6 @@ using Calrebex.Util;
 using Calrebex.Debugging.Common;
 using Calrebex.Debugging.Common.Model.Frame;
 using Newtonsoft.Json;
-using Calrebex.Debugging.Common.Communication;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Module;
 using Calrebex.Debugging.WiFi.Model;

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using GalaSoft.MvvmLight.Messaging;
-using Calrebex.Core;
 using Calrebex.Debugging.Common;
 using Calrebex.Debugging.Common.BLL;
 using Calrebex.Debugging.Common.Enum;
@@ -529,7 +528,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         public bool ReportCmd(object data, DpDataType dType, int tType, string devId)
         {
-            byte cmdType = (byte)((dType == DpDataType.MCUReport) ? 5 : 8);
+            byte cmdType = (byte)((dType == DpDataType.NormalDp) ? 5 : 8);
 
             if (data is DPCmdInfo)
             {
@@ -544,7 +543,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         private byte[] GetReportByte(byte[] bytes, DpDataType dType, WiFiLowPowerDpTimeType tType)
         {
-            if (dType == DpDataType.MCUReport)
+            if (dType == DpDataType.NormalDp)
             {
                 return bytes;
             }

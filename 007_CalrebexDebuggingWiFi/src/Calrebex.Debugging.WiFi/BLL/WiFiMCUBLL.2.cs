@@ -6,10 +6,11 @@ using Calrebex.Debugging.Common.Model.Frame;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.WiFi.Model;
 using System.Text.RegularExpressions;
+using Calrebex.Debugging.Common.BLL;
 
 namespace Calrebex.Debugging.WiFi.BLL
 {
-    public partial class WiFiMCUBLL : Common.BLL.BaseBLL
+    public partial class WiFiMCUBLL : BaseBLL
     {
         /// <summary>
         /// 进入测试模式

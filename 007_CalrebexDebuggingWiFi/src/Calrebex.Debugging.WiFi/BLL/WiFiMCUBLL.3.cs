@@ -10,10 +10,7 @@ using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
 using Calrebex.Debugging.Common.View;
-using Calrebex.Debugging.Utils;
-using Calrebex.Debugging.WiFi.Commands;
 using Calrebex.Debugging.WiFi.Model;
-using Calrebex.Module.BottomCommunication.Ports;
 
 namespace Calrebex.Debugging.WiFi.BLL
 {

@@ -7,19 +7,18 @@ using System.Threading;
 using System.Threading.Tasks;
 using Calrebex.Debugging.WiFi.Model;
 using Calrebex.Debugging.Common.Model;
-using Calrebex.Debugging.Utils;
 using Calrebex.Debugging.Common.Help;
-using Calrebex.Debugging.WiFi.IView;
 using GalaSoft.MvvmLight.Messaging;
 using Calrebex.Debugging.Common;
 using System.IO;
 using Calrebex.Module;
 using Calrebex.Debugging.Common.Enum;
 using GalaSoft.MvvmLight.Threading;
+using Calrebex.Debugging.Common.BLL;
 
 namespace Calrebex.Debugging.WiFi.BLL
 {
-    public partial class WiFiMCUBLL : Common.BLL.BaseBLL
+    public partial class WiFiMCUBLL : BaseBLL
     {
         public void OpenWeatherFunc()
         {

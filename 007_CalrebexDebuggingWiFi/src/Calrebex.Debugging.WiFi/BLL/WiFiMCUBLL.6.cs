@@ -10,10 +10,11 @@ using Calrebex.Debugging.Common;
 using Calrebex.Debugging.Common.Enum.WiFi;
 using Calrebex.Debugging.Common.Model;
 using Help = Calrebex.Debugging.Common.Help;
+using Calrebex.Debugging.Common.BLL;
 
 namespace Calrebex.Debugging.WiFi.BLL
 {
-    public partial class WiFiMCUBLL : Calrebex.Debugging.Common.BLL.BaseBLL
+    public partial class WiFiMCUBLL : BaseBLL
     {
         #region  红外测试
         /// <summary>

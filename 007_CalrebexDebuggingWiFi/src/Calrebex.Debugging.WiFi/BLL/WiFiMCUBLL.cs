@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using Calrebex.Debugging.Common.Model.Frame;
 using System.Linq;
 using Calrebex.Debugging.WiFi.Model;
-using Calrebex.Debugging.WiFi.Item;
 using Calrebex.Debugging.Common.BLL;
-using Calrebex.Debugging.WiFi.Enum;
 using System.Windows;
 using Newtonsoft.Json;
 using GalaSoft.MvvmLight.Messaging;
@@ -12,7 +10,6 @@ using Calrebex.Debugging.Common;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Help;
-using Calrebex.Debugging.Common.Help.Module;
 using System;
 
 namespace Calrebex.Debugging.WiFi.BLL

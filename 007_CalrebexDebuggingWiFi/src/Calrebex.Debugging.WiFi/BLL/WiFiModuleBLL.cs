@@ -12,7 +12,6 @@ using Calrebex.Debugging.Common.Enum.WiFi;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
-using Calrebex.Debugging.Utils;
 using Calrebex.Debugging.WiFi.Model;
 
 namespace Calrebex.Debugging.WiFi.BLL

@@ -12,7 +12,6 @@ using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.ViewModel;
-using Calrebex.Debugging.Utils;
 using Calrebex.Debugging.WiFi.BLL;
 using Calrebex.Debugging.WiFi.Model;
 

@@ -10,7 +10,6 @@ using Calrebex.Debugging.Common.Enum.WiFi;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
-using Calrebex.Debugging.Utils;
 using Calrebex.Debugging.WiFi.Model;
 using Calrebex.Debugging.Common.Sever;
 using Calrebex.Debugging.WiFi.View.DoorLock;

@@ -6,7 +6,6 @@ using System.Timers;
 using System.Windows;
 using System.Collections.Generic;
 using Calrebex.Debugging.WiFi.View;
-using Calrebex.Debugging.WiFi.Event;
 using Calrebex.Debugging.Common;
 using Calrebex.Debugging.WiFi.Model;
 using Newtonsoft.Json;
@@ -14,7 +13,6 @@ using Calrebex.Debugging.Common.Enum;
 using Calrebex.Util;
 using Calrebex.Debugging.Common.Model.Frame;
 using Calrebex.Model;
-using Calrebex.Debugging.Common.Model.Code;
 using Calrebex.Debugging.Common.BLL;
 using Calrebex.Debugging.Common.Sever;
 using GalaSoft.MvvmLight.Messaging;
@@ -23,7 +21,6 @@ using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Help;
 using System.Windows.Threading;
 using Timer = System.Timers.Timer;
-using Calrebex.Debugging.Utils;
 
 namespace Calrebex.Debugging.WiFi.BLL
 {

@@ -14,8 +14,6 @@ using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.WiFi.Model;
 using Calrebex.Debugging.WiFi.View.DoorLock;
-using Calrebex.Module.BottomCommunication;
-using Calrebex.Styles.MessageBox;
 
 namespace Calrebex.Debugging.WiFi.BLL
 {
@@ -36,7 +34,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <returns></returns>
         public bool ReportCmdWifi(dynamic data, DpDataType dType, int tType, string devId)
         {
-            byte ver = dType == DpDataType.raw ? (byte)5 : (byte)8;
+            byte ver = dType == DpDataType.NormalDp ? (byte)5 : (byte)8;
             if (data is DPCmdInfo)
             {
                 DPCmdInfo val = data as DPCmdInfo;
@@ -53,7 +51,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <returns></returns>
         private byte[] GetReportByteWifiLock(byte[] bytes, DpDataType dType, WiFiDoorLockDpTimeType tType)
         {
-            if (dType == DpDataType.raw)
+            if (dType == DpDataType.NormalDp)
             {
                 return bytes;
             }
@@ -78,7 +76,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         private byte[] GetReportByte(byte[] bytes, DateTime time, DpDataType dType, WiFiDoorLockDpTimeType tType)
         {
-            if (dType == DpDataType.raw)
+            if (dType == DpDataType.NormalDp)
             {
                 return bytes;
             }

@@ -5,9 +5,6 @@ using System.Linq;
 using Calrebex.Debugging.Common.BLL;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model.Frame;
-using Calrebex.Debugging.Module.BottomCommunication;
-using Calrebex.Debugging.Module.BottomCommunication.BLL;
-using Calrebex.Debugging.Module.BottomCommunication.View.PageView;
 using Calrebex.Debugging.WiFi.Model;
 
 namespace Calrebex.Debugging.WiFi.BLL

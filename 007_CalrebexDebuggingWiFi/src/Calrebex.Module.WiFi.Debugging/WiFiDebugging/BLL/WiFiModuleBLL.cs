@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Windows;
 using Calrebex.Debugging.Common.BLL;
 using Calrebex.Debugging.Common.Enum;
-using Calrebex.Debugging.Common.Handle;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
-using Calrebex.Debugging.Utils;
 using Calrebex.Debugging.WiFi.Model;
 
 namespace Calrebex.Debugging.WiFi.BLL

@@ -8,18 +8,10 @@ using GalaSoft.MvvmLight.Messaging;
 using Calrebex.Debugging.Common;
 using Calrebex.Debugging.Common.BLL;
 using Calrebex.Debugging.Common.Enum;
-using Calrebex.Debugging.Common.Enum.Communication;
 using Calrebex.Debugging.Common.Enum.WiFi;
-using Calrebex.Debugging.Common.GlobalCommunication;
-using Calrebex.Debugging.Common.GlobalCommunication.SocketCom;
-using Calrebex.Debugging.Common.GlobalFrameShow;
-using Calrebex.Debugging.Common.GlobalUILogic.Log;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
-using Calrebex.Debugging.Common.Model.Communication;
-using Calrebex.Debugging.Common.Model.CommunicationFrame;
 using Calrebex.Debugging.Common.Model.Frame;
-using Calrebex.Debugging.Protocol.ProtocolOperation;
 using Calrebex.Debugging.WiFi.Model;
 using Calrebex.Debugging.Common.Enum.Gateway;
 

@@ -10,7 +10,6 @@ namespace Calrebex.Debugging.WiFi.BLL
     using Calrebex.Debugging.Common.Enum.WiFi;
     using Calrebex.Debugging.Common.Help;
     using Calrebex.Debugging.Common.Model;
-    using Calrebex.Debugging.Utils;
     using Calrebex.Debugging.WiFi.Model;
 
     public partial class DoorLockMCUBLL : BaseBLL
@@ -190,19 +189,19 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         }
         //上报dp
-        public bool ReportCmd(object data, DateTime time, DpDataType dType, int tType,string devId, DoorLockReportType rType = DoorLockReportType.Wifi)
+        public bool ReportCmd(object data, DateTime time, DpDataType dType, int tType,string devId, DoorLockReportType rType = DoorLockReportType.GeneralReport)
         {
             byte cmd = 0;
-            if (rType == DoorLockReportType.Wifi)
+            if (rType == DoorLockReportType.GeneralReport)
             {
-                if (dType == DpDataType.Raw)
+                if (dType == DpDataType.NormalDp)
                     cmd = 0x05;
                 else
                     cmd = 0x08;
             }
             else
             {
-                if (dType == DpDataType.Raw)
+                if (dType == DpDataType.NormalDp)
                     cmd = 0x18;
                 else
                     cmd = 0x19;

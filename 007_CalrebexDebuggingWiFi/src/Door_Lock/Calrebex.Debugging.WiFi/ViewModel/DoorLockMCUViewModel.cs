@@ -9,14 +9,8 @@ using Calrebex.Debugging.Common;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Enum.WiFi;
 using Calrebex.Debugging.Common.Help;
-using Calrebex.Debugging.Common.Menu;
 using Calrebex.Debugging.Common.Model;
-using Calrebex.Debugging.Common.Service.WiFi;
 using Calrebex.Debugging.Common.ViewModel;
-using Calrebex.Debugging.Common.ViewModel.Menu;
-using Calrebex.Debugging.Utils;
-using Calrebex.Styles.Menu;
-using Calrebex.Styles.PopupWin;
 using GalaSoft.MvvmLight.Command;
 using Calrebex.Debugging.WiFi.BLL;
 using Calrebex.Debugging.WiFi.Model;
@@ -25,7 +19,6 @@ using GalaSoft.MvvmLight.Messaging;
 using System.Runtime.Remoting.Messaging;
 using System.Data;
 using Calrebex.Styles;
-using Calrebex.Styles.TreeView.Utils;
 using System.Windows.Controls;
 
 namespace Calrebex.Debugging.WiFi.ViewModel
@@ -708,7 +701,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// <param name="tType">时间类型</param>
         /// <param name="dType">DP点类型</param>
         /// <param name="devId">子设备Id</param>
-        private void DoorLockReportDpInfo(List<DPCmdInfo> dpInfo, DateTime time, DoorLockReportType rType = DoorLockReportType.ReportNormalInfo, int tType = 0, DpDataType dType = DpDataType.typeRaw, string devId = "")
+        private void DoorLockReportDpInfo(List<DPCmdInfo> dpInfo, DateTime time, DoorLockReportType rType = DoorLockReportType.GeneralReport, int tType = 0, DpDataType dType = DpDataType.NormalDp, string devId = "")
         {
             if (isReporting)
             {

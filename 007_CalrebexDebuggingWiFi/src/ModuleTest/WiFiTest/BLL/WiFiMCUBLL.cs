@@ -5,7 +5,6 @@ using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model.Frame;
 using Calrebex.Debugging.Common.Sever;
-using Calrebex.Debugging.Utils;
 using Calrebex.Debugging.WiFi.Model;
 using Calrebex.Module;
 using Calrebex.Util;

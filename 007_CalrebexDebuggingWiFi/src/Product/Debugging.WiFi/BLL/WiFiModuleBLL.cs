@@ -8,12 +8,12 @@ using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
-using Calrebex.Debugging.Utils.Help;
 using Calrebex.Debugging.WiFi.Model;
+using Calrebex.Debugging.Common.BLL;
 
 namespace Calrebex.Debugging.WiFi.BLL
 {
-    public partial class WiFiModuleBLL : Common.BLL.BaseBLL
+    public partial class WiFiModuleBLL : BaseBLL
     {
         /// <summary>
         /// 接收串口打开模组服务器时间

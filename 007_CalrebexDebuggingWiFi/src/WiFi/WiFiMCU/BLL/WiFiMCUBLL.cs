@@ -9,14 +9,9 @@ using Calrebex.Debugging.Common.BLL;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Enum.WiFi;
 using Calrebex.Debugging.Common.Help;
-using Calrebex.Debugging.Common.Manager;
 using Newtonsoft.Json;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.WiFi.Model;
-using Calrebex.Debugging.Utils;
-using Calrebex.Debugging.Common.Model.DTO;
-using Calrebex.Module.BottomCommunication;
-using Calrebex.Debugging.Common.Extensions;
 
 namespace Calrebex.Debugging.WiFi.BLL
 {

@@ -6,12 +6,9 @@ using Calrebex.Debugging.Common.BLL;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
-using Calrebex.Debugging.Utils.Extensions;
 using Calrebex.Debugging.WiFi.Model;
 using Calrebex.Debugging.Common.Enum;
 using Newtonsoft.Json;
-using Calrebex.Debugging.Common.Model.MusicCategory;
-using Calrebex.Debugging.Utils;
 
 namespace Calrebex.Debugging.WiFi.BLL
 {

@@ -15,7 +15,6 @@ using Calrebex.Debugging.WiFi.BLL;
 using Calrebex.Debugging.WiFi.Model;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Calrebex.Debugging.Common.Model.HomeKit;
 using static Calrebex.Debugging.Common.ViewModel.AppBaseViewModel;
 using static Calrebex.Debugging.WiFi.Model.HomeKitModuleModel;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model.Frame;
-using Calrebex.Debugging.WiFi.CustomControl;
 using Calrebex.Debugging.Common.BLL;
 using Calrebex.Debugging.WiFi.Model;
 using System.IO;

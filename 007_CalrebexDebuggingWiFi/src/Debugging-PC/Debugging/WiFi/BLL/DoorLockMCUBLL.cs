@@ -7,12 +7,9 @@ using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Enum.WiFi;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model.Frame;
-using Calrebex.Debugging.WiFi.Help;
 using Calrebex.Debugging.WiFi.Model;
 using GalaSoft.MvvmLight.Messaging;
-using Calrebex.Debugging.WiFi.Model.Upgrade;
 using Calrebex.Debugging.Common.BLL;
-using Calrebex.Debugging.Common.MessageClass;
 
 namespace Calrebex.Debugging.WiFi.BLL
 {

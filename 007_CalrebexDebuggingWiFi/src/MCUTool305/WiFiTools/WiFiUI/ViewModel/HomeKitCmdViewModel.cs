@@ -11,7 +11,6 @@ using Calrebex.Debugging.Common;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.ViewModel;
-using Calrebex.Debugging.Utils;
 using Calrebex.Debugging.WiFi.Model;
 
 namespace Calrebex.Debugging.WiFi.ViewModel

@@ -10,7 +10,6 @@ using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
-using Calrebex.Debugging.Utils;
 
 namespace Calrebex.Debugging.WiFi.BLL
 {

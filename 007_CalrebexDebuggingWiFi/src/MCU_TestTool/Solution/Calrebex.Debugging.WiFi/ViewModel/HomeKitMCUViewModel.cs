@@ -16,7 +16,6 @@ using Calrebex.Debugging.Common.Enum.HomeKit;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.ViewModel;
-using Calrebex.Debugging.Utils;
 using Calrebex.Debugging.WiFi.BLL;
 using Calrebex.Debugging.WiFi.Model;
 using System.IO.Ports;

@@ -2,21 +2,13 @@ using Newtonsoft.Json;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Calrebex.Module.BottomCommunication.Base;
-using Calrebex.Module.BottomCommunication.Base.Request;
-using Calrebex.Module.BottomCommunication.Help;
 using Calrebex.Debugging.Common.BLL;
-using Calrebex.Debugging.Common.Define;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
-using Calrebex.Debugging.Utils;
-using Calrebex.Debugging.WiFi.Define;
 using Calrebex.Debugging.WiFi.Model;
 
-using static Calrebex.Module.BottomCommunication.CalrebexBottomService;
-using static Calrebex.Debugging.Common.Help.LogCacheHelper;
 
 namespace Calrebex.Debugging.WiFi.BLL
 {

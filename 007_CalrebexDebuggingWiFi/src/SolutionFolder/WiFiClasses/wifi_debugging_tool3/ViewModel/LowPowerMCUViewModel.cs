@@ -136,7 +136,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
                 return;
             }
 
-            ReportDpInfo(dpInfo.ToList(), dataBLL.ReportCmd, 0, DpDataType.Normal, "");
+            ReportDpInfo(dpInfo.ToList(), dataBLL.ReportCmd, 0, DpDataType.NormalDp, "");
         }
 
         private void ReportRecordInfo(ReportDpInfo<WiFiLowPowerDpTimeType> model)

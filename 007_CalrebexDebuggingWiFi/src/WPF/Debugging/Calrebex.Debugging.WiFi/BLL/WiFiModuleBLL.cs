@@ -9,9 +9,7 @@ using System.Threading.Tasks;
 using Calrebex.Debugging.Common.BLL;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
-using Calrebex.Debugging.Common.Model.Base;
 using Calrebex.Debugging.Common.Model.Frame;
-using Calrebex.Debugging.Utils;
 using Calrebex.Debugging.WiFi.Model;
 
 namespace Calrebex.Debugging.WiFi.BLL

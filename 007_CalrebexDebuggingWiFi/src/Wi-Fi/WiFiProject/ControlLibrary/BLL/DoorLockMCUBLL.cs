@@ -7,20 +7,12 @@ using Calrebex.Debugging.Common.BLL;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model.Frame;
-using Calrebex.Debugging.Common.Model.LanguageEntity;
-using Calrebex.Debugging.Common.Model.LocalModel;
 using Calrebex.Debugging.WiFi.Model;
 
 namespace Calrebex.Debugging.WiFi.BLL
 {
-    public class DoorLockMCUBLL : BaseBLL
+    public partial class DoorLockMCUBLL : BaseBLL
     {
-        public DoorLockMCUModel DataModel;
-        private byte[] photoByte;
-        private List<NeedUploadPhotoModel> photoList;
-        private UploadPhotoWifiLockModel uploadPhotoWifiLock;
-        private int currentPackageNo;
-        public bool bDPFlag;
 
         /// <summary>
         /// 接收设置周期临时密码响应

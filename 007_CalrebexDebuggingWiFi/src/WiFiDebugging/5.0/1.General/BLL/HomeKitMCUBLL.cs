@@ -21,7 +21,6 @@ using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
 using Calrebex.Debugging.Common.Sever;
 
-using Calrebex.Debugging.WiFi.Common;
 using Calrebex.Debugging.WiFi.Model;
 using Calrebex.Debugging.WiFi.ViewModel;
 

@@ -12,7 +12,6 @@ using Calrebex.Debugging.WiFi.BLL;
 using Calrebex.Debugging.WiFi.Model;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
-using Calrebex.Debugging.Common.Model.DP;
 using Calrebex.Debugging.Common.Enum.WiFi;
 using System.IO;
 using Calrebex.Debugging.Common;

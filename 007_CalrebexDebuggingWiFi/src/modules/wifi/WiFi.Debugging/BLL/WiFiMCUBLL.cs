@@ -11,8 +11,6 @@ using Calrebex.Debugging.Common.Help;
 using System.Threading;
 using System.IO;
 using Calrebex.Debugging.Common;
-using Calrebex.Debugging.WiFi.Model.ProIssModel;
-using Calrebex.Debugging.Common.Model.localconfig;
 using Newtonsoft.Json;
 using Calrebex.Debugging.Common.Enum;
 

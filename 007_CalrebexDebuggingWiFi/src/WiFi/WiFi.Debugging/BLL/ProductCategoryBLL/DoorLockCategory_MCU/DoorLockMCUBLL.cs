@@ -6,7 +6,6 @@ using Calrebex.Debugging.Common;
 using Calrebex.Debugging.Common.BLL;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
-using Calrebex.Debugging.Common.Help.Log;
 using Calrebex.Debugging.Common.Model.Frame;
 using Calrebex.Debugging.WiFi.Model;
 using Calrebex.Debugging.Common.Enum.WiFi;
