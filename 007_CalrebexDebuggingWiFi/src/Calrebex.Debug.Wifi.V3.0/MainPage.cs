@@ -10,11 +10,11 @@ namespace Calrebex.Debugging.WiFi.View
         {
             switch (type)
             {
-                case ToolType.WIFI:
+                case ToolType.WiFi:
                     return CreateWiFiPage();
-                case ToolType.DOORLOCK:
+                case ToolType.WiFiDoorLock:
                     return CreateDoorLockPage();
-                case ToolType.LOWPOWER:
+                case ToolType.WiFiLowPower:
                     return CreateLowPowerPage();
                 case ToolType.HomeKit:
                     return CreateHomeKitPage();
@@ -28,7 +28,7 @@ namespace Calrebex.Debugging.WiFi.View
         {
             Calrebex.Debugging.Common.View.Controls.MainPage page = new Calrebex.Debugging.Common.View.Controls.MainPage();
             page.AddTabItem(new WiFiMCUUC(), new WiFiModuleUC());
-            page.SetMainShowMsgDataType(DebugHelperType.Wifi);
+            page.SetMainShowMsgDataType(DebugHelperType.WiFi);
             return page;
         }
 
@@ -36,7 +36,7 @@ namespace Calrebex.Debugging.WiFi.View
         {
             Calrebex.Debugging.Common.View.Controls.MainPage page = new Calrebex.Debugging.Common.View.Controls.MainPage();
             page.AddTabItem(new DoorLockMCUUC(), new DoorLockModuleUC());
-            page.SetMainShowMsgDataType(DebugHelperType.Wifi);
+            page.SetMainShowMsgDataType(DebugHelperType.WiFi);
             return page;
         }
 
@@ -44,7 +44,7 @@ namespace Calrebex.Debugging.WiFi.View
         {
             Calrebex.Debugging.Common.View.Controls.MainPage page = new Calrebex.Debugging.Common.View.Controls.MainPage();
             page.AddTabItem(new LowPowerMCUUC(), new LowPowerModuleUC());
-            page.SetMainShowMsgDataType(DebugHelperType.Wifi);
+            page.SetMainShowMsgDataType(DebugHelperType.WiFi);
             return page;
         }
 
@@ -52,7 +52,7 @@ namespace Calrebex.Debugging.WiFi.View
         {
             Calrebex.Debugging.Common.View.Controls.MainPage page = new Calrebex.Debugging.Common.View.Controls.MainPage();
             page.AddTabItem(new HomeKitMCUUC(), new HomeKitModuleUC());
-            page.SetMainShowMsgDataType(DebugHelperType.Wifi);
+            page.SetMainShowMsgDataType(DebugHelperType.WiFi);
             return page;
         }
     }

@@ -76,8 +76,8 @@ namespace Calrebex.Debugging.WiFi.BLL
                     {
                         ComFrameMsgModel msg = new ComFrameMsgModel()
                         {
-                            State = DataState.Fail,
-                            MsgType = MsgType.SendStream,
+                            State = DataState.None,
+                            MsgType = MsgType.Default,
                             Description = SingletonInfo.GetInstance().globalresdic["Cmd_StatusEscalationTimeOut"].ToString()
                         };
                         SendToShowControl(msg);
@@ -112,7 +112,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         {
             byte[] data = new byte[2];
             data[0] = 0x01;
-            if (DataModel.ServerTime.Key == WiFiDoorLockDpTimeType.Timer)
+            if (DataModel.ServerTime.Key == WiFiDoorLockDpTimeType.LocalTime)
             {
                 data[1] = 0x01;
             }

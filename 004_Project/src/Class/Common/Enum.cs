@@ -220,9 +220,9 @@ namespace Calrebex.Debugging.Common.Enum.WiFi
     /// </summary>
     public enum FileInterruptUpdateType
     {
-        Interrupt = 0x03,//中断执行所有的文件，并进入热插拔
-        InterruptCurrFile = 0x04,//中断当前的，并开始下一个文件的执行/获取当前状态
-        GetCurrentStatus = 0x04//中断当前的，并开始下一个文件的执行/获取当前状态
+        Interrupt = 0x00,//中断执行所有的文件，并进入热插拔
+        InterruptCurrFile = 0x01,//中断当前的，并开始下一个文件的执行/获取当前状态
+        GetCurrentStatus = 0x02//中断当前的，并开始下一个文件的执行/获取当前状态
     }
 
     /// <summary>
@@ -349,7 +349,11 @@ namespace Calrebex.Debugging.Common.Enum.WiFi
     {
         CMCC = 0x00,//移动
         CTCC = 0x01,//联通
-        CUCC = 0x02//电信
+        CUCC = 0x02,//电信
+        /// <summary>
+        /// 自定义运营商（不需要企业代码）
+        /// </summary>
+        Custom = 0x03
     }
 
     /// <summary>

@@ -56,13 +56,13 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         void RecvServerLog(object sender, ComLogInfo log)
         {
-            if (log.OpType == OperateType.Recv)
+            if (log.OpType == OperateType.Receive)
             {
                 List<string> str_list = protocolCheck.GetErrorData(log.Data, PortVer[0]);
                 str_list?.ForEach(p =>
                 {
                     ComFrameMsgModel model = new ComFrameMsgModel();
-                    model.MsgType = MsgType.Summary;
+                    model.MsgType = MsgType.Default;
                     model.Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuReportErr"].ToString();
                     model.Details = p;
                     SendToShowControl(model);
@@ -74,7 +74,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         {
             try
             {
-                byte[] bytes = CommunicationHelper.ConvertFrameToBytes(frame, FrameFieldType.SEHV).ToArray();
+                byte[] bytes = CommunicationHelper.ConvertFrameToBytes(frame, FrameFieldType.Header).ToArray();
                 GlobalParas.Log.Info($"{GlobalParas.DebugModuleName}-接收的串口数据为：" + Function.ByteToHexStr(bytes));
 
                 DataAnalysis(frame);
@@ -111,7 +111,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 case 0x0E: RecvFirmwareUpdateTrans(frame); break;
                 case 0x10: RecvGetDpCache(frame); break;
                 default:
-                    DefaultSend(frame, DebugHelperType.CommandManage);
+                    DefaultSend(frame, DebugHelperType.WiFi);
                     break;
             }
         }
@@ -180,7 +180,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             byte ack = 0;
             if (!success)
             {
-                msg.MsgType = MsgType.Summary;
+                msg.MsgType = MsgType.Default;
                 ack = 0x01;
             }
             SendToShowControl(msg);
@@ -245,7 +245,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             byte ack = 0;
             if (!success)
             {
-                msg.MsgType = MsgType.Summary;
+                msg.MsgType = MsgType.Default;
                 ack = 0x02;
             }
 
@@ -286,7 +286,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             SendToShowControl(msg);
 
             List<byte> lstData = new List<byte>();
-            if (DataModel.RssiQueryResult.Key == ResultType.Failure)
+            if (DataModel.RssiQueryResult.Key == ResultType.Fail)
             {
                 lstData.Add(0x00);
                 lstData.Add((byte)DataModel.RssiQueryError.Key);

@@ -53,7 +53,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         private void DataAnalysis(ComFrameModel frame)
         {
-            if (testReplyType == TestReplyType.donot) return;
+            if (testReplyType == TestReplyType.ManualReply) return;
             switch (frame.CMD[0])
             {
                 case 1:
@@ -135,7 +135,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             if (frame.Data[0] == 0)
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_EZ");
-                DataModel.CurrentNetworkStatus = DevNetStatus.Config;
+                DataModel.CurrentNetworkStatus = DevNetStatus.EZ;
             }
             else if (frame.Data[0] == 1)
             {
@@ -145,23 +145,23 @@ namespace Calrebex.Debugging.WiFi.BLL
             else if (frame.Data[0] == 2)
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_NotConnectedRoute");
-                DataModel.CurrentNetworkStatus = DevNetStatus.Fail;
+                DataModel.CurrentNetworkStatus = DevNetStatus.NotConnectedRoute;
             }
             else if (frame.Data[0] == 3)
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_ConnectedRoute");
-                DataModel.CurrentNetworkStatus = DevNetStatus.ConnnectRoute;
+                DataModel.CurrentNetworkStatus = DevNetStatus.ConnectedRoute;
             }
             else if (frame.Data[0] == 4)
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_ConnectedCloud");
-                DataModel.CurrentNetworkStatus = DevNetStatus.ConnnectCloud;
+                DataModel.CurrentNetworkStatus = DevNetStatus.ConnectedCloud;
             }
             else
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_Unknown");
-                DataModel.CurrentNetworkStatus = DevNetStatus.UNKNOWN;
-                msg.MsgType = MsgType.FAIL;
+                DataModel.CurrentNetworkStatus = DevNetStatus.None;
+                msg.MsgType = MsgType.Error;
             }
 
             SendToShowControl(msg);
@@ -205,7 +205,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             else
             {
                 msg.Details = GetResultString(frame.Data[0], "Dict_Fail");
-                msg.MsgType = MsgType.FAIL;
+                msg.MsgType = MsgType.Error;
             }
 
             SendToShowControl(msg);
@@ -222,7 +222,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             if (frame.Data[0] != 1)
             {
                 msg.Details = GetResultString(frame.Data[0], "Cmd_GetLocalTimeFail");
-                msg.MsgType = MsgType.FAIL;
+                msg.MsgType = MsgType.Error;
             }
             else
             {
@@ -248,7 +248,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             else
             {
                 msg.Details = GetResultString(frame.Data[0], "Dict_Fail");
-                msg.MsgType = MsgType.FAIL;
+                msg.MsgType = MsgType.Error;
                 if (frame.Data[1] == 0)
                     msg.Details = msg.Details + ", " + GetErrorString(frame.Data[1], "Dict_NoSsid");
                 else if (frame.Data[1] == 1)
@@ -279,12 +279,12 @@ namespace Calrebex.Debugging.WiFi.BLL
             else if (frame.Data[0] == 2)
             {
                 msg.Details = GetResultString(frame.Data[0], "Dict_Fail");
-                msg.MsgType = MsgType.FAIL;
+                msg.MsgType = MsgType.Error;
             }
             else
             {
                 msg.Details = GetResultString(frame.Data[0], "Dict_Unknown");
-                msg.MsgType = MsgType.FAIL;
+                msg.MsgType = MsgType.Error;
             }
 
             SendToShowControl(msg);
@@ -301,7 +301,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             ComFrameMsgModel comFrameMsgModel = obj;
             if (!success)
             {
-                comFrameMsgModel.MsgType = MsgType.FAIL;
+                comFrameMsgModel.MsgType = MsgType.Error;
             }
 
             SendToShowControl(comFrameMsgModel);
@@ -339,7 +339,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                     break;
                 default:
                     msg.Details = GetResultString(frame.Data[0], "Dict_Unknown");
-                    msg.MsgType = MsgType.FAIL;
+                    msg.MsgType = MsgType.Error;
                     break;
             }
 
@@ -362,7 +362,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             else
             {
                 msg.Details = GetResultString(frame.Data[0], "Dict_Fail");
-                msg.MsgType = MsgType.FAIL;
+                msg.MsgType = MsgType.Error;
                 if (frame.Data.Length <= 1)
                     msg.Details = msg.Details + ", Error: " + SingletonInfo.GetInstance().globalresdic["Dict_Unknown"].ToString();
                 else if (frame.Data[1] == 0)
@@ -401,7 +401,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                     break;
                 default:
                     msg.Details = GetResultString(frame.Data[0], "Dict_Unknown");
-                    msg.MsgType = MsgType.FAIL;
+                    msg.MsgType = MsgType.Error;
                     break;
             }
 
@@ -453,7 +453,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             if (frame.Data[0] != 1)
             {
                 msg.Details = GetResultString(frame.Data[0], "Dict_Fail");
-                msg.MsgType = MsgType.FAIL;
+                msg.MsgType = MsgType.Error;
             }
             else
             {
@@ -466,7 +466,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                         frame.Data.Skip(2).Take(frame.Data.Length - 2).ToArray(), DpInfo,
                         out bool success);
                     if (!success)
-                        msg.MsgType = MsgType.FAIL;
+                        msg.MsgType = MsgType.Error;
                 }
             }
 
@@ -550,7 +550,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
             List<byte> list = new List<byte>();
             DateTime time = DateTime.Now;
-            if (tType == WiFiLowPowerDpTimeType.CostomTime)
+            if (tType == WiFiLowPowerDpTimeType.WithLocalTime)
             {
                 list.Add((byte)1);
             }

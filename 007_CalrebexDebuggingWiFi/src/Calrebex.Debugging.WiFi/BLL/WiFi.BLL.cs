@@ -72,7 +72,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 SendToShowControl(frameMsg);
 
                 ResultType result = DataModel.AttachDpTypeService.Key;
-                byte status = result == ResultType.No ? (byte)0x00 : (byte)0x01;
+                byte status = result == ResultType.Fail ? (byte)0x00 : (byte)0x01;
 
                 PortSever.SendData(54, new byte[] { 0x01, status }, PortVer);
             }
@@ -105,7 +105,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 frameMsg.Details = dataPointBLL.GetDpShowText(frame.Data.Skip(3).ToArray(), DpInfo, out isContain);
 
                 if (!isContain)
-                    frameMsg.MsgType = MsgType.Warn;
+                    frameMsg.MsgType = MsgType.Waring;
 
                 SendToShowControl(frameMsg);
             }
@@ -178,7 +178,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             List<byte> list = new List<byte>();
 
             list.Add(0x01);
-            list.AddRange(new byte[] { DataModel.RfControllStates.Key == RfControllStates.Open ? (byte)0x00 : (byte)0x01 });
+            list.AddRange(new byte[] { DataModel.RfControllStates.Key == RfControllStates.Into ? (byte)0x00 : (byte)0x01 });
 
             PortSever.SendData(51, list.ToArray(), PortVer);
         }
@@ -209,7 +209,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             else
             {
                 frameMsg.Details = SingletonInfo.GetInstance().globalresdic["Cmd_DataLenError"].ToString();
-                frameMsg.MsgType = MsgType.Warn;
+                frameMsg.MsgType = MsgType.Waring;
             }
             SendToShowControl(frameMsg);
         }
@@ -267,7 +267,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             }
             else
             {
-                frameMsg.MsgType = MsgType.Warn;
+                frameMsg.MsgType = MsgType.Waring;
                 frameMsg.Details = GetStatusString(frame.Data[0], "Dict_Unknown");
             }
             SendToShowControl(frameMsg);
@@ -289,7 +289,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             frameMsg.Details = dataPointBLL.GetDpShowText(frame.Data, DpInfo, out isContain);
 
             if (!isContain)
-                frameMsg.MsgType = MsgType.Warn;
+                frameMsg.MsgType = MsgType.Waring;
 
             SendToShowControl(frameMsg);
         }

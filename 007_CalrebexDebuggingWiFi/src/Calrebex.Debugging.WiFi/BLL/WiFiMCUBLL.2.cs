@@ -300,7 +300,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         {
             List<byte> sendData = new List<byte>();
             sendData.Add(0x03);
-            sendData.AddRange(new byte[] { DataModel.RfStudyStatesType.Key == Common.Enum.RfStudyStatesType.succeed ? (byte)0x00 : (byte)0x01 });
+            sendData.AddRange(new byte[] { DataModel.RfStudyStatesType.Key == Common.Enum.RfStudyStatesType.StudySucess ? (byte)0x00 : (byte)0x01 });
             string contenttype = Regex.Replace(DataModel.RfStudyContentType.ToString(), @"\s", "");
             byte[] btcontenttype = Function.HexStringToBytes(contenttype);
             sendData.AddRange(btcontenttype);

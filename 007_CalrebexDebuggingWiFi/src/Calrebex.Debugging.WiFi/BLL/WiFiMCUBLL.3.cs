@@ -96,15 +96,15 @@ namespace Calrebex.Debugging.WiFi.BLL
             else if (frame.Data[0] == (byte)ServerCmdType.ModuleStatusManage)
             {
                 sendModel.Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendResetStatusNotification"].ToString();
-                if (frame.Data[1] == (byte)WiFiModuleState.ModuleLocalReset)
+                if (frame.Data[1] == (byte)ResetStatusType.LocalReset)
                 {
                     sendModel.Details = sendModel.Details + ", " + GetStatusString(frame.Data[1], "Dict_LocalReset");
                 }
-                else if (frame.Data[1] == (byte)WiFiModuleState.ModuleResetByAPP)
+                else if (frame.Data[1] == (byte)ResetStatusType.ResetByAPP)
                 {
                     sendModel.Details = sendModel.Details + ", " + GetStatusString(frame.Data[1], "Dict_ResetByAPP");
                 }
-                else if (frame.Data[1] == (byte)WiFiModuleState.ModuleFactoryReset)
+                else if (frame.Data[1] == (byte)ResetStatusType.FactoryResetByAPP)
                 {
                     sendModel.Details = sendModel.Details + ", " + GetStatusString(frame.Data[1], "Dict_FactoryResetByAPP");
                 }

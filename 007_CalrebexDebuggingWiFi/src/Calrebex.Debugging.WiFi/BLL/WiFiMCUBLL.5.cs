@@ -50,13 +50,13 @@ namespace Calrebex.Debugging.WiFi.BLL
             {
                 return;
             }
-            if (DataModel.ForecastTimeType == WiFiDoorLockDpTimeType.Unix)
+            if (DataModel.ForecastTimeType == WiFiDoorLockDpTimeType.GreenTime)
             {
                 var timebuff = Encoding.UTF8.GetBytes("t.unix");
                 data.Add((byte)timebuff.Length);
                 data.AddRange(timebuff);
             }
-            else if (DataModel.ForecastTimeType == WiFiDoorLockDpTimeType.Local)
+            else if (DataModel.ForecastTimeType == WiFiDoorLockDpTimeType.LocalTime)
             {
                 var timebuff = Encoding.UTF8.GetBytes("t.local");
                 data.Add((byte)timebuff.Length);
@@ -69,12 +69,12 @@ namespace Calrebex.Debugging.WiFi.BLL
                 data.AddRange(timebuff);
             }
 
-            App.RequestServices.SendData(PortSever, 0x20, data.ToArray(), PortVer);
+            SendData(PortSever, 0x20, data.ToArray(), PortVer);
         }
 
         public void StartFlowServer()
         {
-            App.RequestServices.SendData(PortSever, 0x26, null, PortVer);
+            SendData(PortSever, 0x26, null, PortVer);
         }
         public void StartFlowTrans()
         {
@@ -83,7 +83,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 Messenger.Default.Send<string>(SingletonInfo.GetInstance().globalresdic["Msg_IDIsNull"].ToString(), GlobalMessageCmd.SendCommonMessageShow);
                 return;
             }
-            App.RequestServices.SendData(PortSever, 0x27, Function.Int2ByteArray(Convert.ToInt32(DataModel.StreamingServiceID)), PortVer);
+            SendData(PortSever, 0x27, Function.Int2ByteArray(Convert.ToInt32(DataModel.StreamingServiceID)), PortVer);
         }
 
         public void TransFlow()
@@ -144,7 +144,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
                     isAtTransFlow = true;
                     isTransFlowOk = false;
-                    App.RequestServices.SendData(PortSever, 0x28, data.ToArray(), PortVer);
+                    SendData(PortSever, 0x28, data.ToArray(), PortVer);
                     for (int n = 0; n < 30; n++)
                     {
                         if (!isAtTransFlow)
@@ -190,18 +190,18 @@ namespace Calrebex.Debugging.WiFi.BLL
             var data = new List<byte>();
             data.AddRange(Function.Int2ByteArray(Convert.ToInt32(DataModel.StreamingServiceID)));
             data.AddRange(Function.Int32toByte(mapOffset));
-            App.RequestServices.SendData(PortSever, 0x29, data.ToArray(), PortVer);
+            SendData(PortSever, 0x29, data.ToArray(), PortVer);
             DataModel.IsCanTransFlow = true;
         }
 
         public void InfraredTest()
         {
-            App.RequestServices.SendData(PortSever, 0x2F, null, PortVer);
+            SendData(PortSever, 0x2F, null, PortVer);
         }
 
         public void StopHeart()
         {
-            App.RequestServices.SendData(PortSever, 0x25, null, PortVer);
+            SendData(PortSever, 0x25, null, PortVer);
         }
 
 
@@ -228,12 +228,12 @@ namespace Calrebex.Debugging.WiFi.BLL
                 Password = DataModel.SerialPortPassword,
                 Token = DataModel.SerialPortToken
             };
-            App.RequestServices.SendData(PortSever, 0x2A, md, PortVer);
+            SendData(PortSever, 0x2A, md, PortVer);
         }
 
         public void GetModuleMac()
         {
-            App.RequestServices.SendData(PortSever, 0x2D, null, PortVer);
+            SendData(PortSever, 0x2D, null, PortVer);
         }
         public void TransMultiMapInfo()
         {
@@ -250,38 +250,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             }
             if (!IsMapInfoCorrect(mapList))
                 return;
-            Task.Run(() =>
-            {
-
-                if (DataModel.MultiMapList.Where(p => p.IsChecked).Count() == 0)
-                {
-                    return;
-                }
-                isAtTransMulti = true;
-                foreach (var model in mapList)
-                {
-                    TransMultiMap(model);
-                }
-                isAtTransMulti = false;
-                DispatcherHelper.CheckBeginInvokeOnUI(() =>
-                {
-                    int flag = 0;
-                    foreach (var item in mapList)
-                    {
-                        if (item.File == 100)
-                            flag++;
-                        else
-                            break;
-                    }
-                    if (flag == mapList.Count)
-                        Messenger.Default.Send<string>(SingletonInfo.GetInstance().globalresdic["Msg_TransOk"].ToString(), GlobalMessageCmd.SendCommonMessageShow);
-                    else
-                        Messenger.Default.Send<string>(SingletonInfo.GetInstance().globalresdic["Msg_TransFail"].ToString(), GlobalMessageCmd.SendCommonMessageShow);
-
-                });
-
-
-            });
+            ComunccTest_MultiMap(mapList);
 
         }
 

@@ -38,9 +38,9 @@ namespace Calrebex.Debugging.WiFi.BLL
                 }
             });
 
-            PortBLL.SendData(PortVer, (byte)MCUSeverCmdEnum.HCMD_IR_CODE, data.ToArray(), PortSever);
+            SendData(PortSever, (byte)FrameFlagEnum.InfraredTest, data.ToArray(), PortVer);
 
-            AddActionLog((uint)Help.SingletonInfo.GetInstance().globalresdic["WiFiLog_11"], "");
+            GlobalParas.Log.Info(GlobalParas.DebugMCUName + "-" + Help.SingletonInfo.GetInstance().globalresdic["WiFiLog_11"]);
         }
         #endregion
 

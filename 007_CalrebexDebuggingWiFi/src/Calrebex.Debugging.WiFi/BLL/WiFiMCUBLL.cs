@@ -73,13 +73,13 @@ namespace Calrebex.Debugging.WiFi.BLL
                 else if (frame.Data[1] == 0x01)
                 {
                     model.Details = GetResultString(frame.Data[1], "Dict_Fail");
-                    model.MsgType = Common.Enum.MsgType.ERROR;
+                    model.MsgType = Common.Enum.MsgType.Error;
                     isOpenAttachDpResult = false;
                 }
                 else
                 {
                     model.Details = GetResultString(frame.Data[0], "Dict_Unknown");
-                    model.MsgType = Common.Enum.MsgType.ERROR;
+                    model.MsgType = Common.Enum.MsgType.Error;
                     isOpenAttachDpResult = false;
                 }
 
@@ -133,7 +133,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
                 if (!isSupport)
                 {
-                    model.MsgType = Common.Enum.MsgType.ERROR;
+                    model.MsgType = Common.Enum.MsgType.Error;
                 }
 
                 SendToShowControl(model);
@@ -187,12 +187,12 @@ namespace Calrebex.Debugging.WiFi.BLL
                 Mode = (int)DataModel.NetConnectType.Key,
             };
 
-            if (DataModel.SwitchingTimeExist.Key == ExistType.存在)
+            if (DataModel.SwitchingTimeExist.Key == ExistType.Customize)
             {
                 prdInfo.SwitchTime = DataModel.SwitchingTime;
             }
 
-            if (DataModel.DistributionNetworkMode.Key != Common.Enum.DistributionNetworkMode.OFF)
+            if (DataModel.DistributionNetworkMode.Key != Common.Enum.DistributionNetworkMode.Null)
             {
                 prdInfo.NetMode = (int?)DataModel.DistributionNetworkMode.Key;
             }
@@ -203,7 +203,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             }
 
             // 当未设置低功耗配置时，不需要回复低功耗配置
-            if (DataModel.LowPowerType.Key != LowPowerEnableType.未设置)
+            if (DataModel.LowPowerType.Key != LowPowerEnableType.Null)
             {
                 prdInfo.LowFlag = (int?)DataModel.LowPowerType.Key;
             }
@@ -215,7 +215,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
             SendData(PortSever, 0x1, GetRemoveNullJosnStr(prdInfo), PortVer);
 
-            if (DataModel.McuOTAMethod.Key != Common.Enum.WiFi.WiFiNewFuncSeType.未设置)
+            if (DataModel.McuOTAMethod.Key != Common.Enum.WiFi.WiFiNewFuncSeType.Null)
             {
                 NewFuncNotifyCmd();
             }
@@ -229,7 +229,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             SendToShowControl(model);
 
 
-            if (DataModel.ModWorkModel.Key == ModuleWorkModel.老模式)
+            if (DataModel.ModWorkModel.Key == ModuleWorkModel.MCUandModule)
             {
                 SendData(PortSever, 0x02, null, PortVer);
             }

@@ -197,7 +197,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 else
                 {
                     msg.Details += $", {GetResultString(frame.Data[1], "Dict_Unknown")}";
-                    msg.MsgType = Common.Enum.MsgType.Warn;
+                    msg.MsgType = Common.Enum.MsgType.Waring;
                 }
                 //// 发送信息同步反馈
                 base.SendToShowControl(msg);
@@ -268,9 +268,9 @@ namespace Calrebex.Debugging.WiFi.BLL
                             0x01
                         });
                         data.Add((byte)DataModel.TranFeedbackResult.Key);
-                        if (DataModel.TranFeedbackResult.Key == FileResultType.SUCCESS)
+                        if (DataModel.TranFeedbackResult.Key == FileResultType.Success)
                             data.Add(0x00);
-                        else if (DataModel.TranFeedbackResult.Key == FileResultType.FAILED)
+                        else if (DataModel.TranFeedbackResult.Key == FileResultType.Fail)
                             data.Add((byte)DataModel.TranFeedbackFailed.Key);
                         //// 发送文件传输结果
                         SendData(PortSever, 55, data.ToArray(), PortVer);
@@ -316,7 +316,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                         DataModel.TranUpdateType.Key = FileInterruptUpdateType.InterruptCurrFile;
                     }
                     data.Add((byte)DataModel.TranUpdateResult.Key);
-                    if (DataModel.TranUpdateResult.Key == FileResultType.FAILED)
+                    if (DataModel.TranUpdateResult.Key == FileResultType.Fail)
                     {
                         interruptTransfer = false;
                         interruptCurrTransfer = false;
@@ -411,7 +411,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 var fn = filePath?.Split('_');
                 if (string.IsNullOrEmpty(filePath) || fn[1] != frame.Data[1].ToString())
                     filePath = Path.Combine(specifyProtocolDir, $"File_{frame.Data[1]}_{DateTime.Now.ToString("yyyyMMddHHmmssfff")}");
-                if (DataModel.FileTransferResult.Key == FileResultType.SUCCESS)
+                if (DataModel.FileTransferResult.Key == FileResultType.Success)
                 {
                     using (FileStream fs = new FileStream(filePath, FileMode.Append))
                     {

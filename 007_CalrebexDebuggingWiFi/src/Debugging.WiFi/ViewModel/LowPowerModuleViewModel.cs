@@ -123,13 +123,13 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         private void InitDevNetStatus()
         {
             string[] showListStr = new string[] {
-                Enum.GetName(typeof(DevNetStatus),DevNetStatus.DevNetStatus_240),
-                Enum.GetName(typeof(DevNetStatus),DevNetStatus.DevNetStatus_241),
-                Enum.GetName(typeof(DevNetStatus),DevNetStatus.DevNetStatus_242),
-                Enum.GetName(typeof(DevNetStatus),DevNetStatus.DevNetStatus_243),
-                Enum.GetName(typeof(DevNetStatus),DevNetStatus.DevNetStatus_244)
+                Enum.GetName(typeof(DevNetStatus),DevNetStatus.EZ),
+                Enum.GetName(typeof(DevNetStatus),DevNetStatus.AP),
+                Enum.GetName(typeof(DevNetStatus),DevNetStatus.NotConnectedRoute),
+                Enum.GetName(typeof(DevNetStatus),DevNetStatus.ConnectedRoute),
+                Enum.GetName(typeof(DevNetStatus),DevNetStatus.ConnectedCloud)
             };
-            DevNetStatus keyValue = DataModel.DevNetStatus == null ? DevNetStatus.DevNetStatus_240 : DataModel.DevNetStatus.Key;
+            DevNetStatus keyValue = DataModel.DevNetStatus == null ? DevNetStatus.EZ : DataModel.DevNetStatus.Key;
             DataModel.DevNetStatusList = GetEnumShowList<DevNetStatus>(showListStr);
             DataModel.DevNetStatus = DataModel.DevNetStatusList.FirstOrDefault(p => p.Key == keyValue) ?? DataModel.DevNetStatusList[0];
 
@@ -142,27 +142,27 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitResultData()
         {
-            ResultType result = DataModel.FuncResult == null ? ResultType.Suc : DataModel.FuncResult.Key;
+            ResultType result = DataModel.FuncResult == null ? ResultType.Success : DataModel.FuncResult.Key;
             DataModel.FuncResultList = GetEnumShowList<ResultType>();
             DataModel.FuncResult = DataModel.FuncResultList.FirstOrDefault(p => p.Key == result) ?? DataModel.FuncResultList[0];
 
-            FuncTestErrType funcRet = DataModel.FuncError == null ? FuncTestErrType.None : DataModel.FuncError.Key;
+            FuncTestErrType funcRet = DataModel.FuncError == null ? FuncTestErrType.NoSsid : DataModel.FuncError.Key;
             DataModel.FuncErrorList = GetEnumShowList<FuncTestErrType>();
             DataModel.FuncError = DataModel.FuncErrorList.FirstOrDefault(p => p.Key == funcRet) ?? DataModel.FuncErrorList[0];
 
-            MCUUpgradeResultType wifiRet = DataModel.ModuleUpgradeReq == null ? MCUUpgradeResultType.Waiting : DataModel.ModuleUpgradeReq.Key;
+            MCUUpgradeResultType wifiRet = DataModel.ModuleUpgradeReq == null ? MCUUpgradeResultType.NoPowerOffWhenStartCheck : DataModel.ModuleUpgradeReq.Key;
             DataModel.ModuleUpgradeReqList = GetEnumShowList<MCUUpgradeResultType>();
             DataModel.ModuleUpgradeReq = DataModel.ModuleUpgradeReqList.FirstOrDefault(p => p.Key == wifiRet) ?? DataModel.ModuleUpgradeReqList[0];
 
-            MCUUpgradeResultType mcuRet = DataModel.McuUpgradeReq == null ? MCUUpgradeResultType.Waiting : DataModel.McuUpgradeReq.Key;
+            MCUUpgradeResultType mcuRet = DataModel.McuUpgradeReq == null ? MCUUpgradeResultType.NoPowerOffWhenStartCheck : DataModel.McuUpgradeReq.Key;
             DataModel.McuUpgradeReqList = GetEnumShowList<MCUUpgradeResultType>();
             DataModel.McuUpgradeReq = DataModel.McuUpgradeReqList.FirstOrDefault(p => p.Key == mcuRet) ?? DataModel.McuUpgradeReqList[0];
 
-            result = DataModel.RssiQueryResult == null ? ResultType.Suc : DataModel.RssiQueryResult.Key;
+            result = DataModel.RssiQueryResult == null ? ResultType.Success : DataModel.RssiQueryResult.Key;
             DataModel.RssiQueryResultList = GetEnumShowList<ResultType>();
             DataModel.RssiQueryResult = DataModel.RssiQueryResultList.FirstOrDefault(p => p.Key == result) ?? DataModel.RssiQueryResultList[0];
 
-            QueryRssiFailType rssiFail = DataModel.RssiQueryError == null ? QueryRssiFailType.None : DataModel.RssiQueryError.Key;
+            QueryRssiFailType rssiFail = DataModel.RssiQueryError == null ? QueryRssiFailType.DevNoConnectedRoute : DataModel.RssiQueryError.Key;
             DataModel.RssiQueryErrorList = GetEnumShowList<QueryRssiFailType>();
             DataModel.RssiQueryError = DataModel.RssiQueryErrorList.FirstOrDefault(p => p.Key == rssiFail) ?? DataModel.RssiQueryErrorList[0];
         }

@@ -37,7 +37,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 {
                     DataModel.PlayStatus = DataModel.PlayStatusList.ToList().FirstOrDefault(p => p.Key == ((result.Play == true) ? PlayStatus.Play : PlayStatus.Pause));
                     DataModel.BleFuncStatus = DataModel.BleFuncStatusList.ToList().FirstOrDefault(p => p.Key == result.BtPlay);
-                    DataModel.PlayControl = DataModel.PlayControlList.FirstOrDefault(p => p.Key == ((result.CtrlGroup == "next") ? WiFiPlayControlType.Up : WiFiPlayControlType.Down));
+                    DataModel.PlayControl = DataModel.PlayControlList.FirstOrDefault(p => p.Key == ((result.CtrlGroup == "next") ? WiFiPlayControlType.Next : WiFiPlayControlType.Pre));
                 }
 
                 PortSever.SendData(101, new byte[] { frame.Data[0], (DataModel.MCUFunctionSettingResult.Key == ResultType.Success ? (byte)0x00 : (byte)0x01) }, PortVer);
@@ -86,7 +86,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         private byte[] GetWeatherBytes(List<string> weather)
         {
             List<byte> info = new List<byte>();
-            if (DataModel.SendWeatherResult.Key == ResultType.Failed)
+            if (DataModel.SendWeatherResult.Key == ResultType.Fail)
             {
                 info.Add(0x00);
                 info.Add((byte)DataModel.SendWeatherErr.Key);
@@ -277,7 +277,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             noticeCtrlBytes.AddRange(Function.Int2ByteArray(DataModel.Id));
 
 
-            if (DataModel.CtrlCmd1.Key == WiFiControlCmdType.TcpControl || DataModel.CtrlCmd1.Key == WiFiControlCmdType.HMQMessage)
+            if (DataModel.CtrlCmd1.Key == WiFiControlCmdType.Binding || DataModel.CtrlCmd1.Key == WiFiControlCmdType.Untie)
             {
                 noticeCtrlBytes.Add((byte)DataModel.CtrlCmd1.Key);
                 string fw = Regex.Replace(DataModel.RemoteCtrlId, @"\s", "");

@@ -27,7 +27,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         public DateTime dateTime;
 
-        public DoorLockDpStatus Dp50ReturnStatus = DoorLockDpStatus.Online;
+        public DoorLockDpStatus Dp50ReturnStatus = DoorLockDpStatus.Success;
 
 #pragma warning disable IDE1006 // 命名样式
         CustomUnlockMethodWin customResultWin;
@@ -73,7 +73,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         private void DataAnalysis(ComFrameModel frame)
         {
-            if (testReplyType == TestReplyType.NoReply)//设置了不回复，退出
+            if (testReplyType == TestReplyType.ManualReply)//设置了不回复，退出
             {
                 return;
             }
@@ -237,7 +237,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
             SendToShowControl(content);
 
-            DataModel.SubCmd = new ComboBoxInfoModel<RecvSubCmdType>() { Key = frame.Data[0] == 0 ? RecvSubCmdType.Success : RecvSubCmdType.Fail };
+            DataModel.SubCmd = new ComboBoxInfoModel<RecvSubCmdType>() { Key = frame.Data[0] == 0 ? RecvSubCmdType.SubCmd0 : RecvSubCmdType.SubCmd1 };
 
             PortSever.SendData<byte[]>(219, frame.Data[0] == 0 ? null : DataModel.Memory.Int32toByte(), PortVer);
         }

@@ -94,7 +94,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             {
                 ComFrameMsgModel sendCommonModel = new ComFrameMsgModel
                 {
-                    MsgType = MsgType.SyncDataError,
+                    MsgType = MsgType.Error,
                     Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuReportErr"].ToString(),
                     Details = p
                 };

@@ -17,6 +17,10 @@ namespace Calrebex.Debugging.Common.Enum
         /// <summary>
         /// 人脸开门
         /// </summary>
-        HumanFace = 4
+        HumanFace = 4,
+        /// <summary>
+        /// 遥控开门
+        /// </summary>
+        RemoteControl = 5
     }
 }

@@ -56,11 +56,11 @@ namespace Calrebex.Debugging.WiFi.BLL
                 return bytes;
             }
             var datas = new List<byte>();
-            if (tType == WiFiDoorLockDpTimeType.NoTime)//不带时间
+            if (tType == WiFiDoorLockDpTimeType.None)//不带时间
             {
                 datas.Add((byte)0);
             }
-            else if (tType == WiFiDoorLockDpTimeType.Locality)//有时间:格式本地（年月日时分秒周）
+            else if (tType == WiFiDoorLockDpTimeType.LocalTime)//有时间:格式本地（年月日时分秒周）
             {
                 datas.Add((byte)1);
             }
@@ -82,12 +82,12 @@ namespace Calrebex.Debugging.WiFi.BLL
             }
             var datas = new List<byte>();
             DateTime final;
-            if (tType == WiFiDoorLockDpTimeType.NoTime)//不带时间
+            if (tType == WiFiDoorLockDpTimeType.None)//不带时间
             {
                 datas.Add((byte)0);
                 final = time;
             }
-            else if (tType == WiFiDoorLockDpTimeType.Locality)//有时间:格式本地（年月日时分秒周）
+            else if (tType == WiFiDoorLockDpTimeType.LocalTime)//有时间:格式本地（年月日时分秒周）
             {
                 datas.Add((byte)1);
                 final = time;
@@ -112,7 +112,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             List<byte> data = new List<byte>();
             data.AddRange(GetTimeByte(dt, 2000));
             var pwdTemp = Encoding.UTF8.GetBytes(pwd.InputDynamicPassword);
-            if (DataModel.PwdBaseService.Key == DoorLockPwdServiceEnum.Lock)
+            if (DataModel.PwdBaseService.Key == DoorLockPwdServiceEnum.Open)
             {
                 data.Add((byte)pwdTemp.Length);
             }
@@ -120,7 +120,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             if (pwd.AdminList != null && pwd.AdminList.Count > 0)
             {
                 data.Add((byte)pwd.AdminList.Count);
-                if (DataModel.PwdBaseService.Key == DoorLockPwdServiceEnum.Lock)
+                if (DataModel.PwdBaseService.Key == DoorLockPwdServiceEnum.Open)
                 {
                     pwd.AdminList.Cast<AdminPwdModel>().ToList().ForEach(p =>
                     {
@@ -191,7 +191,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// </summary>
         public void PwdBaseService()
         {
-            DataModel.PwdBaseService.Key = DoorLockPwdServiceEnum.Lock;
+            DataModel.PwdBaseService.Key = DoorLockPwdServiceEnum.Open;
             List<byte> send = new List<byte>();
             send.Add((byte)DataModel.PwdBaseValue.Key);
             send.Add((byte)DataModel.PwdStartValue.Key);

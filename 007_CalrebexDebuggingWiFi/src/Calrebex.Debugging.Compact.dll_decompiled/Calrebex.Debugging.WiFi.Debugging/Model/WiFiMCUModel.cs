@@ -241,11 +241,11 @@ namespace Calrebex.Debugging.WiFi.Model
 
 		private int _forecastDays = 0;
 
-		private WiFiDoorLockDpTimeType _forecastTimeType = WiFiDoorLockDpTimeType.PLACE_TIME;
+		private WiFiDoorLockDpTimeType _forecastTimeType = WiFiDoorLockDpTimeType.LocalTime;
 
 		private ObservableCollection<CommonCheckModel<WiFiModuleFunctionsEnum>> _moduleFuncList;
 
-		private LogManageType _logManage = LogManageType.OpenLog;
+		private LogManageType _logManage = LogManageType.OpenDebugLog;
 
 		public string CnIotData
 		{

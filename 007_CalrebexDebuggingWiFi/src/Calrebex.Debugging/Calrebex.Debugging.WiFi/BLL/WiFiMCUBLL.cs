@@ -58,7 +58,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             {
                 case 0:
                     msg.Details = GetResultString(frame.Data[0], "Dict_Success");
-                    msg.MsgType = MsgType.Normal;
+                    msg.MsgType = MsgType.Default;
                     break;
                 case 1:
                     msg.Details = GetResultString(frame.Data[0], "Dict_StreamServerDisabled");
@@ -94,7 +94,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 case 0:
                     msg.Details = GetResultString(frame.Data[0], "Dict_Success");
                     isTransFlowOk = true;
-                    msg.MsgType = MsgType.Normal;
+                    msg.MsgType = MsgType.Default;
 
                     break;
                 case 1:
@@ -132,7 +132,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             {
                 case 0:
                     msg.Details = GetResultString(frame.Data[0], "Dict_Success");
-                    msg.MsgType = MsgType.Normal;
+                    msg.MsgType = MsgType.Default;
                     break;
                 case 1:
                     msg.Details = GetResultString(frame.Data[0], "Dict_StreamServerDisabled");
@@ -166,7 +166,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             {
                 case 0:
                     msg.Details = GetResultString(frame.Data[0], "Dict_DataReceivedSuccess");
-                    msg.MsgType = MsgType.Normal;
+                    msg.MsgType = MsgType.Default;
                     break;
                 case 1:
                     msg.Details = GetResultString(frame.Data[0], "Dict_NotInDistributionState");
@@ -233,7 +233,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             else
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_Unknown");
-                this.DataModel.CurrentNetworkStatus = DevNetStatus.Unknown;
+                this.DataModel.CurrentNetworkStatus = DevNetStatus.None;
                 msg.MsgType = MsgType.Error;
             }
             this.SendToShowControl<ComFrameMsgModel>(msg);
@@ -258,7 +258,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             else if (frame.Data[0] == 1)
             {
                 msg.Details = GetResultString(frame.Data[0], "Dict_Success");
-                msg.MsgType = MsgType.Normal;
+                msg.MsgType = MsgType.Default;
             }
             else
             {

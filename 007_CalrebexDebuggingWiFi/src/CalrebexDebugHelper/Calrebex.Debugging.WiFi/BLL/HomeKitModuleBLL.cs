@@ -74,7 +74,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         {
             try
             {
-                byte[] receiveByte = CommunicationHelper.ConvertFrameToBytes<ComFrameModel>(frame, FrameFieldType.ZeroCopyCode | FrameFieldType.Version | FrameFieldType.Cmd | FrameFieldType.DataLength | FrameFieldType.Data).ToArray();
+                byte[] receiveByte = CommunicationHelper.ConvertFrameToBytes<ComFrameModel>(frame, FrameFieldType.Header | FrameFieldType.Version | FrameFieldType.Cmd | FrameFieldType.Length | FrameFieldType.Data).ToArray();
                 GlobalParas.Log.Info(GlobalParas.DebugModuleName + "-接收的串口数据为：" + Function.ByteToHexStr(receiveByte));
                 DataAnalysis(frame);
             }
@@ -267,7 +267,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             msg.Details=HKBLL.GetHkShowText(frame.Data.Skip(1).ToArray(),out bool isDetail);
             if (!isDetail)
             {
-                msg.MsgType = MsgType.WARN;
+                msg.MsgType = MsgType.Waring;
             }
             SendToShowControl(msg);
             #endregion
@@ -441,12 +441,12 @@ namespace Calrebex.Debugging.WiFi.BLL
             SendToShowControl(msg);
             #endregion
             List<byte> sendDatas = new List<byte>();
-            if (DataModel.NetworkType.Key == NetworkType.StandardNetwork)
+            if (DataModel.NetworkType.Key == NetworkType.Calrebex)
             {
                 sendDatas.Add(0x00);
                 sendDatas.Add((byte)DataModel.CalrebexNetStatus.Key);
             }
-            else if (DataModel.NetworkType.Key == NetworkType.HomeKitNetwork)
+            else if (DataModel.NetworkType.Key == NetworkType.HomeKit)
             {
                 sendDatas.Add(0x01);
                 sendDatas.Add((byte)DataModel.HomeKitNetStatus.Key);
@@ -580,7 +580,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             };
             if (frame.Version[0] == otaVer && frame.Data[0] != 0x00)
             {
-                msg.MsgType = MsgType.WARN;
+                msg.MsgType = MsgType.Waring;
                 msg.Details = GetResultString(frame.Data[0], "Dict_Fail");
             }
             SendToShowControl(msg);
@@ -659,7 +659,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             else
             {
                 msg.Details = SingletonInfo.GetInstance().globalresdic["Cmd_PackSizeError"].ToString();
-                msg.MsgType = MsgType.WARN;
+                msg.MsgType = MsgType.Waring;
                 SendToShowControl(msg);
                 return;
             }
@@ -698,7 +698,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             };
             msg.Details = dataPointBLL.GetDpShowText(frame.Data, DpInfo, out bool isDetail);
             if (!isDetail)
-                msg.MsgType = MsgType.WARN;
+                msg.MsgType = MsgType.Waring;
             SendToShowControl(msg);
             #endregion
         }
@@ -742,7 +742,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             else
             {
                 msg.Details = SingletonInfo.GetInstance().globalresdic["Cmd_DataLenError"].ToString();
-                msg.MsgType = MsgType.WARN;
+                msg.MsgType = MsgType.Waring;
             }
             SendToShowControl(msg);
             #endregion
@@ -892,11 +892,11 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// </summary>
         public void SendDevNetStatus()
         {
-            if (DataModel.NetworkType?.Key == NetworkType.StandardNetwork)
+            if (DataModel.NetworkType?.Key == NetworkType.Calrebex)
             {
                 PortSever.SendData<byte[]>(0x03, new byte[] { 0x00, (byte)DataModel.CalrebexNetStatus.Key }, PortVer);
             }
-            else if (DataModel.NetworkType?.Key == NetworkType.HomeKitNetwork)
+            else if (DataModel.NetworkType?.Key == NetworkType.HomeKit)
             {
                 PortSever.SendData<byte[]>(0x03, new byte[] { 0x01, (byte)DataModel.HomeKitNetStatus.Key }, PortVer);
             }

@@ -94,7 +94,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
             ComFrameMsgModel comFrameMsgModel = new ComFrameMsgModel
             {
-                State = DataState.Fail,
+                State = DataState.None,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_CanelMultiMap"].ToString()
             };
             ComFrameMsgModel msgModel = comFrameMsgModel;
@@ -124,7 +124,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
                 ComFrameMsgModel comFrameMsgModel = new ComFrameMsgModel
                 {
-                    State = DataState.Fail,
+                    State = DataState.None,
                     Description = isTransMultiOk == null ? SingletonInfo.GetInstance().globalresdic["Cmd_ReReportMapInfo"].ToString() : SingletonInfo.GetInstance().globalresdic["Cmd_FailToReReportMap"].ToString()
                 };
                 ComFrameMsgModel msgModel = comFrameMsgModel;
@@ -160,7 +160,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             }
 
             List<byte> data = new List<byte>();
-            data.Add((byte)WiFiModuleInfoGetSetCmdEnum.GetModuleInfo);
+            data.Add((byte)ServerCmdType.SetGetWifiModuleData);
             DataModel.ModuleFuncList.ToList().ForEach(p =>
             {
                 data.AddRange(p.Value.ConvertFromHex(p.Name.Length));
@@ -173,8 +173,8 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// </summary>
         public void AdjustLog()
         {
-            byte open = (byte)(DataModel.LogManage == LogManageType.Save ? 0x02 : 0x01);
-            SendData<byte[]>(PortSever, (byte)CmdWiFiEnum.CallMCUSynWiFiCmd, new byte[] { (byte)WiFiModuleInfoGetSetCmdEnum.OnOrOffLog, open }, PortVer);
+            byte open = (byte)(DataModel.LogManage == LogManageType.OpenDebugLog ? 0x02 : 0x01);
+            SendData<byte[]>(PortSever, (byte)CmdWiFiEnum.CallMCUSynWiFiCmd, new byte[] { (byte)ServerCmdType.SetLogAdjustParam, open }, PortVer);
         }
 
         /// <summary>
@@ -182,7 +182,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// </summary>
         public void GetMapSessionID()
         {
-            SendData<byte>(PortSever, (byte)CmdWiFiEnum.CallMCUSynWiFiCmd, (byte)WiFiModuleInfoGetSetCmdEnum.GetMapInfoID, PortVer);
+            SendData<byte>(PortSever, (byte)CmdWiFiEnum.CallMCUSynWiFiCmd, (byte)ServerCmdType.GetSessionID, PortVer);
         }
 
         /// <summary>

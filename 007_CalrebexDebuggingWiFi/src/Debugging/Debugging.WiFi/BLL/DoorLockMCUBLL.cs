@@ -52,15 +52,15 @@ namespace Calrebex.Debugging.WiFi.BLL
             byte cmd = 0x11;
             switch (type)
             {
-                case TempPwdGroupType.TempPwd:
+                case TempPwdGroupType.Single:
                     DataModel.TempPwd = "";
                     DataModel.TempPwdEndTime = "";
                     break;
-                case TempPwdGroupType.OnePwd:
+                case TempPwdGroupType.Multi:
                     cmd = 0x13;
                     DataModel.TempPwdList?.Clear();
                     break;
-                case TempPwdGroupType.PeriodPwd:
+                case TempPwdGroupType.Schedule:
                     cmd = 0x14;
                     DataModel.TempPwdScheduleList?.Clear();
                     break;
@@ -99,7 +99,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                     photoList.Add(p);
             });
 
-            if (DataModel.ProtocolType.Key == PhotoLockType.门铃锁)   //门铃锁
+            if (DataModel.ProtocolType.Key == PhotoLockType.Lock)   //门铃锁
             {
                 if (photoList.Count > 0)
                 {
@@ -136,7 +136,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             cmdByte.Add((byte)uploadPhotoWifiLock.CaptureType.Key);
             cmdByte.AddRange(new byte[2]);
 
-            if (uploadPhotoWifiLock.TimeType.Key != WiFiDoorLockDpTimeType.NotPass)
+            if (uploadPhotoWifiLock.TimeType.Key != WiFiDoorLockDpTimeType.None)
             {
                 //本地时间
                 if (uploadPhotoWifiLock.TimeType.Key == WiFiDoorLockDpTimeType.LocalTime)

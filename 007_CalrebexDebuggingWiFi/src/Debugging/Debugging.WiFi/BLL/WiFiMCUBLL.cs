@@ -41,7 +41,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 }
                 else if(frame.Data[1] == 0x01)
                 {
-                    comFrameMsg.MsgType = MsgType.Msg;
+                    comFrameMsg.MsgType = MsgType.Default;
                     comFrameMsg.Details += string.Format(", {0}, RSSI: {1}",GetResultString(frame.Data[1], "Dict_Success"), frame.Data[2]);
                 }
                 else
@@ -54,7 +54,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 comFrameMsg.Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendOpenBleRemCtrl"].ToString();
                 if(frame.Data[1] == 0x00)
                 {
-                    comFrameMsg.MsgType = MsgType.Msg;
+                    comFrameMsg.MsgType = MsgType.Default;
                     comFrameMsg.Details += ", " + GetResultString(frame.Data[1], "Dict_Success");
                 }
                 else if(frame.Data[1] == 0x01)
@@ -69,7 +69,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             else if (frame.Data[0] == 0x03)
             {
                 comFrameMsg.Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendBleRemoteNotice"].ToString();
-                comFrameMsg.MsgType = MsgType.Msg;
+                comFrameMsg.MsgType = MsgType.Default;
                 comFrameMsg.Details += string.Format(", Control Type:{0}, ID:{1}, ", frame.Data[1],
                     Function.Byte2int(frame.Data.Skip(2).Take(2).ToArray()))
                         + "Control Command:" + frame.Data[4].ToString("x2").ToUpper()
@@ -120,7 +120,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                     break;
                 default:
                     comFrameMsg.Details = GetStatusString(frame.Data[0], "Dict_Unknown");
-                    comFrameMsg.MsgType = MsgType.Err;
+                    comFrameMsg.MsgType = MsgType.Error;
                     break;
             }
             SendToShowControl(comFrameMsg);
@@ -195,11 +195,11 @@ namespace Calrebex.Debugging.WiFi.BLL
             else if (frame.Data[0] == 0x01)
             {
                 comFrameMsg.Details = GetResultString(frame.Data[0], "Dict_Fail");
-                comFrameMsg.MsgType = MsgType.Err;
+                comFrameMsg.MsgType = MsgType.Error;
             }
             else
             {
-                comFrameMsg.MsgType = MsgType.Err;
+                comFrameMsg.MsgType = MsgType.Error;
                 comFrameMsg.Details = GetResultString(frame.Data[0], "Dict_Unknown");
             }
             SendToShowControl(comFrameMsg);
@@ -222,11 +222,11 @@ namespace Calrebex.Debugging.WiFi.BLL
                 else if(frame.Data[1] == 0x01)
                 {
                     comFrameMsg.Details += ", " + GetResultString(frame.Data[1], "Dict_Fail");
-                    comFrameMsg.MsgType = MsgType.Err;
+                    comFrameMsg.MsgType = MsgType.Error;
                 }
                 else
                 {
-                    comFrameMsg.MsgType = MsgType.Err;
+                    comFrameMsg.MsgType = MsgType.Error;
                     comFrameMsg.Details += ", " + GetResultString(frame.Data[1], "Dict_Unknown");
                 }
                 SendToShowControl(comFrameMsg);
@@ -253,11 +253,11 @@ namespace Calrebex.Debugging.WiFi.BLL
                     else if (frame.Data[1] == 0x01)
                     {
                         comFrameMsg.Details += ", " + GetResultString(frame.Data[1], "Dict_Fail");
-                        comFrameMsg.MsgType = MsgType.Err;
+                        comFrameMsg.MsgType = MsgType.Error;
                     }
                     else
                     {
-                        comFrameMsg.MsgType = MsgType.Err;
+                        comFrameMsg.MsgType = MsgType.Error;
                         comFrameMsg.Details += ", " + GetResultString(frame.Data[1], "Dict_Unknown");
                     }
                 }

@@ -16,7 +16,6 @@ using Calrebex.Debugging.WiFi.BLL;
 using Calrebex.Debugging.WiFi.Model;
 using Calrebex.Debugging.WiFi.View.DoorLock;
 using GalaSoft.MvvmLight.Messaging;
-using System.Runtime.Remoting.Messaging;
 using System.Data;
 using Calrebex.Styles;
 using System.Windows.Controls;
@@ -122,7 +121,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         {
             if (isStart)
             {
-                DataModel.CurrentNetworkStatus = DevNetStatus.WiFiTCPConnected;
+                DataModel.CurrentNetworkStatus = DevNetStatus.None;
 
                 dataBLL.Start();
             }
@@ -168,7 +167,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
                         Index = i + 1,
                         WithTimeList = GetEnumShowList<BoolType>()
                     };
-                    photoModel.WithTime = photoModel.WithTimeList.FirstOrDefault(p => p.Key == BoolType.BYes);
+                    photoModel.WithTime = photoModel.WithTimeList.FirstOrDefault(p => p.Key == BoolType.Yes);
                     DataModel.PhotoList.Add(photoModel);
                 }
             }
@@ -176,7 +175,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             {
                 foreach (NeedUploadPhotoModel item in DataModel.PhotoList)
                 {
-                    BoolType with = item.WithTime?.Key ?? BoolType.BYes;
+                    BoolType with = item.WithTime?.Key ?? BoolType.Yes;
                     item.WithTimeList = GetEnumShowList<BoolType>();
                     item.WithTime = item.WithTimeList.FirstOrDefault(p => p.Key == with) ?? item.WithTimeList[0];
                 }
@@ -199,7 +198,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitPwdBaseService()
         {
-            DoorLockPwdServiceEnum serviceKey = DataModel.PwdBaseService?.Key ?? DoorLockPwdServiceEnum.EnableButton;
+            DoorLockPwdServiceEnum serviceKey = DataModel.PwdBaseService?.Key ?? DoorLockPwdServiceEnum.Close;
             DataModel.PwdBaseServiceList = GetEnumShowList<DoorLockPwdServiceEnum>();
             DataModel.PwdBaseService = DataModel.PwdBaseServiceList.FirstOrDefault(p => p.Key == serviceKey) ?? DataModel.PwdBaseServiceList[0];
 
@@ -231,15 +230,15 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitDp1RetInfo()
         {
-            Dp1StageType stageKey = DataModel.Dp1Stage?.Key ?? Dp1StageType.DpTempPwd;
+            Dp1StageType stageKey = DataModel.Dp1Stage?.Key ?? Dp1StageType.EntryFinish;
             DataModel.Dp1StageList = GetEnumShowList<Dp1StageType>();
             DataModel.Dp1Stage = DataModel.Dp1StageList.FirstOrDefault(p => p.Key == stageKey) ?? DataModel.Dp1StageList[0];
 
-            CurrentStageType currentKey = DataModel.Dp1CurrentStage?.Key ?? CurrentStageType.StageAppEditPwd;
+            CurrentStageType currentKey = DataModel.Dp1CurrentStage?.Key ?? CurrentStageType.EntryStart;
             DataModel.Dp1CurrentStageList = GetEnumShowList<CurrentStageType>();
             DataModel.Dp1CurrentStage = DataModel.Dp1CurrentStageList.FirstOrDefault(p => p.Key == currentKey) ?? DataModel.Dp1CurrentStageList[0];
 
-            FailedReasonType failedKey = DataModel.Dp1FailedReason?.Key ?? FailedReasonType.ReasonSuccess;
+            FailedReasonType failedKey = DataModel.Dp1FailedReason?.Key ?? FailedReasonType.EntryTimeOut;
             DataModel.Dp1FailedReasonList = GetEnumShowList<FailedReasonType>();
             DataModel.Dp1FailedReason = DataModel.Dp1FailedReasonList.FirstOrDefault(p => p.Key == failedKey) ?? DataModel.Dp1FailedReasonList[0];
         }
@@ -249,7 +248,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitDp5RetStatus()
         {
-            Dp5ReturnStatusType key = DataModel.Dp5ReturnStatus?.Key ?? Dp5ReturnStatusType.Reset;
+            Dp5ReturnStatusType key = DataModel.Dp5ReturnStatus?.Key ?? Dp5ReturnStatusType.Success;
             DataModel.Dp5ReturnStatusList = GetEnumShowList<Dp5ReturnStatusType>();
             DataModel.Dp5ReturnStatus = DataModel.Dp5ReturnStatusList.FirstOrDefault(p => p.Key == key) ?? DataModel.Dp5ReturnStatusList[0];
         }
@@ -259,7 +258,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitSubCmd()
         {
-            RecvSubCmdType key = DataModel.SubCmd?.Key ?? RecvSubCmdType.PwdRule;
+            RecvSubCmdType key = DataModel.SubCmd?.Key ?? RecvSubCmdType.SubCmd0;
             DataModel.SubCmdList = GetEnumShowList<RecvSubCmdType>();
             DataModel.SubCmd = DataModel.SubCmdList.FirstOrDefault(p => p.Key == key) ?? DataModel.SubCmdList[0];
         }
@@ -268,7 +267,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitDpCategory()
         {
-            DoorLockDpCategoryType key = DataModel.DpCategory?.Key ?? DoorLockDpCategoryType.DpControl;
+            DoorLockDpCategoryType key = DataModel.DpCategory?.Key ?? DoorLockDpCategoryType.Lock;
             DataModel.DpCategoryList = GetEnumShowList<DoorLockDpCategoryType>();
             DataModel.DpCategory = DataModel.DpCategoryList.FirstOrDefault(p => p.Key == key) ?? DataModel.DpCategoryList[0];
         }
@@ -277,7 +276,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitAccessInfo()
         {
-            PhotoLockType key = DataModel.ProtocolType?.Key ?? PhotoLockType.LockWIFI;
+            PhotoLockType key = DataModel.ProtocolType?.Key ?? PhotoLockType.Lock;
             DataModel.ProtocolTypeList = GetEnumShowList<PhotoLockType>();
             DataModel.ProtocolType = DataModel.ProtocolTypeList.FirstOrDefault(p => p.Key == key) ?? DataModel.ProtocolTypeList[0];
             for (int i = 0; i < 8; i++)
@@ -295,7 +294,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitDistributionNetworkMode()
         {
-            DistributionNetworkMode key = DataModel.DistributionNetworkMode?.Key ?? DistributionNetworkMode.NETWORK_OLD_NORMAL_AP;
+            DistributionNetworkMode key = DataModel.DistributionNetworkMode?.Key ?? DistributionNetworkMode.Null;
             DataModel.DistributionNetworkModeList = GetEnumShowList<DistributionNetworkMode>();
             DataModel.DistributionNetworkMode = DataModel.DistributionNetworkModeList.FirstOrDefault(p => p.Key == key) ?? DataModel.DistributionNetworkModeList[0];
         }
@@ -324,7 +323,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitPictureUploadFunc()
         {
-            FuncSupportType key = DataModel.PictureUploadFunc?.Key ?? FuncSupportType.Nonsupport;
+            FuncSupportType key = DataModel.PictureUploadFunc?.Key ?? FuncSupportType.NotSupport;
             DataModel.PictureUploadFuncList = GetEnumShowList<FuncSupportType>();
             DataModel.PictureUploadFunc = DataModel.PictureUploadFuncList.FirstOrDefault(p => p.Key == key) ?? DataModel.PictureUploadFuncList[0];
         }
@@ -334,7 +333,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitUploadPictureMethod()
         {
-            UploadPictureType key = DataModel.UploadPictureMethod?.Key ?? UploadPictureType.uploadBySystemBase64;
+            UploadPictureType key = DataModel.UploadPictureMethod?.Key ?? UploadPictureType.SerialPort;
             DataModel.UploadPictureMethodList = GetEnumShowList<UploadPictureType>();
             DataModel.UploadPictureMethod = DataModel.UploadPictureMethodList.FirstOrDefault(p => p.Key == key) ?? DataModel.UploadPictureMethodList[0];
         }
@@ -344,7 +343,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitOperatorLockFunc()
         {
-            FuncSupportType key = DataModel.OperatorLockFunc?.Key ?? FuncSupportType.Nonsupport;
+            FuncSupportType key = DataModel.OperatorLockFunc?.Key ?? FuncSupportType.NotSupport;
             DataModel.OperatorLockFuncList = GetEnumShowList<FuncSupportType>();
             DataModel.OperatorLockFunc = DataModel.OperatorLockFuncList.FirstOrDefault(p => p.Key == key) ?? DataModel.OperatorLockFuncList[0];
         }
@@ -354,7 +353,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitResetNotificationFunc()
         {
-            FuncSupportType key = DataModel.ResetNotificationFunc?.Key ?? FuncSupportType.Nonsupport;
+            FuncSupportType key = DataModel.ResetNotificationFunc?.Key ?? FuncSupportType.NotSupport;
             DataModel.ResetNotificationFuncList = GetEnumShowList<FuncSupportType>();
             DataModel.ResetNotificationFunc = DataModel.ResetNotificationFuncList.FirstOrDefault(p => p.Key == key) ?? DataModel.ResetNotificationFuncList[0];
         }
@@ -364,7 +363,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitEventInfo()
         {
-            EventInfoType key = DataModel.EventInfo?.Key ?? EventInfoType.DpEventLockAlram;
+            EventInfoType key = DataModel.EventInfo?.Key ?? EventInfoType.AntiPryingAlarm;
             DataModel.EventInfoList = GetEnumShowList<EventInfoType>();
             DataModel.EventInfo = DataModel.EventInfoList.FirstOrDefault(p => p.Key == key) ?? DataModel.EventInfoList[0];
         }
@@ -375,15 +374,15 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         private void InitUploadCaputurePicture()
         {
             DataModel.UploadPhotoWifiLock = new UploadPhotoWifiLockModel();
-            SubCommand subCmd = DataModel.UploadPhotoWifiLock.SubCommand?.Key ?? SubCommand.CaputurePicture;
+            SubCommand subCmd = DataModel.UploadPhotoWifiLock.SubCommand?.Key ?? SubCommand.SubCommandZero;
             DataModel.UploadPhotoWifiLock.SubCommandList = GetEnumShowList<SubCommand>();
             DataModel.UploadPhotoWifiLock.SubCommand = DataModel.UploadPhotoWifiLock.SubCommandList.FirstOrDefault(p => p.Key == subCmd) ?? DataModel.UploadPhotoWifiLock.SubCommandList[0];
 
-            CaptureType key = DataModel.UploadPhotoWifiLock.CaptureType?.Key ?? CaptureType.CaptureType1;
+            CaptureType key = DataModel.UploadPhotoWifiLock.CaptureType?.Key ?? CaptureType.CapturePicture;
             DataModel.UploadPhotoWifiLock.CaptureTypeList = GetEnumShowList<CaptureType>();
             DataModel.UploadPhotoWifiLock.CaptureType = DataModel.UploadPhotoWifiLock.CaptureTypeList.FirstOrDefault(p => p.Key == key) ?? DataModel.UploadPhotoWifiLock.CaptureTypeList[0];
 
-            WiFiDoorLockDpTimeType timeKey = DataModel.UploadPhotoWifiLock.TimeType?.Key ?? WiFiDoorLockDpTimeType.NONE;
+            WiFiDoorLockDpTimeType timeKey = DataModel.UploadPhotoWifiLock.TimeType?.Key ?? WiFiDoorLockDpTimeType.None;
             DataModel.UploadPhotoWifiLock.TimeTypeList = GetEnumShowList<WiFiDoorLockDpTimeType>();
             DataModel.UploadPhotoWifiLock.TimeType = DataModel.UploadPhotoWifiLock.TimeTypeList.FirstOrDefault(p => p.Key == timeKey) ?? DataModel.UploadPhotoWifiLock.TimeTypeList[0];
             DataModel.UploadPhotoWifiLock.IsOpenTimed = SingletonInfo.GetInstance().globalresdic["Button_OpenTimedTriggerNotify"].ToString();
@@ -403,7 +402,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitOperatorReport()
         {
-            OperatorType key = DataModel.OperatorType?.Key ?? OperatorType.OperatorApp;
+            OperatorType key = DataModel.OperatorType?.Key ?? OperatorType.CMCC;
             DataModel.OperatorTypeList = GetEnumShowList<OperatorType>();
             DataModel.OperatorType = DataModel.OperatorTypeList.FirstOrDefault(p => p.Key == key) ?? DataModel.OperatorTypeList[0];
         }
@@ -714,7 +713,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             //循环的间隔时间
             int timing = GetTiming();
             //判断是分段上送还是合在一起上送
-            if (sendDataSetModel.Dataformat == DataFormat.PointSeparately)
+            if (sendDataSetModel.Dataformat == DataFormat.Subsection)
             {
                 Task.Run(() =>
                 {
@@ -730,7 +729,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
                                 Thread.Sleep(interval);
                             });
                             //判断是否为单次发送
-                            if (sendDataSetModel.DataSendmode == DataSendMode.SendOperations)
+                            if (sendDataSetModel.DataSendmode == DataSendMode.Single)
                             {
                                 break;
                             }
@@ -749,7 +748,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
                     }
                 });
             }
-            else if (sendDataSetModel?.Dataformat == DataFormat.PointAggregation)
+            else if (sendDataSetModel?.Dataformat == DataFormat.Combination)
             {
                 Task.Run(() =>
                 {
@@ -762,7 +761,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
                         {
                             dataBLL.ReportCmd(data.ToArray(), time, dType, tType, devId, rType);
                             //判断是否为单次发送
-                            if (sendDataSetModel.DataSendmode == DataSendMode.SendOperations)
+                            if (sendDataSetModel.DataSendmode == DataSendMode.Single)
                             {
                                 break;
                             }
@@ -806,7 +805,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// <param name="msg">Hex指令</param>
         private void SendHexCmd(List<byte[]> msg)
         {
-            if (dataBLL.PortSever?.IsOpen != true && dataBLL.PortSever?.ConnectEntity?.State != System.Net.Sockets.TcpState.Established)
+            if (dataBLL.PortSever?.IsOpen != true && dataBLL.PortSever?.ConnectEntity?.State != System.Net.NetworkInformation.TcpState.Established)
             {
                 return;
             }
@@ -819,7 +818,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// <param name="list">异常数据类型</param>
         private void SendDpExceptionCmd(List<string> list)
         {
-            if (dataBLL.PortSever?.IsOpen != true && dataBLL.PortSever?.ConnectEntity?.State != System.Net.Sockets.TcpState.Established)
+            if (dataBLL.PortSever?.IsOpen != true && dataBLL.PortSever?.ConnectEntity?.State != System.Net.NetworkInformation.TcpState.Established)
             {
                 return;
             }
@@ -990,7 +989,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InCaptureType()
         {
-            CaptureType key = DataModel.CaptureType?.Key ?? CaptureType.CaptureType1;
+            CaptureType key = DataModel.CaptureType?.Key ?? CaptureType.CapturePicture;
             DataModel.CaptureTypeList = GetEnumShowList<CaptureType>();
             DataModel.CaptureType = DataModel.CaptureTypeList.FirstOrDefault(p => p.Key == key) ?? DataModel.CaptureTypeList[0];
         }

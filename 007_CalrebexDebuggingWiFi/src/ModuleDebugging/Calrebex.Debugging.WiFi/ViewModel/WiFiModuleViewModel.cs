@@ -279,7 +279,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitNewFuncSetData() 
         {
-            FuncSetResult result = DataModel.NewFuncSetResult?.Key ?? FuncSetResult.Off;
+            FuncSetResult result = DataModel.NewFuncSetResult?.Key ?? FuncSetResult.Success;
             DataModel.NewFuncSetResultList = GetEnumShowList<FuncSetResult>();
             DataModel.NewFuncSetResult = DataModel.NewFuncSetResultList.FirstOrDefault(t => t.Key == result) ?? DataModel.NewFuncSetResultList[0];
         }
@@ -288,7 +288,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitNewFileTranserData() 
         {
-            FileInterruptUpdateType updateType = DataModel.TranUpdateType?.Key ?? FileInterruptUpdateType.CurrentBreakpoint;
+            FileInterruptUpdateType updateType = DataModel.TranUpdateType?.Key ?? FileInterruptUpdateType.GetCurrentStatus;
             DataModel.TranUpdateTypeList = GetEnumShowList<FileInterruptUpdateType>();
             DataModel.TranUpdateType = DataModel.TranUpdateTypeList.FirstOrDefault(p => p.Key == updateType) ?? DataModel.TranUpdateTypeList[0];
 
@@ -296,7 +296,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             DataModel.TranUpdateResultList = GetEnumShowList<FileResultType>();
             DataModel.TranUpdateResult = DataModel.TranUpdateResultList.FirstOrDefault(p => p.Key == tranRes) ?? DataModel.TranUpdateResultList[0];
 
-            TransferStatusType tranStatus = DataModel.TranUpdateStatus?.Key ?? TransferStatusType.InTransfer;
+            TransferStatusType tranStatus = DataModel.TranUpdateStatus?.Key ?? TransferStatusType.Transfering;
             DataModel.TranUpdateStatusList = GetEnumShowList<TransferStatusType>();
             DataModel.TranUpdateStatus = DataModel.TranUpdateStatusList.FirstOrDefault(p => p.Key == tranStatus) ?? DataModel.TranUpdateStatusList[0];
 
@@ -312,7 +312,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             DataModel.TranFailedReasonList = GetEnumShowList<TransferStatusType>();
             DataModel.TranFailedReason = DataModel.TranFailedReasonList.FirstOrDefault(p => p.Key == otaFailedReason) ?? DataModel.TranFailedReasonList[0];
 
-            TranResultFeedbackType feedbackType = DataModel.TranResFeedbackType?.Key ?? TranResultFeedbackType.Failed;
+            TranResultFeedbackType feedbackType = DataModel.TranResFeedbackType?.Key ?? TranResultFeedbackType.FileDownload;
             DataModel.TranResFeedbackTypeList = GetEnumShowList<TranResultFeedbackType>();
             DataModel.TranResFeedbackType = DataModel.TranResFeedbackTypeList.FirstOrDefault(p => p.Key == feedbackType) ?? DataModel.TranResFeedbackTypeList[0];
 
@@ -320,7 +320,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             DataModel.TranFeedbackResultList = GetEnumShowList<FileResultType>();
             DataModel.TranFeedbackResult = DataModel.TranFeedbackResultList.FirstOrDefault(p => p.Key == feedbackRes) ?? DataModel.TranFeedbackResultList[0];
 
-            TransferStatusType feedbackFailed = DataModel.TranFeedbackFailed?.Key ?? TransferStatusType.InTransfer;
+            TransferStatusType feedbackFailed = DataModel.TranFeedbackFailed?.Key ?? TransferStatusType.Transfering;
             DataModel.TranFeedbackFailedList = GetEnumShowList<TransferStatusType>();
             DataModel.TranFeedbackFailed = DataModel.TranFeedbackFailedList.FirstOrDefault(p => p.Key == feedbackFailed) ?? DataModel.TranFeedbackFailedList[0];
 
@@ -328,7 +328,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             DataModel.ExcuteFeedbackResList = GetEnumShowList<FileExcuteResultType>();
             DataModel.ExcuteFeedbackRes = DataModel.ExcuteFeedbackResList.FirstOrDefault(p => p.Key == excuteRes) ?? DataModel.ExcuteFeedbackResList[0];
 
-            FileExcuteOperType oper = DataModel.DownloadOper?.Key ?? FileExcuteOperType.Success;
+            FileExcuteOperType oper = DataModel.DownloadOper?.Key ?? FileExcuteOperType.None;
             DataModel.DownloadOperList = GetEnumShowList<FileExcuteOperType>();
             DataModel.DownloadOper = DataModel.DownloadOperList.FirstOrDefault(p => p.Key == oper) ?? DataModel.DownloadOperList[0];
         }
@@ -365,7 +365,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitBleFuncInfo()
         {
-            WiFiControlCmdType ctrType = DataModel.CtrlCmd1?.Key ?? WiFiControlCmdType.Heartbeat;
+            WiFiControlCmdType ctrType = DataModel.CtrlCmd1?.Key ?? WiFiControlCmdType.Common;
             DataModel.CtrlCmd1List = GetEnumShowList<WiFiControlCmdType>();
             DataModel.CtrlCmd1 = DataModel.CtrlCmd1List.FirstOrDefault(p => p.Key == ctrType) ?? DataModel.CtrlCmd1List[0];
 
@@ -397,7 +397,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitDevNetStatus()
         {
-            DevNetStatus ret = DataModel.DevNetStatus?.Key ?? DevNetStatus.Unconfiged;
+            DevNetStatus ret = DataModel.DevNetStatus?.Key ?? DevNetStatus.EZ;
             DataModel.DevNetStatusList = GetUnspecifiedEnumShowList<DevNetStatus>((int)DevNetStatus.SmartCfg
             + "", (int)DevNetStatus.Configing + "", (int)DevNetStatus.CfgSuccesed
             + "", (int)DevNetStatus.CfgFailed + "", (int)DevNetStatus.Connecting
@@ -410,7 +410,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitInfraredStatus()
         {
-            InfraredStatus ret = DataModel.InfraredStatus?.Key ?? InfraredStatus.None;
+            InfraredStatus ret = DataModel.InfraredStatus?.Key ?? InfraredStatus.InfraredSending;
             DataModel.InfraredStatusList = GetEnumShowList<InfraredStatus>();
             DataModel.InfraredStatus = DataModel.InfraredStatusList.FirstOrDefault(p => p.Key == ret) ?? DataModel.InfraredStatusList[0];
         }
@@ -423,7 +423,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             DataModel.FuncResultList = GetEnumShowList<ResultType>();
             DataModel.FuncResult = DataModel.FuncResultList.FirstOrDefault(p => p.Key == ret) ?? DataModel.FuncResultList[0];
 
-            FuncTestErrType type = DataModel.FuncError?.Key ?? FuncTestErrType.None;
+            FuncTestErrType type = DataModel.FuncError?.Key ?? FuncTestErrType.NoSsid;
             DataModel.FuncErrorList = GetEnumShowList<FuncTestErrType>();
             DataModel.FuncError = DataModel.FuncErrorList.FirstOrDefault(p => p.Key == type) ?? DataModel.FuncErrorList[0];
         }
@@ -441,7 +441,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitSerialPortNet()
         {
-            SerialPortNetType ret = DataModel.SerialPortNetResult?.Key ?? SerialPortNetType.Unconfiged;
+            SerialPortNetType ret = DataModel.SerialPortNetResult?.Key ?? SerialPortNetType.DataReceivedSuccess;
             DataModel.SerialPortNetResultList = GetEnumShowList<SerialPortNetType>();
             DataModel.SerialPortNetResult = DataModel.SerialPortNetResultList.FirstOrDefault(p => p.Key == ret) ?? DataModel.SerialPortNetResultList[0];
         }
@@ -455,7 +455,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             DataModel.BleFuncResultList = GetEnumShowList<ResultType>();
             DataModel.BleFuncResult = DataModel.BleFuncResultList.FirstOrDefault(p => p.Key == ret) ?? DataModel.BleFuncResultList[0];
 
-            BleFuncTestErrType type = DataModel.BleFuncError?.Key ?? BleFuncTestErrType.None;
+            BleFuncTestErrType type = DataModel.BleFuncError?.Key ?? BleFuncTestErrType.NoFindBleBeacon;
             DataModel.BleFuncErrorList = GetEnumShowList<BleFuncTestErrType>();
             DataModel.BleFuncError = DataModel.BleFuncErrorList.FirstOrDefault(p => p.Key == type) ?? DataModel.BleFuncErrorList[0];
         }
@@ -468,7 +468,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             DataModel.OpenWeatherResultList = GetEnumShowList<ResultType>();
             DataModel.OpenWeatherResult = DataModel.OpenWeatherResultList.FirstOrDefault(p => p.Key == ret) ?? DataModel.OpenWeatherResultList[0];
 
-            OpenWeatherErrType type = DataModel.OpenWeatherErr?.Key ?? OpenWeatherErrType.Success;
+            OpenWeatherErrType type = DataModel.OpenWeatherErr?.Key ?? OpenWeatherErrType.IllegalDataFormat;
             DataModel.OpenWeatherErrList = GetEnumShowList<OpenWeatherErrType>();
             DataModel.OpenWeatherErr = DataModel.OpenWeatherErrList.FirstOrDefault(p => p.Key == type) ?? DataModel.OpenWeatherErrList[0];
         }
@@ -481,7 +481,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             DataModel.SendWeatherResultList = GetEnumShowList<ResultType>();
             DataModel.SendWeatherResult = DataModel.SendWeatherResultList.FirstOrDefault(p => p.Key == ret) ?? DataModel.SendWeatherResultList[0];
 
-            SendWeatherErrType type = DataModel.SendWeatherErr?.Key ?? SendWeatherErrType.None;
+            SendWeatherErrType type = DataModel.SendWeatherErr?.Key ?? SendWeatherErrType.NoAuthority;
             DataModel.SendWeatherErrList = GetEnumShowList<SendWeatherErrType>();
             DataModel.SendWeatherErr = DataModel.SendWeatherErrList.FirstOrDefault(t => t.Key == type) ?? DataModel.SendWeatherErrList[0];
         }
@@ -491,7 +491,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         private void InitOpenTransStreamResult()
         {
             StreamResultType ret = DataModel.OpenTransStreamResult?.Key ?? StreamResultType.Success;
-            DataModel.OpenTransStreamResultList = GetUnspecifiedEnumShowList<StreamResultType>((int)StreamResultType.None + "");
+            DataModel.OpenTransStreamResultList = GetUnspecifiedEnumShowList<StreamResultType>((int)StreamResultType.Success + "");
             DataModel.OpenTransStreamResult = DataModel.OpenTransStreamResultList.FirstOrDefault(p => p.Key == ret) ?? DataModel.OpenTransStreamResultList[0];
         }
         /// <summary>
@@ -509,7 +509,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         private void InitEndTransStreamResult()
         {
             StreamResultType ret = DataModel.EndTransStreamResult?.Key ?? StreamResultType.Success;
-            DataModel.EndTransStreamResultList = GetUnspecifiedEnumShowList<StreamResultType>((int)StreamResultType.None + "");
+            DataModel.EndTransStreamResultList = GetUnspecifiedEnumShowList<StreamResultType>((int)StreamResultType.Success + "");
             DataModel.EndTransStreamResult = DataModel.EndTransStreamResultList.FirstOrDefault(p => p.Key == ret) ?? DataModel.EndTransStreamResultList[0];
         }
         /// <summary>
@@ -526,8 +526,8 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitServerTime()
         {
-            WiFiDoorLockDpTimeType ret = DataModel.ServerTime?.Key ?? WiFiDoorLockDpTimeType.UTC;
-            DataModel.ServerTimeList = GetUnspecifiedEnumShowList<WiFiDoorLockDpTimeType>((int)WiFiDoorLockDpTimeType.Timestamp + "");
+            WiFiDoorLockDpTimeType ret = DataModel.ServerTime?.Key ?? WiFiDoorLockDpTimeType.GreenTime;
+            DataModel.ServerTimeList = GetUnspecifiedEnumShowList<WiFiDoorLockDpTimeType>((int)WiFiDoorLockDpTimeType.None + "");
             DataModel.ServerTime = DataModel.ServerTimeList.FirstOrDefault(p => p.Key == ret) ?? DataModel.ServerTimeList[0];
         }
         /// <summary>
@@ -562,7 +562,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitResetStatusType()
         {
-            ResetStatusType ret = DataModel.ResetStatusType?.Key ?? ResetStatusType.RemoteCtrl;
+            ResetStatusType ret = DataModel.ResetStatusType?.Key ?? ResetStatusType.LocalReset;
             DataModel.ResetStatusTypeList = GetEnumShowList<ResetStatusType>();
             DataModel.ResetStatusType = DataModel.ResetStatusTypeList.FirstOrDefault(p => p.Key == ret) ?? DataModel.ResetStatusTypeList[0];
         }
@@ -571,7 +571,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitVoiceStatusCode()
         {
-            VoiceStatusCode ret = DataModel.VoiceStatusCode?.Key ?? VoiceStatusCode.Inialis;
+            VoiceStatusCode ret = DataModel.VoiceStatusCode?.Key ?? VoiceStatusCode.Free;
             DataModel.VoiceStatusCodeList = GetEnumShowList<VoiceStatusCode>();
             DataModel.VoiceStatusCode = DataModel.VoiceStatusCodeList.FirstOrDefault(p => p.Key == ret) ?? DataModel.VoiceStatusCodeList[0];
         }
@@ -580,8 +580,8 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitMicMuteSettingsList()
         {
-            MicMuteSettingsType ret = DataModel.MicMuteSettings?.Key ?? MicMuteSettingsType.Unmute;
-            DataModel.MicMuteSettingsList = GetUnspecifiedEnumShowList<MicMuteSettingsType>((int)MicMuteSettingsType.InitaliseStatus + "");
+            MicMuteSettingsType ret = DataModel.MicMuteSettings?.Key ?? MicMuteSettingsType.MICOpen;
+            DataModel.MicMuteSettingsList = GetUnspecifiedEnumShowList<MicMuteSettingsType>((int)MicMuteSettingsType.QueryMuteStatus + "");
             DataModel.MicMuteSettings = DataModel.MicMuteSettingsList.FirstOrDefault(p => p.Key == ret) ?? DataModel.MicMuteSettingsList[0];
         }
         /// <summary>
@@ -589,8 +589,8 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitAudioTest()
         {
-            AudioTestType ret = DataModel.AudioTest?.Key ?? AudioTestType.Pause;
-            DataModel.AudioTestList = GetUnspecifiedEnumShowList<AudioTestType>((int)AudioTestType.InitaliseStatus + "");
+            AudioTestType ret = DataModel.AudioTest?.Key ?? AudioTestType.CloseAudioTest;
+            DataModel.AudioTestList = GetUnspecifiedEnumShowList<AudioTestType>((int)AudioTestType.QueryCurrentStatus + "");
             DataModel.AudioTest = DataModel.AudioTestList.FirstOrDefault(p => p.Key == ret) ?? DataModel.AudioTestList[0];
         }
         /// <summary>
@@ -604,15 +604,15 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         }
         private void InitRf()
         {
-            RfStudyStatesType ret = DataModel.RfStudyStatesType?.Key ?? RfStudyStatesType.Learn;
+            RfStudyStatesType ret = DataModel.RfStudyStatesType?.Key ?? RfStudyStatesType.StudySucess;
             DataModel.RfStudyStatesTypeList = GetEnumShowList<RfStudyStatesType>();
             DataModel.RfStudyStatesType = DataModel.RfStudyStatesTypeList.FirstOrDefault(p => p.Key == ret) ?? DataModel.RfStudyStatesTypeList[0];
 
-            RfAckStates ret1 = DataModel.RfAckStates?.Key ?? RfAckStates.Failure;
+            RfAckStates ret1 = DataModel.RfAckStates?.Key ?? RfAckStates.Fail;
             DataModel.RfAckStatesList = GetEnumShowList<RfAckStates>();
             DataModel.RfAckStates = DataModel.RfAckStatesList.FirstOrDefault(p => p.Key == ret1) ?? DataModel.RfAckStatesList[0];
 
-            RfControllStates ret2 = DataModel.RfControllStates?.Key ?? RfControllStates.Start;
+            RfControllStates ret2 = DataModel.RfControllStates?.Key ?? RfControllStates.Into;
             DataModel.RfControllStatesList = GetEnumShowList<RfControllStates>();
             DataModel.RfControllStates = DataModel.RfControllStatesList.FirstOrDefault(p => p.Key == ret2) ?? DataModel.RfControllStatesList[0];
         }
@@ -670,7 +670,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitSessionIDResult()
         {
-            SessionIDTranResultType ret = DataModel.SessionIDTranResult?.Key ?? SessionIDTranResultType.Fail;
+            SessionIDTranResultType ret = DataModel.SessionIDTranResult?.Key ?? SessionIDTranResultType.GetIDFail;
             DataModel.SessionIDTranResultList = GetEnumShowList<SessionIDTranResultType>();
             DataModel.SessionIDTranResult = DataModel.SessionIDTranResultList.FirstOrDefault(p => p.Key == ret) ?? DataModel.SessionIDTranResultList[0];
         }
@@ -680,7 +680,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitPlayControl()
         {
-            WiFiPlayControlType ret = DataModel.PlayControl?.Key ?? WiFiPlayControlType.Pause;
+            WiFiPlayControlType ret = DataModel.PlayControl?.Key ?? WiFiPlayControlType.Next;
             DataModel.PlayControlList = GetEnumShowList<WiFiPlayControlType>();
             DataModel.PlayControl = DataModel.PlayControlList.FirstOrDefault(p => p.Key == ret) ?? DataModel.PlayControlList[0];
         }
@@ -691,7 +691,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitBleFuncCtrlType() 
         {
-            ControlType ret = DataModel.ControlType?.Key ?? ControlType.Local_WiFi_Weak_Signal_SSID_KEY;
+            ControlType ret = DataModel.ControlType?.Key ?? ControlType.BroadcastControl;
             DataModel.ControlTypeList = GetEnumShowList<ControlType>();
             DataModel.ControlType = DataModel.ControlTypeList.FirstOrDefault(p => p.Key == ret) ?? DataModel.ControlTypeList[0];
 
@@ -836,7 +836,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
                                 Thread.Sleep(interval);
                             }
                             //单次发送则退出
-                            if (sendDataSetModel.DataSendmode == DataSendMode.SingleSend)
+                            if (sendDataSetModel.DataSendmode == DataSendMode.Single)
                             {
                                 break;
                             }
@@ -856,7 +856,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
 
                 });
             }
-            else if (sendDataSetModel?.Dataformat == DataFormat.Combining)//组合
+            else if (sendDataSetModel?.Dataformat == DataFormat.Combination)//组合
             {
                 Task.Run(() =>
                 {
@@ -874,7 +874,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
                         {
                             dataBLL.SendAttachDpInfo(cmdBytes.ToArray());
                             //单次发送则退出
-                            if (sendDataSetModel.DataSendmode == DataSendMode.SingleSend)
+                            if (sendDataSetModel.DataSendmode == DataSendMode.Single)
                             {
                                 break;
                             }

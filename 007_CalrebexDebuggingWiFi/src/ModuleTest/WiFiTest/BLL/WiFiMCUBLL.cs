@@ -61,7 +61,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         private void DataAnalysis(ComFrameModel frame)
         {
-            if (testReplyType == TestReplyType.Script) return;
+            if (testReplyType == TestReplyType.ManualReply) return;
             switch (frame.CMD[0])
             {
                 case 0x00:
@@ -214,8 +214,8 @@ namespace Calrebex.Debugging.WiFi.BLL
                 mdl.Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendStudyStatesControllService"].ToString();
 
                 data.Add(0x01);
-                data.AddRange(new[] { DataModel.RfControllStates.Key == RfControllStates.Start ? (byte)0x01 : (byte)0x02 });
-                data.AddRange(new[] { DataModel.RfAckStates.Key == RfAckStates.NotReplay ? (byte)0x00 : (byte)0x01 });       //是否应答
+                data.AddRange(new[] { DataModel.RfControllStates.Key == RfControllStates.Into ? (byte)0x01 : (byte)0x02 });
+                data.AddRange(new[] { DataModel.RfAckStates.Key == RfAckStates.Fail ? (byte)0x00 : (byte)0x01 });       //是否应答
             }
             else if (frame.Data[0] == 0x02) //主控发送射频数据指令 MCU->模组
             {
@@ -224,7 +224,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 mdl.Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendDataSendService"].ToString();
 
                 data.Add(0x02);
-                data.AddRange(new[] { DataModel.RfAckStates.Key == RfAckStates.NotReplay ? (byte)0x00 : (byte)0x01 });       //是否应答
+                data.AddRange(new[] { DataModel.RfAckStates.Key == RfAckStates.Fail ? (byte)0x00 : (byte)0x01 });       //是否应答
             }
             else if (frame.Data[0] == 0x03)//主控信息模块上报 					模组->主控
             {

@@ -603,7 +603,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             base.SendToShowControl(showModel);
 
             List<byte> datas = new List<byte>();
-            if (DataModel.RssiQueryResult.Key == ResultType.Error)
+            if (DataModel.RssiQueryResult.Key == ResultType.Fail)
             {
                 datas.Add(0x00);
                 datas.Add((byte)DataModel.RssiQueryError.Key);
@@ -1183,7 +1183,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         {
             var datas = new List<byte>();
             datas.Add((byte)DataModel.DebugCmd.Key);
-            datas.Add((byte)(DataModel.DebugCmd.Key == DebugSubCmdType.LogAndClear ? (int)DataModel.LogLevel.Key : 0));
+            datas.Add((byte)(DataModel.DebugCmd.Key == DebugSubCmdType.AdjustLogLevel ? (int)DataModel.LogLevel.Key : 0));
 
             PortSever.SendData(0xDB, datas.ToArray(), PortVer);
         }

@@ -100,7 +100,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             tempList.Add((byte)2);
             if (type == int.MinValue)
             {
-                tempList.Add(this.DataModel.ServerTime.Key == Calrebex.Debugging.Common.Enum.WiFiDoorLockDpTimeType.UTC_INCLUEDE_ZONE_INFO ? (byte)0 : (byte)1);
+                tempList.Add(this.DataModel.ServerTime.Key == Calrebex.Debugging.Common.Enum.WiFiDoorLockDpTimeType.GreenTime ? (byte)0 : (byte)1);
             }
             else
             {

@@ -26,7 +26,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             List<byte> bufs = new List<byte>();
             bufs.AddRange(new byte[] { 0x04 });
             bufs.Add((byte)DataModel.TranUpdateType.Key);
-            if (DataModel.TranUpdateType.Key == Common.Enum.WiFi.FileInterruptUpdateType.FileTranStart)
+            if (DataModel.TranUpdateType.Key == Common.Enum.WiFi.FileInterruptUpdateType.GetCurrentStatus)
             {
                 bufs.Add(0);//切片开始缺省值
             }
@@ -86,7 +86,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         public void ResetModule()//模块重置
         {
             this.SendData<byte[]>(PortSever, (int)ProtocolTcent.Reset, null, PortVer);
-            DataModel.CurrentNetworkStatus = DevNetStatus.Unknow;
+            DataModel.CurrentNetworkStatus = DevNetStatus.None;
         }
 
         public void SetAPModel()
@@ -111,7 +111,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         public void FuncTest()
         {
-            if (DataModel.FuncTestType.Key == FuncTestType.PhysicalCodeTest)
+            if (DataModel.FuncTestType.Key == FuncTestType.ScanSpecifiedRoutes)
             {
                 this.SendData<byte[]>(PortSever, (int)ProtocolTcent.TestCmd, null, PortVer);
             }

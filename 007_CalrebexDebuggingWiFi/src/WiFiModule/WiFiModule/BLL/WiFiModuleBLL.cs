@@ -99,7 +99,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             else
             {
                 model.Details = GetTypeString(frame.Data[0], "Dict_Unknown");
-                model.MsgType = MsgType.Red;
+                model.MsgType = MsgType.Error;
                 SendToShowControl(model);
                 return;
             }
@@ -167,7 +167,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             else
             {
                 model.Details = GetTypeString(frame.Data[0], "Dict_Unknown");
-                model.MsgType = MsgType.Red;
+                model.MsgType = MsgType.Error;
                 SendToShowControl(model);
                 return;
             }

@@ -32,7 +32,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             byte res = 0x01;
             if (RwOrRo == false)
             {
-                msg.MsgType = MsgType.报错;
+                msg.MsgType = MsgType.Error;
                 res = 0x00;
             }
             base.SendToShowControl(msg);
@@ -58,7 +58,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             #endregion
 
             //发送帧
-            var data = DataModel.SignalStrengthResult.Key == ResultType.成功 ?
+            var data = DataModel.SignalStrengthResult.Key == ResultType.Success ?
                   //在标准协议中，规定范围是：-xxxdBm~0dBm。所以取第一个数值如果是非法的，那么需要直接发送0作为信号强度
                   (byte)((DataModel.SignalStrength < 0 && DataModel.SignalStrength >= -255) == false ? 0 : (0xff & DataModel.SignalStrength)) : (byte)0;
 
@@ -206,7 +206,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             var protocol = JsonConvert.DeserializeObject<SerialPortConfNetModel>(Encoding.UTF8.GetString(frame.Data));
             if (protocol == null)
             {
-                msg.MsgType = MsgType.报错;
+                msg.MsgType = MsgType.Error;
                 base.SendToShowControl(msg);
                 //模块对此发送"响应异常"应答帧
                 PortSever.SendData<byte>(42, 2, PortVer);

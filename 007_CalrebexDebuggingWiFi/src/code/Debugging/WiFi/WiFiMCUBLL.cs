@@ -68,11 +68,11 @@ namespace Calrebex.Debugging.WiFi.BLL
                     List<byte> bw = new List<byte>();
                     bw.Add(0x01);
                     bw.Add((byte)DataModel.DownloadStartType.Key);
-                    if ((FileDownloadType)DataModel.DownloadStartType.Key == FileDownloadType.FileSize)
+                    if ((FileDownloadType)DataModel.DownloadStartType.Key == FileDownloadType.Agree)
                     {
                         bw.Add((byte)DataModel.DownloadPackSize.Key);
                     }
-                    else if ((FileDownloadType)DataModel.DownloadStartType.Key == FileDownloadType.Stop)
+                    else if ((FileDownloadType)DataModel.DownloadStartType.Key == FileDownloadType.Refuse)
                     {
                         bw.Add((byte)DataModel.DownloadFailReason.Key);
                     }
@@ -131,77 +131,77 @@ namespace Calrebex.Debugging.WiFi.BLL
                 case (byte)FileTransSubCmd.UpdateStatusNotify:
                     showModel.Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendInterUpdate"].ToString();
                     //如果是获取状态则不涉及传输失败和成功
-                    if (frame.Data[1] == (int)FileFirmwarePackageStatus.StatusFeedback)
+                    if (frame.Data[1] == (int)FileInterruptUpdateType.GetCurrentStatus)
                     {
                         showModel.Details += ", " + SingletonInfo.GetInstance().globalresdic["Dict_GetCurrentStatus"].ToString();
-                        if (frame.Data[2] == (int)UpdateStatus.NoFile)
+                        if (frame.Data[2] == (int)TransferStatusType.NoFile)
                             showModel.Details += string.Format(", Transfer Status: {0}", SingletonInfo.GetInstance().globalresdic["Dict_NoFile"]);
-                        else if (frame.Data[2] == (int)UpdateStatus.StartUpFile)
+                        else if (frame.Data[2] == (int)TransferStatusType.StartUpFile)
                             showModel.Details += string.Format(", Transfer Status: {0}", SingletonInfo.GetInstance().globalresdic["Dict_StartUpFile"]);
-                        else if (frame.Data[2] == (int)UpdateStatus.Transfering)
+                        else if (frame.Data[2] == (int)TransferStatusType.Transfering)
                             showModel.Details += string.Format(", Transfer Status: {0}", SingletonInfo.GetInstance().globalresdic["Dict_Transfering"]);
-                        else if (frame.Data[2] == (int)UpdateStatus.Finish)
+                        else if (frame.Data[2] == (int)TransferStatusType.Finish)
                             showModel.Details += string.Format(", Transfer Status: {0}", SingletonInfo.GetInstance().globalresdic["Dict_Finish"]);
-                        else if (frame.Data[2] == (int)UpdateStatus.UploadSuccessfully)
+                        else if (frame.Data[2] == (int)TransferStatusType.UploadCloudSuccessfully)
                             showModel.Details += string.Format(", Transfer Status: {0}", SingletonInfo.GetInstance().globalresdic["Dict_UploadCloudSuccessfully"]);
-                        else if (frame.Data[2] == (int)UpdateStatus.FileTimeOut)
+                        else if (frame.Data[2] == (int)TransferStatusType.FileTimeOut)
                             showModel.Details += string.Format(", Transfer Status: {0}", SingletonInfo.GetInstance().globalresdic["Dict_FileTimeOut"]);
-                        else if (frame.Data[2] == (int)UpdateStatus.GetAddrFailed)
+                        else if (frame.Data[2] == (int)TransferStatusType.GetUrlFailed)
                             showModel.Details += string.Format(", Transfer Status: {0}", SingletonInfo.GetInstance().globalresdic["Dict_GetUrlFailed"]);
-                        else if (frame.Data[2] == (int)UpdateStatus.UploadCloudFailed)
+                        else if (frame.Data[2] == (int)TransferStatusType.UploadCloudFailed)
                             showModel.Details += string.Format(", Transfer Status: {0}", SingletonInfo.GetInstance().globalresdic["Dict_UploadCloudFailed"]);
-                        else if (frame.Data[2] == (int)UpdateStatus.DownloadFailed)
+                        else if (frame.Data[2] == (int)TransferStatusType.DownloadCloudDataFailed)
                             showModel.Details += string.Format(", Transfer Status: {0}", SingletonInfo.GetInstance().globalresdic["Dict_DownloadCloudDataFailed"]);
                     }
                     else if (frame.Data[1] != 0x04)
                     {
-                        if (frame.Data[1] == (int)FileFirmwarePackageStatus.InterruptAll)
+                        if (frame.Data[1] == (int)FileInterruptUpdateType.Interrupt)
                         {
                             showModel.Details += ", " + SingletonInfo.GetInstance().globalresdic["Dict_Interrupt"].ToString();
                             interruptTransfer = true;
                         }
-                        else if (frame.Data[1] == (int)FileFirmwarePackageStatus.InterruptCurrentFile)
+                        else if (frame.Data[1] == (int)FileInterruptUpdateType.InterruptCurrFile)
                         {
                             showModel.Details += ", " + SingletonInfo.GetInstance().globalresdic["Dict_InterruptCurrFile"].ToString();
                             interruptCurrTransfer = true;
                         }
 
-                        if (frame.Data[2] == (int)DataReportResult.Success)
-                            showModel.Details += ", " + GetResultString((int)DataReportResult.Success, "Dict_Success");
-                        else if (frame.Data[2] == (int)DataReportResult.Fail)
+                        if (frame.Data[2] == (int)FileResultType.Success)
+                            showModel.Details += ", " + GetResultString((int)FileResultType.Success, "Dict_Success");
+                        else if (frame.Data[2] == (int)FileResultType.Fail)
                         {
-                            showModel.Details += ", " + GetResultString((int)DataReportResult.Fail, "Dict_Fail");
+                            showModel.Details += ", " + GetResultString((int)FileResultType.Fail, "Dict_Fail");
                             showModel.MsgType = MsgType.Error;//改变显示的颜色
                                                               //中断失败，不清空文件缓存队列
                             interruptTransfer = false;
                             interruptCurrTransfer = false;
                         }
                         else
-                            showModel.Details += ", " + GetResultString((int)DataReportResult.Fail, "Dict_Unknown");
+                            showModel.Details += ", " + GetResultString((int)FileResultType.Fail, "Dict_Unknown");
                     }
 
                     SendToShowControl(showModel);
                     break;
                 case (byte)FileTransSubCmd.FirmwareFunExecResults:
                     showModel.Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendExcuteResFeedback"].ToString();
-                    if (frame.Data[1] == (int)DataReportResult.Success)
-                        showModel.Details += ", " + GetResultString((int)DataReportResult.Success, "Dict_Success");
-                    else if (frame.Data[1] == (int)DataReportResult.IllegalData)
-                        showModel.Details += ", " + GetResultString((int)DataReportResult.IllegalData, "Dict_IllegalData");
-                    else if (frame.Data[1] == (int)DataReportResult.ReportFailed)
-                        showModel.Details += ", " + GetResultString((int)DataReportResult.ReportFailed, "Dict_ReportFailed");
+                    if (frame.Data[1] == (int)FileExcuteResultType.Success)
+                        showModel.Details += ", " + GetResultString((int)FileExcuteResultType.Success, "Dict_Success");
+                    else if (frame.Data[1] == (int)FileExcuteResultType.IllegalData)
+                        showModel.Details += ", " + GetResultString((int)FileExcuteResultType.IllegalData, "Dict_IllegalData");
+                    else if (frame.Data[1] == (int)FileExcuteResultType.ReportFailed)
+                        showModel.Details += ", " + GetResultString((int)FileExcuteResultType.ReportFailed, "Dict_ReportFailed");
 
                     SendToShowControl(showModel);
                     break;
                 case (byte)FileTransSubCmd.UploadNotify:
                     showModel.Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendUploadNotify"].ToString();
-                    if (frame.Data[1] == (int)DataReportResult.Success)
+                    if (frame.Data[1] == (int)FileResultType.Success)
                     {
-                        showModel.Details += ", " + GetResultString((int)DataReportResult.Success, "Dict_Success");
+                        showModel.Details += ", " + GetResultString((int)FileResultType.Success, "Dict_Success");
                     }
-                    else if (frame.Data[1] == (int)DataReportResult.Fail)
+                    else if (frame.Data[1] == (int)FileResultType.Fail)
                     {
-                        showModel.Details += ", " + GetResultString((int)DataReportResult.Fail, "Dict_Fail");
+                        showModel.Details += ", " + GetResultString((int)FileResultType.Fail, "Dict_Fail");
                     }
                     else
                     {
@@ -209,7 +209,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
                     }
                     SendToShowControl(showModel);
-                    if (frame.Data[1] != (int)DataReportResult.Success)
+                    if (frame.Data[1] != (int)FileResultType.Success)
                         return;
                     if (fileList.Count > 0)
                     {
@@ -222,28 +222,28 @@ namespace Calrebex.Debugging.WiFi.BLL
                 case (byte)FileTransSubCmd.UploadReply:
                     showModel.Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendUploadReply"].ToString();
                     showModel.IsFileTransfer = true;
-                    if (frame.Data[1] != (int)DataReportResult.Success)
+                    if (frame.Data[1] != (int)FileResultType.Success)
                     {
                         showModel.Details += ", " + GetResultString(frame.Data[1], "Dict_Fail");
-                        if (frame.Data[1] == (int)DataReportResult.Fail)
+                        if (frame.Data[1] == (int)FileResultType.Fail)
                         {
-                            if (frame.Data[2] == (int)FileFirmwarePackageStatus.NoFile)
+                            if (frame.Data[2] == (int)TransferStatusType.NoFile)
                                 showModel.Details += string.Format(", Failed Reason: {0}", SingletonInfo.GetInstance().globalresdic["Dict_NoFile"]);
-                            else if (frame.Data[2] == (int)FileFirmwarePackageStatus.StartUpFile)
+                            else if (frame.Data[2] == (int)TransferStatusType.StartUpFile)
                                 showModel.Details += string.Format(", Failed Reason: {0}", SingletonInfo.GetInstance().globalresdic["Dict_StartUpFile"]);
-                            else if (frame.Data[2] == (int)FileFirmwarePackageStatus.Transfering)
+                            else if (frame.Data[2] == (int)TransferStatusType.Transfering)
                                 showModel.Details += string.Format(", Failed Reason: {0}", SingletonInfo.GetInstance().globalresdic["Dict_Transfering"]);
-                            else if (frame.Data[2] == (int)FileFirmwarePackageStatus.Finish)
+                            else if (frame.Data[2] == (int)TransferStatusType.Finish)
                                 showModel.Details += string.Format(", Failed Reason: {0}", SingletonInfo.GetInstance().globalresdic["Dict_Finish"]);
-                            else if (frame.Data[2] == (int)FileFirmwarePackageStatus.UploadSuccessfully)
+                            else if (frame.Data[2] == (int)TransferStatusType.UploadCloudSuccessfully)
                                 showModel.Details += string.Format(", Failed Reason: {0}", SingletonInfo.GetInstance().globalresdic["Dict_UploadCloudSuccessfully"]);
-                            else if (frame.Data[2] == (int)FileFirmwarePackageStatus.FileTimeOut)
+                            else if (frame.Data[2] == (int)TransferStatusType.FileTimeOut)
                                 showModel.Details += string.Format(", Failed Reason: {0}", SingletonInfo.GetInstance().globalresdic["Dict_FileTimeOut"]);
-                            else if (frame.Data[2] == (int)FileFirmwarePackageStatus.GetAddrFailed)
+                            else if (frame.Data[2] == (int)TransferStatusType.GetUrlFailed)
                                 showModel.Details += string.Format(", Failed Reason: {0}", SingletonInfo.GetInstance().globalresdic["Dict_GetUrlFailed"]);
-                            else if (frame.Data[2] == (int)FileFirmwarePackageStatus.UploadCloudFailed)
+                            else if (frame.Data[2] == (int)TransferStatusType.UploadCloudFailed)
                                 showModel.Details += string.Format(", Failed Reason: {0}", SingletonInfo.GetInstance().globalresdic["Dict_UploadCloudFailed"]);
-                            else if (frame.Data[2] == (int)FileFirmwarePackageStatus.DownloadFailed)
+                            else if (frame.Data[2] == (int)TransferStatusType.DownloadCloudDataFailed)
                                 showModel.Details += string.Format(", Failed Reason: {0}", SingletonInfo.GetInstance().globalresdic["Dict_DownloadCloudDataFailed"]);
 
                         }
@@ -258,7 +258,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                         showModel.Details += ", " + GetResultString(frame.Data[1], "Dict_Success");
                     }
                     SendToShowControl(showModel);
-                    if (frame.Data[1] != (int)DataReportResult.Success)
+                    if (frame.Data[1] != (int)FileResultType.Success)
                         return;
                     if (fileList.Count <= 0)
                     {
@@ -311,29 +311,29 @@ namespace Calrebex.Debugging.WiFi.BLL
                         showModel.Details += string.Format(", Type:{0}", SingletonInfo.GetInstance().globalresdic["Dict_FileDownload"]);
                     else if (frame.Data[1] == 0x02)
                         showModel.Details += string.Format(", Type:{0}", SingletonInfo.GetInstance().globalresdic["Dict_FileUpload"]);
-                    if (frame.Data[2] == (int)DataReportResult.Success)
-                        showModel.Details += ", " + GetResultString((int)DataReportResult.Success, "Dict_Success");
-                    else if (frame.Data[2] == (int)DataReportResult.Fail)
+                    if (frame.Data[2] == (int)FileResultType.Success)
+                        showModel.Details += ", " + GetResultString((int)FileResultType.Success, "Dict_Success");
+                    else if (frame.Data[2] == (int)FileResultType.Fail)
                     {
 
-                        showModel.Details += ", " + GetResultString((int)DataReportResult.Fail, "Dict_Fail");
-                        if (frame.Data[3] == (int)FileFirmwarePackageStatus.NoFile)
+                        showModel.Details += ", " + GetResultString((int)FileResultType.Fail, "Dict_Fail");
+                        if (frame.Data[3] == (int)TransferStatusType.NoFile)
                             showModel.Details += string.Format(", Failed Reason: {0}", SingletonInfo.GetInstance().globalresdic["Dict_NoFile"]);
-                        else if (frame.Data[3] == (int)FileFirmwarePackageStatus.StartUpFile)
+                        else if (frame.Data[3] == (int)TransferStatusType.StartUpFile)
                             showModel.Details += string.Format(", Failed Reason: {0}", SingletonInfo.GetInstance().globalresdic["Dict_StartUpFile"]);
-                        else if (frame.Data[3] == (int)FileFirmwarePackageStatus.Transfering)
+                        else if (frame.Data[3] == (int)TransferStatusType.Transfering)
                             showModel.Details += string.Format(", Failed Reason: {0}", SingletonInfo.GetInstance().globalresdic["Dict_Transfering"]);
-                        else if (frame.Data[3] == (int)FileFirmwarePackageStatus.Finish)
+                        else if (frame.Data[3] == (int)TransferStatusType.Finish)
                             showModel.Details += string.Format(", Failed Reason: {0}", SingletonInfo.GetInstance().globalresdic["Dict_Finish"]);
-                        else if (frame.Data[3] == (int)FileFirmwarePackageStatus.UploadSuccessfully)
+                        else if (frame.Data[3] == (int)TransferStatusType.UploadCloudSuccessfully)
                             showModel.Details += string.Format(", Failed Reason: {0}", SingletonInfo.GetInstance().globalresdic["Dict_UploadCloudSuccessfully"]);
-                        else if (frame.Data[3] == (int)FileFirmwarePackageStatus.FileTimeOut)
+                        else if (frame.Data[3] == (int)TransferStatusType.FileTimeOut)
                             showModel.Details += string.Format(", Failed Reason: {0}", SingletonInfo.GetInstance().globalresdic["Dict_FileTimeOut"]);
-                        else if (frame.Data[3] == (int)FileFirmwarePackageStatus.GetAddrFailed)
+                        else if (frame.Data[3] == (int)TransferStatusType.GetUrlFailed)
                             showModel.Details += string.Format(", Failed Reason: {0}", SingletonInfo.GetInstance().globalresdic["Dict_GetUrlFailed"]);
-                        else if (frame.Data[3] == (int)FileFirmwarePackageStatus.UploadCloudFailed)
+                        else if (frame.Data[3] == (int)TransferStatusType.UploadCloudFailed)
                             showModel.Details += string.Format(", Failed Reason: {0}", SingletonInfo.GetInstance().globalresdic["Dict_UploadCloudFailed"]);
-                        else if (frame.Data[3] == (int)FileFirmwarePackageStatus.DownloadFailed)
+                        else if (frame.Data[3] == (int)TransferStatusType.DownloadCloudDataFailed)
                             showModel.Details += string.Format(", Failed Reason: {0}", SingletonInfo.GetInstance().globalresdic["Dict_DownloadCloudDataFailed"]);
 
                         showModel.MsgType = MsgType.Error;//改变显示的颜色

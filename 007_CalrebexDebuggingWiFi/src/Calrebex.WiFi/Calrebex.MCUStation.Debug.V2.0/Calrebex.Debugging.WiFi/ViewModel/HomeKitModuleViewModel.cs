@@ -76,7 +76,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             var interval = GetInterval();
             var timing = GetTiming();
             List<HKCmdInfo> lstHk = dpList==null?null:dpList.ToList();
-            if (sendDataSetModel?.Dataformat == DataFormat.String)
+            if (sendDataSetModel?.Dataformat == DataFormat.Subsection)
             {
                 Task.Run(() =>
                 {
@@ -111,7 +111,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
 
                 });
             }
-            else if (sendDataSetModel?.Dataformat == DataFormat.Hex)
+            else if (sendDataSetModel?.Dataformat == DataFormat.Combination)
             {
                 Task.Run(() =>
                 {
@@ -158,7 +158,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitNewFuncSetCmd()
         {
-            var newFunc = DataModel.NewFuncSetResult?.Key ?? McuOtaWayResult.ByAppWay;
+            var newFunc = DataModel.NewFuncSetResult?.Key ?? McuOtaWayResult.Success;
             DataModel.NewFuncSetResultList = GetEnumShowList<McuOtaWayResult>();
             DataModel.NewFuncSetResult = DataModel.NewFuncSetResultList.FirstOrDefault(p => p.Key == newFunc)??DataModel.NewFuncSetResultList[0];
         }
@@ -167,7 +167,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitNetworkStatus()
         {
-            var netStatus = DataModel.CalrebexNetStatus?.Key ?? CalrebexNetStatus.Success;
+            var netStatus = DataModel.CalrebexNetStatus?.Key ?? CalrebexNetStatus.HKConnectedCloud;
             DataModel.CalrebexNetStatusList = GetEnumShowList<CalrebexNetStatus>();
             DataModel.CalrebexNetStatus = DataModel.CalrebexNetStatusList.FirstOrDefault(p => p.Key == netStatus)??DataModel.CalrebexNetStatusList[0];
         }
@@ -176,7 +176,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitNetWorkType()
         {
-            var type = DataModel.NetworkType?.Key ?? NetworkType.Mobile;
+            var type = DataModel.NetworkType?.Key ?? NetworkType.Calrebex;
             DataModel.NetworkTypeList = GetEnumShowList<NetworkType>();
             DataModel.NetworkType = DataModel.NetworkTypeList.FirstOrDefault(p => p.Key == type) ?? DataModel.NetworkTypeList[0];
         }
@@ -185,7 +185,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitHomeKitNetwork()
         {
-            var netStatus = DataModel.HomeKitNetStatus?.Key ?? HomeKitNetStatus.HomeKitIsNotRegister;
+            var netStatus = DataModel.HomeKitNetStatus?.Key ?? HomeKitNetStatus.Bind;
             DataModel.HomeKitNetStatusList = GetEnumShowList<HomeKitNetStatus>();
             DataModel.HomeKitNetStatus = DataModel.HomeKitNetStatusList.FirstOrDefault(p => p.Key == netStatus) ?? DataModel.HomeKitNetStatusList[0];
         }
@@ -194,7 +194,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitCalrebexNetwork()
         {
-            var netStatus = DataModel.CalrebexNetStatus?.Key ?? CalrebexNetStatus.Success;
+            var netStatus = DataModel.CalrebexNetStatus?.Key ?? CalrebexNetStatus.HKConnectedCloud;
             DataModel.CalrebexNetStatusList = GetEnumShowList<CalrebexNetStatus>();
             DataModel.CalrebexNetStatus = DataModel.CalrebexNetStatusList.FirstOrDefault(p => p.Key == netStatus) ?? DataModel.CalrebexNetStatusList[0];
         }
@@ -207,7 +207,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             DataModel.FuncResultList = GetEnumShowList<ResultType>();
             DataModel.FuncResult = DataModel.FuncResultList.FirstOrDefault(p => p.Key == ret) ?? DataModel.FuncResultList[0];
 
-            var type = DataModel.FuncError?.Key ?? FuncTestErrType.NOTHING;
+            var type = DataModel.FuncError?.Key ?? FuncTestErrType.NoSsid;
             DataModel.FuncErrorList = GetEnumShowList<FuncTestErrType>();
             DataModel.FuncError = DataModel.FuncErrorList.FirstOrDefault(p => p.Key == type) ?? DataModel.FuncErrorList[0];
         }
@@ -255,7 +255,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
 
         private void InitFeatureValueResults()
         {
-            var ret = DataModel.FeatureValueConfigResult?.Key ?? FeatureValueConfigResult.OptionNotSupported;
+            var ret = DataModel.FeatureValueConfigResult?.Key ?? FeatureValueConfigResult.NotSupportType;
             DataModel.FeatureValueConfigResultList = GetEnumShowList<FeatureValueConfigResult>();
             DataModel.FeatureValueConfigResult = DataModel.FeatureValueConfigResultList.FirstOrDefault(p => p.Key == ret) ?? DataModel.FeatureValueConfigResultList[0];
         }
@@ -266,7 +266,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// <param name="type"></param>
         private void ChangeLanguage(LanguageType type)
         {
-            if (type == LanguageType.EN)
+            if (type == LanguageType.English)
                 DataModel.IntervalWidth = 40;
             else
                 DataModel.IntervalWidth = 80;

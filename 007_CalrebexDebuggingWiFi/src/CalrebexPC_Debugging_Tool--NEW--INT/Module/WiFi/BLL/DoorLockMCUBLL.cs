@@ -20,13 +20,13 @@ namespace Calrebex.Debugging.WiFi.BLL
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendUploadImageResult"].ToString(),
                 Details = string.Format("ID: {0}", frame.Data.Take(2).ToArray().Byte2int()),
-                MsgType = Common.Enum.MsgType.INFO
+                MsgType = Common.Enum.MsgType.Default
             };
             msgModel.Details += ", Time: " + GetTimeStr(frame.Data.Skip(2).Take(6).ToArray());
             if (frame.Data[8] == 0)
             {
                 msgModel.Details += ", " + GetResultString(frame.Data[8], "Dict_UploadSuccess");
-                msgModel.MsgType = Common.Enum.MsgType.NORMAL;
+                msgModel.MsgType = Common.Enum.MsgType.Default;
             }
             else if (frame.Data[8] == 1)
                 msgModel.Details += ", " + GetResultString(frame.Data[8], "Dict_FailByDisconnectedNet");
@@ -53,7 +53,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             };
             if (frame.Data[0] != 0)
             {
-                msgModel.MsgType = Common.Enum.MsgType.INFO;
+                msgModel.MsgType = Common.Enum.MsgType.Default;
                 msgModel.Details = GetResultString(frame.Data[0], "Dict_Fail");
             }
             else

@@ -203,7 +203,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             if (frame.Data[0] == 0x00)
             {
                 data.Details = GetResultString(frame.Data[0], "Dict_PassCodeVerification");
-                data.MsgType = MsgType.Info;
+                data.MsgType = MsgType.Default;
             }
             else if (frame.Data[0] == 1)
             {
@@ -253,7 +253,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 int groupIndex = 0;
                 for (int i = 0; i < frame.Data[1]; i++)
                 {
-                    if (DataModel.PwdBaseService.Key == DoorLockPwdServiceEnum.SingleOperate2)
+                    if (DataModel.PwdBaseService.Key == DoorLockPwdServiceEnum.Close)
                     {
                         groupIndex = i * (0x0F + pwdLen);
                     }
@@ -272,7 +272,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                     };
                     pwdList.Add(model);
 
-                    if (DataModel.PwdBaseService.Key == DoorLockPwdServiceEnum.SingleOperate)
+                    if (DataModel.PwdBaseService.Key == DoorLockPwdServiceEnum.Open)
                     {
                         pwdLen = frame.Data[3 + pwdLen + 0x0F];
                         groupIndex += (17 + pwdLen);

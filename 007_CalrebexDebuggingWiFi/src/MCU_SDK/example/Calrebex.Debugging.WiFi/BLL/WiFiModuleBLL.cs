@@ -25,7 +25,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendCurrentWiFiNetStatus"].ToString()
             };
             SendToShowControl(showMsg);
-            SendData(PortSever, (int)CmdType.DevNetStatusReply, (byte)DataModel.DevNetStatus.Key, PortVer);
+            SendData(PortSever, (int)FrameFlagEnum.GetNetStatus, (byte)DataModel.DevNetStatus.Key, PortVer);
         }
 
         private void RecvFuncTestEx(ComFrameModel frame)
@@ -47,7 +47,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 showMsg.Details = "SSID: " + model.SSID + ", Password: " + model.Password;
             }
             SendToShowControl(showMsg);
-            SendData(PortSever, (int)CmdType.FuncTestExReply, errorCode, PortVer);
+            SendData(PortSever, (int)FrameFlagEnum.overseaTestFunction, errorCode, PortVer);
         }
 
         private void RecvGetMac(ComFrameModel frame)
@@ -82,7 +82,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 sendData.Add((byte)1);
                 sendData.AddRange(new byte[6]);
             }
-            SendData(PortSever, (int)CmdType.GetMacReply, sendData.ToArray(), PortVer);
+            SendData(PortSever, (int)FrameFlagEnum.GetMac, sendData.ToArray(), PortVer);
         }
         private void RecvInfraredStatus(ComFrameModel frame)
         {
@@ -101,7 +101,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendInfraredTest"].ToString()
             };
             SendToShowControl(showMsg);
-            SendData<byte>(PortSever, (int)CmdType.InfraredTest, 0, PortVer);
+            SendData<byte>(PortSever, (int)FrameFlagEnum.InfraredTest, 0, PortVer);
         }
         private void RecvMultiMapFile(ComFrameModel frame)
         {
@@ -137,7 +137,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 errorCode = 1;
                 GlobalParas.Log.Error(GlobalParas.DebugModuleName + "-多地图写入文件失败：" + err);
             }
-            SendData(PortSever, (int)CmdType.MultiMapReply, errorCode, PortVer);
+            SendData(PortSever, (int)FrameFlagEnum.UpgradeMultiMap, errorCode, PortVer);
         }
         private void RecvFileSizeNotify(ComFrameModel frame)
         {
@@ -167,7 +167,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                     sendData.AddRange(FileBytes);
                     fileOffset = FileBytes.Length;
                 }
-                SendData(PortSever, (int)CmdType.DownloadFileTransmit, sendData.ToArray(), PortVer);
+                SendData(PortSever, (int)FrameFlagEnum.UpgradeFile, sendData.ToArray(), PortVer);
             });
         }
         private void RecvFileTrans(ComFrameModel frame)
@@ -181,7 +181,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             if (fileOffset == -1) return;
             if (fileOffset >= FileBytes.Length)
             {
-                SendData(PortSever, (int)CmdType.DownloadFileTransmit, Function.Int32toByte(FileBytes.Length), PortVer);
+                SendData(PortSever, (int)FrameFlagEnum.UpgradeFile, Function.Int32toByte(FileBytes.Length), PortVer);
                 fileOffset = -1;
             }
             else
@@ -200,7 +200,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                         sendData.AddRange(FileBytes.Skip(fileOffset).Take(FileBytes.Length - fileOffset));
                         fileOffset = FileBytes.Length;
                     }
-                    SendData(PortSever, (int)CmdType.DownloadFileTransmit, sendData.ToArray(), PortVer);
+                    SendData(PortSever, (int)FrameFlagEnum.UpgradeFile, sendData.ToArray(), PortVer);
                 });
             }
         }

@@ -58,8 +58,8 @@ namespace Calrebex.Debugging.WiFi.ViewModel
                 }
             };
             DataModel.ProVer = "1.0.0";
-            DataModel.CurrentNetworkStatus = CurrNetStatus.Others;
-            DataModel.HkCurrentNetworkStatus = CurrNetStatus.Others;
+            DataModel.CurrentNetworkStatus = CurrNetStatus.None;
+            DataModel.HkCurrentNetworkStatus = CurrNetStatus.None;
 
             DataModel.ProUpgradedVer = "2.0.0";
 
@@ -149,7 +149,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
                             }
 
                             // 如果只发送一次，则跳出循环
-                            if ((sendDataSetModel.DataSendmode == DataSendMode.SendCurrentTime))
+                            if ((sendDataSetModel.DataSendmode == DataSendMode.Single))
                             {
                                 break;
                             }
@@ -186,7 +186,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
                             ReportCmd(dpCmdBytes);
 
                             // 如果只发送一次，则跳出循环
-                            if ((sendDataSetModel.DataSendmode == DataSendMode.SendCurrentTime))
+                            if ((sendDataSetModel.DataSendmode == DataSendMode.Single))
                             {
                                 break;
                             }
@@ -349,7 +349,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
                             });
 
                             // 如果只发送一次，则跳出循环
-                            if ((sendDataSetModel.DataSendmode == DataSendMode.SendCurrentTime))
+                            if ((sendDataSetModel.DataSendmode == DataSendMode.Single))
                             {
                                 break;
                             }
@@ -390,7 +390,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
                             dataBLL.ReportHKCmd(sendBytes);
 
                             // 如果只发送一次，则跳出循环
-                            if ((sendDataSetModel.DataSendmode == DataSendMode.SendCurrentTime))
+                            if ((sendDataSetModel.DataSendmode == DataSendMode.Single))
                             {
                                 break;
                             }
@@ -566,13 +566,13 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         {
             var ZeroThree = new ComboBoxInfoModel<ProtocolVersionType>
             {
-                Key = ProtocolVersionType.ZeroThree,
+                Key = ProtocolVersionType.ProtocolVer3,
                 DisplayName = "0x03"
             };
 
             var ZeroFour = new ComboBoxInfoModel<ProtocolVersionType>
             {
-                Key = ProtocolVersionType.ZeroFour,
+                Key = ProtocolVersionType.ProtocolVer4,
                 DisplayName = "0x04"
             };
 
@@ -617,21 +617,21 @@ namespace Calrebex.Debugging.WiFi.ViewModel
 
         private void InitWorkMode()
         {
-            var buf = DataModel.ModWorkModel?.Key ?? ModuleWorkModel.FactoryTestMode;
+            var buf = DataModel.ModWorkModel?.Key ?? ModuleWorkModel.MCUandModule;
             DataModel.ModWorkModelList = GetEnumShowList<ModuleWorkModel>();
             DataModel.ModWorkModel = DataModel.ModWorkModelList.FirstOrDefault(p => p.Key == buf) ?? DataModel.ModWorkModelList[0];
         }
 
         private void InitNewFuncSetCmd()
         {
-            var buf = DataModel.NewFuncSetCmd?.Key ?? McuOtaWay.RecommendedHomeKit;
+            var buf = DataModel.NewFuncSetCmd?.Key ?? McuOtaWay.HaveStorageCache;
             DataModel.NewFuncSetCmdList = GetEnumShowList<McuOtaWay>();
             DataModel.NewFuncSetCmd = DataModel.NewFuncSetCmdList.FirstOrDefault(p => p.Key == buf) ?? DataModel.NewFuncSetCmdList[0];
         }
 
         private void InitFuncTestType()
         {
-            var buf = DataModel.FuncTestType?.Key ?? FuncTestType.Uart;
+            var buf = DataModel.FuncTestType?.Key ?? FuncTestType.ScanSpecifiedRoutes;
             DataModel.FuncTestTypeList = GetEnumShowList<FuncTestType>();
             DataModel.FuncTestType = DataModel.FuncTestTypeList.FirstOrDefault(p => p.Key == buf) ?? DataModel.FuncTestTypeList[0];
         }
@@ -666,8 +666,8 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         {
             if (isStart)
             {
-                DataModel.CurrentNetworkStatus = CurrNetStatus.Others;
-                DataModel.HkCurrentNetworkStatus = CurrNetStatus.Others;
+                DataModel.CurrentNetworkStatus = CurrNetStatus.None;
+                DataModel.HkCurrentNetworkStatus = CurrNetStatus.None;
                 dataBLL.Start();
 
                 dataBLL.HKCmdVM.DataModel = DataModel.InitDataModel;

@@ -114,7 +114,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 Ver = DataModel.ProVer,
                 Capacity = GetEquipmentCapacity()
             };
-            if (DataModel.DistributionNetworkMode.Key != DistributionNetworkMode.null_netcfg)
+            if (DataModel.DistributionNetworkMode.Key != DistributionNetworkMode.Null)
             {
                 model.NetMode = (int)DataModel.DistributionNetworkMode.Key;
             }
@@ -129,20 +129,20 @@ namespace Calrebex.Debugging.WiFi.BLL
         {
             ComFrameMsgModel msg = new ComFrameMsgModel { Data = frame, Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModuleSendDevNetStatus"].ToString() };
 
-            if (frame.Data[0] == (byte)DevNetStatus.EasyLink)
+            if (frame.Data[0] == (byte)DevNetStatus.EZ)
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_EZ");
-                DataModel.CurrentNetworkStatus = DevNetStatus.EasyLink;
+                DataModel.CurrentNetworkStatus = DevNetStatus.EZ;
             }
             else if (frame.Data[0] == (byte)DevNetStatus.AP)
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_AP");
                 DataModel.CurrentNetworkStatus = DevNetStatus.AP;
             }
-            else if (frame.Data[0] == (byte)DevNetStatus.NotConnected)
+            else if (frame.Data[0] == (byte)DevNetStatus.NotConnectedRoute)
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_NotConnectedRoute");
-                DataModel.CurrentNetworkStatus = DevNetStatus.NotConnected;
+                DataModel.CurrentNetworkStatus = DevNetStatus.NotConnectedRoute;
             }
             else if (frame.Data[0] == (byte)DevNetStatus.ConnectedRoute)
             {
@@ -159,15 +159,15 @@ namespace Calrebex.Debugging.WiFi.BLL
                 msg.Details = GetStatusString(frame.Data[0], "Dict_LowPowerMode");
                 DataModel.CurrentNetworkStatus = DevNetStatus.LowPowerMode;
             }
-            else if (frame.Data[0] == (byte)DevNetStatus.Complex)
+            else if (frame.Data[0] == (byte)DevNetStatus.SmartconfigAndAPMode)
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_SmartconfigAndAPMode");
-                DataModel.CurrentNetworkStatus = DevNetStatus.Complex;
+                DataModel.CurrentNetworkStatus = DevNetStatus.SmartconfigAndAPMode;
             }
             else
             {
                 msg.Details = SingletonInfo.GetInstance().globalresdic["Dict_Unknown"].ToString();
-                DataModel.CurrentNetworkStatus = DevNetStatus.Unknown;
+                DataModel.CurrentNetworkStatus = DevNetStatus.None;
                 msg.MsgType = Common.Enum.MsgType.Error;
             }
 
@@ -180,33 +180,33 @@ namespace Calrebex.Debugging.WiFi.BLL
         int? GetEquipmentCapacity()
         {
             int capacityInt = -1;
-            if (DataModel.PictureUploadFunc.Key != FuncSupportType.NotSet)
+            if (DataModel.PictureUploadFunc.Key != FuncSupportType.None)
             {
                 capacityInt = (int)DataModel.PictureUploadFunc.Key;
             }
 
-            if (DataModel.UploadPictureMethod.Key != UploadPictureType.NotSet)
+            if (DataModel.UploadPictureMethod.Key != UploadPictureType.None)
             {
                 if (capacityInt == -1)
                     capacityInt = 0;
-                if (DataModel.UploadPictureMethod.Key == UploadPictureType.LongConnect)
+                if (DataModel.UploadPictureMethod.Key == UploadPictureType.SPI)
                     capacityInt |= 0b10;
             }
 
-            if (DataModel.OperatorLockFunc.Key != FuncSupportType.NotSet)
+            if (DataModel.OperatorLockFunc.Key != FuncSupportType.None)
             {
                 if (capacityInt == -1)
                     capacityInt = 0;
-                if (DataModel.OperatorLockFunc.Key == FuncSupportType.HasFunc)
+                if (DataModel.OperatorLockFunc.Key == FuncSupportType.Support)
                     capacityInt |= 0b100;
             }
 
-            if (DataModel.ResetNotificationFunc.Key != FuncSupportType.NotSet)
+            if (DataModel.ResetNotificationFunc.Key != FuncSupportType.None)
             {
                 if (capacityInt == -1)
                     capacityInt = 0;
 
-                if (DataModel.ResetNotificationFunc.Key == FuncSupportType.HasFunc)
+                if (DataModel.ResetNotificationFunc.Key == FuncSupportType.Support)
                     capacityInt |= 0b1000;
             }
 
@@ -280,7 +280,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             msg.MsgType = Common.Enum.MsgType.Error;
             if (frame.Data[0] == 0x01)
             {
-                msg.MsgType = Common.Enum.MsgType.Normal;
+                msg.MsgType = Common.Enum.MsgType.Default;
                 msg.Details = GetResultString(frame.Data[0], "Dict_Success");
                 msg.Details += string.Format(", Value: {0}", frame.Data[1]);
             }

@@ -38,7 +38,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         public LowPowerMCUViewModel()
         {
             DataModel.ProVer = "1.0.0";
-            DataModel.CurrentNetworkStatus = DevNetStatus.ONLINE;
+            DataModel.CurrentNetworkStatus = DevNetStatus.None;
             DataModel.ProUpgradedVer = "2.0.0";
 
             base.baseModel = DataModel;
@@ -75,7 +75,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         {
             if (isStart)
             {
-                DataModel.CurrentNetworkStatus = DevNetStatus.ONLINE;
+                DataModel.CurrentNetworkStatus = DevNetStatus.None;
                 dataBLL.Start();
             }
         }

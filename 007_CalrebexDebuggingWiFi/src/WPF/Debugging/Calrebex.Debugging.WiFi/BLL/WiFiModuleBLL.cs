@@ -42,7 +42,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             else
             {
                 comFrameMsgModel.Details = SingletonInfo.GetInstance().globalresdic["Cmd_PackSizeError"].ToString();
-                comFrameMsgModel.MsgType = MsgType.Warn;
+                comFrameMsgModel.MsgType = MsgType.Waring;
                 SendToShowControl(comFrameMsgModel);
                 return;
             }
@@ -80,7 +80,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             };
             if (frame.Version[0] == this.otaVer && frame.Data[0] != 0x00)
             {
-                comFrameMsgModel.MsgType = MsgType.Warn;
+                comFrameMsgModel.MsgType = MsgType.Waring;
                 comFrameMsgModel.Details = GetResultString(frame.Data[0], "Dict_Fail");
             }
             SendToShowControl(comFrameMsgModel);

@@ -39,7 +39,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 if (frame.Data.Length > 2)
                 {
                     //Calrebex2.0 Lock
-                    if (DataModel.PwdBaseService.Key == DoorLockPwdServiceEnum.Lock2_0)
+                    if (DataModel.PwdBaseService.Key == DoorLockPwdServiceEnum.Open)
                     {
                         msg.Details += string.Format(", PasswordLen: {0}", frame.Data[2]);
                         msg.Details += ", IsEnd: " + ((frame.Data[3] & 0x80) == 0x80 ? "False" : "True");
@@ -56,7 +56,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 int length = 1;
                 for (int i = 4; i < frame.Data.Length; i++)
                 {
-                    if (DataModel.PwdBaseService.Key == DoorLockPwdServiceEnum.Lock1_0)
+                    if (DataModel.PwdBaseService.Key == DoorLockPwdServiceEnum.Close)
                     {
                         length = frame.Data[i - 1]; //Calrebex1.0的密码长度
                     }
@@ -99,7 +99,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                     }
                     tempPwdList.Add(tempPwd);
 
-                    if (DataModel.PwdBaseService.Key == DoorLockPwdServiceEnum.Lock1_0)
+                    if (DataModel.PwdBaseService.Key == DoorLockPwdServiceEnum.Close)
                     {
                         i++;
                     }
@@ -266,7 +266,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             {
                 List<byte> buff = new List<byte>();
                 uploadPhotoWifiLock = (UploadPhotoWifiLockModel)this.DataModel.UploadPhotoWifiLock; // TimeType
-                buff.Add((byte)(uploadPhotoWifiLock.TimeType.Key == WiFiDoorLockDpTimeType.Customized ? 0 : 1));
+                buff.Add((byte)(uploadPhotoWifiLock.TimeType.Key == WiFiDoorLockDpTimeType.None ? 0 : 1));
                 buff.AddRange(new byte[5] { 0x00, 0x00, 0x00, 0x00, 0x00 }); // reserve
                 this.PortSever.SendData(99, buff.ToArray(), this.PortVer);
             }

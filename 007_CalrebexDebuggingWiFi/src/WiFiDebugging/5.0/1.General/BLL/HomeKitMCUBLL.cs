@@ -207,7 +207,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                     this.RecvNewFuncSet(frame);
                     break;
                 default:
-                    base.DefaultSend(frame, DebugHelperType.HK);
+                    base.DefaultSend(frame, DebugHelperType.WiFi);
                     break;
             }
         }
@@ -512,49 +512,49 @@ namespace Calrebex.Debugging.WiFi.BLL
             };
 
             ComFrameMsgModel sendMsgModel = msgModel;
-            if (frame.Data[0] == (byte)NetStatusCmd.WiFi)
+            if (frame.Data[0] == (byte)NetworkType.Calrebex)
             {
                 switch (frame.Data[1])
                 {
-                    case (byte)NetStatus.WiFiBind:
+                    case (byte)CalrebexNetStatus.ConfigNetwork:
                         sendMsgModel.Details = base.GetStatusString(frame.Data[1], "Dict_ConfigNetwork");
-                        DataModel.CurrentNetworkStatus = CurrNetStatus.WiFiConfigNetwork;
+                        DataModel.CurrentNetworkStatus = CurrNetStatus.ConfigNetwork;
                         break;
-                    case (byte)NetStatus.WiFiNotConnect:
+                    case (byte)CalrebexNetStatus.ModuleNotConnectedRoute:
                         sendMsgModel.Details = base.GetStatusString(frame.Data[1], "Dict_ModuleNotConnectedRoute");
-                        DataModel.CurrentNetworkStatus = CurrNetStatus.WiFiModuleDisconnectedRouter;
+                        DataModel.CurrentNetworkStatus = CurrNetStatus.ModuleNotConnectedRoute;
                         break;
-                    case (byte)NetStatus.WiFiNotConnectCloud:
+                    case (byte)CalrebexNetStatus.NotConnectedCloud:
                         sendMsgModel.Details = base.GetStatusString(frame.Data[1], "Dict_NotConnectedCloud");
-                        DataModel.CurrentNetworkStatus = CurrNetStatus.WiFiNotConnectedCloud;
+                        DataModel.CurrentNetworkStatus = CurrNetStatus.NotConnectedCloud;
                         break;
-                    case (byte)NetStatus.WiFiConnectCloud:
+                    case (byte)CalrebexNetStatus.HKConnectedCloud:
                         sendMsgModel.Details = base.GetStatusString(frame.Data[1], "Dict_HKConnectedCloud");
-                        DataModel.CurrentNetworkStatus = CurrNetStatus.WiFiHKConnectedCloud;
+                        DataModel.CurrentNetworkStatus = CurrNetStatus.HKConnectedCloud;
                         break;
                     default:
                         break;
                 }
             }
-            else if (frame.Data[0] == (byte)NetStatusCmd.HomeKit)
+            else if (frame.Data[0] == (byte)NetworkType.HomeKit)
             {
                 switch (frame.Data[1])
                 {
-                    case (byte)HomeKitWiFiStatus.NotBind:
+                    case (byte)HomeKitNetStatus.Bind:
                         sendMsgModel.Details = base.GetStatusString(frame.Data[1], "Dict_Bind");
-                        DataModel.HkCurrentNetworkStatus = CurrNetStatus.BStatus;
+                        DataModel.HkCurrentNetworkStatus = CurrNetStatus.Bind;
                         break;
-                    case (byte)HomeKitWiFiStatus.NotConnect:
+                    case (byte)HomeKitNetStatus.NotConnect:
                         sendMsgModel.Details = base.GetStatusString(frame.Data[1], "Dict_NotConnect");
-                        DataModel.HkCurrentNetworkStatus = CurrNetStatus.CStatus;
+                        DataModel.HkCurrentNetworkStatus = CurrNetStatus.NotConnect;
                         break;
-                    case (byte)HomeKitWiFiStatus.Connect:
+                    case (byte)HomeKitNetStatus.Connect:
                         sendMsgModel.Details = base.GetStatusString(frame.Data[1], "Dict_Connect");
-                        DataModel.HkCurrentNetworkStatus = CurrNetStatus.DStatus;
+                        DataModel.HkCurrentNetworkStatus = CurrNetStatus.Connect;
                         break;
-                    case (byte)HomeKitWiFiStatus.AccessoriesConfig:
+                    case (byte)HomeKitNetStatus.AccessoriesTips:
                         sendMsgModel.Details = base.GetStatusString(frame.Data[1], "Dict_AccessoriesTips");
-                        DataModel.HkCurrentNetworkStatus = CurrNetStatus.ConfigHKAccessories;
+                        DataModel.HkCurrentNetworkStatus = CurrNetStatus.AccessoriesTips;
                         break;
 
                     default:
@@ -564,8 +564,8 @@ namespace Calrebex.Debugging.WiFi.BLL
             else
             {
                 sendMsgModel.Details = base.GetStatusString(frame.Data[0], "Dict_Unknown");
-                DataModel.CurrentNetworkStatus = CurrNetStatus.XStatus;
-                DataModel.HkCurrentNetworkStatus = CurrNetStatus.XStatus;
+                DataModel.CurrentNetworkStatus = CurrNetStatus.None;
+                DataModel.HkCurrentNetworkStatus = CurrNetStatus.None;
                 sendMsgModel.MsgType = MsgType.Error;
             }
 
@@ -797,7 +797,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
             byte[] data = null;
             byte[] version = null;
-            if (DataModel.TransmissionProtocol.Key == ProtocolVersionType.V0src055)
+            if (DataModel.TransmissionProtocol.Key == ProtocolVersionType.ProtocolVer4)
             {
                 data = new byte[] { ((DataModel.TransmissionResult.Key == ResultType.Success) ? (byte)0x00 : (byte)0x01) };
                 version = new byte[] { (byte)0x04 };
@@ -1013,7 +1013,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             base.SendToShowControl(sendMsgModel);
 
             //MCU与模块配合处理模式
-            if (DataModel.ModWorkModel.Key == ModuleWorkModel.Normal)
+            if (DataModel.ModWorkModel.Key == ModuleWorkModel.MCUandModule)
             {
                 PortSever.SendData<byte[]>((int)FrameCmd.cModSenWorkMode, null, PortVer);
             }
@@ -1059,7 +1059,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
             ComFrameMsgModel sendMsgModel = msgModel;
 
-            if (DataModel.ModWorkModel.Key != ModuleWorkModel.Normal)
+            if (DataModel.ModWorkModel.Key != ModuleWorkModel.MCUandModule)
             {
                 sendMsgModel.Details = SingletonInfo.GetInstance().globalresdic["Cmd_NoSupportNotInMCUandModule"].ToString();
                 sendMsgModel.MsgType = MsgType.Error;
@@ -1067,49 +1067,49 @@ namespace Calrebex.Debugging.WiFi.BLL
             }
             else
             {
-                if (frame.Data[0] == (byte)NetStatusCmd.WiFi)
+                if (frame.Data[0] == (byte)NetworkType.Calrebex)
                 {
                     switch (frame.Data[1])
                     {
-                        case (byte)NetStatus.WiFiBind:
+                        case (byte)CalrebexNetStatus.ConfigNetwork:
                             sendMsgModel.Details = base.GetStatusString(frame.Data[1], "Dict_ConfigNetwork");
-                            DataModel.CurrentNetworkStatus = CurrNetStatus.WiFiConfigNetwork;
+                            DataModel.CurrentNetworkStatus = CurrNetStatus.ConfigNetwork;
                             break;
-                        case (byte)NetStatus.WiFiNotConnect:
+                        case (byte)CalrebexNetStatus.ModuleNotConnectedRoute:
                             sendMsgModel.Details = base.GetStatusString(frame.Data[1], "Dict_ModuleNotConnectedRoute");
-                            DataModel.CurrentNetworkStatus = CurrNetStatus.WiFiModuleDisconnectedRouter;
+                            DataModel.CurrentNetworkStatus = CurrNetStatus.ModuleNotConnectedRoute;
                             break;
-                        case (byte)NetStatus.WiFiNotConnectCloud:
+                        case (byte)CalrebexNetStatus.NotConnectedCloud:
                             sendMsgModel.Details = base.GetStatusString(frame.Data[1], "Dict_NotConnectedCloud");
-                            DataModel.CurrentNetworkStatus = CurrNetStatus.WiFiNotConnectedCloud;
+                            DataModel.CurrentNetworkStatus = CurrNetStatus.NotConnectedCloud;
                             break;
-                        case (byte)NetStatus.WiFiConnectCloud:
+                        case (byte)CalrebexNetStatus.HKConnectedCloud:
                             sendMsgModel.Details = base.GetStatusString(frame.Data[1], "Dict_HKConnectedCloud");
-                            DataModel.CurrentNetworkStatus = CurrNetStatus.WiFiHKConnectedCloud;
+                            DataModel.CurrentNetworkStatus = CurrNetStatus.HKConnectedCloud;
                             break;
                         default:
                             break;
                     }
                 }
-                else if (frame.Data[0] == (byte)NetStatusCmd.HomeKit)
+                else if (frame.Data[0] == (byte)NetworkType.HomeKit)
                 {
                     switch (frame.Data[1])
                     {
-                        case (byte)HomeKitWiFiStatus.NotBind:
+                        case (byte)HomeKitNetStatus.Bind:
                             sendMsgModel.Details = base.GetStatusString(frame.Data[1], "Dict_Bind");
-                            DataModel.HkCurrentNetworkStatus = CurrNetStatus.BStatus;
+                            DataModel.HkCurrentNetworkStatus = CurrNetStatus.Bind;
                             break;
-                        case (byte)HomeKitWiFiStatus.NotConnect:
+                        case (byte)HomeKitNetStatus.NotConnect:
                             sendMsgModel.Details = base.GetStatusString(frame.Data[1], "Dict_NotConnect");
-                            DataModel.HkCurrentNetworkStatus = CurrNetStatus.CStatus;
+                            DataModel.HkCurrentNetworkStatus = CurrNetStatus.NotConnect;
                             break;
-                        case (byte)HomeKitWiFiStatus.Connect:
+                        case (byte)HomeKitNetStatus.Connect:
                             sendMsgModel.Details = base.GetStatusString(frame.Data[1], "Dict_Connect");
-                            DataModel.HkCurrentNetworkStatus = CurrNetStatus.DStatus;
+                            DataModel.HkCurrentNetworkStatus = CurrNetStatus.Connect;
                             break;
-                        case (byte)HomeKitWiFiStatus.AccessoriesConfig:
+                        case (byte)HomeKitNetStatus.AccessoriesTips:
                             sendMsgModel.Details = base.GetStatusString(frame.Data[1], "Dict_AccessoriesTips");
-                            DataModel.HkCurrentNetworkStatus = CurrNetStatus.ConfigHKAccessories;
+                            DataModel.HkCurrentNetworkStatus = CurrNetStatus.AccessoriesTips;
                             break;
 
                         default:
@@ -1119,8 +1119,8 @@ namespace Calrebex.Debugging.WiFi.BLL
                 else
                 {
                     sendMsgModel.Details = base.GetStatusString(frame.Data[0], "Dict_Unknown");
-                    DataModel.CurrentNetworkStatus = CurrNetStatus.XStatus;
-                    DataModel.HkCurrentNetworkStatus = CurrNetStatus.XStatus;
+                    DataModel.CurrentNetworkStatus = CurrNetStatus.None;
+                    DataModel.HkCurrentNetworkStatus = CurrNetStatus.None;
                     sendMsgModel.MsgType = MsgType.Error;
                 }
                 base.SendToShowControl(sendMsgModel);
@@ -1266,8 +1266,8 @@ namespace Calrebex.Debugging.WiFi.BLL
         public void ResetModule()
         {
             PortSever.SendData<byte[]>((int)FrameCmd.cModuleResetRsp, null, PortVer);
-            DataModel.CurrentNetworkStatus = CurrNetStatus.XStatus;
-            DataModel.HkCurrentNetworkStatus = CurrNetStatus.XStatus;
+            DataModel.CurrentNetworkStatus = CurrNetStatus.None;
+            DataModel.HkCurrentNetworkStatus = CurrNetStatus.None;
         }
 
         /// <summary>
@@ -1331,7 +1331,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// </summary>
         public void FuncTest()
         {
-            if (DataModel.FuncTestType.Key == FuncTestType.Q_FuncTest)
+            if (DataModel.FuncTestType.Key == FuncTestType.ScanSpecifiedRoutes)
             {
                 PortSever.SendData<byte[]>((int)FrameCmd.cModSendWiFiFuncTest, null, PortVer);
             }
@@ -1387,14 +1387,14 @@ namespace Calrebex.Debugging.WiFi.BLL
             else
             {
                 List<byte> data = new List<byte>();
-                data.Add((byte)ModuleInfoCmdType.Read);
+                data.Add((byte)ServerCmdType.SetGetWifiModuleData);
 
                 DataModel.ModuleFuncList.ToList().ForEach((p) =>
                  {
                      if (p.IsChecked)
                      {
-                         if (p.Key == HomeKitModuleFunctionsEnum.All)
-                             data.Insert(1, (byte)HomeKitModuleFunctionsEnum.All);
+                         if (p.Key == HomeKitModuleFunctionsEnum.GetAllInfo)
+                             data.Insert(1, (byte)HomeKitModuleFunctionsEnum.GetAllInfo);
                          else
                              data.Add((byte)p.Key);
                      }

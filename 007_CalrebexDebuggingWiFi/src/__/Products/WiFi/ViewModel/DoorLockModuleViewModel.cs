@@ -112,14 +112,14 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         #region 语言切换
         private void InitPwdBaseService()
         {
-            NewResultType id = DataModel.PwdBaseService?.Key ?? NewResultType.Unknown;
+            NewResultType id = DataModel.PwdBaseService?.Key ?? NewResultType.Success;
             DataModel.PwdBaseServiceList = base.GetEnumShowList<NewResultType>();
             DataModel.PwdBaseService = DataModel.PwdBaseServiceList.FirstOrDefault(p => p.Key == id) ?? DataModel.PwdBaseServiceList[0];
         }
 
         private void InitResetStatus()
         {
-            ResetStatusType id = DataModel.ResetStatusType?.Key ?? ResetStatusType.Unknown;
+            ResetStatusType id = DataModel.ResetStatusType?.Key ?? ResetStatusType.LocalReset;
             DataModel.ResetStatusTypeList = base.GetEnumShowList<ResetStatusType>();
             DataModel.ResetStatusType = DataModel.ResetStatusTypeList.FirstOrDefault(p => p.Key == id) ?? DataModel.ResetStatusTypeList[0];
         }
@@ -142,9 +142,9 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitDevNetStatus()
         {
-            DevNetStatus id = DataModel.DevNetStatus?.Key ?? DevNetStatus.Unknown;
+            DevNetStatus id = DataModel.DevNetStatus?.Key ?? DevNetStatus.None;
 
-            DataModel.DevNetStatusList = base.GetUnspecifiedEnumShowList<DevNetStatus>(new String[] { DevNetStatus.Commissioning.ToString() });
+            DataModel.DevNetStatusList = base.GetUnspecifiedEnumShowList<DevNetStatus>(new String[] { DevNetStatus.None.ToString() });
             DataModel.DevNetStatus = DataModel.DevNetStatusList.FirstOrDefault(p => p.Key == id) ?? DataModel.DevNetStatusList[0];
         }
 
@@ -166,7 +166,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitFuncTestErrorData()
         {
-            FuncTestErrType id = DataModel.FuncError?.Key ?? FuncTestErrType.Unknown;
+            FuncTestErrType id = DataModel.FuncError?.Key ?? FuncTestErrType.NoSsid;
 
             DataModel.FuncErrorList = base.GetEnumShowList<FuncTestErrType>();
             DataModel.FuncError = DataModel.FuncErrorList.FirstOrDefault(p => p.Key == id) ?? DataModel.FuncErrorList[0];
@@ -177,7 +177,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitModuleUpgradeReq()
         {
-            MCUUpgradeResultType id = DataModel.ModuleUpgradeReq?.Key ?? MCUUpgradeResultType.Refuse;
+            MCUUpgradeResultType id = DataModel.ModuleUpgradeReq?.Key ?? MCUUpgradeResultType.NoPowerOffWhenStartCheck;
 
             DataModel.ModuleUpgradeReqList = base.GetEnumShowList<MCUUpgradeResultType>();
             DataModel.ModuleUpgradeReq = DataModel.ModuleUpgradeReqList.FirstOrDefault(p => p.Key == id) ?? DataModel.ModuleUpgradeReqList[0];
@@ -188,7 +188,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitMcuUpgradeReq()
         {
-            MCUUpgradeResultType id = DataModel.McuUpgradeReq?.Key ?? MCUUpgradeResultType.Refuse;
+            MCUUpgradeResultType id = DataModel.McuUpgradeReq?.Key ?? MCUUpgradeResultType.NoPowerOffWhenStartCheck;
 
             DataModel.McuUpgradeReqList = base.GetEnumShowList<MCUUpgradeResultType>();
             DataModel.McuUpgradeReq = DataModel.McuUpgradeReqList.FirstOrDefault(p => p.Key == id) ?? DataModel.McuUpgradeReqList[0];
@@ -212,7 +212,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitRssiQueryErrorData()
         {
-            QueryRssiFailType id = DataModel.RssiQueryError?.Key ?? QueryRssiFailType.Unknown;
+            QueryRssiFailType id = DataModel.RssiQueryError?.Key ?? QueryRssiFailType.DevNoConnectedRoute;
 
             DataModel.RssiQueryErrorList = base.GetEnumShowList<QueryRssiFailType>();
             DataModel.RssiQueryError = DataModel.RssiQueryErrorList.FirstOrDefault(p => p.Key == id) ?? DataModel.RssiQueryErrorList[0];
@@ -223,7 +223,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitDynamicPwdCheck()
         {
-            DynamicPasswordCheckResult id = DataModel.DynamicPwdCheck?.Key ?? DynamicPasswordCheckResult.CodeError;
+            DynamicPasswordCheckResult id = DataModel.DynamicPwdCheck?.Key ?? DynamicPasswordCheckResult.PasswordVerificationFailed;
 
             DataModel.DynamicPwdCheckList = base.GetEnumShowList<DynamicPasswordCheckResult>();
             DataModel.DynamicPwdCheck = DataModel.DynamicPwdCheckList.FirstOrDefault(p => p.Key == id) ?? DataModel.DynamicPwdCheckList[0];
@@ -267,7 +267,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitOffLineDynamicPwdType()
         {
-            DynamicPasswordType id = DataModel.OffLineDynamicPwdType?.Key ?? DynamicPasswordType.None;
+            DynamicPasswordType id = DataModel.OffLineDynamicPwdType?.Key ?? DynamicPasswordType.LimitedPassword;
 
             DataModel.OffLineDynamicPwdTypeList = base.GetEnumShowList<DynamicPasswordType>();
             DataModel.OffLineDynamicPwdType = DataModel.OffLineDynamicPwdTypeList.FirstOrDefault(p => p.Key == id) ?? DataModel.OffLineDynamicPwdTypeList[0];
@@ -278,12 +278,12 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitPicUploadStatus()
         {
-            PicUploadStatusType id = DataModel.UploadStatusType?.Key ?? PicUploadStatusType.PicFileInit;
+            PicUploadStatusType id = DataModel.UploadStatusType?.Key ?? PicUploadStatusType.NoPhoto;
 
             DataModel.UploadStatusTypeList = base.GetEnumShowList<PicUploadStatusType>();
             DataModel.UploadStatusType = DataModel.UploadStatusTypeList.FirstOrDefault(p => p.Key == id) ?? DataModel.UploadStatusTypeList[0];
 
-            EventInfoType id1 = DataModel.EventInfo?.Key ?? EventInfoType.None;
+            EventInfoType id1 = DataModel.EventInfo?.Key ?? EventInfoType.AntiPryingAlarm;
 
             DataModel.EventInfoList = base.GetEnumShowList<EventInfoType>();
             DataModel.EventInfo = DataModel.EventInfoList.FirstOrDefault(p => p.Key == id1) ?? DataModel.EventInfoList[0];
@@ -294,7 +294,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitOperatorReport()
         {
-            OperatorReportResult id = DataModel.OperatorReportResuls?.Key ?? OperatorReportResult.Fail;
+            OperatorReportResult id = DataModel.OperatorReportResuls?.Key ?? OperatorReportResult.FailReport;
 
             DataModel.OperatorReportResulsList = base.GetEnumShowList<OperatorReportResult>();
             DataModel.OperatorReportResuls = DataModel.OperatorReportResulsList.FirstOrDefault(p => p.Key == id) ?? DataModel.OperatorReportResulsList[0];
@@ -305,7 +305,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitHeartbeatReport()
         {
-            HearbeatReportResult id = DataModel.HeartbeatReportResuls?.Key ?? HearbeatReportResult.Fail;
+            HearbeatReportResult id = DataModel.HeartbeatReportResuls?.Key ?? HearbeatReportResult.FailReport;
 
             DataModel.HeartbeatReportResulsList = base.GetEnumShowList<HearbeatReportResult>();
             DataModel.HeartbeatReportResuls = DataModel.HeartbeatReportResulsList.FirstOrDefault(p => p.Key == id) ?? DataModel.HeartbeatReportResulsList[0];
@@ -316,7 +316,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitFirmwareType()
         {
-            AccessFirmwareType id = DataModel.FirmwareType?.Key ?? AccessFirmwareType.None;
+            AccessFirmwareType id = DataModel.FirmwareType?.Key ?? AccessFirmwareType.WiFiFirmware;
 
             DataModel.FirmwareTypeList = base.GetEnumShowList<AccessFirmwareType>();
             DataModel.FirmwareType = DataModel.FirmwareTypeList.FirstOrDefault(p => p.Key == id) ?? DataModel.FirmwareTypeList[0];
@@ -324,7 +324,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
 
         private void InitUpgradeStatus()
         {
-            AccessUpgradeStatus id = DataModel.UpgradeStatus?.Key ?? AccessUpgradeStatus.None;
+            AccessUpgradeStatus id = DataModel.UpgradeStatus?.Key ?? AccessUpgradeStatus.StartTestFirmUpgrade;
 
             DataModel.UpgradeStatusList = base.GetEnumShowList<AccessUpgradeStatus>();
             DataModel.UpgradeStatus = DataModel.UpgradeStatusList.FirstOrDefault(p => p.Key == id) ?? DataModel.UpgradeStatusList[0];
@@ -407,7 +407,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
                     model.IsDisposableList = GetEnumShowList<BoolType>();
                     model.IsDisposable = model.IsDisposableList.FirstOrDefault(p => p.Key == BoolType.Yes);
                     model.ValidStatusList = GetEnumShowList<ValidType>();
-                    model.ValidStatus = model.ValidStatusList.FirstOrDefault(p => p.Key == ValidType.InValid);
+                    model.ValidStatus = model.ValidStatusList.FirstOrDefault(p => p.Key == ValidType.Invalid);
                     DataModel.TempPwdList.Add(model);
                 }
             }
@@ -419,7 +419,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
                     item.IsDisposableList = GetEnumShowList<BoolType>();
                     item.IsDisposable = item.IsDisposableList.FirstOrDefault(p => p.Key == id) ?? item.IsDisposableList[0];
 
-                    ValidType ststus = item.ValidStatus?.Key ?? ValidType.InValid;
+                    ValidType ststus = item.ValidStatus?.Key ?? ValidType.Invalid;
                     item.ValidStatusList = GetEnumShowList<ValidType>();
                     item.ValidStatus = item.ValidStatusList.FirstOrDefault(p => p.Key == ststus) ?? item.ValidStatusList[0];
                 }
@@ -434,7 +434,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
                     model.IsDisposableList = GetEnumShowList<BoolType>();
                     model.IsDisposable = model.IsDisposableList.FirstOrDefault(p => p.Key == BoolType.Yes);
                     model.ValidStatusList = GetEnumShowList<ValidType>();
-                    model.ValidStatus = model.ValidStatusList.FirstOrDefault(p => p.Key == ValidType.InValid);
+                    model.ValidStatus = model.ValidStatusList.FirstOrDefault(p => p.Key == ValidType.Invalid);
                     DataModel.TempPwdScheduleList.Add(model);
                 }
             }
@@ -446,7 +446,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
                     item.IsDisposableList = GetEnumShowList<BoolType>();
                     item.IsDisposable = item.IsDisposableList.FirstOrDefault(p => p.Key == id) ?? item.IsDisposableList[0];
 
-                    ValidType ststus = item.ValidStatus?.Key ?? ValidType.InValid;
+                    ValidType ststus = item.ValidStatus?.Key ?? ValidType.Invalid;
                     item.ValidStatusList = GetEnumShowList<ValidType>();
                     item.ValidStatus = item.ValidStatusList.FirstOrDefault(p => p.Key == ststus) ?? item.ValidStatusList[0];
                 }

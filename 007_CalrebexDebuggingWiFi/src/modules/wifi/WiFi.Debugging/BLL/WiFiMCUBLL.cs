@@ -44,22 +44,22 @@ namespace Calrebex.Debugging.WiFi.BLL
                 SendToShowControl(msg1);
                 return;
             }
-            if (frame.Data[0] == (byte)DevNetStatus.SmartConnetStatus)
+            if (frame.Data[0] == (byte)DevNetStatus.EZ)
             {
                 msg1.Details = GetStatusString(frame.Data[0], "Dict_EZ");
                 DataModel.CurrentNetworkStatus = (DevNetStatus)frame.Data[0];
             }
-            else if (frame.Data[0] == (byte)DevNetStatus.APStatus)
+            else if (frame.Data[0] == (byte)DevNetStatus.AP)
             {
                 msg1.Details = GetStatusString(frame.Data[0], "Dict_AP");
                 DataModel.CurrentNetworkStatus = (DevNetStatus)frame.Data[0];
             }
-            else if (frame.Data[0] == (byte)DevNetStatus.NotConnectedRouter)
+            else if (frame.Data[0] == (byte)DevNetStatus.NotConnectedRoute)
             {
                 msg1.Details = GetStatusString(frame.Data[0], "Dict_NotConnectedRoute");
                 DataModel.CurrentNetworkStatus = (DevNetStatus)frame.Data[0];
             }
-            else if (frame.Data[0] == (byte)DevNetStatus.ConnectedRouter)
+            else if (frame.Data[0] == (byte)DevNetStatus.ConnectedRoute)
             {
                 msg1.Details = GetStatusString(frame.Data[0], "Dict_ConnectedRoute");
                 DataModel.CurrentNetworkStatus = (DevNetStatus)frame.Data[0];
@@ -74,7 +74,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 msg1.Details = GetStatusString(frame.Data[0], "Dict_LowPowerMode");
                 DataModel.CurrentNetworkStatus = (DevNetStatus)frame.Data[0];
             }
-            else if (frame.Data[0] == (byte)DevNetStatus.EZAndAPMode)
+            else if (frame.Data[0] == (byte)DevNetStatus.SmartconfigAndAPMode)
             {
                 msg1.Details = GetStatusString(frame.Data[0], "Dict_SmartconfigAndAPMode");
                 DataModel.CurrentNetworkStatus = (DevNetStatus)frame.Data[0];
@@ -82,7 +82,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             else
             {
                 msg1.Details = GetStatusString(frame.Data[0], "Dict_Unknown");
-                DataModel.CurrentNetworkStatus = DevNetStatus.Unknown;
+                DataModel.CurrentNetworkStatus = DevNetStatus.None;
 
                 msg1.MsgType = MsgType.Error;
             }
@@ -323,7 +323,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             //生成回应
             byte[] serverData = null;
             byte[] verData;
-            if (DataModel.TransmissionProtocol.Key == ProtocolVersionType.P_VersionFour)
+            if (DataModel.TransmissionProtocol.Key == ProtocolVersionType.ProtocolVer4)
             {
                 serverData = new byte[1] { DataModel.TransmissionResult.Key == ResultType.Success ? (byte)0 : (byte)1 };
                 verData = new byte[1] { 0x04 };

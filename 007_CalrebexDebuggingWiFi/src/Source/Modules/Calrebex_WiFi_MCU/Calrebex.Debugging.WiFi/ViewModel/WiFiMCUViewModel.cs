@@ -33,7 +33,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         public WiFiMCUViewModel()
         {
             DataModel.ProVer = "1.0.0";
-            DataModel.CurrentNetworkStatus = DevNetStatus.WaitLogIn;
+            DataModel.CurrentNetworkStatus = DevNetStatus.None;
             DataModel.ProUpgradedVer = "2.0.0";
             baseModel = DataModel;
             baseBLL = dataBLL;
@@ -121,7 +121,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             if (isStart)
             {
                 //重置当前配网状态为等待登录
-                DataModel.CurrentNetworkStatus = DevNetStatus.WaitLogIn;
+                DataModel.CurrentNetworkStatus = DevNetStatus.None;
                 dataBLL.Start();
             }
             else
@@ -530,15 +530,15 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         private void InitNewFileTranserData()
         {
             //下载开始类型
-            var startNotifyType = DataModel.DownloadStartType?.Key ?? FileDownloadType.StartDown;
+            var startNotifyType = DataModel.DownloadStartType?.Key ?? FileDownloadType.Agree;
             DataModel.DownloadStartTypeList = GetEnumShowList<FileDownloadType>();
             DataModel.DownloadStartType = DataModel.DownloadStartTypeList.FirstOrDefault(p => p.Key == startNotifyType) ?? DataModel.DownloadStartTypeList[0];
             //下载传输单包大小
-            var downloadPackSizeType = DataModel.DownloadPackSize?.Key ?? FileTransferSize.Size256;
+            var downloadPackSizeType = DataModel.DownloadPackSize?.Key ?? FileTransferSize.Size0;
             DataModel.DownloadPackSizeList = GetEnumShowList<FileTransferSize>();
             DataModel.DownloadPackSize = DataModel.DownloadPackSizeList.FirstOrDefault(p => p.Key == downloadPackSizeType) ?? DataModel.DownloadPackSizeList[0];
             //下载失败原因
-            var downloadFailReasonType = DataModel.DownloadFailReason?.Key ?? RefuseDownloadReason.restore;
+            var downloadFailReasonType = DataModel.DownloadFailReason?.Key ?? RefuseDownloadReason.DeviceShutdown;
             DataModel.DownloadFailReasonList = GetEnumShowList<RefuseDownloadReason>();
             DataModel.DownloadFailReason = DataModel.DownloadFailReasonList.FirstOrDefault(p => p.Key == downloadFailReasonType) ?? DataModel.DownloadFailReasonList[0];
             //下载结果（升级通知回复）
@@ -550,35 +550,35 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             DataModel.DownloadTranResultList = GetEnumShowList<FileResultType>();
             DataModel.DownloadTranResult = DataModel.DownloadTranResultList.FirstOrDefault(p => p.Key == downloadTranResultType) ?? DataModel.DownloadTranResultList[0];
             //文件传输中断后升级-应答选项
-            var tranUpdateType = DataModel.TranUpdateType?.Key ?? FileInterruptUpdateType.DeviceRecvAlreadyFinished;
+            var tranUpdateType = DataModel.TranUpdateType?.Key ?? FileInterruptUpdateType.GetCurrentStatus;
             DataModel.TranUpdateTypeList = GetEnumShowList<FileInterruptUpdateType>();
             DataModel.TranUpdateType = DataModel.TranUpdateTypeList.FirstOrDefault(p => p.Key == tranUpdateType) ?? DataModel.TranUpdateTypeList[0];
             //文件传输中断后升级-原因
-            var tranUpdateReasonType = DataModel.TranUpdateReason?.Key ?? RefuseDownloadReason.restore;
+            var tranUpdateReasonType = DataModel.TranUpdateReason?.Key ?? RefuseDownloadReason.DeviceShutdown;
             DataModel.TranUpdateReasonList = GetEnumShowList<RefuseDownloadReason>();
             DataModel.TranUpdateReason = DataModel.TranUpdateReasonList.FirstOrDefault(p => p.Key == tranUpdateReasonType) ?? DataModel.TranUpdateReasonList[0];
             //文件主动上报-通知选项
-            var uploadNotifyTypeType = DataModel.UploadNotifyType?.Key ?? FileUploadNotifyType.Unknow;
+            var uploadNotifyTypeType = DataModel.UploadNotifyType?.Key ?? FileUploadNotifyType.Interrupt;
             DataModel.UploadNotifyTypeList = GetEnumShowList<FileUploadNotifyType>();
             DataModel.UploadNotifyType = DataModel.UploadNotifyTypeList.FirstOrDefault(p => p.Key == uploadNotifyTypeType) ?? DataModel.UploadNotifyTypeList[0];
             //文件主动上报-中断原因
-            var uploadInterReasonType = DataModel.UploadInterReason?.Key ?? RefuseDownloadReason.restore;
+            var uploadInterReasonType = DataModel.UploadInterReason?.Key ?? RefuseDownloadReason.DeviceShutdown;
             DataModel.UploadInterReasonList = GetEnumShowList<RefuseDownloadReason>();
             DataModel.UploadInterReason = DataModel.UploadInterReasonList.FirstOrDefault(p => p.Key == uploadInterReasonType) ?? DataModel.UploadInterReasonList[0];
             //文件主动上报-状态信息
-            var uploadInterInfo = DataModel.UploadTranStatus?.Key ?? TransferStatusType.Recv_device_start_transfer;
+            var uploadInterInfo = DataModel.UploadTranStatus?.Key ?? TransferStatusType.StartUpFile;
             DataModel.UploadTranStatusList = GetEnumShowList<TransferStatusType>();
             DataModel.UploadTranStatus = DataModel.UploadTranStatusList.FirstOrDefault(p => p.Key == uploadInterInfo) ?? DataModel.UploadTranStatusList[0];
             //文件主动上报-执行结果
-            var excuteResultType = DataModel.ExcuteResultType?.Key ?? FileExcuteType.Success;
+            var excuteResultType = DataModel.ExcuteResultType?.Key ?? FileExcuteType.ExcuteFinish;
             DataModel.ExcuteResultTypeList = GetEnumShowList<FileExcuteType>();
             DataModel.ExcuteResultType = DataModel.ExcuteResultTypeList.FirstOrDefault(p => p.Key == excuteResultType) ?? DataModel.ExcuteResultTypeList[0];
             //文件主动上报-失败原因
-            var excuteResFailReasonType = DataModel.ExcuteResFailReason?.Key ?? RefuseDownloadReason.restore;
+            var excuteResFailReasonType = DataModel.ExcuteResFailReason?.Key ?? RefuseDownloadReason.DeviceShutdown;
             DataModel.ExcuteResFailReasonList = GetEnumShowList<RefuseDownloadReason>();
             DataModel.ExcuteResFailReason = DataModel.ExcuteResFailReasonList.FirstOrDefault(p => p.Key == excuteResFailReasonType) ?? DataModel.ExcuteResFailReasonList[0];
             //文件主动上报-上报传输单包大小
-            var uploadPacketType = DataModel.UploadPackSize?.Key ?? FileTransferSize.Size256;
+            var uploadPacketType = DataModel.UploadPackSize?.Key ?? FileTransferSize.Size0;
             DataModel.UploadPackSizeList = GetEnumShowList<FileTransferSize>();
             DataModel.UploadPackSize = DataModel.UploadPackSizeList.FirstOrDefault(p => p.Key == uploadPacketType) ?? DataModel.UploadPackSizeList[0];
         }
@@ -603,7 +603,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         public void InitSetCountryCode()
         {
-            var setCountryCodeType = DataModel.SetCountryCode?.Key ?? WiFiCountryCodeType.Chinese;
+            var setCountryCodeType = DataModel.SetCountryCode?.Key ?? WiFiCountryCodeType.CN;
             DataModel.SetCountryCodeList = GetEnumShowList<WiFiCountryCodeType>();
             DataModel.SetCountryCode = DataModel.SetCountryCodeList.FirstOrDefault(p => p.Key == setCountryCodeType) ?? DataModel.SetCountryCodeList[0];
         }
@@ -612,7 +612,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         public void InitPlayControl()
         {
-            var playControlType = DataModel.PlayControl?.Key ?? WiFiPlayControlType.OffHook;
+            var playControlType = DataModel.PlayControl?.Key ?? WiFiPlayControlType.Next;
             DataModel.PlayControlList = GetEnumShowList<WiFiPlayControlType>();
             DataModel.PlayControl = DataModel.PlayControlList.FirstOrDefault(p => p.Key == playControlType) ?? DataModel.PlayControlList[0];
         }
@@ -621,7 +621,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitNetConnectType()
         {
-            var netConfigType = DataModel.NetConnectType?.Key ?? NetConnectType.Infrared;
+            var netConfigType = DataModel.NetConnectType?.Key ?? NetConnectType.Default;
             DataModel.NetConnectTypeList = GetEnumShowList<NetConnectType>();
             DataModel.NetConnectType = DataModel.NetConnectTypeList.FirstOrDefault(p => p.Key == netConfigType) ?? DataModel.NetConnectTypeList[0];
         }
@@ -630,7 +630,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitReportType()
         {
-            var reportType = DataModel.ReportType?.Key ?? ReportModel.OneTime;
+            var reportType = DataModel.ReportType?.Key ?? ReportModel.SyncModel;
             DataModel.ReportTypeList = GetEnumShowList<ReportModel>();
             DataModel.ReportType = DataModel.ReportTypeList.FirstOrDefault(p => p.Key == reportType) ?? DataModel.ReportTypeList[0];
         }
@@ -639,7 +639,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitSwitchingTimeExist()
         {
-            var switchTimeType = DataModel.SwitchingTimeExist?.Key ?? ExistType.Existent;
+            var switchTimeType = DataModel.SwitchingTimeExist?.Key ?? ExistType.Customize;
             DataModel.SwitchingTimeExistList = GetEnumShowList<ExistType>();
             DataModel.SwitchingTimeExist = DataModel.SwitchingTimeExistList.FirstOrDefault(p => p.Key == switchTimeType) ?? DataModel.SwitchingTimeExistList[0];
         }
@@ -648,7 +648,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitDistributionNetworkMode()
         {
-            var netConfigType = DataModel.DistributionNetworkMode?.Key ?? DistributionNetworkMode.EzAndAp;
+            var netConfigType = DataModel.DistributionNetworkMode?.Key ?? DistributionNetworkMode.SmartconfigAndAP;
             DataModel.DistributionNetworkModeList = GetEnumShowList<DistributionNetworkMode>();
             DataModel.DistributionNetworkMode = DataModel.DistributionNetworkModeList.FirstOrDefault(p => p.Key == netConfigType) ?? DataModel.DistributionNetworkModeList[0];
         }
@@ -657,7 +657,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitLowPowerEnableType()
         {
-            var enableType = DataModel.LowPowerType?.Key ?? LowPowerEnableType.WakeupAndSocketBusy;
+            var enableType = DataModel.LowPowerType?.Key ?? LowPowerEnableType.Null;
             DataModel.LowPowerTypeList = GetEnumShowList<LowPowerEnableType>();
             DataModel.LowPowerType = DataModel.LowPowerTypeList.FirstOrDefault(p => p.Key == enableType) ?? DataModel.LowPowerTypeList[0];
         }
@@ -680,7 +680,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitWorkMode()
         {
-            var modWorkModel = DataModel.ModWorkModel?.Key ?? ModuleWorkModel.Normal;
+            var modWorkModel = DataModel.ModWorkModel?.Key ?? ModuleWorkModel.MCUandModule;
             DataModel.ModWorkModelList = GetEnumShowList<ModuleWorkModel>();
             DataModel.ModWorkModel = DataModel.ModWorkModelList.FirstOrDefault(p => p.Key == modWorkModel) ?? DataModel.ModWorkModelList[0];
         }
@@ -690,7 +690,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitFuncTestType()
         {
-            var funcTestType = DataModel.FuncTestType?.Key ?? FuncTestType.ZigbeeMode;
+            var funcTestType = DataModel.FuncTestType?.Key ?? FuncTestType.ScanSpecifiedRoutes;
             DataModel.FuncTestTypeList = GetEnumShowList<FuncTestType>();
             DataModel.FuncTestType = DataModel.FuncTestTypeList.FirstOrDefault(p => p.Key == funcTestType) ?? DataModel.FuncTestTypeList[0];
         }
@@ -699,15 +699,15 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitRf()
         {
-            var rfStudyStatesType = DataModel.RfStudyStatesType?.Key ?? RfStudyStatesType.RfAckStudyBack;
+            var rfStudyStatesType = DataModel.RfStudyStatesType?.Key ?? RfStudyStatesType.StudySucess;
             DataModel.RfStudyStatesTypeList = GetEnumShowList<RfStudyStatesType>();
             DataModel.RfStudyStatesType = DataModel.RfStudyStatesTypeList.FirstOrDefault(p => p.Key == rfStudyStatesType) ?? DataModel.RfStudyStatesTypeList[0];
 
-            var rfAckType = DataModel.RfAckStates?.Key ?? RfAckStates.Succeed;
+            var rfAckType = DataModel.RfAckStates?.Key ?? RfAckStates.Success;
             DataModel.RfAckStatesList = GetEnumShowList<RfAckStates>();
             DataModel.RfAckStates = DataModel.RfAckStatesList.FirstOrDefault(p => p.Key == rfAckType) ?? DataModel.RfAckStatesList[0];
 
-            var rfControlType = DataModel.RfControllStates?.Key ?? RfControllStates.Succeed;
+            var rfControlType = DataModel.RfControllStates?.Key ?? RfControllStates.Into;
             DataModel.RfControllStatesList = GetEnumShowList<RfControllStates>();
             DataModel.RfControllStates = DataModel.RfControllStatesList.FirstOrDefault(p => p.Key == rfControlType) ?? DataModel.RfControllStatesList[0];
         }
@@ -743,8 +743,8 @@ namespace Calrebex.Debugging.WiFi.ViewModel
 
         private void InitTransmissionProtocol()
         {
-            var protocol1 = new ComboBoxInfoModel<ProtocolVersionType> { Key = ProtocolVersionType.v3, DisplayName = "0x03" };
-            var protocol2 = new ComboBoxInfoModel<ProtocolVersionType> { Key = ProtocolVersionType.v4, DisplayName = "0x04" };
+            var protocol1 = new ComboBoxInfoModel<ProtocolVersionType> { Key = ProtocolVersionType.ProtocolVer3, DisplayName = "0x03" };
+            var protocol2 = new ComboBoxInfoModel<ProtocolVersionType> { Key = ProtocolVersionType.ProtocolVer4, DisplayName = "0x04" };
             DataModel.TransmissionProtocolList = new ObservableCollection<ComboBoxInfoModel<ProtocolVersionType>>();
             DataModel.TransmissionProtocolList.Add(protocol1);
             DataModel.TransmissionProtocolList.Add(protocol2);
@@ -780,7 +780,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             }
             DataModel.MultiMapList.ToList().ForEach(p =>
             {
-                var reportType = p.ProcessingMode?.Key ?? ProcessingMode.CoverSameId;
+                var reportType = p.ProcessingMode?.Key ?? ProcessingMode.Accumulation;
                 p.ProcessingModeList = GetEnumShowList<ProcessingMode>();
                 p.ProcessingMode = p.ProcessingModeList.FirstOrDefault(t => t.Key == reportType) ?? p.ProcessingModeList[0];
             });
@@ -790,9 +790,9 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitServerTime()
         {
-            var serverTimeType = DataModel.ServerTime?.Key ?? WiFiDoorLockDpTimeType.DoorLockLocalTime;
-            DataModel.ServerTimeList = GetEnumShowList<WiFiDoorLockDpTimeType>(new string[]{ WiFiDoorLockDpTimeType.CustomTime.ToString(),
-                WiFiDoorLockDpTimeType.DoorLockLocalTime.ToString()});
+            var serverTimeType = DataModel.ServerTime?.Key ?? WiFiDoorLockDpTimeType.LocalTime;
+            DataModel.ServerTimeList = GetEnumShowList<WiFiDoorLockDpTimeType>(new string[]{ WiFiDoorLockDpTimeType.GreenTime.ToString(),
+                WiFiDoorLockDpTimeType.LocalTime.ToString()});
             DataModel.ServerTime = DataModel.ServerTimeList.FirstOrDefault(t => t.Key == serverTimeType) ?? DataModel.ServerTimeList[0];
         }
         /// <summary>
@@ -809,7 +809,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitMicMuteSettings()
         {
-            var type = DataModel.MicMuteSettings?.Key ?? MicMuteSettingsType.Closed;
+            var type = DataModel.MicMuteSettings?.Key ?? MicMuteSettingsType.MICMute;
             DataModel.MicMuteSettingsList = GetEnumShowList<MicMuteSettingsType>();
             DataModel.MicMuteSettings = DataModel.MicMuteSettingsList.FirstOrDefault(t => t.Key == type) ?? DataModel.MicMuteSettingsList[0];
         }
@@ -818,7 +818,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitAudioTest()
         {
-            var type = DataModel.AudioTest?.Key ?? AudioTestType.ListeningMusic;
+            var type = DataModel.AudioTest?.Key ?? AudioTestType.CloseAudioTest;
             DataModel.AudioTestList = GetEnumShowList<AudioTestType>();
             DataModel.AudioTest = DataModel.AudioTestList.FirstOrDefault(t => t.Key == type) ?? DataModel.AudioTestList[0];
         }
@@ -827,7 +827,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitPlayStatus()
         {
-            var status = DataModel.PlayStatus?.Key ?? PlayStatus.Stop;
+            var status = DataModel.PlayStatus?.Key ?? PlayStatus.Pause;
             DataModel.PlayStatusList = GetEnumShowList<PlayStatus>();
             DataModel.PlayStatus = DataModel.PlayStatusList.FirstOrDefault(t => t.Key == status) ?? DataModel.PlayStatusList[0];
         }
@@ -863,11 +863,11 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitNewFuncSetData()
         {
-            var mcuOtaMethod = DataModel.McuOTAMethod?.Key ?? WiFiNewFuncSeType.MemoryError;
+            var mcuOtaMethod = DataModel.McuOTAMethod?.Key ?? WiFiNewFuncSeType.HaveStorageCache;
             DataModel.McuOTAMethodList = GetEnumShowList<WiFiNewFuncSeType>();
             DataModel.McuOTAMethod = DataModel.McuOTAMethodList.FirstOrDefault(t => t.Key == mcuOtaMethod) ?? DataModel.McuOTAMethodList[0];
 
-            var setType = DataModel.NewFuncSet?.Key ?? FuncSetType.GetDpFlag;
+            var setType = DataModel.NewFuncSet?.Key ?? FuncSetType.BleStatusClose;
             DataModel.NewFuncSetList = GetEnumShowList<FuncSetType>();
             DataModel.NewFuncSet = DataModel.NewFuncSetList.FirstOrDefault(t => t.Key == setType) ?? DataModel.NewFuncSetList[0];
         }
@@ -877,7 +877,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// <param name="type"></param>
         private void ChangeLanguage(LanguageType type)
         {
-            if (type == LanguageType.En)
+            if (type == LanguageType.English)
                 DataModel.IntervalWidth = 20;
             else
                 DataModel.IntervalWidth = 100;
@@ -913,11 +913,11 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// 初始化射频控制方式
         /// </summary>
         private void InitRfcontrol() {
-            var modWorkModel = DataModel.RfControl?.Key ?? McuRfControl.frequency;
+            var modWorkModel = DataModel.RfControl?.Key ?? McuRfControl.ControlClose;
             DataModel.RfControlList = GetEnumShowList<McuRfControl>();
             DataModel.RfControl = DataModel.RfControlList.FirstOrDefault(p => p.Key == modWorkModel) ?? DataModel.RfControlList[0];
 
-            var bleRemoteCtrl = DataModel.BleRemoteCtrl?.Key ?? McuRfControl.frequency;
+            var bleRemoteCtrl = DataModel.BleRemoteCtrl?.Key ?? McuRfControl.ControlClose;
             DataModel.BleRemoteCtrlList = GetEnumShowList<McuRfControl>();
             DataModel.BleRemoteCtrl = DataModel.BleRemoteCtrlList.FirstOrDefault(p => p.Key == bleRemoteCtrl) ?? DataModel.BleRemoteCtrlList[0];
         }
@@ -1035,7 +1035,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             isReporting = true;
             var interval = GetInterval();
             var timing = GetTiming();
-            if (sendDataSetModel.Dataformat == DataFormat.SingleData)  //分段发送
+            if (sendDataSetModel.Dataformat == DataFormat.Subsection)  //分段发送
             {
                 Task.Run(() =>
                 {
@@ -1072,7 +1072,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
                     }
                 });
             }
-            else if (sendDataSetModel?.Dataformat == DataFormat.Combine)
+            else if (sendDataSetModel?.Dataformat == DataFormat.Combination)
             {
                 Task.Run(() =>
                 {
@@ -1118,7 +1118,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void ReportCmd(DPCmdInfo cmdInfo)
         {
-            byte cmdCode = (byte)(DataModel.ReportType.Key == ReportModel.OneTime ? 0x22 : 0x07);
+            byte cmdCode = (byte)(DataModel.ReportType.Key == ReportModel.SyncModel ? 0x22 : 0x07);
             dataBLL.ReportCmd(cmdInfo, cmdCode);
         }
         /// <summary>
@@ -1126,7 +1126,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void ReportCmd(byte[] dpCmdBytes)
         {
-            byte cmdCode = (byte)(DataModel.ReportType.Key == ReportModel.OneTime ? 0x22 : 0x07);
+            byte cmdCode = (byte)(DataModel.ReportType.Key == ReportModel.SyncModel ? 0x22 : 0x07);
             dataBLL.ReportCmd(dpCmdBytes, cmdCode);
         }
         /// <summary>
@@ -1134,7 +1134,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void ReportCmdEx(byte[] dpCmdBytes)
         {
-            byte cmdCode = (byte)(DataModel.ReportType.Key == ReportModel.OneTime ? 0x22 : 0x07);
+            byte cmdCode = (byte)(DataModel.ReportType.Key == ReportModel.SyncModel ? 0x22 : 0x07);
             dataBLL.ReportCmd(dpCmdBytes, cmdCode);
         }
         /// <summary>

@@ -27,7 +27,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             cmdDownModel.Details = dataPointBLL.GetDpShowText(frame.Data, this.DpInfo, out isRealData);
             if (!isRealData)
             {
-                cmdDownModel.MsgType = MsgType.DarkGray;
+                cmdDownModel.MsgType = MsgType.Default;
             }
             SendToShowControl(cmdDownModel);
             if (!isRealData)
@@ -67,7 +67,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 //下发后上报DP点数据更新
                 PortSever.SendData<byte[]>(0x05, sendData.ToArray(), PortVer);
             }
-            else if (DataModel.DpCategory.Key == DoorLockDpCategoryType.StandardLock && (frame.Data[0] == (int)DoorLockDpId.MusicVolume
+            else if (DataModel.DpCategory.Key == DoorLockDpCategoryType.Lock && (frame.Data[0] == (int)DoorLockDpId.MusicVolume
                 || frame.Data[0] == (int)(DoorLockDpId.DoorV3Volume) ||
                 frame.Data[0] == (byte)DoorLockDpId.VolumeSettings) || frame.Data[0] == (byte)DoorLockDpId.VoiceSettings)
             {
@@ -101,7 +101,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             if (frame.Data[0] == (int)DoorLockDpId.Dp4Unlock)
             {
                 bDPFlag = true;
-                base.CaptureNotifyEvent(false);
+                CaptureNotifyEvent(false);
             }
         }
 
@@ -306,25 +306,25 @@ namespace Calrebex.Debugging.WiFi.BLL
                 {
                     switch (data[16])
                     {
-                        case (int)BhTempPasswordDeleteFlagType.EffectTime:
+                        case (int)TempPasswordDeleteFlagType.EffectTime:
                             send.AddRange(data.Take(10));
                             send.AddRange(new byte[] { 0x00 });
                             send.AddRange(data.Skip(11).Take((byte)data[18] + 1));
                             send[3] = (byte)(7 + send[9]);
                             break;
-                        case (int)BhTempPasswordDeleteFlagType.Cycle:
+                        case (int)TempPasswordDeleteFlagType.Cycle:
                             //发送的数据：01 1401 19C2 0000 00000000 09 0211 5557 
                             send.AddRange(data.Take(10));
                             send.AddRange(new byte[] { 0x00 });
                             send.AddRange(data.Skip(11).Take((byte)data[18] + 1));
                             send[3] = (byte)(7 + send[9]);
                             break;
-                        case (int)BhTempPasswordDeleteFlagType.Once:
+                        case (int)TempPasswordDeleteFlagType.Once:
                             send.AddRange(data.Take(18));
                             send.AddRange(new byte[] { 0x01 });
                             send.AddRange(data.Skip(19).Take((byte)data[18] + 2));
                             break;
-                        case (int)BhTempPasswordDeleteFlagType.Clean:
+                        case (int)TempPasswordDeleteFlagType.Clean:
                             send.AddRange(data.Take(18));
                             send.AddRange(new byte[] { 0x01 });
                             send.AddRange(data.Skip(19).Take((byte)data[18] + 2));
@@ -439,15 +439,15 @@ namespace Calrebex.Debugging.WiFi.BLL
         {
             switch (type)
             {
-                case (int)DoorLockUnlockCategoryType.Password:
+                case (int)UnlockMethodType.Password:
                     return SingletonInfo.GetInstance().globalresdic["Dict_Password"].ToString();// "密码开锁";
-                case (int)DoorLockUnlockCategoryType.DoorCard:
+                case (int)UnlockMethodType.DoorCard:
                     return SingletonInfo.GetInstance().globalresdic["Dict_DoorCard"].ToString(); //"门卡";
-                case (int)DoorLockUnlockCategoryType.Fingerprint:
+                case (int)UnlockMethodType.Fingerprint:
                     return SingletonInfo.GetInstance().globalresdic["Dict_Fingerprint"].ToString(); //"指纹";
-                case (int)DoorLockUnlockCategoryType.HumanFace:
+                case (int)UnlockMethodType.HumanFace:
                     return SingletonInfo.GetInstance().globalresdic["Dict_HumanFace"].ToString(); //"人脸";
-                case (int)DoorLockUnlockCategoryType.RemoteControl:
+                case (int)UnlockMethodType.RemoteControl:
                     return SingletonInfo.GetInstance().globalresdic["Dict_RemoteControl"].ToString(); //"遥控";
                 default:
                     return type.ToString();
@@ -496,7 +496,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             else
             {
                 afterCheckTimeModel.Details  = this.GetResultString(frame.Data[0], "Dict_Unknown");
-                afterCheckTimeModel.MsgType = MsgType.DarkGray;
+                afterCheckTimeModel.MsgType = MsgType.Default;
             }
 
             SendToShowControl(afterCheckTimeModel);
