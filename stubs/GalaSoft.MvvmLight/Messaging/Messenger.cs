@@ -30,6 +30,12 @@ namespace GalaSoft.MvvmLight.Messaging
             }
         }
 
+        /// <summary>Registers for the messages sent without a token.</summary>
+        public void Register<TMessage>(object recipient, Action<TMessage> action)
+        {
+            Register(recipient, null, action);
+        }
+
         /// <summary>Recipients are held until they unregister, so keepTargetAlive changes nothing here.</summary>
         public void Register<TMessage>(object recipient, object token, Action<TMessage> action, bool keepTargetAlive)
         {

@@ -103,7 +103,7 @@ namespace Calrebex.Debugging.Common.Help
         /// <summary>
         /// 字节数组（大端，最多4字节）转整数
         /// </summary>
-        public static int Byte2int(byte[] bytes)
+        public static int Byte2int(this byte[] bytes)
         {
             int value = 0;
             foreach (var b in bytes)
@@ -116,7 +116,7 @@ namespace Calrebex.Debugging.Common.Help
         /// <summary>
         /// 四字节（大端）转整数
         /// </summary>
-        public static int BytetoIn32(byte[] bytes)
+        public static int BytetoIn32(this byte[] bytes)
         {
             return Byte2int(bytes);
         }

@@ -267,7 +267,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             byte admin = 0;
             if ((isBhLock && data[4] != 1 && DpMethodConfiguration[(data[4] - 1)] == "Short") || (!isBhLock && data[4] == 1))
             {
-                var result = MessageBox.ShowDIY(SingletonInfo.GetInstance().globalresdic["Msg_IsAdmin"].ToString(), SingletonInfo.GetInstance().globalresdic, MessageBoxButton.OKCancel);
+                var result = MessageBox.Show(SingletonInfo.GetInstance().globalresdic["Msg_IsAdmin"].ToString(), "", MessageBoxButton.OKCancel) == MessageBoxResult.OK;
                 admin = result ? (byte)1 : (byte)0;
             }
             byte[] sendData;

@@ -163,7 +163,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             data.Add((byte)ServerCmdType.SetGetWifiModuleData);
             DataModel.ModuleFuncList.ToList().ForEach(p =>
             {
-                data.AddRange(p.Value.ConvertFromHex(p.Name.Length));
+                if (p.IsChecked) data.Add(p.Key == WiFiModuleFunctionsEnum.GetAllInfo ? (byte)0xFF : (byte)p.Key);
             });
             SendData<byte[]>(PortSever, (byte)CmdWiFiEnum.CallMCUSynWiFiCmd, data.ToArray(), PortVer);
         }

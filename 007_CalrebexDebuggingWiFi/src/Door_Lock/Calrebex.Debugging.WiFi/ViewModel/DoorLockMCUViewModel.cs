@@ -189,7 +189,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitDpType()
         {
-            DoorLockDpType type = DataModel.DpType?.Key ?? DoorLockDpType.DpBool;
+            DoorLockDpType type = DataModel.DpType?.Key ?? DoorLockDpType.Lock;
             DataModel.DpTypeList = GetEnumShowList<DoorLockDpType>();
             DataModel.DpType = DataModel.DpTypeList.FirstOrDefault(p => p.Key == type) ?? DataModel.DpTypeList[0];
         }

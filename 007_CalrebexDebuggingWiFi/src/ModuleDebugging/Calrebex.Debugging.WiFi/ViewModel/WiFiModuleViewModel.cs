@@ -398,10 +398,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         private void InitDevNetStatus()
         {
             DevNetStatus ret = DataModel.DevNetStatus?.Key ?? DevNetStatus.EZ;
-            DataModel.DevNetStatusList = GetUnspecifiedEnumShowList<DevNetStatus>((int)DevNetStatus.SmartCfg
-            + "", (int)DevNetStatus.Configing + "", (int)DevNetStatus.CfgSuccesed
-            + "", (int)DevNetStatus.CfgFailed + "", (int)DevNetStatus.Connecting
-            + "", (int)DevNetStatus.Connected + "");
+            DataModel.DevNetStatusList = GetUnspecifiedEnumShowList<DevNetStatus>(new string[0]);
             DataModel.DevNetStatus = DataModel.DevNetStatusList.FirstOrDefault(p => p.Key == ret) ?? DataModel.DevNetStatusList[0];
         }
 
@@ -491,7 +488,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         private void InitOpenTransStreamResult()
         {
             StreamResultType ret = DataModel.OpenTransStreamResult?.Key ?? StreamResultType.Success;
-            DataModel.OpenTransStreamResultList = GetUnspecifiedEnumShowList<StreamResultType>((int)StreamResultType.Success + "");
+            DataModel.OpenTransStreamResultList = GetUnspecifiedEnumShowList<StreamResultType>(new string[0]);
             DataModel.OpenTransStreamResult = DataModel.OpenTransStreamResultList.FirstOrDefault(p => p.Key == ret) ?? DataModel.OpenTransStreamResultList[0];
         }
         /// <summary>
@@ -509,7 +506,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         private void InitEndTransStreamResult()
         {
             StreamResultType ret = DataModel.EndTransStreamResult?.Key ?? StreamResultType.Success;
-            DataModel.EndTransStreamResultList = GetUnspecifiedEnumShowList<StreamResultType>((int)StreamResultType.Success + "");
+            DataModel.EndTransStreamResultList = GetUnspecifiedEnumShowList<StreamResultType>(new string[0]);
             DataModel.EndTransStreamResult = DataModel.EndTransStreamResultList.FirstOrDefault(p => p.Key == ret) ?? DataModel.EndTransStreamResultList[0];
         }
         /// <summary>
@@ -527,7 +524,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         private void InitServerTime()
         {
             WiFiDoorLockDpTimeType ret = DataModel.ServerTime?.Key ?? WiFiDoorLockDpTimeType.GreenTime;
-            DataModel.ServerTimeList = GetUnspecifiedEnumShowList<WiFiDoorLockDpTimeType>((int)WiFiDoorLockDpTimeType.None + "");
+            DataModel.ServerTimeList = GetUnspecifiedEnumShowList<WiFiDoorLockDpTimeType>(new[] { WiFiDoorLockDpTimeType.None.ToString() });
             DataModel.ServerTime = DataModel.ServerTimeList.FirstOrDefault(p => p.Key == ret) ?? DataModel.ServerTimeList[0];
         }
         /// <summary>
@@ -581,7 +578,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         private void InitMicMuteSettingsList()
         {
             MicMuteSettingsType ret = DataModel.MicMuteSettings?.Key ?? MicMuteSettingsType.MICOpen;
-            DataModel.MicMuteSettingsList = GetUnspecifiedEnumShowList<MicMuteSettingsType>((int)MicMuteSettingsType.QueryMuteStatus + "");
+            DataModel.MicMuteSettingsList = GetUnspecifiedEnumShowList<MicMuteSettingsType>(new[] { MicMuteSettingsType.QueryMuteStatus.ToString() });
             DataModel.MicMuteSettings = DataModel.MicMuteSettingsList.FirstOrDefault(p => p.Key == ret) ?? DataModel.MicMuteSettingsList[0];
         }
         /// <summary>
@@ -590,7 +587,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         private void InitAudioTest()
         {
             AudioTestType ret = DataModel.AudioTest?.Key ?? AudioTestType.CloseAudioTest;
-            DataModel.AudioTestList = GetUnspecifiedEnumShowList<AudioTestType>((int)AudioTestType.QueryCurrentStatus + "");
+            DataModel.AudioTestList = GetUnspecifiedEnumShowList<AudioTestType>(new[] { AudioTestType.QueryCurrentStatus.ToString() });
             DataModel.AudioTest = DataModel.AudioTestList.FirstOrDefault(p => p.Key == ret) ?? DataModel.AudioTestList[0];
         }
         /// <summary>

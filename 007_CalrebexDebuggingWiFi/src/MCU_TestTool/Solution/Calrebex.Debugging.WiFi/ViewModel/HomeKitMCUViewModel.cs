@@ -20,6 +20,7 @@ using Calrebex.Debugging.WiFi.BLL;
 using Calrebex.Debugging.WiFi.Model;
 using System.IO.Ports;
 using System.IO;
+using DataFormat = Calrebex.Debugging.Common.Enum.DataFormat;
 
 namespace Calrebex.Debugging.WiFi.ViewModel
 {
@@ -130,7 +131,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             int interval = GetInterval();
             int timing = GetTiming();
 
-            if (sendDataSetModel.Dataformat == DataFormat.Single)
+            if (sendDataSetModel.Dataformat == DataFormat.Subsection)
             {
                 Task.Run(() =>
                 {
@@ -330,7 +331,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             int interval = GetInterval();
             int timing = GetTiming();
 
-            if (sendDataSetModel.Dataformat == DataFormat.Single)
+            if (sendDataSetModel.Dataformat == DataFormat.Subsection)
             {
                 Task.Run(() =>
                 {

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using Calrebex.Debugging.Common.BLL;
 using Calrebex.Debugging.Common.Enum;
+using Calrebex.Debugging.Common.Enum.WiFi;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model.Frame;
 using Calrebex.Debugging.WiFi.Model;

@@ -9,6 +9,7 @@ using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model.Frame;
 using Calrebex.Debugging.WiFi.Model;
 using Calrebex.Debugging.Common.Enum.WiFi;
+using CommonTools;
 
 namespace Calrebex.Debugging.WiFi.BLL
 {
@@ -81,11 +82,11 @@ namespace Calrebex.Debugging.WiFi.BLL
             }
             else
             {
-                if (DataModel.DpType.Key == DoorLockDpType.Raw)
+                if (DataModel.DpType.Key == DoorLockDpType.Access)
                 {
                     PortSever.SendData<byte[]>(0x05, frame.Data, PortVer);
                 }
-                else if (DataModel.DpType.Key == DoorLockDpType.Value)
+                else if (DataModel.DpType.Key == DoorLockDpType.BLLock)
                 {
                     int intLen = Function.Byte2int(frame.DataLength);
                     byte[] Dpdata = frame.Data?.Take(intLen)?.ToArray();
@@ -391,27 +392,27 @@ namespace Calrebex.Debugging.WiFi.BLL
             send.Add((byte)dpType);
             switch (dpType)
             {
-                case (int)DoorLockDpType.Raw:
+                case (int)AGDPDataType.RAW:
                     send.AddRange(Function.Int2ByteArray(value.Length));
                     send.AddRange(value);
                     break;
-                case (int)DoorLockDpType.Bool:
+                case (int)AGDPDataType.BOOL:
                     send.AddRange(Function.Int2ByteArray(1));
                     send.Add((byte)(value[0] == 0x00 ? 0x00 : 0x01));
                     break;
-                case (int)DoorLockDpType.Value:
+                case (int)AGDPDataType.VALUE:
                     send.AddRange(Function.Int2ByteArray(4));
                     send.AddRange(value);
                     break;
-                case (int)DoorLockDpType.String:
+                case (int)AGDPDataType.STRING:
                     send.AddRange(Function.Int2ByteArray(value.Length));
                     send.AddRange(value);
                     break;
-                case (int)DoorLockDpType.Enum:
+                case (int)AGDPDataType.ENUM:
                     send.AddRange(Function.Int2ByteArray(1));
                     send.AddRange(value);
                     break;
-                case (int)DoorLockDpType.Bitmap:
+                case (int)AGDPDataType.BITMAP:
                     send.AddRange(Function.Int2ByteArray(value.Length));
                     send.AddRange(value);
                     break;
