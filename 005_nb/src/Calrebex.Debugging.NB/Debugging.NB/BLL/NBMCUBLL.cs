@@ -11,7 +11,6 @@ using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
 using Calrebex.Debugging.Common.Sever;
 using Calrebex.Debugging.NB.Model;
-using Calrebex.Debugging.Utils;
 using Calrebex.Module;
 using Calrebex.Util;
 using Calrebex.Debugging.Common.Enum.NB;
@@ -65,7 +64,7 @@ namespace Calrebex.Debugging.NB.BLL
         /// </summary>
         private void DataAnalysis(ComFrameModel frame)
         {
-            if (testReplyType == TestReplyType.不予回应)
+            if (testReplyType == TestReplyType.ManualReply)
             {
                 return;
             }
@@ -205,7 +204,7 @@ namespace Calrebex.Debugging.NB.BLL
             else
             {
                 com.Details = GetStatusString(frame.Data[0], "Dict_Unknown");
-                com.MsgType = MsgType.warn;
+                com.MsgType = MsgType.Waring;
             }
             SendToShowControl(com);
 
@@ -244,7 +243,7 @@ namespace Calrebex.Debugging.NB.BLL
             else
             {
                 com.Details = GetResultString(frame.Data[0], "Dict_Fail");
-                com.MsgType = MsgType.warn;
+                com.MsgType = MsgType.Waring;
             }
             SendToShowControl(com);
         }
@@ -263,7 +262,7 @@ namespace Calrebex.Debugging.NB.BLL
             if (frame.Data[0] != 0x01)
             {
                 com.Details = GetResultString(frame.Data[0], "Cmd_GetLocalTimeFail");
-                com.MsgType = MsgType.warn;
+                com.MsgType = MsgType.Waring;
             }
             else
             {
@@ -295,12 +294,12 @@ namespace Calrebex.Debugging.NB.BLL
             else if (frame.Data[0] == 0x02)
             {
                 com.Details = GetResultString(frame.Data[0], "Dict_Fail");
-                com.MsgType = MsgType.warn;
+                com.MsgType = MsgType.Waring;
             }
             else
             {
                 com.Details = GetResultString(frame.Data[0], "Dict_Unknown");
-                com.MsgType = MsgType.warn;
+                com.MsgType = MsgType.Waring;
             }
             SendToShowControl(com);
         }
@@ -319,7 +318,7 @@ namespace Calrebex.Debugging.NB.BLL
             bool result;
             com.Details = dataPointBLL.GetDpShowText(frame.Data, DpInfo, out result);
             if (!result)
-                com.MsgType = MsgType.warn;
+                com.MsgType = MsgType.Waring;
             SendToShowControl(com);
 
             if (!result) return;
@@ -340,7 +339,7 @@ namespace Calrebex.Debugging.NB.BLL
             if (frame.Data[0] != 0x01)
             {
                 com.Details = GetResultString(frame.Data[0], "Cmd_QryNBNetStrengthFail");
-                com.MsgType = MsgType.warn;
+                com.MsgType = MsgType.Waring;
             }
             else
             {
@@ -364,7 +363,7 @@ namespace Calrebex.Debugging.NB.BLL
             if (frame.Data[0] != 0x01)
             {
                 com.Details = GetResultString(frame.Data[0], "Cmd_GetGreenTimeFail");
-                com.MsgType = MsgType.warn;
+                com.MsgType = MsgType.Waring;
             }
             else
             {
@@ -406,7 +405,7 @@ namespace Calrebex.Debugging.NB.BLL
             else
             {
                 com.Details = GetResultString(frame.Data[0], "Cmd_SetHeartbeatIntervalFail");
-                com.MsgType = MsgType.warn;
+                com.MsgType = MsgType.Waring;
             }
             SendToShowControl(com);
         }
@@ -425,7 +424,7 @@ namespace Calrebex.Debugging.NB.BLL
             if (frame.Data == null || frame.Data.Length == 0)
             {
                 com.Details = SingletonInfo.GetInstance().globalresdic["Cmd_IMSIIsNull"].ToString();
-                com.MsgType = MsgType.warn;
+                com.MsgType = MsgType.Waring;
             }
             else
             {
@@ -448,7 +447,7 @@ namespace Calrebex.Debugging.NB.BLL
             if (frame.Data == null || frame.Data.Length == 0)
             {
                 com.Details = SingletonInfo.GetInstance().globalresdic["Cmd_ICCIDIsNull"].ToString();
-                com.MsgType = MsgType.warn;
+                com.MsgType = MsgType.Waring;
             }
             else
             {
@@ -485,7 +484,7 @@ namespace Calrebex.Debugging.NB.BLL
             if (frame.Data[0] == 0)
             {
                 com.Details = GetResultString(frame.Data[0], "Cmd_SetT3324Fail");
-                com.MsgType = MsgType.warn;
+                com.MsgType = MsgType.Waring;
             }
             else if (frame.Data[0] == 1)
             {
@@ -493,7 +492,7 @@ namespace Calrebex.Debugging.NB.BLL
             }
             else
             {
-                com.MsgType = MsgType.warn;
+                com.MsgType = MsgType.Waring;
                 com.Details = GetResultString(frame.Data[0], "Dict_Unknown");
             }
             SendToShowControl(com);
@@ -517,7 +516,7 @@ namespace Calrebex.Debugging.NB.BLL
             else
             {
                 com.Details = GetResultString(frame.Data[0], "Cmd_SetRecordedDataIntervalFail");
-                com.MsgType = MsgType.warn;
+                com.MsgType = MsgType.Waring;
             }
             SendToShowControl(com);
         }
@@ -544,7 +543,7 @@ namespace Calrebex.Debugging.NB.BLL
             else
             {
                 com.Details = GetStatusString(frame.Data[0], "Dict_Unknown");
-                com.MsgType = MsgType.warn;
+                com.MsgType = MsgType.Waring;
             }
             SendToShowControl(com);
         }
@@ -578,7 +577,7 @@ namespace Calrebex.Debugging.NB.BLL
             };
             if (frame.Data == null || frame.Data.Length == 0)
             {
-                com.MsgType = MsgType.warn;
+                com.MsgType = MsgType.Waring;
                 com.Details = SingletonInfo.GetInstance().globalresdic["Cmd_IMEIIsNull"].ToString();
             }
             else
@@ -702,7 +701,7 @@ namespace Calrebex.Debugging.NB.BLL
         /// <param name="devId">虚拟ID，如果不涉及虚拟设备测试，此参数为空</param>
         public bool ReportCmd(object data, DpDataType dType, int tType, string devId)
         {
-            byte dpId = (dType == DpDataType.TYPE_UNKOWN) ? (byte)0x05 : (byte)0x08;
+            byte dpId = (dType == DpDataType.NormalDp) ? (byte)0x05 : (byte)0x08;
             if (data is DPCmdInfo)
             {
                 DPCmdInfo dpData = data as DPCmdInfo;
@@ -720,7 +719,7 @@ namespace Calrebex.Debugging.NB.BLL
         /// <returns></returns>
         private byte[] GetReportByte(byte[] bytes, DpDataType dType)
         {
-            if (dType == DpDataType.TYPE_UNKOWN)
+            if (dType == DpDataType.NormalDp)
                 return bytes;
             else
             {

@@ -16,7 +16,6 @@ using Calrebex.Debugging.Common;
 using Newtonsoft.Json;
 using Calrebex.Debugging.Common.Help;
 using GalaSoft.MvvmLight.Messaging;
-using Calrebex.Debugging.Utils;
 
 namespace Calrebex.Debugging.NB.BLL
 {
@@ -157,7 +156,7 @@ namespace Calrebex.Debugging.NB.BLL
                     RecvSetRTCTime(frame);
                     break;
                 default://当前协议无法解析的数据
-                    DefaultSend(frame, DebugHelperType.Unknown);
+                    DefaultSend(frame, DebugHelperType.None);
                     break;
             }
         }

@@ -8,7 +8,6 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using System.Collections.ObjectModel;
 using Calrebex.Debugging.Common;
-using Calrebex.Debugging.Common.Utils;
 using Calrebex.Debugging.Common.ViewModel;
 using Calrebex.Debugging.Common.Enum.NB;
 
@@ -55,13 +54,13 @@ namespace Calrebex.Debugging.NB.ViewModel
         }
         private void InitSleepLock()
         {
-            SleepLockFuncType orgSelectType = DataModel.SleepLock == null ? SleepLockFuncType.ENTERPRISE : DataModel.SleepLock.Key;
+            SleepLockFuncType orgSelectType = DataModel.SleepLock == null ? SleepLockFuncType.UnlockSleepLock : DataModel.SleepLock.Key;
             DataModel.SleepLockList = GetEnumShowList<SleepLockFuncType>();
             DataModel.SleepLock = DataModel.SleepLockList.FirstOrDefault(p => p.Key == orgSelectType) ?? DataModel.SleepLockList[0];
         }
         private void InitElectricityDetection()
         {
-            ElectricityDetectionResult orgSelectType = DataModel.ElectricityDetectionResult == null ? ElectricityDetectionResult.POSITIVE : DataModel.ElectricityDetectionResult.Key;
+            ElectricityDetectionResult orgSelectType = DataModel.ElectricityDetectionResult == null ? ElectricityDetectionResult.NormalPowerStatus : DataModel.ElectricityDetectionResult.Key;
             DataModel.ElectricityDetectionResultList = GetEnumShowList<ElectricityDetectionResult>();
             DataModel.ElectricityDetectionResult = DataModel.ElectricityDetectionResultList.FirstOrDefault(p => p.Key == orgSelectType) ?? DataModel.ElectricityDetectionResultList[0];
         }
@@ -101,7 +100,7 @@ namespace Calrebex.Debugging.NB.ViewModel
         }
         private void ChangeLanguage(LanguageType type)
         {
-            if (type == LanguageType.EnglishLanguage)
+            if (type == LanguageType.English)
             {
                 DataModel.IntervalWidth = 40;
             }
