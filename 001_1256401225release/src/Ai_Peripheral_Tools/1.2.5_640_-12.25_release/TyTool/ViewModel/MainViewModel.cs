@@ -12,17 +12,10 @@ using System.Windows.Threading;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Calrebex.Debugging.BLE.View;
-using Calrebex.Debugging.CAT.View;
 using Calrebex.Debugging.Common;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
-using Calrebex.Debugging.Gateway.View;
-using Calrebex.Debugging.NB.View;
-using Calrebex.Debugging.DorriLix.View;
-using Calrebex.Debugging.WiFi.View;
-using Calrebex.Debugging.ZigBee.View;
 using SyteMex.Model;
 using static Calrebex.Styles.Operation.HandyControlOperation;
 
@@ -138,20 +131,6 @@ namespace SyteMex.ViewModel
         private void InitPageDict()
         {
             pageDict = new Dictionary<ToolType, Func<ToolType, Page>>();
-            pageDict.Add(ToolType.ZigBee, new Calrebex.Debugging.ZigBee.View.MainPage().CreatePage);
-            pageDict.Add(ToolType.ZigBee3_0, new Calrebex.Debugging.ZigBee.View.MainPage().CreatePage);
-            pageDict.Add(ToolType.ZigBeeMeshLink, new Calrebex.Debugging.ZigBee.View.MainPage().CreatePage);
-            pageDict.Add(ToolType.DebuggingGateway, new Calrebex.Debugging.Gateway.View.MainPage().CreatePage);
-            pageDict.Add(ToolType.MeshGateway, new Calrebex.Debugging.BLE.View.MainPage().CreatePage);
-            pageDict.Add(ToolType.BLE, new Calrebex.Debugging.BLE.View.MainPage().CreatePage);
-            pageDict.Add(ToolType.BLE_ZigBee, new Calrebex.Debugging.BLE.View.MainPage().CreatePage);
-            pageDict.Add(ToolType.WiFi, new Calrebex.Debugging.WiFi.View.MainPage().CreatePage);
-            pageDict.Add(ToolType.WiFi3, new Calrebex.Debugging.WiFi.View.MainPage().CreatePage);
-            pageDict.Add(ToolType.WiFi5, new Calrebex.Debugging.WiFi.View.MainPage().CreatePage);
-            pageDict.Add(ToolType.NB, new Calrebex.Debugging.NB.View.MainPage().CreatePage);
-            pageDict.Add(ToolType.TyMesh, new Calrebex.Debugging.DorriLix.View.MainPage().CreatePage);
-            pageDict.Add(ToolType.WiFiQC, new Calrebex.Debugging.WiFi.View.MainPage().CreatePage);
-            pageDict.Add(ToolType.CAT1, new Calrebex.Debugging.CAT.View.MainPage().CreatePage);
         }
 
         private Frame _myControlFrame;
@@ -332,7 +311,7 @@ namespace SyteMex.ViewModel
             else
             {
                 source = @"Language/zh-cn.xaml";
-                ChangeHandyControlLanguage(LanguageType.ChineseSimple);
+                ChangeHandyControlLanguage(LanguageType.Chinese);
             }
             resdic.Source = new Uri("pack://application:,,,/Calrebex.Styles;component/" + source, UriKind.Absolute);
             Application.Current.Resources.MergedDictionaries.Add(resdic);
@@ -346,7 +325,7 @@ namespace SyteMex.ViewModel
         #region 中英文
         private void LanguageCn()
         {
-            if (GlobalParas.CurrentConf.Language == LanguageType.ChineseSimple)
+            if (GlobalParas.CurrentConf.Language == LanguageType.Chinese)
             {
                 return;
             }
@@ -359,21 +338,21 @@ namespace SyteMex.ViewModel
 
             #endregion 设置中英文
 
-            GlobalParas.CurrentConf.Language = LanguageType.ChineseSimple;
+            GlobalParas.CurrentConf.Language = LanguageType.Chinese;
             SaveConfigInfo();
 
-            GlobalParas.CurrentConf.Language = LanguageType.ChineseSimple;
+            GlobalParas.CurrentConf.Language = LanguageType.Chinese;
             string context = Function.XmlSerialize(GlobalParas.CurrentConf);
 
             FileHelp.SaveFile(context, confFile);
 
-            Messenger.Default.Send<LanguageType>(LanguageType.ChineseSimple, GlobalMessageCmd.LanguageChangeCmd);
+            Messenger.Default.Send<LanguageType>(LanguageType.Chinese, GlobalMessageCmd.LanguageChangeCmd);
 
             //刷新工具名称
             DebugHelp.GetDebugHelperName(GlobalParas.CurrentConf.ToolType);
 
             //切换 HandyControl 语言
-            ChangeHandyControlLanguage(LanguageType.ChineseSimple);
+            ChangeHandyControlLanguage(LanguageType.Chinese);
 
             MainModel.TitleVersion = SingletonInfo.GetInstance().globalresdic["Title_SoftName"].ToString() + " V" + ver.Substring(0, ver.LastIndexOf("."));
 
