@@ -1,6 +1,7 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
+using System.Collections.ObjectModel;
 using System.Linq;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
@@ -96,6 +97,7 @@ namespace Calrebex.Debugging.Common.ViewModel
             }
             DynamicPasswordModel dynamicPassWordInfo = new DynamicPasswordModel();
             dynamicPassWordInfo.InputDynamicPassword = DataModel.InputDynamicPassword;
+            dynamicPassWordInfo.AdminList = new ObservableCollection<AdminPwdModel>(DataModel.AdminList?.Where(p => p.IsChecked) ?? Enumerable.Empty<AdminPwdModel>());
             Messenger.Default.Send<DynamicPasswordModel>(dynamicPassWordInfo, DataModel.MessageCmd);
         }
     }

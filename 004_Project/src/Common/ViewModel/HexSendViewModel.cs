@@ -85,6 +85,7 @@ namespace Calrebex.Debugging.Common.ViewModel
                 {
                     HexCmdShow = p.Cmd,
                     Remark = p.CmdRemarks,
+                    CheckSum = string.Empty,
                     IsChecked = true,
                     Index = HexSendmodel.CmdInfoList.Count + 1
                 };
