@@ -13,7 +13,7 @@ namespace Calrebex.Debugging.NB.View
             InitializeComponent();
             var vm = new NBMCUViewModel();
             DataContext = vm;
-            vm.JoinView(true, vm.Register, NBMCUDataPoint.Name, null, null, null);
+            vm.JoinView(true, vm.Register, NBMCUDataPoint.Name, NBMCUDpException.Name, NBMCUHexSend.Name);
         }
     }
 }
