@@ -131,6 +131,7 @@ namespace SyteMex.ViewModel
         private void InitPageDict()
         {
             pageDict = new Dictionary<ToolType, Func<ToolType, Page>>();
+            pageDict.Add(ToolType.NB, new Calrebex.Debugging.NB.View.MainPage().CreatePage);
         }
 
         private Frame _myControlFrame;
