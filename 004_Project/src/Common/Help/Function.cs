@@ -79,7 +79,7 @@ namespace Calrebex.Debugging.Common.Help
         /// <summary>
         /// 整数转四字节（大端）
         /// </summary>
-        public static byte[] Int32toByte(int value)
+        public static byte[] Int32toByte(this int value)
         {
             return new[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value };
         }
