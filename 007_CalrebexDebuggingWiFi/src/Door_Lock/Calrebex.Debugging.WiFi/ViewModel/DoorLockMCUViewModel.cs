@@ -428,6 +428,9 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             Messenger.Default.Register<bool>(this, DPExceptionName + GlobalMessageCmd.StopDpExceptionEndPart, msg => StopSendDpExceptionCmd(msg));
             //检查动态密码
             Messenger.Default.Register<DynamicPasswordModel>(this, DataModel.DynamicPasswordMessageId, msg => ChcekDynamicPassword(msg));
+            //多组临时密码、多组周期临时密码的查询结果
+            Messenger.Default.Register<List<TempPwdModel>>(this, DataModel.SendMultipleTempPwdMessageId, msg => DataModel.TempPwdList = new ObservableCollection<TempPwdModel>(msg));
+            Messenger.Default.Register<List<TempPwdModel>>(this, DataModel.SendMultipleScheduleTempPwdMessageId, msg => DataModel.TempPwdScheduleList = new ObservableCollection<TempPwdModel>(msg));
             //多组密码、多组时间模式查看事件
             Messenger.Default.Register<TempPwdModel>(this, "ViewMultipleGroupsWithScheduleCommond", msg => ViewScheduleDetails(msg));
             //DP控制反馈模式

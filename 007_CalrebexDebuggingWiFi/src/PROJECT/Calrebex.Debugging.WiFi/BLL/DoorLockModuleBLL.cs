@@ -330,7 +330,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 showModel.MsgType = MsgType.Error;
                 base.SendToShowControl(showModel);
 
-                PortSever.SendData(25, 2, PortVer);
+                PortSever.SendData<byte>(25, 2, PortVer);
 
                 return;
             }
@@ -543,7 +543,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 showModel.MsgType = MsgType.Error;
                 base.SendToShowControl(showModel);
 
-                PortSever.SendData(8, 2, PortVer);
+                PortSever.SendData<byte>(8, 2, PortVer);
 
                 return;
             }

@@ -36,6 +36,9 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         public void Register()
         {
             Messenger.Default.Register<LanguageType>(this, GlobalMessageCmd.LanguageChangeCmd, msg => ChangeLanguage(msg));
+            //模块端导入的HomeKit文件、MCU端选择的HomeKit产品
+            Messenger.Default.Register<HomeKitServiceModel>(this, "HomeKitMoudleCmdUC", msg => DataModel.HKModel = msg);
+            Messenger.Default.Register<string>(this, "HomeKitProduct", pro => DataModel.HkServiceList = new ObservableCollection<ComboboxInfoModel_HK>(DataModel.HKModel?.HK_Data?.FirstOrDefault(p => p.ProNumber == pro)?.Services.Select(p => new ComboboxInfoModel_HK { Obj = p.Mark, Text = p.Name, DataItem = p }) ?? Enumerable.Empty<ComboboxInfoModel_HK>()));
         }
         private void ChangeLanguage(LanguageType type)
         {
