@@ -185,7 +185,7 @@ namespace Calrebex.Debugging.DorriLix.ViewModel
         /// </summary>
         private void InitDevNetStatus()
         {
-            var id = DataModel.DevNetStatus == null ? ModuleNetStatus.未入网 : DataModel.DevNetStatus.Key;
+            var id = DataModel.DevNetStatus == null ? ModuleNetStatus.NotOnline : DataModel.DevNetStatus.Key;
             DataModel.DevNetStatusList = GetEnumShowList<ModuleNetStatus>();
             DataModel.DevNetStatus = DataModel.DevNetStatusList.FirstOrDefault(p => p.Key == id) ?? DataModel.DevNetStatusList[0];
         }
@@ -195,7 +195,7 @@ namespace Calrebex.Debugging.DorriLix.ViewModel
         /// </summary>
         public void InitModuleUnboundResult()
         {
-            var id = DataModel.ModuleUnboundResult == null ? ResultType.异常 : DataModel.ModuleUnboundResult.Key;
+            var id = DataModel.ModuleUnboundResult == null ? ResultType.Fail : DataModel.ModuleUnboundResult.Key;
             DataModel.ModuleUnboundResultList = GetEnumShowList<ResultType>();
             DataModel.ModuleUnboundResult = DataModel.ModuleUnboundResultList.FirstOrDefault(p => p.Key == id) ?? DataModel.ModuleUnboundResultList[0];
         }
@@ -205,7 +205,7 @@ namespace Calrebex.Debugging.DorriLix.ViewModel
         /// </summary>
         private void InitFuncTestData()
         {
-            var id = DataModel.FuncResult == null ? ResultType.异常 : DataModel.FuncResult.Key;
+            var id = DataModel.FuncResult == null ? ResultType.Fail : DataModel.FuncResult.Key;
             DataModel.FuncResultList = GetEnumShowList<ResultType>();
             DataModel.FuncResult = DataModel.FuncResultList.FirstOrDefault(p => p.Key == id) ?? DataModel.FuncResultList[0];
             InitFuncTestErrorData();
@@ -216,7 +216,7 @@ namespace Calrebex.Debugging.DorriLix.ViewModel
         /// </summary>
         private void InitFuncTestErrorData()
         {
-            var id = DataModel.FuncError == null ? DorriLixFuncTestErrType.正常 : DataModel.FuncError.Key;
+            var id = DataModel.FuncError == null ? DorriLixFuncTestErrType.RSSIIsNotScanned : DataModel.FuncError.Key;
             DataModel.FuncErrorList = GetEnumShowList<DorriLixFuncTestErrType>();
             DataModel.FuncError = DataModel.FuncErrorList.FirstOrDefault(p => p.Key == id) ?? DataModel.FuncErrorList[0];
         }

@@ -8,7 +8,6 @@ using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
-using Calrebex.Debugging.Common.ProInfo;
 using Calrebex.Debugging.Common.Sever;
 using Calrebex.Debugging.DorriLix.Model;
 using Calrebex.Model;
@@ -116,7 +115,7 @@ namespace Calrebex.Debugging.DorriLix.BLL
                     RecvRealTime(frame);
                     break;
                 default:
-                    DefaultSend(frame, DebugHelperType.DefaultComHelper);
+                    DefaultSend(frame, DebugHelperType.None);
                     break;
             }
         }

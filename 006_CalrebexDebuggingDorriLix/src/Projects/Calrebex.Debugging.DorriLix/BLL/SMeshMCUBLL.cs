@@ -54,7 +54,7 @@ namespace Calrebex.Debugging.DorriLix.BLL
             var testReply = testReplyType;
 
             // 离线调试
-            if (testReply == TestReplyType.OfflineDebugFlag)
+            if (testReply == TestReplyType.ManualReply)
             {
                 return;
             }
@@ -107,7 +107,7 @@ namespace Calrebex.Debugging.DorriLix.BLL
                     RecvRestoreFactorySettings(frame);
                     break;
                 default:
-                    DefaultSend(frame, DebugHelperType.SMeshMCU);
+                    DefaultSend(frame, DebugHelperType.DorriLix);
                     break;
             }
         }
@@ -141,7 +141,7 @@ namespace Calrebex.Debugging.DorriLix.BLL
             if (DataModel.WorkModel != 0)
             {
                 data.Details = SingletonInfo.GetInstance().globalresdic["Cmd_ModeNoSupport"].ToString();
-                data.MsgType = MsgType.Warning;
+                data.MsgType = MsgType.Waring;
             }
 
             SendToShowControl(data);
@@ -172,7 +172,7 @@ namespace Calrebex.Debugging.DorriLix.BLL
             else
             {
                 data.Details = GetStatusString(frame.Data[0], "Dict_Unknown");
-                data.MsgType = MsgType.Warning;
+                data.MsgType = MsgType.Waring;
             }
             SendToShowControl(data);
 
@@ -199,7 +199,7 @@ namespace Calrebex.Debugging.DorriLix.BLL
             bool dpSucc;
             data.Details = dataPointBLL.GetDpShowText(frame.Data, DpInfo, out dpSucc);
             if (!dpSucc)
-                data.MsgType = MsgType.Warning;
+                data.MsgType = MsgType.Waring;
             SendToShowControl(data);
             if (!dpSucc)
                 return;
@@ -221,7 +221,7 @@ namespace Calrebex.Debugging.DorriLix.BLL
             else
             {
                 data.Details = GetResultString(frame.Data[0], "Dict_Fail");
-                data.MsgType = MsgType.Warning;
+                data.MsgType = MsgType.Waring;
             }
 
             SendToShowControl(data);
@@ -271,7 +271,7 @@ namespace Calrebex.Debugging.DorriLix.BLL
             else
             {
                 data.Details = GetResultString(frame.Data[0], "Dict_Fail");
-                data.MsgType = MsgType.Warning;
+                data.MsgType = MsgType.Waring;
             }
             SendToShowControl(data);
         }
@@ -291,7 +291,7 @@ namespace Calrebex.Debugging.DorriLix.BLL
             }
             else
             {
-                data.MsgType = MsgType.Warning;
+                data.MsgType = MsgType.Waring;
                 data.Details = GetResultString(frame.Data[0], "Dict_Fail");
                 data.Details += ", ";
                 if (frame.Data[1] == 0x00)
