@@ -13,7 +13,7 @@ namespace Calrebex.Debugging.DorriLix.View
             InitializeComponent();
             var vm = new ViewModelLocator().SMeshMCU;
             DataContext = vm;
-            vm.JoinView(true, vm.Register, SMeshMCUDataPoint.Name, null, null, null);
+            vm.JoinView(true, vm.Register, SMeshMCUDataPoint.Name, SMeshMCUDpException.Name, SMeshMCUHexSend.Name);
         }
     }
 }

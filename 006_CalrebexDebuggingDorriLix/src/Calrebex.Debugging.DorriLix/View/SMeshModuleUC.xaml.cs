@@ -13,7 +13,7 @@ namespace Calrebex.Debugging.DorriLix.View
             InitializeComponent();
             var vm = new ViewModelLocator().SMeshModule;
             DataContext = vm;
-            vm.JoinView(false, vm.Register, SMeshModuleDataPoint.Name, null, null, null);
+            vm.JoinView(false, vm.Register, SMeshModuleDataPoint.Name);
         }
     }
 }
