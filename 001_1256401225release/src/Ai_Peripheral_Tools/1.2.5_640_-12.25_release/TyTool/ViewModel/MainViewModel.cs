@@ -132,6 +132,7 @@ namespace SyteMex.ViewModel
         {
             pageDict = new Dictionary<ToolType, Func<ToolType, Page>>();
             pageDict.Add(ToolType.NB, new Calrebex.Debugging.NB.View.MainPage().CreatePage);
+            pageDict.Add(ToolType.DorriLix, new Calrebex.Debugging.DorriLix.View.MainPage().CreatePage);
         }
 
         private Frame _myControlFrame;
