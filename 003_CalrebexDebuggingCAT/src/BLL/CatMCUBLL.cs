@@ -4,10 +4,8 @@ using System.Linq;
 
 using System.Timers;
 using Calrebex.Debugging.Common.BLL;
-using Calrebex.Debugging.Common.Event;
 using Calrebex.Debugging.CAT.Model;
 using Calrebex.Debugging.Common.Model;
-using Calrebex.Debugging.Common.Mcu;
 using Calrebex.Debugging.Common.Model.Frame;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Enum.CAT;
@@ -121,7 +119,7 @@ namespace Calrebex.Debugging.CAT.BLL
                 tmpList.Add(0x89);
             else if (DataModel.FunctionItems.Key == FunctionItem.WifiPositionCycle)
                 tmpList.Add(0x88);
-            else if (DataModel.FunctionItems.Key == FunctionItem.WifiPositionCmd)
+            else if (DataModel.FunctionItems.Key == FunctionItem.WifiPostionControll)
                 tmpList.Add(0x82);
 
             tmpList.Add((byte)this.DataModel.WiFiControlCmd.Key);

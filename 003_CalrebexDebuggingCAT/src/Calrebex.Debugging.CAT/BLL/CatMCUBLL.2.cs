@@ -2,11 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Windows;
-using Calrebex.Debugging.CAT.Util;
 using Calrebex.Debugging.Common.BLL;
-using Calrebex.Debugging.Utils.Exceptions;
-using Calrebex.Module.BottomCommunication.Params;
-using Calrebex.Debugging.Utils;
 using Calrebex.Debugging.CAT.Model;
 using Newtonsoft.Json;
 

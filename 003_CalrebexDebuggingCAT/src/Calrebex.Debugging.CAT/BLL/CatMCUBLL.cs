@@ -48,7 +48,7 @@ namespace Calrebex.Debugging.CAT.BLL
                 });
                 if (data.Count <= 0)
                     return;
-                if (DataModel.ForecastTimeType == Enum.WiFiDoorLockDpTimeType.UnixTime)
+                if (DataModel.ForecastTimeType == Enum.WiFiDoorLockDpTimeType.GreenTime)
                 {
                     byte[] unixTime = Encoding.UTF8.GetBytes("t.unix");
                     data.Add((byte)unixTime.Length);
@@ -91,7 +91,7 @@ namespace Calrebex.Debugging.CAT.BLL
 
         public void SetCatWorkMode()
         {
-            PortSever.SendData<byte>((int)MCUCommCmd.CmdType.CAT_SET_MODE, DataModel.CatWorkModel.Key == Enum.CAT.WorkModeType.PCIE_RJ45 ? (byte)Enum.CAT.WorkModeType.ONLY_GPRS : (byte)DataModel.CatWorkModel.Key, PortVer);
+            PortSever.SendData<byte>((int)MCUCommCmd.CmdType.CAT_SET_MODE, (byte)DataModel.CatWorkModel.Key, PortVer);
         }
         public void NetStatus()
         {
@@ -121,7 +121,7 @@ namespace Calrebex.Debugging.CAT.BLL
         public void ResetModule()
         {
             PortSever.SendData<byte[]>((int)MCUCommCmd.CmdType.CAT_MCU_RESET, null, PortVer);
-            DataModel.CurrentNetworkStatus = Enum.CAT.NetStatusType.WAIT_RSTREADY;
+            DataModel.CurrentNetworkStatus = Enum.CAT.NetStatusType.None;
         }
 
     }

@@ -9,7 +9,6 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Threading;
-using Calrebex.Debugging.CAT.Enum;
 using Calrebex.Debugging.CAT.Model;
 using Calrebex.Debugging.Common;
 using Calrebex.Debugging.Common.BLL;
@@ -89,7 +88,7 @@ namespace Calrebex.Debugging.CAT.BLL
         {
             try
             {
-                byte[] recvedDataArray = CommunicationHelper.ConvertFrameToBytes(frame, FrameFieldType.Header | FrameFieldType.Version | FrameFieldType.CMD | FrameFieldType.Length).ToArray();
+                byte[] recvedDataArray = CommunicationHelper.ConvertFrameToBytes(frame, FrameFieldType.Header | FrameFieldType.Version | FrameFieldType.Cmd | FrameFieldType.Length).ToArray();
                 GlobalParas.Log.Info(GlobalParas.DebugModuleName + "-接收的串口数据为：" + Help.Function.ByteToHexStr(recvedDataArray));
                 DataAnalysis(frame);
             }
@@ -193,7 +192,7 @@ namespace Calrebex.Debugging.CAT.BLL
                     break;
 
                 default:
-                    DefaultSend(frame, DebugHelperType.CAT设备);
+                    DefaultSend(frame, DebugHelperType.Cat);
                     break;
             }
         }
@@ -274,7 +273,7 @@ namespace Calrebex.Debugging.CAT.BLL
                 else
                 {
                     msg.Details += ", " + GetTypeString(frame.Data[1], "Dict_Unknown");
-                    msg.MsgType = MsgType.Warning;
+                    msg.MsgType = MsgType.Waring;
                 }
                 msg.Details += string.Format(", Volume:{0}", frame.Data[2]);
                 data.Add((byte)DataModel.VolumeType.Key);
@@ -440,7 +439,7 @@ namespace Calrebex.Debugging.CAT.BLL
                     else
                     {
                         msg.Details += ", " + GetResultString(frame.Data[2], "Dict_Unknown");
-                        msg.MsgType = MsgType.Warning;
+                        msg.MsgType = MsgType.Waring;
                     }
                     SendToShowControl(msg);
                     return;
@@ -474,7 +473,7 @@ namespace Calrebex.Debugging.CAT.BLL
                 else
                 {
                     msg.Details += ", " + GetDataString("port", frame.Data[1], "Dict_Unknown");
-                    msg.MsgType = MsgType.Warning;
+                    msg.MsgType = MsgType.Waring;
                 }
 
                 if (frame.Data[2] == 0)
@@ -488,7 +487,7 @@ namespace Calrebex.Debugging.CAT.BLL
                 else
                 {
                     msg.Details += ", " + GetDataString("control word", frame.Data[2], "Dict_Unknown");
-                    msg.MsgType = MsgType.Warning;
+                    msg.MsgType = MsgType.Waring;
                 }
 
                 if (frame.Data[3] == 1)
@@ -504,7 +503,7 @@ namespace Calrebex.Debugging.CAT.BLL
                 else
                 {
                     msg.Details += ", " + GetDataString("file format", frame.Data[3], "Dict_Unknown");
-                    msg.MsgType = MsgType.Warning;
+                    msg.MsgType = MsgType.Waring;
                 }
                 msg.Details += ", Path:" + Encoding.UTF8.GetString(frame.Data.Skip(4).ToArray());
 
@@ -556,11 +555,11 @@ namespace Calrebex.Debugging.CAT.BLL
 
             byte[] mData = new byte[2];
             mData[0] = (byte)DataModel.OpenWeatherResult.Key;
-            mData[1] = DataModel.OpenWeatherResult.Key == ResultType.Sucess ? (byte)0x00 : (byte)DataModel.OpenWeatherErr.Key;
+            mData[1] = DataModel.OpenWeatherResult.Key == ResultType.Success ? (byte)0x00 : (byte)DataModel.OpenWeatherErr.Key;
 
             PortSever.SendData(CatCmdCommon.OpenWeatherReq, mData, PortVer);
 
-            if (DataModel.OpenWeatherResult.Key == ResultType.Sucess)
+            if (DataModel.OpenWeatherResult.Key == ResultType.Success)
             {
                 Task.Run(() =>
                 {
@@ -574,7 +573,7 @@ namespace Calrebex.Debugging.CAT.BLL
         {
             List<byte> weatherBytes = new List<byte>();
 
-            if (DataModel.SendWeatherResult.Key == ResultType.Error)
+            if (DataModel.SendWeatherResult.Key == ResultType.Fail)
             {
                 weatherBytes.Add((byte)0);
                 weatherBytes.Add((byte)DataModel.SendWeatherErr.Key);
@@ -728,7 +727,7 @@ namespace Calrebex.Debugging.CAT.BLL
 
             if (frame.Version[0] == otaVer && frame.Data[0] != 0x00)
             {
-                msg.MsgType = MsgType.Warning;
+                msg.MsgType = MsgType.Waring;
                 msg.Details = GetResultString(frame.Data[0], "Dict_Fail");
             }
 
@@ -809,7 +808,7 @@ namespace Calrebex.Debugging.CAT.BLL
             else
             {
                 msg.Details = SingletonInfo.GetInstance().globalresdic["Cmd_PackSizeError"].ToString();
-                msg.MsgType = MsgType.Warning;
+                msg.MsgType = MsgType.Waring;
                 SendToShowControl(msg);
                 return;
             }
@@ -853,7 +852,7 @@ namespace Calrebex.Debugging.CAT.BLL
             var res = 0x01;
             if (!dpResult)
             {
-                msg.MsgType = MsgType.Warning;
+                msg.MsgType = MsgType.Waring;
                 res = 0x00;
             }
             SendToShowControl(msg);
@@ -872,7 +871,7 @@ namespace Calrebex.Debugging.CAT.BLL
             bool dpResult;
             msg.Details = dataPointBLL.GetDpShowText(frame.Data, DpInfo, out dpResult);
             if (!dpResult)
-                msg.MsgType = MsgType.Warning;
+                msg.MsgType = MsgType.Waring;
 
             SendToShowControl(msg);
         }
@@ -928,7 +927,7 @@ namespace Calrebex.Debugging.CAT.BLL
             var msg = baseTransFerModel;
             SendToShowControl(msg);
 
-            byte signalStrength = (DataModel.SignalStrengthResult.Key == ResultType.Sucess 
+            byte signalStrength = (DataModel.SignalStrengthResult.Key == ResultType.Success 
                 && (DataModel.SignalStrength >= 1 && DataModel.SignalStrength <= 31)) ? (byte)DataModel.SignalStrength : (byte)0x00;
             PortSever.SendData(CatCmdCommon.RssiReq, signalStrength, PortVer);
         }
@@ -990,12 +989,12 @@ namespace Calrebex.Debugging.CAT.BLL
             else
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_Unknown");
-                msg.MsgType = MsgType.Warning;
+                msg.MsgType = MsgType.Waring;
             }
 
             SendToShowControl(msg);
 
-            PortSever.SendData(CatCmdCommon.SetModeReq, (byte)(DataModel.SetResult.Key == ResultType.Error ? 0x01 : 0x00), PortVer);
+            PortSever.SendData(CatCmdCommon.SetModeReq, (byte)(DataModel.SetResult.Key == ResultType.Fail ? 0x01 : 0x00), PortVer);
         }
 
         private void RecvReset(ComFrameModel frame)
@@ -1032,7 +1031,7 @@ namespace Calrebex.Debugging.CAT.BLL
             else
             {
                 msg.Details = SingletonInfo.GetInstance().globalresdic["Cmd_DataLenError"].ToString();
-                msg.MsgType = MsgType.Warning;
+                msg.MsgType = MsgType.Waring;
             }
 
             SendToShowControl(msg);

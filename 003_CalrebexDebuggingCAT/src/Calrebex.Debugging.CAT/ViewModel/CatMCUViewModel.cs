@@ -15,7 +15,6 @@ using Calrebex.Debugging.Common.Enum.CAT;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.ViewModel;
-using Calrebex.Debugging.Utils;
 using Action = GalaSoft.MvvmLight.Command.RelayCommand;
 
 namespace Calrebex.Debugging.CAT.ViewModel
@@ -53,7 +52,7 @@ namespace Calrebex.Debugging.CAT.ViewModel
         public CatMCUViewModel()
         {
             DataModel.ProVer = "1.0.0";
-            DataModel.CurrentNetworkStatus = NetStatusType.FailPortReg;
+            DataModel.CurrentNetworkStatus = NetStatusType.None;
             DataModel.ProUpgradedVer = "2.0.0";
 
             baseModel = DataModel;
@@ -119,7 +118,7 @@ namespace Calrebex.Debugging.CAT.ViewModel
         /// <param name="type"></param>
         private void ChangeLanguage(LanguageType type)
         {
-            if (type == LanguageType.en_US) {
+            if (type == LanguageType.English) {
                 DataModel.IntervalWidth = 20;
             } else {
                 DataModel.IntervalWidth = 100;
@@ -152,7 +151,7 @@ namespace Calrebex.Debugging.CAT.ViewModel
             isReporting = true;
             var interval = GetInterval(); 
             var timing = GetTiming();
-            if (sendDataSetModel.Dataformat == DataFormat.Segmentation)
+            if (sendDataSetModel.Dataformat == DataFormat.Subsection)
             {
                 Task.Run(() =>
                 {
@@ -166,7 +165,7 @@ namespace Calrebex.Debugging.CAT.ViewModel
                                 ReportCmd(p);
                                 Thread.Sleep(interval);
                             });
-                            if (sendDataSetModel.DataSendmode == DataSendMode.SingleSend)
+                            if (sendDataSetModel.DataSendmode == DataSendMode.Single)
                             {
                                 break;
                             }
@@ -199,7 +198,7 @@ namespace Calrebex.Debugging.CAT.ViewModel
                         while (!isStopSend)
                         {
                             ReportCmd(cmdBytes);
-                            if (sendDataSetModel.DataSendmode == DataSendMode.SingleSend)
+                            if (sendDataSetModel.DataSendmode == DataSendMode.Single)
                             {
                                 break;
                             }
@@ -226,13 +225,13 @@ namespace Calrebex.Debugging.CAT.ViewModel
 
         private void ReportCmd(byte[] dpCmdBytes)
         {
-            var reporType = (byte)(DataModel.ReportType.Key == ReportModel.Sync ? 0x22 : 0x07);
+            var reporType = (byte)(DataModel.ReportType.Key == ReportModel.SyncModel ? 0x22 : 0x07);
             dataBLL.ReportCmd(dpCmdBytes, reporType);
         }
 
         private void ReportCmd(DPCmdInfo cmdInfo)
         {
-            var reporType = (byte)(DataModel.ReportType.Key == ReportModel.Sync ? 0x22 : 0x07);
+            var reporType = (byte)(DataModel.ReportType.Key == ReportModel.SyncModel ? 0x22 : 0x07);
             dataBLL.ReportCmd(cmdInfo, reporType);
         }
         
@@ -257,34 +256,34 @@ namespace Calrebex.Debugging.CAT.ViewModel
 
         private void InitPositionType()
         {
-            var mode = DataModel.PositionType?.Key ?? PositionType.CellBaseStationLocation;
+            var mode = DataModel.PositionType?.Key ?? PositionType.GpsBeiDou;
             DataModel.PositionTypeList = GetEnumShowList<PositionType>();
             DataModel.PositionType = DataModel.PositionTypeList.FirstOrDefault(p => p.Key == mode) ?? DataModel.PositionTypeList[0];
         }
 
         private void InitExpandService()
         {
-            var gpsControl = DataModel.GpsControlCmd?.Key ?? ControlCommandType.Open;
+            var gpsControl = DataModel.GpsControlCmd?.Key ?? ControlCommandType.StartUp;
             DataModel.GpsControlCmdList = GetEnumShowList<ControlCommandType>();
             DataModel.GpsControlCmd = DataModel.GpsControlCmdList.FirstOrDefault(p => p.Key == gpsControl) ?? DataModel.GpsControlCmdList[0];
 
-            var wiFiControl = DataModel.WiFiControlCmd?.Key ?? ControlCommandType.Open;
+            var wiFiControl = DataModel.WiFiControlCmd?.Key ?? ControlCommandType.StartUp;
             DataModel.WiFiControlCmdList = GetEnumShowList<ControlCommandType>();
             DataModel.WiFiControlCmd = DataModel.WiFiControlCmdList.FirstOrDefault(p => p.Key == wiFiControl) ?? DataModel.WiFiControlCmdList[0];
 
-            var level = DataModel.LevelType?.Key ?? LevelType.Standby;
+            var level = DataModel.LevelType?.Key ?? LevelType.LowLevel;
             DataModel.LevelTypeList = GetEnumShowList<LevelType>();
             DataModel.LevelType = DataModel.LevelTypeList.FirstOrDefault(p => p.Key == level) ?? DataModel.LevelTypeList[0];
 
-            var mains = DataModel.MainPowerState?.Key ?? GNSSMainPowerState.Normal;
+            var mains = DataModel.MainPowerState?.Key ?? GNSSMainPowerState.OpenMains;
             DataModel.MainPowerStateList = GetEnumShowList<GNSSMainPowerState>();
             DataModel.MainPowerState = DataModel.MainPowerStateList.FirstOrDefault(p => p.Key == mains) ?? DataModel.MainPowerStateList[0];
 
-            var sw = DataModel.GnssSwitch?.Key ?? GNSSSwitchType.Open;
+            var sw = DataModel.GnssSwitch?.Key ?? GNSSSwitchType.Opened;
             DataModel.GnssSwitchList = GetEnumShowList<GNSSSwitchType>();
             DataModel.GnssSwitch = DataModel.GnssSwitchList.FirstOrDefault(p => p.Key == sw) ?? DataModel.GnssSwitchList[0];
 
-            var functionItem = DataModel.FunctionItems?.Key ?? FunctionItem.UseDomainName;
+            var functionItem = DataModel.FunctionItems?.Key ?? FunctionItem.BluetoothControll;
             DataModel.FunctionItemsList = GetEnumShowList<FunctionItem>();
             DataModel.FunctionItems = DataModel.FunctionItemsList.FirstOrDefault(p => p.Key == functionItem) ?? DataModel.FunctionItemsList[0];
         }
@@ -347,11 +346,11 @@ namespace Calrebex.Debugging.CAT.ViewModel
         private void InitTransmissionProtocol()
         {
             var obj = new ComboBoxInfoModel<ProtocolVersionType>();
-            obj.Key = ProtocolVersionType.V3;
+            obj.Key = ProtocolVersionType.ProtocolVer3;
             obj.DisplayName = "0x03";
 
             var obj1 = new ComboBoxInfoModel<ProtocolVersionType>();
-            obj1.Key = ProtocolVersionType.V4;
+            obj1.Key = ProtocolVersionType.ProtocolVer4;
             obj1.DisplayName = "0x04";
 
             DataModel.TransmissionProtocolList = new ObservableCollection<ComboBoxInfoModel<ProtocolVersionType>>();
@@ -369,28 +368,28 @@ namespace Calrebex.Debugging.CAT.ViewModel
 
         private void InitMcuWorkMode()
         {
-            var mode = DataModel.ModWorkModel?.Key ?? ModuleWorkModel.Normal;
+            var mode = DataModel.ModWorkModel?.Key ?? ModuleWorkModel.MCUandModule;
             DataModel.ModWorkModelList = GetEnumShowList<ModuleWorkModel>();
             DataModel.ModWorkModel = DataModel.ModWorkModelList.FirstOrDefault(p => p.Key == mode) ?? DataModel.ModWorkModelList[0];
         }
 
         private void InitCatWorkMode()
         {
-            var mode = DataModel.CatWorkModel?.Key ?? WorkModeType.Low;
+            var mode = DataModel.CatWorkModel?.Key ?? WorkModeType.SmallestMode;
             DataModel.CatWorkModelList = GetEnumShowList<WorkModeType>();
             DataModel.CatWorkModel = DataModel.CatWorkModelList.FirstOrDefault(p => p.Key == mode) ?? DataModel.CatWorkModelList[0];
         }
 
         private void InitReportType()
         {
-            var mode = DataModel.ReportType?.Key ?? ReportModel.Async;
+            var mode = DataModel.ReportType?.Key ?? ReportModel.AsyncModel;
             DataModel.ReportTypeList = GetEnumShowList<ReportModel>();
             DataModel.ReportType = DataModel.ReportTypeList.FirstOrDefault(p => p.Key == mode) ?? DataModel.ReportTypeList[0];
         }
 
         private void InitPowerType()
         {
-            var mode = DataModel.PowerType?.Key ?? PowerConsumptionMode.Hight;
+            var mode = DataModel.PowerType?.Key ?? PowerConsumptionMode.NormalPower;
             DataModel.PowerTypeList = GetEnumShowList<PowerConsumptionMode>();
             DataModel.PowerType = DataModel.PowerTypeList.FirstOrDefault(p => p.Key == mode) ?? DataModel.PowerTypeList[0];
         }
@@ -403,18 +402,18 @@ namespace Calrebex.Debugging.CAT.ViewModel
         }
         private void InitSetVolume()
         {
-            var mode = DataModel.VolumeType?.Key ?? VolumeType.Normal;
+            var mode = DataModel.VolumeType?.Key ?? VolumeType.LocalVolume;
             DataModel.VolumeTypeList = GetEnumShowList<VolumeType>();
             DataModel.VolumeType = DataModel.VolumeTypeList.FirstOrDefault(p => p.Key == mode) ?? DataModel.VolumeTypeList[0];
         }
         
         private void InitSDKAudioPlay()
         {
-            var mode = DataModel.Port?.Key ?? SDKAudioPortType.Auto;
+            var mode = DataModel.Port?.Key ?? SDKAudioPortType.LocalTrumpt;
             DataModel.PortList = GetEnumShowList<SDKAudioPortType>();
             DataModel.Port = DataModel.PortList.FirstOrDefault(p => p.Key == mode) ?? DataModel.PortList[0];
             
-            var controlWord = DataModel.ControlWord?.Key ?? SDKAudioControlType.ControlVolume;
+            var controlWord = DataModel.ControlWord?.Key ?? SDKAudioControlType.Stop;
             DataModel.ControlWordList = GetEnumShowList<SDKAudioControlType>();
             DataModel.ControlWord = DataModel.ControlWordList.FirstOrDefault(p => p.Key == controlWord) ?? DataModel.ControlWordList[0];
 

@@ -302,11 +302,11 @@ namespace Calrebex.Debugging.CAT.ViewModel
 
         private void InitSetVolume()
         {
-            VolumeType volumeTypekey = this.DataModel.VolumeType == null ? VolumeType.Mute : this.DataModel.VolumeType.Key;
+            VolumeType volumeTypekey = this.DataModel.VolumeType == null ? VolumeType.LocalVolume : this.DataModel.VolumeType.Key;
             this.DataModel.VolumeTypeList = base.GetEnumShowList<VolumeType>();
             this.DataModel.VolumeType = this.DataModel.VolumeTypeList.FirstOrDefault<ComboBoxInfoModel<VolumeType>>((ComboBoxInfoModel<VolumeType> p) => p.Key == volumeTypekey) ?? this.DataModel.VolumeTypeList[0];
 
-            NewResultType volumeSetResultkey = this.DataModel.VolumeSetResult == null ? NewResultType.Suc : this.DataModel.VolumeSetResult.Key;
+            NewResultType volumeSetResultkey = this.DataModel.VolumeSetResult == null ? NewResultType.Success : this.DataModel.VolumeSetResult.Key;
             this.DataModel.VolumeSetResultList = base.GetEnumShowList<NewResultType>();
             this.DataModel.VolumeSetResult = this.DataModel.VolumeSetResultList.FirstOrDefault<ComboBoxInfoModel<NewResultType>>((ComboBoxInfoModel<NewResultType> p) => p.Key == volumeSetResultkey) ?? this.DataModel.VolumeSetResultList[0];
         }
@@ -316,11 +316,11 @@ namespace Calrebex.Debugging.CAT.ViewModel
         /// </summary>
         private void InitAudioPlay()
         {
-            AudioPlayStateType playStatuskey = this.DataModel.PlayStatus == null ? AudioPlayStateType.NoPlay : this.DataModel.PlayStatus.Key;
+            AudioPlayStateType playStatuskey = this.DataModel.PlayStatus == null ? AudioPlayStateType.Free : this.DataModel.PlayStatus.Key;
             this.DataModel.PlayStatusList = base.GetEnumShowList<AudioPlayStateType>();
             this.DataModel.PlayStatus = this.DataModel.PlayStatusList.FirstOrDefault<ComboBoxInfoModel<AudioPlayStateType>>((ComboBoxInfoModel<AudioPlayStateType> p) => p.Key == playStatuskey) ?? this.DataModel.PlayStatusList[0];
 
-            NewResultType playResultkey = this.DataModel.PlayResult == null ? NewResultType.Suc : this.DataModel.PlayResult.Key;
+            NewResultType playResultkey = this.DataModel.PlayResult == null ? NewResultType.Success : this.DataModel.PlayResult.Key;
             this.DataModel.PlayResultList = base.GetEnumShowList<NewResultType>();
             this.DataModel.PlayResult = this.DataModel.PlayResultList.FirstOrDefault<ComboBoxInfoModel<NewResultType>>((ComboBoxInfoModel<NewResultType> p) => p.Key == playResultkey) ?? this.DataModel.PlayResultList[0];
         }
@@ -328,15 +328,15 @@ namespace Calrebex.Debugging.CAT.ViewModel
 
         private void InitModuleFuncData()
         {
-            ModuleFunctionSIM simKey = this.DataModel.SIMDetect == null ? ModuleFunctionSIM.Disconnect : this.DataModel.SIMDetect.Key;
+            ModuleFunctionSIM simKey = this.DataModel.SIMDetect == null ? ModuleFunctionSIM.DetectFailed : this.DataModel.SIMDetect.Key;
             this.DataModel.SIMDetectList = base.GetEnumShowList<ModuleFunctionSIM>();
             this.DataModel.SIMDetect = this.DataModel.SIMDetectList.FirstOrDefault<ComboBoxInfoModel<ModuleFunctionSIM>>((ComboBoxInfoModel<ModuleFunctionSIM> p) => p.Key == simKey) ?? this.DataModel.SIMDetectList[0];
 
-            ModuleFunctionAuth authKey = this.DataModel.Auth == null ? ModuleFunctionAuth.Authenticated : this.DataModel.Auth.Key;
+            ModuleFunctionAuth authKey = this.DataModel.Auth == null ? ModuleFunctionAuth.Authed : this.DataModel.Auth.Key;
             this.DataModel.AuthList = base.GetEnumShowList<ModuleFunctionAuth>();
             this.DataModel.Auth = this.DataModel.AuthList.FirstOrDefault<ComboBoxInfoModel<ModuleFunctionAuth>>((ComboBoxInfoModel<ModuleFunctionAuth> p) => p.Key == authKey) ?? this.DataModel.AuthList[0];
 
-            ModuleFunctionCalibrate calibrateKey = this.DataModel.Calibrate == null ? ModuleFunctionCalibrate.Success : this.DataModel.Calibrate.Key;
+            ModuleFunctionCalibrate calibrateKey = this.DataModel.Calibrate == null ? ModuleFunctionCalibrate.Calibtated : this.DataModel.Calibrate.Key;
             this.DataModel.CalibrateList = base.GetEnumShowList<ModuleFunctionCalibrate>();
             this.DataModel.Calibrate = this.DataModel.CalibrateList.FirstOrDefault<ComboBoxInfoModel<ModuleFunctionCalibrate>>((ComboBoxInfoModel<ModuleFunctionCalibrate> p) => p.Key == calibrateKey) ?? this.DataModel.CalibrateList[0];
         }
@@ -379,7 +379,7 @@ namespace Calrebex.Debugging.CAT.ViewModel
             this.DataModel.GnssMainPowerStateList = base.GetEnumShowList<ResultType>();
             this.DataModel.GnssMainPowerState = this.DataModel.GnssMainPowerStateList.FirstOrDefault<ComboBoxInfoModel<ResultType>>((ComboBoxInfoModel<ResultType> p) => p.Key == gnssMainPowerStatekey) ?? this.DataModel.GnssMainPowerStateList[0];
 
-            GNSSMainsState getMainsStatekey = this.DataModel.GetMainsState == null ? GNSSMainsState.MainPower : this.DataModel.GetMainsState.Key;
+            GNSSMainsState getMainsStatekey = this.DataModel.GetMainsState == null ? GNSSMainsState.CloseMains : this.DataModel.GetMainsState.Key;
             this.DataModel.GetMainsStateList = base.GetEnumShowList<GNSSMainsState>();
             this.DataModel.GetMainsState = this.DataModel.GetMainsStateList.FirstOrDefault<ComboBoxInfoModel<GNSSMainsState>>((ComboBoxInfoModel<GNSSMainsState> p) => p.Key == getMainsStatekey) ?? this.DataModel.GetMainsStateList[0];
 
@@ -396,7 +396,7 @@ namespace Calrebex.Debugging.CAT.ViewModel
             this.DataModel.OpenWeatherResultList = base.GetEnumShowList<ResultType>();
             this.DataModel.OpenWeatherResult = this.DataModel.OpenWeatherResultList.FirstOrDefault<ComboBoxInfoModel<ResultType>>((ComboBoxInfoModel<ResultType> p) => p.Key == openWeatherRetkey) ?? this.DataModel.OpenWeatherResultList[0];
 
-            OpenWeatherErrType openWeatherErrTypekey = this.DataModel.OpenWeatherErr == null ? OpenWeatherErrType.None : this.DataModel.OpenWeatherErr.Key;
+            OpenWeatherErrType openWeatherErrTypekey = this.DataModel.OpenWeatherErr == null ? OpenWeatherErrType.IllegalDataFormat : this.DataModel.OpenWeatherErr.Key;
             this.DataModel.OpenWeatherErrList = base.GetEnumShowList<OpenWeatherErrType>();
             this.DataModel.OpenWeatherErr = this.DataModel.OpenWeatherErrList.FirstOrDefault<ComboBoxInfoModel<OpenWeatherErrType>>((ComboBoxInfoModel<OpenWeatherErrType> p) => p.Key == openWeatherErrTypekey) ?? this.DataModel.OpenWeatherErrList[0];
         }
@@ -414,21 +414,21 @@ namespace Calrebex.Debugging.CAT.ViewModel
 
         private void InitCatWorkMode()
         {
-            WorkModeType catWorkModekey = this.DataModel.CatWorkModel == null ? WorkModeType.Normal : this.DataModel.CatWorkModel.Key;
+            WorkModeType catWorkModekey = this.DataModel.CatWorkModel == null ? WorkModeType.FullFunctionMode : this.DataModel.CatWorkModel.Key;
             this.DataModel.CatWorkModelList = base.GetEnumShowList<WorkModeType>();
             this.DataModel.CatWorkModel = this.DataModel.CatWorkModelList.FirstOrDefault<ComboBoxInfoModel<WorkModeType>>((ComboBoxInfoModel<WorkModeType> p) => p.Key == catWorkModekey) ?? this.DataModel.CatWorkModelList[0];
         }
 
         private void InitNetStatus()
         {
-            NetStatusType netStatus = this.DataModel.NetStatus == null ? NetStatusType.NetworkDisrupted : this.DataModel.NetStatus.Key;
+            NetStatusType netStatus = this.DataModel.NetStatus == null ? NetStatusType.None : this.DataModel.NetStatus.Key;
             this.DataModel.NetStatusList = base.GetEnumShowList<NetStatusType>();
             this.DataModel.NetStatus = this.DataModel.NetStatusList.FirstOrDefault<ComboBoxInfoModel<NetStatusType>>((ComboBoxInfoModel<NetStatusType> p) => p.Key == netStatus) ?? this.DataModel.NetStatusList[0];
         }
 
         private void InitGetNetStatus()
         {
-            NetStatusType getNetStatus = this.DataModel.GetNetStatus == null ? NetStatusType.NetworkDisrupted : this.DataModel.GetNetStatus.Key;
+            NetStatusType getNetStatus = this.DataModel.GetNetStatus == null ? NetStatusType.None : this.DataModel.GetNetStatus.Key;
             this.DataModel.GetNetStatusList = base.GetEnumShowList<NetStatusType>();
             this.DataModel.GetNetStatus = this.DataModel.GetNetStatusList.FirstOrDefault<ComboBoxInfoModel<NetStatusType>>((ComboBoxInfoModel<NetStatusType> p) => p.Key == getNetStatus) ?? this.DataModel.GetNetStatusList[0];
         }
@@ -453,11 +453,11 @@ namespace Calrebex.Debugging.CAT.ViewModel
             this.DataModel.ExhaleResultList = base.GetEnumShowList<ResultType>();
             this.DataModel.ExhaleResult = this.DataModel.ExhaleResultList.FirstOrDefault<ComboBoxInfoModel<ResultType>>((ComboBoxInfoModel<ResultType> p) => p.Key == exhaleResultkey) ?? this.DataModel.ExhaleResultList[0];
 
-            NewResultType phoneAnswerResOut = this.DataModel.PhoneAnswerRes == null ? NewResultType.Suc : this.DataModel.PhoneAnswerRes.Key;
+            NewResultType phoneAnswerResOut = this.DataModel.PhoneAnswerRes == null ? NewResultType.Success : this.DataModel.PhoneAnswerRes.Key;
             this.DataModel.PhoneAnswerResList = base.GetEnumShowList<NewResultType>();
             this.DataModel.PhoneAnswerRes = this.DataModel.PhoneAnswerResList.FirstOrDefault<ComboBoxInfoModel<NewResultType>>((ComboBoxInfoModel<NewResultType> p) => p.Key == phoneAnswerResOut) ?? this.DataModel.PhoneAnswerResList[0];
 
-            NewResultType hangUpResultkey = this.DataModel.HangUpResult == null ? NewResultType.Suc : this.DataModel.HangUpResult.Key;
+            NewResultType hangUpResultkey = this.DataModel.HangUpResult == null ? NewResultType.Success : this.DataModel.HangUpResult.Key;
             this.DataModel.HangUpResultList = base.GetEnumShowList<NewResultType>();
             this.DataModel.HangUpResult = this.DataModel.HangUpResultList.FirstOrDefault<ComboBoxInfoModel<NewResultType>>((ComboBoxInfoModel<NewResultType> p) => p.Key == hangUpResultkey) ?? this.DataModel.HangUpResultList[0];
 
@@ -475,7 +475,7 @@ namespace Calrebex.Debugging.CAT.ViewModel
 
         private void InitChargeState()
         {
-            ChargeStatusType chargeStatuskey = this.DataModel.ChargeStatus == null ? ChargeStatusType.Used : this.DataModel.ChargeStatus.Key;
+            ChargeStatusType chargeStatuskey = this.DataModel.ChargeStatus == null ? ChargeStatusType.StartCharging : this.DataModel.ChargeStatus.Key;
             this.DataModel.ChargeStatusList = base.GetEnumShowList<ChargeStatusType>();
             this.DataModel.ChargeStatus = this.DataModel.ChargeStatusList.FirstOrDefault<ComboBoxInfoModel<ChargeStatusType>>((ComboBoxInfoModel<ChargeStatusType> p) => p.Key == chargeStatuskey) ?? this.DataModel.ChargeStatusList[0];
         }
@@ -485,11 +485,11 @@ namespace Calrebex.Debugging.CAT.ViewModel
         /// </summary>
         private void InitSDKAudioPlay()
         {
-            SDKAudioPortType portKey = this.DataModel.Port == null ? SDKAudioPortType.Encoder : this.DataModel.Port.Key;
+            SDKAudioPortType portKey = this.DataModel.Port == null ? SDKAudioPortType.LocalTrumpt : this.DataModel.Port.Key;
             this.DataModel.PortList = base.GetEnumShowList<SDKAudioPortType>();
             this.DataModel.Port = this.DataModel.PortList.FirstOrDefault<ComboBoxInfoModel<SDKAudioPortType>>((ComboBoxInfoModel<SDKAudioPortType> p) => p.Key == portKey) ?? this.DataModel.PortList[0];
 
-            SDKAudioControlType controlWordKey = this.DataModel.ControlWord == null ? SDKAudioControlType.Start : this.DataModel.ControlWord.Key;
+            SDKAudioControlType controlWordKey = this.DataModel.ControlWord == null ? SDKAudioControlType.Play : this.DataModel.ControlWord.Key;
             this.DataModel.ControlWordList = base.GetEnumShowList<SDKAudioControlType>();
             this.DataModel.ControlWord = this.DataModel.ControlWordList.FirstOrDefault<ComboBoxInfoModel<SDKAudioControlType>>((ComboBoxInfoModel<SDKAudioControlType> p) => p.Key == controlWordKey) ?? this.DataModel.ControlWordList[0];
 
@@ -506,7 +506,7 @@ namespace Calrebex.Debugging.CAT.ViewModel
 
             this.DataModel.FileFormat = this.DataModel.FileFormatList.FirstOrDefault<ComboBoxInfoModel<int>>((ComboBoxInfoModel<int> p) => p.Key == (this.DataModel.FileFormat != null ? this.DataModel.FileFormat.Key : 1)) ?? this.DataModel.FileFormatList[0];
 
-            NewResultType sdkAudioStatus = this.DataModel.AudioStatus == null ? NewResultType.Suc : this.DataModel.AudioStatus.Key;
+            NewResultType sdkAudioStatus = this.DataModel.AudioStatus == null ? NewResultType.Success : this.DataModel.AudioStatus.Key;
             this.DataModel.AudioStatusList = base.GetEnumShowList<NewResultType>();
             this.DataModel.AudioStatus = this.DataModel.AudioStatusList.FirstOrDefault<ComboBoxInfoModel<NewResultType>>((ComboBoxInfoModel<NewResultType> p) => p.Key == sdkAudioStatus) ?? this.DataModel.AudioStatusList[0];
         }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Calrebex.Debugging.CAT.Model;
 using Calrebex.Debugging.Common.BLL;
-using Calrebex.Debugging.Common.Common.Utils;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model.Frame;

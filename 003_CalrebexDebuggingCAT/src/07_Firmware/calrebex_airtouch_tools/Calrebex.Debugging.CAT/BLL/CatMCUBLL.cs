@@ -7,7 +7,6 @@ using Calrebex.Debugging.Common.Enum.CAT;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
-using Calrebex.Debugging.Utils.CommonUtil;
 
 namespace Calrebex.Debugging.CAT.BLL
 {
@@ -33,22 +32,22 @@ namespace Calrebex.Debugging.CAT.BLL
             if (frame.Data[0] == 0)
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_SIMNotConnect");
-                DataModel.CurrentNetworkStatus = NetStatusType.NoSIM;
+                DataModel.CurrentNetworkStatus = NetStatusType.SIMNotConnect;
             }
             else if (frame.Data[0] == 1)
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_SearchNet");
-                DataModel.CurrentNetworkStatus = NetStatusType.SearchingNetwork;
+                DataModel.CurrentNetworkStatus = NetStatusType.SearchNet;
             }
             else if (frame.Data[0] == 2)
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_RegisterNotCon");
-                DataModel.CurrentNetworkStatus = NetStatusType.RegisterNoConnectionsNetWork;
+                DataModel.CurrentNetworkStatus = NetStatusType.RegisterNotCon;
             }
             else if (frame.Data[0] == 3)
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_ConnNetGetIP");
-                DataModel.CurrentNetworkStatus = NetStatusType.ConnectingNetWork;
+                DataModel.CurrentNetworkStatus = NetStatusType.ConnNetGetIP;
             }
             else if (frame.Data[0] == 4)
             {
@@ -63,7 +62,7 @@ namespace Calrebex.Debugging.CAT.BLL
             else
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_Unknown");
-                DataModel.CurrentNetworkStatus = NetStatusType.Unknown;
+                DataModel.CurrentNetworkStatus = NetStatusType.None;
                 msg.MsgType = MsgType.Error;
             }
 
@@ -211,7 +210,7 @@ namespace Calrebex.Debugging.CAT.BLL
             };
             SendToShowControl(msg);
 
-            if (DataModel.ModWorkModel.Key == ModuleWorkModel.NormalMode)
+            if (DataModel.ModWorkModel.Key == ModuleWorkModel.MCUandModule)
             {
                 PortSever.SendData(2, null, PortVer);
             }
@@ -248,7 +247,7 @@ namespace Calrebex.Debugging.CAT.BLL
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModuleSendDevNetStatus"].ToString(),
             };
 
-            if (DataModel.ModWorkModel.Key != ModuleWorkModel.NormalMode)
+            if (DataModel.ModWorkModel.Key != ModuleWorkModel.MCUandModule)
             {
                 msg.Details = SingletonInfo.GetInstance().globalresdic["Cmd_NoSupportNotInMCUandModule"].ToString();
                 msg.MsgType = MsgType.Error;
@@ -259,22 +258,22 @@ namespace Calrebex.Debugging.CAT.BLL
             if (frame.Data[0] == 0)
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_SIMNotConnect");
-                DataModel.CurrentNetworkStatus = NetStatusType.NoSIM;
+                DataModel.CurrentNetworkStatus = NetStatusType.SIMNotConnect;
             }
             else if (frame.Data[0] == 1)
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_SearchNet");
-                DataModel.CurrentNetworkStatus = NetStatusType.SearchingNetwork;
+                DataModel.CurrentNetworkStatus = NetStatusType.SearchNet;
             }
             else if (frame.Data[0] == 2)
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_RegisterNotCon");
-                DataModel.CurrentNetworkStatus = NetStatusType.RegisterNoConnectionsNetWork;
+                DataModel.CurrentNetworkStatus = NetStatusType.RegisterNotCon;
             }
             else if (frame.Data[0] == 3)
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_ConnNetGetIP");
-                DataModel.CurrentNetworkStatus = NetStatusType.ConnectingNetWork;
+                DataModel.CurrentNetworkStatus = NetStatusType.ConnNetGetIP;
             }
             else if (frame.Data[0] == 4)
             {
@@ -289,7 +288,7 @@ namespace Calrebex.Debugging.CAT.BLL
             else
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_Unknown");
-                DataModel.CurrentNetworkStatus = NetStatusType.Unknown;
+                DataModel.CurrentNetworkStatus = NetStatusType.None;
                 msg.MsgType = MsgType.Error;
             }
 
@@ -314,7 +313,7 @@ namespace Calrebex.Debugging.CAT.BLL
             {
                 Pid = DataModel.PID,
                 Ver = DataModel.ProVer,
-                Power = DataModel.PowerType.Key==PowerConsumptionMode.Wake?0:1,
+                Power = DataModel.PowerType.Key==PowerConsumptionMode.NormalPower?0:1,
             };
             if (!string.IsNullOrEmpty(DataModel.ConfigApn))
                 deviceInfo.Apn = DataModel.ConfigApn;

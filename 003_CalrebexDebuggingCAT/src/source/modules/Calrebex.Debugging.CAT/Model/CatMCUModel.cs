@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Enum.CAT;
 using Calrebex.Debugging.Common.Model;
-using Calrebex.Debugging.Utils.Common;
 
 namespace Calrebex.Debugging.CAT.Model
 {
@@ -450,7 +449,7 @@ namespace Calrebex.Debugging.CAT.Model
             set { this._weatherList = value; RaisePropertyChanged(() => WeatherList); }
         }
 
-        private WiFiDoorLockDpTimeType _forecastTimeType=WiFiDoorLockDpTimeType.TODAY;
+        private WiFiDoorLockDpTimeType _forecastTimeType=WiFiDoorLockDpTimeType.None;
         public WiFiDoorLockDpTimeType ForecastTimeType
         {
             get { return _forecastTimeType; }

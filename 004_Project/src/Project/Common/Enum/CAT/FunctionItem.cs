@@ -15,6 +15,16 @@ namespace Calrebex.Debugging.Common.Enum.CAT
         /// <summary>
         /// wifi定位控制
         /// </summary>
-        WifiPostionControll
+        WifiPostionControll,
+
+        /// <summary>
+        /// wifi定位周期（子命令0x88）
+        /// </summary>
+        WifiPositionCycle,
+
+        /// <summary>
+        /// wifi定位轮询（子命令0x89）
+        /// </summary>
+        WifiPositionLoop
     }
 }

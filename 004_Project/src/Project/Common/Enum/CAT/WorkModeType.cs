@@ -13,6 +13,11 @@ namespace Calrebex.Debugging.Common.Enum.CAT
         /// <summary>
         /// 飞行模式
         /// </summary>
-        FlightMode=4
+        FlightMode=4,
+
+        /// <summary>
+        /// 最小功能模式
+        /// </summary>
+        SmallestMode=0
     }
 }

@@ -1,0 +1,13 @@
+using Newtonsoft.Json;
+
+namespace Calrebex.Debugging.CAT.Model
+{
+    /// <summary>
+    /// 短信通知（n：号码，t：时间，c：内容）
+    /// </summary>
+    public class SMSNotifyModel : SendMessageModel
+    {
+        [JsonProperty("t")]
+        public string Time { get; set; }
+    }
+}
