@@ -745,7 +745,7 @@ namespace Calrebex.Debugging.CAT.ViewModel
         {
             get
             {
-                return _gnssMainsStatusCommand==null?new Action(dataBLL.GetLBSPosition):_gnssMainsStatusCommand;
+                return _gnssMainsStatusCommand==null?new Action(dataBLL.GNSSMainsStatus):_gnssMainsStatusCommand;
             }
             set { _gnssMainsStatusCommand = value; }
         }

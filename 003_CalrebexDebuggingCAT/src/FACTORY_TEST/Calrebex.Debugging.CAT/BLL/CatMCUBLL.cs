@@ -370,7 +370,7 @@ namespace Calrebex.Debugging.CAT.BLL
                 }
                 if (frame.Data == null || frame.Data.Length == 0)
                 {
-                    message.Details += $", {SingletonInfo.GetInstance().globalresdic["Cmd_" + log + "IsNull"].ToString()}";
+                    message.Details += $", {SingletonInfo.GetInstance().globalresdic["Cmd_" + log.TrimEnd(':', ' ') + "IsNull"].ToString()}";
                     message.MsgType = MsgType.Error;
                 }
                 else
