@@ -26,6 +26,7 @@ namespace Calrebex.Debugging.CAT.BLL
                 Version = PortVer
             };
             isFirstStart = true;
+            isClosePort = false;
             if (PortSever != null && PortSever.ConnectEntity.IsOpen)
             {
                 (PortSever as CommonSever).FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(framePattern, DataRecieved);
@@ -34,7 +35,7 @@ namespace Calrebex.Debugging.CAT.BLL
 
         public void Stop()
         {
-            StopCheckProdInfoTimer();
+            isClosePort = true;
         }
 
         /// <summary>
