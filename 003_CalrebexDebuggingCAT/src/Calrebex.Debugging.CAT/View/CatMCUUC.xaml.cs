@@ -13,7 +13,7 @@ namespace Calrebex.Debugging.CAT.View
             InitializeComponent();
             var vm = new ViewModelLocator().CatMCU;
             DataContext = vm;
-            vm.JoinView(true, vm.Register, CatMCUDataPoint.Name, null, null, null);
+            vm.JoinView(true, vm.Register, CatMCUDataPoint.Name, CatMCUDpException.Name, CatMCUHexSend.Name);
         }
     }
 }

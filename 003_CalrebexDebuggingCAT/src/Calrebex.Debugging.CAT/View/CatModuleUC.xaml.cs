@@ -13,7 +13,7 @@ namespace Calrebex.Debugging.CAT.View
             InitializeComponent();
             var vm = new ViewModelLocator().CatModule;
             DataContext = vm;
-            vm.JoinView(false, vm.Register, CatModuleDataPoint.Name, null, null, null);
+            vm.JoinView(false, vm.Register, CatModuleDataPoint.Name);
         }
     }
 }
