@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -8,7 +7,6 @@ using System.Text;
 using System.Threading;
 using Calrebex.Debugging.CAT.BLL;
 using Calrebex.Debugging.CAT.Model;
-using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Enum.CAT;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
