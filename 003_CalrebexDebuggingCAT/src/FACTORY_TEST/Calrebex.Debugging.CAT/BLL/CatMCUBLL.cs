@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Calrebex.Debugging.CAT.Model;
 using Calrebex.Debugging.Common.BLL;
-using Calrebex.Debugging.Common.Common.Utils;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model.Frame;
@@ -371,7 +370,7 @@ namespace Calrebex.Debugging.CAT.BLL
                 }
                 if (frame.Data == null || frame.Data.Length == 0)
                 {
-                    message.Details += $", {SingletonInfo.GetInstance().globalresdic["Cmd_" + log + "IsNull"].ToString()}";
+                    message.Details += $", {SingletonInfo.GetInstance().globalresdic["Cmd_" + log.TrimEnd(':', ' ') + "IsNull"].ToString()}";
                     message.MsgType = MsgType.Error;
                 }
                 else
