@@ -133,6 +133,7 @@ namespace SyteMex.ViewModel
             pageDict = new Dictionary<ToolType, Func<ToolType, Page>>();
             pageDict.Add(ToolType.NB, new Calrebex.Debugging.NB.View.MainPage().CreatePage);
             pageDict.Add(ToolType.DorriLix, new Calrebex.Debugging.DorriLix.View.MainPage().CreatePage);
+            pageDict.Add(ToolType.Cat1, new Calrebex.Debugging.CAT.View.MainPage().CreatePage);
         }
 
         private Frame _myControlFrame;
