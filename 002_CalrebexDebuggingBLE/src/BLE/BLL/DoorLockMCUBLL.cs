@@ -114,7 +114,7 @@ namespace Calrebex.Debugging.BLE.BLL
             try
             {
                 //收到的总数据
-                var dataBytes = CommunicationHelper.ConvertFrameToBytes(frame, FrameFieldType.CMD | FrameFieldType.LEN | FrameFieldType.DATA | FrameFieldType.SUM).ToArray();
+                var dataBytes = CommunicationHelper.ConvertFrameToBytes(frame, FrameFieldType.Cmd | FrameFieldType.Length | FrameFieldType.Data | FrameFieldType.Crc).ToArray();
                 GlobalParas.Log.Info(GlobalParas.DebugMCUName + "-接收的串口数据为：" + Function.ByteToHexStr(dataBytes));
 
                 DataAnalysis(frame);
@@ -132,7 +132,7 @@ namespace Calrebex.Debugging.BLE.BLL
         private void DataAnalysis(ComFrameModel frame)
         {
             //在测试过程中，则不再 处理收到的指令
-            if (testReplyType == Common.Enum.TestReplyType.InTest)
+            if (testReplyType == Common.Enum.TestReplyType.ManualReply)
                 return;
 
             //根据不同的命令进行转义
@@ -230,7 +230,7 @@ namespace Calrebex.Debugging.BLE.BLL
                     break;
 
                 default:
-                    DefaultSend(frame, DebugHelperType.Two);
+                    DefaultSend(frame, DebugHelperType.Ble);
                     break;
             }
         }
@@ -272,7 +272,7 @@ namespace Calrebex.Debugging.BLE.BLL
             {
                 //产品PID不能为空
                 resultModel.Details = "Error: " + SingletonInfo.GetInstance().globalresdic[SingletonInfo.dicTempMCULanNames.Cmd_PIDIsNull.ToString()].ToString();
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
                 this.SendToShowControl(resultModel);
                 return;
             }
@@ -281,7 +281,7 @@ namespace Calrebex.Debugging.BLE.BLL
             {
                 //产品PID长度不是8位，请检查
                 resultModel.Details = "Error: " + SingletonInfo.GetInstance().globalresdic[SingletonInfo.dicTempMCULanNames.Cmd_PIDLenMoreThan8.ToString()].ToString();
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
                 this.SendToShowControl(resultModel);
                 return;
             }
@@ -304,15 +304,15 @@ namespace Calrebex.Debugging.BLE.BLL
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic[SingletonInfo.dicTempMCULanNames.Cmd_ModSenWorkMode.ToString()].ToString()//模式切换（配网模式）
             };
-            if (this.DataModel.WorkModel != ModuleWorkModel.BluetoothMode)
+            if (this.DataModel.WorkModel != ModuleWorkModel.MCUandModule)
             {
                 //只支持蓝牙模式
                 resultModel.Details = SingletonInfo.GetInstance().globalresdic[SingletonInfo.dicTempMCULanNames.Cmd_ModeNoSupport.ToString()].ToString();
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
             }
             this.SendToShowControl(resultModel);
 
-            if (this.DataModel.WorkModel == ModuleWorkModel.BluetoothMode)
+            if (this.DataModel.WorkModel == ModuleWorkModel.MCUandModule)
             {
                 //返回数据
                 this.PortSever.SendData(0x02, null, this.PortVer);
@@ -341,7 +341,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 resultModel.Details = SingletonInfo.GetInstance().globalresdic[SingletonInfo.dicTempMCULanNames.Dict_Unknown.ToString()].ToString();
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
             }
             this.SendToShowControl(resultModel);
 
@@ -377,7 +377,7 @@ namespace Calrebex.Debugging.BLE.BLL
             bool checkResult;
             resultModel.Details = this.dataPointBLL.GetDpShowText(frame.Data, this.DpInfo, out checkResult);
             if (!checkResult)
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
             this.SendToShowControl(resultModel);
 
             if (!checkResult)
@@ -404,7 +404,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 resultModel.Details = this.GetResultString(frame.Data[0], SingletonInfo.dicTempMCULanNames.Dict_Fail.ToString());
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
             }
             this.SendToShowControl(resultModel);
         }
@@ -467,7 +467,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 resultModel.Details = this.GetResultString(frame.Data[0], SingletonInfo.dicTempMCULanNames.Dict_Fail.ToString());
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
             }
             this.SendToShowControl(resultModel);
         }
@@ -490,7 +490,7 @@ namespace Calrebex.Debugging.BLE.BLL
             if (testInfo == null || !testInfo.Ret)
             {
                 resultModel.Details = "Result: " + SingletonInfo.GetInstance().globalresdic[SingletonInfo.dicTempMCULanNames.Dict_Fail.ToString()].ToString();
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
             }
             else
             {
@@ -559,7 +559,7 @@ namespace Calrebex.Debugging.BLE.BLL
             }
             else
             {
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
                 resultModel.Details = this.GetResultString(frame.Data[0], SingletonInfo.dicTempMCULanNames.Dict_Fail.ToString());
             }
             this.SendToShowControl(resultModel);
@@ -581,7 +581,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 resultModel.Details = this.GetResultString(frame.Data[0], SingletonInfo.dicTempMCULanNames.Dict_Fail.ToString());
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
             }
             this.SendToShowControl(resultModel);
         }
@@ -602,7 +602,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 resultModel.Details = this.GetResultString(frame.Data[0], SingletonInfo.dicTempMCULanNames.Dict_Fail.ToString());
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
             }
             this.SendToShowControl(resultModel);
         }
@@ -623,7 +623,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 resultModel.Details = this.GetResultString(frame.Data[0], SingletonInfo.dicTempMCULanNames.Dict_Fail.ToString());
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
             }
             this.SendToShowControl(resultModel);
         }
@@ -644,7 +644,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 resultModel.Details = this.GetResultString(frame.Data[0], SingletonInfo.dicTempMCULanNames.Dict_Fail.ToString());
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
             }
             this.SendToShowControl(resultModel);
         }
@@ -666,7 +666,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 resultModel.Details = this.GetResultString(frame.Data[0], SingletonInfo.dicTempMCULanNames.Dict_Fail.ToString());
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
             }
             this.SendToShowControl(resultModel);
         }
@@ -684,7 +684,7 @@ namespace Calrebex.Debugging.BLE.BLL
             };
             if (frame.Data[0] != 0)
             {
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
                 resultModel.Details = this.GetResultString(frame.Data[0], SingletonInfo.dicTempMCULanNames.Dict_Fail.ToString());
                 this.SendToShowControl(resultModel);
                 return;
@@ -733,7 +733,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 sb.Append($"TimeType: {frame.Data[1]}({SingletonInfo.GetInstance().globalresdic[SingletonInfo.dicTempMCULanNames.Cmd_UnknownTimeType.ToString()].ToString()})");
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
             }
             resultModel.Details += ", " + sb.ToString();
             //显示
@@ -754,7 +754,7 @@ namespace Calrebex.Debugging.BLE.BLL
             if (frame.Data[0] != 0)
             {
                 resultModel.Details = this.GetResultString(frame.Data[0], SingletonInfo.dicTempMCULanNames.Dict_Fail.ToString());
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
             }
             else
                 resultModel.Details = this.GetResultString(frame.Data[0], SingletonInfo.dicTempMCULanNames.Dict_Success.ToString());
@@ -776,7 +776,7 @@ namespace Calrebex.Debugging.BLE.BLL
             if (frame.Data[0] != 0)
             {
                 resultModel.Details = this.GetResultString(frame.Data[0], SingletonInfo.dicTempMCULanNames.Dict_Fail.ToString());
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
             }
             else
                 resultModel.Details = this.GetResultString(frame.Data[0], SingletonInfo.dicTempMCULanNames.Dict_Success.ToString());
@@ -798,7 +798,7 @@ namespace Calrebex.Debugging.BLE.BLL
             if (frame.Data[0] != 0)
             {
                 resultModel.Details = this.GetResultString(frame.Data[0], SingletonInfo.dicTempMCULanNames.Dict_PasswordVerificationFailed.ToString());
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
             }
             else
             {
@@ -842,7 +842,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 resultModel.Details = this.GetResultString(frame.Data[0], SingletonInfo.dicTempMCULanNames.Dict_Fail.ToString());
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
             }
             //显示数据
             this.SendToShowControl(resultModel);
@@ -864,7 +864,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 resultModel.Details = this.GetResultString(frame.Data[0], SingletonInfo.dicTempMCULanNames.Dict_Fail.ToString());
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
             }
             this.SendToShowControl(resultModel);
         }
@@ -882,7 +882,7 @@ namespace Calrebex.Debugging.BLE.BLL
             };
             if (frame.Data == null || frame.Data.Length != 2)
             {
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
                 resultModel.Details = SingletonInfo.GetInstance().globalresdic[SingletonInfo.dicTempMCULanNames.Cmd_DataLenError.ToString()].ToString();
                 this.SendToShowControl(resultModel);
                 return;
@@ -1003,7 +1003,7 @@ namespace Calrebex.Debugging.BLE.BLL
             if (frame.Data == null || frame.Data.Length < 7)
             {
                 resultModel.Details = SingletonInfo.GetInstance().globalresdic[SingletonInfo.dicTempMCULanNames.Cmd_DataLenError.ToString()].ToString();
-                resultModel.MsgType = MsgType.Fail;
+                resultModel.MsgType = MsgType.Error;
                 this.SendToShowControl(resultModel);
 
                 //固件升级失败
@@ -1809,28 +1809,28 @@ namespace Calrebex.Debugging.BLE.BLL
             data.Add((byte)dpType);
             switch (dpType)
             {
-                case (int)DpDataType.Raw:
+                case (int)CommonTools.AGDPDataType.RAW:
                     data.AddRange(Function.Int2ByteArray(value.Length));
                     data.AddRange(value);
                     break;
-                case (int)DpDataType.Bool:
+                case (int)CommonTools.AGDPDataType.BOOL:
                     data.AddRange(Function.Int2ByteArray(1));
                     data.Add((byte)(value[0] == 0 ? 0x00 : 0x01));
                     break;
-                case (int)DpDataType.Value:
+                case (int)CommonTools.AGDPDataType.VALUE:
                     //value类型强制4字节
                     data.AddRange(Function.Int2ByteArray(4));
                     data.AddRange(value);
                     break;
-                case (int)DpDataType.String:
+                case (int)CommonTools.AGDPDataType.STRING:
                     data.AddRange(Function.Int2ByteArray(value.Length));
                     data.AddRange(value);
                     break;
-                case (int)DpDataType.Enum:
+                case (int)CommonTools.AGDPDataType.ENUM:
                     data.AddRange(Function.Int2ByteArray(1));
                     data.AddRange(value);
                     break;
-                case (int)DpDataType.Bitmap:
+                case (int)CommonTools.AGDPDataType.BITMAP:
                     data.AddRange(Function.Int2ByteArray(value.Length));
                     data.AddRange(value);
                     break;
@@ -1980,7 +1980,7 @@ namespace Calrebex.Debugging.BLE.BLL
         public bool ReportCmd(object data, Common.Enum.DpDataType dType, int tType, string devId)
         {
             //获取引用ID
-            var reportId = dType == Common.Enum.DpDataType.Raw ? (byte)0x07 : (byte)0xE0;
+            var reportId = dType == Common.Enum.DpDataType.NormalDp ? (byte)0x07 : (byte)0xE0;
             if (data is DPCmdInfo)
             {
                 DPCmdInfo info = data as DPCmdInfo;
@@ -2087,7 +2087,7 @@ namespace Calrebex.Debugging.BLE.BLL
             }
 
             var data = new List<byte>();
-            if (this.DataModel.BleOfflineTimeType.Key == BleOfflineTimeType.Limited)
+            if (this.DataModel.BleOfflineTimeType.Key == BleOfflineTimeType.MCUUpload)
             {
                 data.Add(0x00);
                 //格林威治时间
@@ -2120,7 +2120,7 @@ namespace Calrebex.Debugging.BLE.BLL
         /// <param name="type"></param>
         public void BleBroadcastEnable(BoolType type)
         {
-            var val = (byte)(type == BoolType.Enable ? 0x01 : 0x00);
+            var val = (byte)(type == BoolType.Yes ? 0x01 : 0x00);
             this.PortSever.SendData(0xA3, val, this.PortVer);
         }
         /// <summary>
@@ -2138,7 +2138,7 @@ namespace Calrebex.Debugging.BLE.BLL
         {
             //配件功能只支持门铃配件，又只有一个节点，所以就只配置门铃使能
             var data = new byte[4];
-            if (type == BoolType.Enable) data[0] = 0x01;
+            if (type == BoolType.Yes) data[0] = 0x01;
             this.PortSever.SendData(0xA6, data, this.PortVer);
         }
         #endregion
@@ -2151,15 +2151,15 @@ namespace Calrebex.Debugging.BLE.BLL
         private byte[] GetReportByte(byte[] bytes, DpDataType dType, BleDoorLockDpTimeType tType)
         {
             //raw类型直接返回原数据
-            if (dType == DpDataType.Raw)
+            if (dType == DpDataType.NormalDp)
                 return bytes;
 
             var result = new List<byte>();
-            if (tType == BleDoorLockDpTimeType.Custom)
+            if (tType == BleDoorLockDpTimeType.ModuleSelfTime)
             {
                 result.Add(0x01);
             }
-            else if (tType == BleDoorLockDpTimeType.Custom_For_App_Recommended)
+            else if (tType == BleDoorLockDpTimeType.McuSelfTime)
             {
                 result.Add(0x03);
                 result.AddRange(Encoding.UTF8.GetBytes(((long)(DateTime.Now - TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1))).TotalMilliseconds).ToString()));

@@ -16,7 +16,6 @@ using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
 using Calrebex.Debugging.Common.Sever;
-using Calrebex.Debugging.Utils;
 using Calrebex.Model;
 using Calrebex.Module;
 using Calrebex.Util;
@@ -86,7 +85,7 @@ namespace Calrebex.Debugging.BLE.BLL
                 {
                     var frame = new ComFrameMsgModel()
                     {
-                        MsgType = MsgType.Err,
+                        MsgType = MsgType.Error,
                         Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuReportErr"].ToString(),
                         Details = p,
                     };
@@ -233,7 +232,7 @@ namespace Calrebex.Debugging.BLE.BLL
                     break;
 
                 default:
-                    DefaultSend(frame, DebugHelperType.OTHER);
+                    DefaultSend(frame, DebugHelperType.Ble);
                     break;
             }
         }
@@ -273,7 +272,7 @@ namespace Calrebex.Debugging.BLE.BLL
                 Details = "PID: " + Encoding.UTF8.GetString(frame.Data.Take(8).ToArray())
             };
             SendToShowControl(frameShowModel);
-            if (isSendStatus && DataModel.PowerMode.Key == PowerConsumptionMode.Low)
+            if (isSendStatus && DataModel.PowerMode.Key == PowerConsumptionMode.LowPower)
             {
                 heartbeatTimer.Interval = new TimeSpan(0, 0, 10);
                 heartbeatTimer.Start();
@@ -344,7 +343,7 @@ namespace Calrebex.Debugging.BLE.BLL
             frameShowModel.Details = dataPointBLL.GetDpShowText(frame.Data, DpInfo, out bool parseSucess);
             if (!parseSucess)
             {
-                frameShowModel.MsgType = MsgType.Err;
+                frameShowModel.MsgType = MsgType.Error;
                 packageType = 1;
             }
             SendToShowControl(frameShowModel);
@@ -500,10 +499,10 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 frameShowModel.Details = string.Format("Type: {0}(unknown)", frame.Data[0]);
-                frameShowModel.MsgType = MsgType.Err;
+                frameShowModel.MsgType = MsgType.Error;
             }
             SendToShowControl(frameShowModel);
-            PortSever.SendData(CMD.BLE_BROADCAST_ENABLE, (byte)(frameShowModel.MsgType == MsgType.Err ? 1 : 0), PortVer);
+            PortSever.SendData(CMD.BLE_BROADCAST_ENABLE, (byte)(frameShowModel.MsgType == MsgType.Error ? 1 : 0), PortVer);
         }
 
         /// <summary>
@@ -593,7 +592,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 frameShowModel.Details = GetTypeString(frame.Data[0], "Dict_Unknown");
-                frameShowModel.MsgType = MsgType.Err;
+                frameShowModel.MsgType = MsgType.Error;
                 packageType = 0x01;
             }
 
@@ -602,7 +601,7 @@ namespace Calrebex.Debugging.BLE.BLL
                 frameShowModel.Details += "\r\n\r\n" + dataPointBLL.GetDpShowText(dpData, DpInfo, out bool parseSucess);
                 if (!parseSucess)
                 {
-                    frameShowModel.MsgType = MsgType.Err;
+                    frameShowModel.MsgType = MsgType.Error;
                     packageType = 1;
                 }
             }
@@ -630,7 +629,7 @@ namespace Calrebex.Debugging.BLE.BLL
                 frameShowModel.Details = string.Format("TimeType: {0}({1})", frame.Data[0], SingletonInfo.GetInstance().globalresdic["Dict_CustomTimeProposal"].ToString());
             else
             {
-                frameShowModel.MsgType = MsgType.Err;
+                frameShowModel.MsgType = MsgType.Error;
                 frameShowModel.Details = string.Format("TimeType: {0}({1})", frame.Data[0], SingletonInfo.GetInstance().globalresdic["Dict_Unknown"].ToString());
             }
             SendToShowControl(frameShowModel);
@@ -700,10 +699,10 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 frameShowModel.Details = string.Format("Type: {0}(unknown)", frame.Data[0]);
-                frameShowModel.MsgType = MsgType.Err;
+                frameShowModel.MsgType = MsgType.Error;
             }
             SendToShowControl(frameShowModel);
-            PortSever.SendData(CMD.CLOSE_CALC_TIME, (byte)(frameShowModel.MsgType == MsgType.Err ? 1 : 0), PortVer);
+            PortSever.SendData(CMD.CLOSE_CALC_TIME, (byte)(frameShowModel.MsgType == MsgType.Error ? 1 : 0), PortVer);
         }
 
         /// <summary>
@@ -719,7 +718,7 @@ namespace Calrebex.Debugging.BLE.BLL
             };
             if (frame.Data == null || frame.Data.Length < 9)
             {
-                frameShowModel.MsgType = MsgType.Err;
+                frameShowModel.MsgType = MsgType.Error;
                 frameShowModel.Details = "Error: " + SingletonInfo.GetInstance().globalresdic["Cmd_DataLenError"].ToString();
                 SendToShowControl(frameShowModel);
                 PortSever.SendData(CMD.MCU_REQUEST_DYNAMIC_PWD, (byte)1, PortVer);
@@ -804,7 +803,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 frameShowModel.Details = GetResultString(frame.Data[0], "Dict_RefusedToUpgrade");  //拒绝升级
-                frameShowModel.MsgType = MsgType.Err;
+                frameShowModel.MsgType = MsgType.Error;
             }
             SendToShowControl(frameShowModel);
 
@@ -824,7 +823,7 @@ namespace Calrebex.Debugging.BLE.BLL
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendOtaFileInfo"].ToString()
             };
-            frameShowModel.MsgType = MsgType.Err;
+            frameShowModel.MsgType = MsgType.Error;
             int savedLen = 0;
             // 新增savedcrc32和savedmd5，返回格式兼容旧的版本
             uint savedCrc32 = 0;
@@ -836,7 +835,7 @@ namespace Calrebex.Debugging.BLE.BLL
                 savedCrc32 = Function.ByteToUint(frame.Data.Skip(5).Take(4).ToArray());
                 frameShowModel.Details += ", MCUSavedCrc32: " + savedCrc32;
                 frameShowModel.Details += ", MCUSavedMd5: " + Function.ByteToHexStr(frame.Data.Skip(9).Take(16).ToArray()).Trim().Replace(" ", "");
-                frameShowModel.MsgType = MsgType.Tip;
+                frameShowModel.MsgType = MsgType.Tooltip;
             }
             else if (frame.Data[0] == 1)
             {
@@ -891,11 +890,11 @@ namespace Calrebex.Debugging.BLE.BLL
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendOtaData"].ToString()
             };
-            frameShowModel.MsgType = MsgType.Err;
+            frameShowModel.MsgType = MsgType.Error;
             if (frame.Data[0] == 0)
             {
                 frameShowModel.Details = GetResultString(frame.Data[0], "Dict_OtaDataTransSuc");
-                frameShowModel.MsgType = MsgType.Tip;
+                frameShowModel.MsgType = MsgType.Tooltip;
             }
             else if (frame.Data[0] == 1)
             {
@@ -942,11 +941,11 @@ namespace Calrebex.Debugging.BLE.BLL
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendOtaEnd"].ToString()
             };
-            frameShowModel.MsgType = MsgType.Err;
+            frameShowModel.MsgType = MsgType.Error;
             if (frame.Data[0] == 0)
             {
                 frameShowModel.Details = GetResultString(frame.Data[0], "Dict_OtaUpgradeSuc");
-                frameShowModel.MsgType = MsgType.Tip;
+                frameShowModel.MsgType = MsgType.Tooltip;
             }
             else if (frame.Data[0] == 1)
             {
@@ -1079,7 +1078,7 @@ namespace Calrebex.Debugging.BLE.BLL
                 return;
             if (isSendStatus)
                 return;
-            if (DataModel.PowerMode.Key == PowerConsumptionMode.High)
+            if (DataModel.PowerMode.Key == PowerConsumptionMode.NormalPower)
             {
                 heartbeatTimer.Stop();
             }
@@ -1304,19 +1303,19 @@ namespace Calrebex.Debugging.BLE.BLL
                 data.AddRange(Function.CalculateUTC(DataModel.EndTime));
             }
             data.Add((byte)DataModel.AgingCycleMode.Key);
-            if (DataModel.AgingCycleMode.Key == AgingCycleMode.Everyday)
+            if (DataModel.AgingCycleMode.Key == AgingCycleMode.NoLoop)
             {
                 for (int i = 0; i < 8; i++)
                     data.Add(0x00);
             }
             else
             {
-                if (DataModel.AgingCycleMode.Key == AgingCycleMode.Today)
+                if (DataModel.AgingCycleMode.Key == AgingCycleMode.DayCycle)
                 {
                     for (int i = 0; i < 4; i++)
                         data.Add(0x00);
                 }
-                else if (DataModel.AgingCycleMode.Key == AgingCycleMode.CustomWeek)
+                else if (DataModel.AgingCycleMode.Key == AgingCycleMode.WeeklyCycle)
                 {
                     for (int i = 0; i < 3; i++)
                         data.Add(0x00);

@@ -71,7 +71,7 @@ namespace Calrebex.Debugging.BLE.BLL
             {
                 byte[] check = CommunicationHelper.ConvertFrameToBytes(frame, FrameFieldType.Header
                     | FrameFieldType.Version | FrameFieldType.Cmd
-                    | FrameFieldType.Len | FrameFieldType.Data).ToArray();
+                    | FrameFieldType.Length | FrameFieldType.Data).ToArray();
 
                 GlobalParas.Log.Info($"{GlobalParas.DebugMCUName}-接收的串口数据为：{Function.ByteToHexStr(check)}");
 
@@ -95,7 +95,7 @@ namespace Calrebex.Debugging.BLE.BLL
         {
             switch (testReplyType)
             {
-                case TestReplyType.AckTestTimeOut:
+                case TestReplyType.ManualReply:
                     return;
             }
 
@@ -218,7 +218,7 @@ namespace Calrebex.Debugging.BLE.BLL
                 #endregion
 
                 default:
-                    DefaultSend(frame, DebugHelperType.BLE); break;
+                    DefaultSend(frame, DebugHelperType.Ble); break;
             }
         }
 
@@ -293,15 +293,15 @@ namespace Calrebex.Debugging.BLE.BLL
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSenWorkMode"].ToString(),
             };
 
-            if (DataModel.WorkModel != ModuleWorkModel.Product)
+            if (DataModel.WorkModel != ModuleWorkModel.MCUandModule)
             {
                 show.Details = SingletonInfo.GetInstance().globalresdic["Cmd_ModeNoSupport"].ToString();
-                show.MsgType = MsgType.Wrong;
+                show.MsgType = MsgType.Error;
             }
 
             SendToShowControl(show);
 
-            if (DataModel.WorkModel == ModuleWorkModel.Product)
+            if (DataModel.WorkModel == ModuleWorkModel.MCUandModule)
                 PortSever.SendData<byte[]>(0x02, null, PortVer);
         }
 
@@ -332,7 +332,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 show.Details = SingletonInfo.GetInstance().globalresdic["Dict_Unknown"].ToString();
-                show.MsgType = MsgType.Wrong;
+                show.MsgType = MsgType.Error;
             }
 
             SendToShowControl(show);
@@ -370,7 +370,7 @@ namespace Calrebex.Debugging.BLE.BLL
             show.Details = dataPointBLL.GetDpShowText(frame.Data, DpInfo, out isRecord);
 
             if (!isRecord)
-                show.MsgType = MsgType.Wrong;
+                show.MsgType = MsgType.Error;
 
             SendToShowControl(show);
 
@@ -399,7 +399,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 show.Details = GetResultString(frame.Data[0], "Dict_Fail");
-                show.MsgType = MsgType.Wrong;
+                show.MsgType = MsgType.Error;
             }
 
             SendToShowControl(show);
@@ -462,7 +462,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 show.Details = GetResultString(frame.Data[0], "Dict_Fail");
-                show.MsgType = MsgType.Wrong;
+                show.MsgType = MsgType.Error;
             }
 
             SendToShowControl(show);
@@ -488,7 +488,7 @@ namespace Calrebex.Debugging.BLE.BLL
             if (rfTestInfo == null || !rfTestInfo.Ret)
             {
                 show.Details = "Result: " + SingletonInfo.GetInstance().globalresdic["Dict_Fail"].ToString();
-                show.MsgType = MsgType.Wrong;
+                show.MsgType = MsgType.Error;
             }
             else
             {
@@ -517,7 +517,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 show.Details = GetResultString(frame.Data[0], "Dict_Fail");
-                show.MsgType = MsgType.Wrong;
+                show.MsgType = MsgType.Error;
             }
 
             SendToShowControl(show);
@@ -537,7 +537,7 @@ namespace Calrebex.Debugging.BLE.BLL
 
             if (frame.Data[0] != 0x00)
             {
-                show.MsgType = MsgType.Wrong;
+                show.MsgType = MsgType.Error;
                 show.Details = GetResultString((int)frame.Data[0], "Dict_Fail");
 
                 SendToShowControl(show);
@@ -574,7 +574,7 @@ namespace Calrebex.Debugging.BLE.BLL
                 else
                 {
                     timeStr.Append($"TimeType: {frame.Data[1]}({SingletonInfo.GetInstance().globalresdic["Cmd_UnknownTimeType"].ToString()})");
-                    show.MsgType = MsgType.Wrong;
+                    show.MsgType = MsgType.Error;
                 }
 
                 show.Details += ", " + timeStr.ToString();
@@ -598,7 +598,7 @@ namespace Calrebex.Debugging.BLE.BLL
             if (frame.Data[0] != 0x00)
             {
                 show.Details = GetResultString(frame.Data[0], "Dict_Fail");
-                show.MsgType = MsgType.Wrong;
+                show.MsgType = MsgType.Error;
             }
             else
             {
@@ -619,7 +619,7 @@ namespace Calrebex.Debugging.BLE.BLL
             if (frame.Data[0] != 0x00)
             {
                 show.Details = GetResultString(frame.Data[0], "Dict_Fail");
-                show.MsgType = MsgType.Wrong;
+                show.MsgType = MsgType.Error;
             }
             else
             {
@@ -640,7 +640,7 @@ namespace Calrebex.Debugging.BLE.BLL
             if (frame.Data[0] != 0x00)
             {
                 show.Details = GetResultString(frame.Data[0], "Dict_Fail");
-                show.MsgType = MsgType.Wrong;
+                show.MsgType = MsgType.Error;
             }
             else
             {
@@ -688,7 +688,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 show.Details = GetResultString(frame.Data[0], "Dict_Fail");
-                show.MsgType = MsgType.Wrong;
+                show.MsgType = MsgType.Error;
             }
 
             SendToShowControl(show);
@@ -704,7 +704,7 @@ namespace Calrebex.Debugging.BLE.BLL
 
             if (frame.Data == null || frame.Data.Length != 2)
             {
-                show.MsgType = MsgType.Wrong;
+                show.MsgType = MsgType.Error;
                 show.Details = SingletonInfo.GetInstance().globalresdic["Cmd_DataLenError"].ToString();
                 SendToShowControl(show);
 
@@ -816,7 +816,7 @@ namespace Calrebex.Debugging.BLE.BLL
             if (frame.Data == null || frame.Data.Length < 7)
             {
                 show.Details = SingletonInfo.GetInstance().globalresdic["Cmd_DataLenError"].ToString();
-                show.MsgType = MsgType.Wrong;
+                show.MsgType = MsgType.Error;
                 SendToShowControl(show);
 
                 PortSever.SendData<byte>(0xed, 4, PortVer);
@@ -1032,7 +1032,7 @@ namespace Calrebex.Debugging.BLE.BLL
         /// <returns></returns>
         public bool ReportCmd(object data, DpDataType dType, int tType, string devId)
         {
-            byte cmd = dType == DpDataType.Dp ? (byte)0x07 : (byte)0xe0;
+            byte cmd = dType == DpDataType.NormalDp ? (byte)0x07 : (byte)0xe0;
 
             if (data is DPCmdInfo)
             {
@@ -1047,18 +1047,18 @@ namespace Calrebex.Debugging.BLE.BLL
 
         private byte[] GetReportByte(byte[] bytes, DpDataType dType, BleDoorLockDpTimeType tType)
         {
-            if (dType == DpDataType.Dp)
+            if (dType == DpDataType.NormalDp)
             {
                 return bytes;
             }
             else
             {
                 var data = new List<byte>();
-                if (tType == BleDoorLockDpTimeType.Now)
+                if (tType == BleDoorLockDpTimeType.ModuleSelfTime)
                 {
                     data.Add(0x01);
                 }
-                else if (tType == BleDoorLockDpTimeType.UnixTime)
+                else if (tType == BleDoorLockDpTimeType.McuSelfTime)
                 {
                     data.Add(0x03);
                     long time = (long)(DateTime.Now - TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1))).TotalMilliseconds;

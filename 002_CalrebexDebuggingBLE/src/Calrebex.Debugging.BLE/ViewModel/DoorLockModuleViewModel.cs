@@ -79,7 +79,7 @@ namespace Calrebex.Debugging.BLE.ViewModel
         /// </summary>
         private void InitPowerMode()
         {
-            PowerConsumptionMode type = this.DataModel.PowerMode?.Key ?? PowerConsumptionMode.LOW_POWER;
+            PowerConsumptionMode type = this.DataModel.PowerMode?.Key ?? PowerConsumptionMode.LowPower;
             this.DataModel.PowerModeList = this.GetEnumShowList<PowerConsumptionMode>();
             this.DataModel.PowerMode = this.DataModel.PowerModeList.FirstOrDefault(p => p.Key == type) ?? this.DataModel.PowerModeList[0];
         }
@@ -89,7 +89,7 @@ namespace Calrebex.Debugging.BLE.ViewModel
         /// </summary>
         private void InitWorkStatus()
         {
-            ModuleWorkStatus type = this.DataModel.WorkStatus?.Key ?? ModuleWorkStatus.PRODUCTION;
+            ModuleWorkStatus type = this.DataModel.WorkStatus?.Key ?? ModuleWorkStatus.Unbound;
             this.DataModel.WorkStatusList = this.GetEnumShowList<ModuleWorkStatus>();
             this.DataModel.WorkStatus = this.DataModel.WorkStatusList.FirstOrDefault(p => p.Key == type) ?? this.DataModel.WorkStatusList[0];
         }
@@ -99,7 +99,7 @@ namespace Calrebex.Debugging.BLE.ViewModel
         /// </summary>
         private void InitRssiResult()
         {
-            ResultType type = this.DataModel.RssiResult?.Key ?? ResultType.TIMEOUT;
+            ResultType type = this.DataModel.RssiResult?.Key ?? ResultType.Fail;
             this.DataModel.RssiResultList = this.GetEnumShowList<ResultType>();
             this.DataModel.RssiResult = this.DataModel.RssiResultList.FirstOrDefault(p => p.Key == type) ?? this.DataModel.RssiResultList[0];
         }
@@ -109,7 +109,7 @@ namespace Calrebex.Debugging.BLE.ViewModel
         /// </summary>
         private void InitUnlockMethodType()
         {
-            UnlockMethodType type = this.DataModel.UnlockMethodType?.Key ?? UnlockMethodType.PASSWORD_UNLOCKING;
+            UnlockMethodType type = this.DataModel.UnlockMethodType?.Key ?? UnlockMethodType.Password;
             this.DataModel.UnlockMethodTypeList = this.GetEnumShowList<UnlockMethodType>();
             this.DataModel.UnlockMethodType = this.DataModel.UnlockMethodTypeList.FirstOrDefault(p => p.Key == type) ?? this.DataModel.UnlockMethodTypeList[0];
         }
@@ -119,7 +119,7 @@ namespace Calrebex.Debugging.BLE.ViewModel
         /// </summary>
         private void InitAdministratorFlagType()
         {
-            AdministratorFlagType type = this.DataModel.AdministratorFlagType?.Key ?? AdministratorFlagType.NORMAL_MEMBERS;
+            AdministratorFlagType type = this.DataModel.AdministratorFlagType?.Key ?? AdministratorFlagType.OrdinaryMember;
             this.DataModel.AdministratorFlagTypeList = this.GetEnumShowList<AdministratorFlagType>();
             this.DataModel.AdministratorFlagType = this.DataModel.AdministratorFlagTypeList.FirstOrDefault(p => p.Key == type) ?? this.DataModel.AdministratorFlagTypeList[0];
         }
@@ -129,7 +129,7 @@ namespace Calrebex.Debugging.BLE.ViewModel
         /// </summary>
         private void InitAgingCycleMode()
         {
-            AgingCycleMode type = this.DataModel.AgingCycleMode?.Key ?? AgingCycleMode.SPECIFIED_CYCLE;
+            AgingCycleMode type = this.DataModel.AgingCycleMode?.Key ?? AgingCycleMode.NoLoop;
             this.DataModel.AgingCycleModeList = this.GetEnumShowList<AgingCycleMode>();
             this.DataModel.AgingCycleMode = this.DataModel.AgingCycleModeList.FirstOrDefault(p => p.Key == type) ?? this.DataModel.AgingCycleModeList[0];
         }
@@ -272,7 +272,7 @@ namespace Calrebex.Debugging.BLE.ViewModel
         /// <param name="type"></param>
         private void ChangeLanguage(LanguageType type)
         {
-            if (type == LanguageType.CHINESE)
+            if (type == LanguageType.Chinese)
                 this.DataModel.IntervalWidth = 20;
             else
                 this.DataModel.IntervalWidth = 80;

@@ -18,7 +18,7 @@ namespace Calrebex.Debugging.BLE.ViewModel
     /// </summary>
     public class MeshMCUViewModel : AppBaseViewModel
     {
-        private MeshMCUBLL dataBLL = new MeshMCUBLL();
+        private SingleMCUBLL dataBLL = new SingleMCUBLL();
 
         public MeshMCUModel DataModel
         {
@@ -40,6 +40,7 @@ namespace Calrebex.Debugging.BLE.ViewModel
             baseBLL = dataBLL;
 
             dataBLL.DataModel = DataModel;
+            dataBLL.InitDir("BLE", "Mesh");
 
             StartOrStopDebuggingHandler = StartOrStopDebugging;
 

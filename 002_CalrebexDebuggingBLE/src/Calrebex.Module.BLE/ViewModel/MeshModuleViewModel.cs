@@ -74,7 +74,7 @@ namespace Calrebex.Debugging.BLE.ViewModel
         {
             ModuleWorkStatus key = DataModel.ModuleWorkStatus?.Key ?? default(ModuleWorkStatus);
             DataModel.ModuleWorkStatusList = new ObservableCollection<ComboBoxInfoModel<ModuleWorkStatus>>(
-                GetEnumShowList<ModuleWorkStatus>().Where(p => p.Key == ModuleWorkStatus.BL105_UnConfigNet || p.Key == ModuleWorkStatus.BL105S_UnConfigNet));
+                GetEnumShowList<ModuleWorkStatus>().Where(p => p.Key == ModuleWorkStatus.Unbound || p.Key == ModuleWorkStatus.Unbound));
             DataModel.ModuleWorkStatus = DataModel.ModuleWorkStatusList.FirstOrDefault(p => p.Key == key) ?? DataModel.ModuleWorkStatusList[0];
         }
 

@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using Calrebex.Debugging.BLE.Control;
 using Calrebex.Debugging.BLE.Model;
 using Calrebex.Debugging.Common;
 using Calrebex.Debugging.Common.BLL;
@@ -12,7 +11,6 @@ using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
-using Calrebex.Debugging.Utils;
 using Calrebex.Model;
 using Calrebex.Module;
 using Calrebex.Util;
@@ -77,14 +75,14 @@ namespace Calrebex.Debugging.BLE.BLL
         //接收到服务发来的日志信息
         private void RecvServerLog(object sender, ComLogInfo log)
         {
-            if (log.OpType == OperateType.Read)
+            if (log.OpType == OperateType.Receive)
             {
                 var errorData = protocolCheck.GetErrorData(log.Data, PortVer[0], false);
                 errorData?.ForEach(p =>
                 {
                     ComFrameMsgModel frameMsg = new ComFrameMsgModel
                     {
-                        MsgType = MsgType.Debug,
+                        MsgType = MsgType.Default,
                         Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuReportErr"].ToString(),
                         Details = p
                     };
@@ -129,7 +127,7 @@ namespace Calrebex.Debugging.BLE.BLL
                     RecvReportStatus(frame);
                     break;
                 default:
-                    DefaultSend(frame, DebugHelperType.CommonDebug);
+                    DefaultSend(frame, DebugHelperType.Ble);
                     break;
             }
         }
@@ -184,7 +182,7 @@ namespace Calrebex.Debugging.BLE.BLL
 
             frameMsg.Details = dataPointBLL.GetDpShowText(frame.Data, DpInfo, out bool flag);
             if (!flag)
-                frameMsg.MsgType = MsgType.Debug;
+                frameMsg.MsgType = MsgType.Default;
 
             SendToShowControl(frameMsg);
         }

@@ -128,7 +128,7 @@ namespace Calrebex.Debugging.BLE.ViewModel
 
         private void ChangeLanguage(LanguageType type)
         {
-            if (type == LanguageType.EN)
+            if (type == LanguageType.English)
             {
                 DataModel.IntervalWidth = 20;
             }

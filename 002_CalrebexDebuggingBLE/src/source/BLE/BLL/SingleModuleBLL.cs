@@ -9,12 +9,10 @@ using GalaSoft.MvvmLight.Messaging;
 using Calrebex.Debugging.BLE.Model;
 using Calrebex.Debugging.Common;
 using Calrebex.Debugging.Common.BLL;
-using Calrebex.Debugging.Common.CommunicationProtocol;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
-using Calrebex.Debugging.Common.Protocol;
 using Calrebex.Debugging.Common.Sever;
 using Calrebex.Model;
 using Calrebex.Module;
@@ -66,13 +64,13 @@ namespace Calrebex.Debugging.BLE.BLL
 
         private void RecvServerLog(object sender, ComLogInfo log)
         {
-            if (log.OpType != OperateType.验证码) return;
+            if (log.OpType != OperateType.Receive) return;
             List<string> errData = protocolCheck.GetErrorData(log.Data, PortVer[0], false);
             errData?.ForEach(p =>
             {
                 ComFrameMsgModel comFrameStatisticalModel = new ComFrameMsgModel
                 {
-                    MsgType = MsgType.Err,
+                    MsgType = MsgType.Error,
                     Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuReportErr"].ToString(),
                     Details = p,
                 };
@@ -170,7 +168,7 @@ namespace Calrebex.Debugging.BLE.BLL
                     RecvOtaUpgradeEnd(frame);
                     break;
                 default://不认识的命令
-                    DefaultSend(frame, DebugHelperType.MCU);
+                    DefaultSend(frame, DebugHelperType.Ble);
                     break;
             }
         }
@@ -263,7 +261,7 @@ namespace Calrebex.Debugging.BLE.BLL
             comFrameReplyModel.Details = dataPointBLL.GetDpShowText(frame.Data, DpInfo, out isSuc);
             if (!isSuc)
             {
-                comFrameReplyModel.MsgType = MsgType.Err;
+                comFrameReplyModel.MsgType = MsgType.Error;
                 ret = 1;
             }
             SendToShowControl(comFrameReplyModel);
@@ -345,7 +343,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 comFrameReplyModel.Details = GetTypeString(frame.Data[0], "Dict_Unknown");
-                comFrameReplyModel.MsgType = MsgType.Err;
+                comFrameReplyModel.MsgType = MsgType.Error;
                 ret = 1;
             }
             if (dpData != null)
@@ -354,7 +352,7 @@ namespace Calrebex.Debugging.BLE.BLL
                 comFrameReplyModel.Details += "\r\n\r\n" + dataPointBLL.GetDpShowText(dpData, DpInfo, out isSuc);
                 if (!isSuc)
                 {
-                    comFrameReplyModel.MsgType = MsgType.Err;
+                    comFrameReplyModel.MsgType = MsgType.Error;
                     ret = 1;
                 }
             }
@@ -380,7 +378,7 @@ namespace Calrebex.Debugging.BLE.BLL
                     SingletonInfo.GetInstance().globalresdic["Dict_CustomTimeProposal"].ToString());
             else
             {
-                comFrameReplyModel.MsgType = MsgType.Err;
+                comFrameReplyModel.MsgType = MsgType.Error;
                 comFrameReplyModel.Details = string.Format("TimeType: {0}({1})", frame.Data[0],
                     SingletonInfo.GetInstance().globalresdic["Dict_Unknown"].ToString());
             }
@@ -454,7 +452,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 comFrameReplyModel.Details = GetTypeString(frame.Data[0], "Dict_Unknown");
-                comFrameReplyModel.MsgType = MsgType.Err;
+                comFrameReplyModel.MsgType = MsgType.Error;
                 res = 1;
             }
 
@@ -481,7 +479,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 comFrameReplyModel.Details = GetTypeString(frame.Data[0], "Dict_Unknown");
-                comFrameReplyModel.MsgType = MsgType.Err;
+                comFrameReplyModel.MsgType = MsgType.Error;
                 res = 1;
             }
 
@@ -554,7 +552,7 @@ namespace Calrebex.Debugging.BLE.BLL
             else
             {
                 comFrameReplyModel.Details = GetResultString(frame.Data[0], "Dict_RefusedToUpgrade");
-                comFrameReplyModel.MsgType = MsgType.Err;
+                comFrameReplyModel.MsgType = MsgType.Error;
             }
             SendToShowControl(comFrameReplyModel);
             //发送升级文件信息
@@ -570,7 +568,7 @@ namespace Calrebex.Debugging.BLE.BLL
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendOtaFileInfo"].ToString(),
-                MsgType = MsgType.Err
+                MsgType = MsgType.Error
             };
             int fileLen = 0;
             UInt32 crc32 = 0;
@@ -583,7 +581,7 @@ namespace Calrebex.Debugging.BLE.BLL
                 comFrameReplyModel.Details += ", MCUSavedCrc32: " + crc32;
                 comFrameReplyModel.Details += ", MCUSavedMd5: " +
                     frame.Data.Skip(9).Take(16).ToArray().ByteToHexStr().Trim().Replace(" ", "");
-                comFrameReplyModel.MsgType = MsgType.Suc;
+                comFrameReplyModel.MsgType = MsgType.Default;
             }
             else if (frame.Data[0] == 0x01)//PID不一致
             {
@@ -631,12 +629,12 @@ namespace Calrebex.Debugging.BLE.BLL
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendOtaData"].ToString(),
-                MsgType = MsgType.Err
+                MsgType = MsgType.Error
             };
             if (frame.Data[0] == 0x00)//升级数据传输成功
             {
                 comFrameReplyModel.Details = GetResultString(frame.Data[0], "Dict_OtaDataTransSuc");
-                comFrameReplyModel.MsgType = MsgType.Suc;
+                comFrameReplyModel.MsgType = MsgType.Default;
             }
             else if (frame.Data[0] == 0x01)//数据包编号错误
             {
@@ -680,12 +678,12 @@ namespace Calrebex.Debugging.BLE.BLL
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendOtaEnd"].ToString(),
-                MsgType = MsgType.Err
+                MsgType = MsgType.Error
             };
             if (frame.Data[0] == 0x00)//升级成功
             {
                 comFrameReplyModel.Details = GetResultString(frame.Data[0], "Dict_OtaUpgradeSuc");
-                comFrameReplyModel.MsgType = MsgType.Suc;
+                comFrameReplyModel.MsgType = MsgType.Default;
             }
             else if (frame.Data[0] == 0x01)//升级文件长度错误
             {

@@ -8,12 +8,12 @@ namespace Calrebex.Debugging.BLE.View
         {
             switch (type)
             {
-                case Debugging.Common.Enum.ToolType.MCU_BLE:
+                case Debugging.Common.Enum.ToolType.BLE:
                     return CreateSinglePage();
-                case Debugging.Common.Enum.ToolType.MCU_BLE_Mesh:
+                case Debugging.Common.Enum.ToolType.BLEMesh:
                     return CreateMeshPage();
                      
-                case Debugging.Common.Enum.ToolType.MCU_BLE_LOCK:
+                case Debugging.Common.Enum.ToolType.BLEDoorLock:
                     return CreateDoorLockPage();
             }
             return null;
@@ -22,14 +22,14 @@ namespace Calrebex.Debugging.BLE.View
         {
             var page = new Debugging.Common.View.Controls.MainPage();
             page.AddTabItem(new MeshMCUUC(), new MeshModuleUC());
-            page.SetMainShowMsgDataType(Debugging.Common.Enum.DebugHelperType.DataProcess_PB);
+            page.SetMainShowMsgDataType(Debugging.Common.Enum.DebugHelperType.Ble);
             return page;
         }
         System.Windows.Controls.Page CreateSinglePage()
         {
             var page = new Debugging.Common.View.Controls.MainPage();
             page.AddTabItem(new SingleMCUUC(), new SingleModuleUC());
-            page.SetMainShowMsgDataType(Debugging.Common.Enum.DebugHelperType.DataProcess_PB);
+            page.SetMainShowMsgDataType(Debugging.Common.Enum.DebugHelperType.Ble);
             return page;
         }
 
@@ -37,7 +37,7 @@ namespace Calrebex.Debugging.BLE.View
         {
             var page = new Debugging.Common.View.Controls.MainPage();
             page.AddTabItem(new DoorLockMCUUC(), new DoorLockModuleUC());
-            page.SetMainShowMsgDataType(Debugging.Common.Enum.DebugHelperType.DataProcess_PB);
+            page.SetMainShowMsgDataType(Debugging.Common.Enum.DebugHelperType.Ble);
             return page;
         }
     }

@@ -8,14 +8,10 @@ using System.Linq;
 using Calrebex.Debugging.BLE.BLL;
 using Calrebex.Debugging.BLE.Model;
 using Calrebex.Debugging.Common;
-using Calrebex.Debugging.Common.Component;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.ViewModel;
-using Calrebex.Module.BottomCommunication.BottomProtocol.Cmd31;
-using Calrebex.Module.BottomCommunication.BottomProtocol.Cmd32;
-using Calrebex.Module.BottomCommunication.BottomProtocol.Cmd3A;
 
 namespace Calrebex.Debugging.BLE.ViewModel
 {
@@ -224,7 +220,7 @@ namespace Calrebex.Debugging.BLE.ViewModel
 
         private void InitRssiResult()
         {
-            var key = DataModel.RssiResult?.Key ?? ResultType.Unknown;
+            var key = DataModel.RssiResult?.Key ?? ResultType.Fail;
             DataModel.RssiResultList = GetEnumShowList<ResultType>();
             DataModel.RssiResult = DataModel.RssiResultList.FirstOrDefault(p => p.Key == key) ?? DataModel.RssiResultList[0];
         }
@@ -234,7 +230,7 @@ namespace Calrebex.Debugging.BLE.ViewModel
         /// <param name="type"></param>
         private void ChangeLanguage(LanguageType type)
         {
-            if (type == LanguageType.en_US)
+            if (type == LanguageType.English)
                 DataModel.IntervalWidth = 40;
             else
                 DataModel.IntervalWidth = 80;

@@ -117,7 +117,7 @@ namespace Calrebex.Debugging.BLE.ViewModel
         /// </summary>
         private void InitRealTime()
         {
-            var type = DataModel.RealTime?.Key ?? RealTimeType.From;
+            var type = DataModel.RealTime?.Key ?? RealTimeType.CustomTime;
             DataModel.RealTimeList = GetEnumShowList<RealTimeType>();
             DataModel.RealTime = DataModel.RealTimeList.FirstOrDefault(p => p.Key == type) ?? DataModel.RealTimeList[0];
         }
@@ -137,7 +137,7 @@ namespace Calrebex.Debugging.BLE.ViewModel
         /// </summary>
         private void InitBleOfflineTimeType()
         {
-            var type = DataModel.BleOfflineTimeType?.Key ?? BleOfflineTimeType.OfflineNone;
+            var type = DataModel.BleOfflineTimeType?.Key ?? BleOfflineTimeType.ModuleInternalTime;
             DataModel.BleOfflineTimeTypeList = GetEnumShowList<BleOfflineTimeType>();
             DataModel.BleOfflineTimeType = DataModel.BleOfflineTimeTypeList.FirstOrDefault(p => p.Key == type) ?? DataModel.BleOfflineTimeTypeList[0];
         }
@@ -177,7 +177,7 @@ namespace Calrebex.Debugging.BLE.ViewModel
         {
             if (dataBLL.PortSever.ConnectEntity.IsOpen)
             {
-                ReportDpInfo(dpInfo.ToList(), dataBLL.ReportCmd, 1, DpDataType.Normal);
+                ReportDpInfo(dpInfo.ToList(), dataBLL.ReportCmd, 1, DpDataType.NormalDp);
             }
         }
 

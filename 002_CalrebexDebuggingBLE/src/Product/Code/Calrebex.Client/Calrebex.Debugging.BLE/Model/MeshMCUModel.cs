@@ -2,7 +2,7 @@ using Calrebex.Debugging.Common.Model;
 
 namespace Calrebex.Debugging.BLE.Model
 {
-    public class MeshMCUModel : BaseModel
+    public class MeshMCUModel : SingleMCUModel
     {
         public MeshMCUModel() { }
     }
