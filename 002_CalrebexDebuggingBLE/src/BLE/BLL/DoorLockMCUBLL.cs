@@ -1007,7 +1007,7 @@ namespace Calrebex.Debugging.BLE.BLL
                 this.SendToShowControl(resultModel);
 
                 //固件升级失败
-                this.PortSever.SendData(0xED, 0x04, this.PortVer);
+                this.PortSever.SendData(0xED, (byte)0x04, this.PortVer);
                 return;
             }
 

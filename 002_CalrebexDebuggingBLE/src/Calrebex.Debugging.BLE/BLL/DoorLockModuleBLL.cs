@@ -74,7 +74,7 @@ namespace Calrebex.Debugging.BLE.BLL
 
         private void RecvServerLog(object sender, ComLogInfo log)
         {
-            if (log.OpType != OperateType.Send)
+            if (log.OpType != OperateType.Receive)
             {
                 return;
             }

@@ -50,7 +50,7 @@ namespace Calrebex.Debugging.Common.BLL
 
         protected string otaSavedFilePath;
 
-        protected string showCorrectData;
+        protected internal string showCorrectData;
 
         #endregion Fields
         /// <summary>

@@ -276,7 +276,7 @@ namespace Calrebex.Debugging.BLE.BLL
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendUnbound"].ToString()
             };
             SendToShowControl(comFrameReplyModel);
-            PortSever.SendData(9, 0, PortVer);
+            PortSever.SendData(9, (byte)0, PortVer);
         }
 
         private void RecvQueryConnectStatus(ComFrameModel frame)
@@ -429,7 +429,7 @@ namespace Calrebex.Debugging.BLE.BLL
                     SingletonInfo.GetInstance().globalresdic["Text_BroadcastInterval"].ToString(), frame.Data[0])
             };
             SendToShowControl(comFrameReplyModel);
-            PortSever.SendData(0xE2, 0, PortVer);
+            PortSever.SendData(0xE2, (byte)0, PortVer);
         }
 
         private void RecvCloseCalcTime(ComFrameModel frame)
@@ -495,7 +495,7 @@ namespace Calrebex.Debugging.BLE.BLL
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendDisconnectBluetooth"].ToString()
             };
             SendToShowControl(comFrameReplyModel);
-            PortSever.SendData(0xE7, 0, PortVer);
+            PortSever.SendData(0xE7, (byte)0, PortVer);
         }
 
         private void RecvMcuVersion(ComFrameModel frame, string resKey = "Cmd_McuSendQueryMCUVersion")

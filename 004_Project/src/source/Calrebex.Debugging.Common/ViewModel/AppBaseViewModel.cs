@@ -120,7 +120,7 @@ namespace Calrebex.Debugging.Common.ViewModel
             //正确数据定位
             Messenger.Default.Register<string>(this, GlobalMessageCmd.ShowCorrectDataCmd, (msg) =>
             {
-                baseBLL.ShowMessageId = msg;
+                baseBLL.showCorrectData = msg;
             });
         }
 
