@@ -13,7 +13,7 @@ namespace Calrebex.Debugging.BLE.View
             InitializeComponent();
             var vm = new ViewModelLocator().DoorLockMCU;
             DataContext = vm;
-            vm.JoinView(true, vm.Register, BleDoorLockMCUDataPoint.Name, null, null, null);
+            vm.JoinView(true, vm.Register, BleDoorLockMCUDataPoint.Name, BleDoorLockMCUDpException.Name, BleDoorLockMCUHexSend.Name);
         }
     }
 }

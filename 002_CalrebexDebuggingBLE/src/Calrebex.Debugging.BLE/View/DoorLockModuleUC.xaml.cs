@@ -13,7 +13,7 @@ namespace Calrebex.Debugging.BLE.View
             InitializeComponent();
             var vm = new ViewModelLocator().DoorLockModule;
             DataContext = vm;
-            vm.JoinView(false, vm.Register, BleDoorLockModuleDataPoint.Name, null, null, null);
+            vm.JoinView(false, vm.Register, BleDoorLockModuleDataPoint.Name);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Calrebex.Debugging.BLE.View
             InitializeComponent();
             var vm = new ViewModelLocator().MeshMCU;
             DataContext = vm;
-            vm.JoinView(true, vm.Register, BleMeshMCUDataPoint.Name, null, null, null);
+            vm.JoinView(true, vm.Register, BleMeshMCUDataPoint.Name, BleMeshMCUDpException.Name, BleMeshMCUHexSend.Name);
         }
     }
 }

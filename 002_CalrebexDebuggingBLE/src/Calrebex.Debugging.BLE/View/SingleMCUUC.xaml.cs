@@ -13,7 +13,7 @@ namespace Calrebex.Debugging.BLE.View
             InitializeComponent();
             var vm = new ViewModelLocator().SingleMCU;
             DataContext = vm;
-            vm.JoinView(true, vm.Register, BleSingleMCUDataPoint.Name, null, null, null);
+            vm.JoinView(true, vm.Register, BleSingleMCUDataPoint.Name, BleSingleMCUDpException.Name, BleSingleMCUHexSend.Name);
         }
     }
 }

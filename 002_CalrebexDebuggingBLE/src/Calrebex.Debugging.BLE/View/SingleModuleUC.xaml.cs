@@ -13,7 +13,7 @@ namespace Calrebex.Debugging.BLE.View
             InitializeComponent();
             var vm = new ViewModelLocator().SingleModule;
             DataContext = vm;
-            vm.JoinView(false, vm.Register, BleSingleModuleDataPoint.Name, null, null, null);
+            vm.JoinView(false, vm.Register, BleSingleModuleDataPoint.Name);
         }
     }
 }
