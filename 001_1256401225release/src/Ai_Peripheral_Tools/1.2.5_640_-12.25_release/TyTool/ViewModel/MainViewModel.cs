@@ -131,6 +131,9 @@ namespace SyteMex.ViewModel
         private void InitPageDict()
         {
             pageDict = new Dictionary<ToolType, Func<ToolType, Page>>();
+            pageDict.Add(ToolType.BLEMesh, new Calrebex.Debugging.BLE.View.MainPage().CreatePage);
+            pageDict.Add(ToolType.BLE, new Calrebex.Debugging.BLE.View.MainPage().CreatePage);
+            pageDict.Add(ToolType.BLEDoorLock, new Calrebex.Debugging.BLE.View.MainPage().CreatePage);
             pageDict.Add(ToolType.NB, new Calrebex.Debugging.NB.View.MainPage().CreatePage);
             pageDict.Add(ToolType.DorriLix, new Calrebex.Debugging.DorriLix.View.MainPage().CreatePage);
             pageDict.Add(ToolType.Cat1, new Calrebex.Debugging.CAT.View.MainPage().CreatePage);
