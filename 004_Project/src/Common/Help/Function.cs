@@ -351,14 +351,14 @@ namespace Calrebex.Debugging.Common.Help
         }
 
         /// <summary>
-        /// 枚举的下拉框列表（显示名称来自语言字典），不含名为except的项
+        /// 枚举的下拉框列表（显示名称来自语言字典），不含名为except中各名称的项
         /// </summary>
-        public static ObservableCollection<ComboBoxInfoModel<T>> CommonGetEnumShowList<T>(string except)
+        public static ObservableCollection<ComboBoxInfoModel<T>> CommonGetEnumShowList<T>(params string[] except)
         {
             var list = new ObservableCollection<ComboBoxInfoModel<T>>();
             foreach (var item in System.Enum.GetValues(typeof(T)))
             {
-                if (item.ToString() == except) continue;
+                if (except != null && except.Contains(item.ToString())) continue;
                 var dic = SingletonInfo.GetInstance().globalresdic;
                 list.Add(new ComboBoxInfoModel<T>
                 {

@@ -7,8 +7,6 @@ using Calrebex.Debugging.Common;
 using System.Linq;
 using Calrebex.Debugging.ZigBee.Model;
 using Calrebex.Debugging.Common.Model;
-using Calrebex.Debugging.Common.ViewModel.Child;
-using Calrebex.Debugging.Utils;
 using Newtonsoft.Json;
 using System.Windows;
 using GalaSoft.MvvmLight.Messaging;

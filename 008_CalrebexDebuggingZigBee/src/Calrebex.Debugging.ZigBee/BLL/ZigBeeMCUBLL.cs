@@ -63,7 +63,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
         /// </summary>
         public void DataAnalysis(ZigBeeFrameModel frame)
         {
-            if (testReplyType == TestReplyType.NoNeedTestReply) return;
+            if (testReplyType == TestReplyType.ManualReply) return;
             switch (frame.CMD[0])
             {
                 case (byte)CMDType.ProductSelectInfo://获取模组信息
@@ -109,7 +109,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
                     SynchronizationTime(frame);
                     break;
                 default:
-                    DefaultSend(frame, DebugHelperType.NoError);
+                    DefaultSend(frame, DebugHelperType.ZigBee);
                     break;
             }
         }
@@ -575,7 +575,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
         /// <param name="devId">该设备的ID</param>
         public bool ReportCmd(object data, DpDataType dType, int tType, string devId)
         {
-            var cmd = DataModel.ReportType.Key == ReportMode.PassiveReport ? (byte)0x06 : (byte)0x05;
+            var cmd = DataModel.ReportType.Key == ReportMode.Passive ? (byte)0x06 : (byte)0x05;
             if (data is DPCmdInfo)
             {
                 var cmdInfo = data as DPCmdInfo;

@@ -165,7 +165,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             {
                 case 0x00:
                     msg.Details = GetResultString(frame.Data[0], "Dict_PassCodeVerification");
-                    msg.MsgType = MsgType.success;
+                    msg.MsgType = MsgType.Default;
                     break;
 
                 case 0x01:

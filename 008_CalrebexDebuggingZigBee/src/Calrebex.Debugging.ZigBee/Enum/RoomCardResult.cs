@@ -3,7 +3,6 @@ using GalaSoft.MvvmLight;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Helper;
 using Calrebex.Debugging.Common.Model;
-using Calrebex.Debugging.ZigBee.Protocol;
 
 namespace Calrebex.Debugging.ZigBee.Model
 {

@@ -4,13 +4,12 @@ using GalaSoft.MvvmLight;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Helper;
 using Calrebex.Debugging.Common.Model;
-using Calrebex.Debugging.ZigBee.Protocol;
 
 namespace Calrebex.Debugging.ZigBee.Model
 {
     public class TemporaryPasswordModel : BaseListModel
     {
-        public OperationAuthority OptAuthority = OperationAuthority.ReadWrite;
+        public OperationAuthority OptAuthority = OperationAuthority.None;
 
         private ObservableCollection<ComboBoxInfoModel<Common.Enum.TemporaryPasswordResult>>
             _temporaryPasswordResultList;

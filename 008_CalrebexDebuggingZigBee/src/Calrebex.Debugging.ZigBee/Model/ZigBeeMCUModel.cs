@@ -4,7 +4,6 @@ using GalaSoft.MvvmLight;
 using Calrebex.Debugging.Common.Enum.ZigBee;
 using Calrebex.Debugging.Common.Helper;
 using Calrebex.Debugging.Common.Model;
-using Calrebex.Debugging.ZigBee.Protocol;
 
 namespace Calrebex.Debugging.ZigBee.Model
 {

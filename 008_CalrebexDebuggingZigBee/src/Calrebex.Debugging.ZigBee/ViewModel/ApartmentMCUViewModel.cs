@@ -10,9 +10,9 @@ using System.Windows.Controls;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using Calrebex.Debugging.Common;
-using Calrebex.Debugging.Utils;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Enum.ZigBee;
+using ModuleNetStatus = Calrebex.Debugging.Common.Enum.ZigBee.ModuleNetStatus;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.ViewModel;
@@ -180,7 +180,7 @@ namespace Calrebex.Debugging.ZigBee.ViewModel
         /// </summary>
         private void InitSupportOta()
         {
-            BoolType optionKey = DataModel.SupportOta != null ? DataModel.SupportOta.Key : BoolType.False;
+            BoolType optionKey = DataModel.SupportOta != null ? DataModel.SupportOta.Key : BoolType.No;
 
             DataModel.SupportOtaList = GetEnumShowList<BoolType>();
             DataModel.SupportOta = DataModel.SupportOtaList.FirstOrDefault(p => p.Key == optionKey) ?? DataModel.SupportOtaList[0];
@@ -315,7 +315,7 @@ namespace Calrebex.Debugging.ZigBee.ViewModel
             {
                 return;
             }
-            base.ReportDpInfo(dpInfo.ToList(), dataBLL.ReportCmd, 0, DpDataType.None, "");
+            base.ReportDpInfo(dpInfo.ToList(), dataBLL.ReportCmd, 0, DpDataType.NormalDp, "");
         }
 
         /// <summary>

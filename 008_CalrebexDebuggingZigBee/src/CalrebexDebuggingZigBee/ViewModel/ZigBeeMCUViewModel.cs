@@ -8,7 +8,6 @@ using Calrebex.Debugging.Common;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.ViewModel;
-using Calrebex.Debugging.Utils;
 using Calrebex.Debugging.ZigBee.BLL;
 using Calrebex.Debugging.ZigBee.Model;
 

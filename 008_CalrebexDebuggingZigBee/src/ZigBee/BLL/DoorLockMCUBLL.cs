@@ -11,8 +11,6 @@ using Calrebex.Debugging.Common.BLL;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
-using Calrebex.Debugging.Common.Serial.Command;
-using Calrebex.Debugging.Utils.Compress;
 using Calrebex.Debugging.ZigBee.Model;
 
 namespace Calrebex.Debugging.ZigBee.BLL
@@ -96,7 +94,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             {
                 if (item.Password == DataModel.TemporaryPassword)
                 {
-                    if (item.OptAuthority != OperationAuthority.Frozen)
+                    if (item.OptAuthority != OperationAuthority.Freeze)
                     {
                         isContain = true;
                         TmpPasswordUnlock(item.PasswordID);
@@ -146,7 +144,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
         {
             WakeUp();
 
-            byte reportCmd = dType == DpDataType.Raw ? (byte)0x05 : (byte)0x23;
+            byte reportCmd = dType == DpDataType.NormalDp ? (byte)0x05 : (byte)0x23;
 
             if (data is DPCmdInfo)
             {
@@ -161,10 +159,10 @@ namespace Calrebex.Debugging.ZigBee.BLL
 
         byte[] GetReportByte(byte[] bytes, DpDataType dType, DpTimeType tType)
         {
-            if (dType == DpDataType.Raw) return bytes;
+            if (dType == DpDataType.NormalDp) return bytes;
 
             List<byte> data = new List<byte>();
-            data.Add(tType == DpTimeType.Local ? (byte)0x00 : (byte)0x01);
+            data.Add(tType == DpTimeType.GetWayTime ? (byte)0x00 : (byte)0x01);
             data.AddRange(Function.CalculateUTC(DateTime.Now));
             data.AddRange(bytes);
             return data.ToArray();

@@ -4,10 +4,10 @@ using GalaSoft.MvvmLight.Messaging;
 using Calrebex.Debugging.Common;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Enum.ZigBee;
+using ModuleNetStatus = Calrebex.Debugging.Common.Enum.ZigBee.ModuleNetStatus;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.ViewModel;
-using Calrebex.Debugging.Log;
 using Calrebex.Debugging.ZigBee.BLL;
 using System;
 using System.Collections.ObjectModel;
@@ -88,8 +88,8 @@ namespace Calrebex.Debugging.ZigBee.ViewModel
 
         private void InitStateNotice()
         {
-            ModuleNetStatus oldKEY = DataModel.StateNotice == null ? ModuleNetStatus.IsWorking : DataModel.StateNotice.Key;
-            DataModel.StateNoticeList = GetUnspecifiedEnumShowList<ModuleNetStatus>(ModuleNetStatus.IsCTypeChannelTest.ToString());
+            ModuleNetStatus oldKEY = DataModel.StateNotice == null ? ModuleNetStatus.GatewayAndServerConnected : DataModel.StateNotice.Key;
+            DataModel.StateNoticeList = GetUnspecifiedEnumShowList<ModuleNetStatus>(new string[] { ModuleNetStatus.None.ToString() });
             DataModel.StateNotice = DataModel.StateNoticeList.FirstOrDefault(p => p.Key == oldKEY) == null ? DataModel.StateNoticeList[0] : DataModel.StateNoticeList.FirstOrDefault(p => p.Key == oldKEY);
 
         }

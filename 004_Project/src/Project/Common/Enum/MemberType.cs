@@ -14,6 +14,18 @@ namespace Calrebex.Debugging.Common.Enum
         /// 访客
         /// </summary>
         Tenant = 3,
-        None = 4
+        None = 4,
+        /// <summary>
+        /// 儿童（公寓锁本地密码成员，以下同）
+        /// </summary>
+        Child = 5,
+        /// <summary>
+        /// 访客
+        /// </summary>
+        Visitor = 6,
+        /// <summary>
+        /// 临时成员
+        /// </summary>
+        Temporary = 7
     }
 }

@@ -30,7 +30,39 @@ namespace Calrebex.Debugging.Common.Enum
         /// 重置
         /// </summary>
         Reset,
-        None
+        None,
+        /// <summary>
+        /// 超级管理员修改密码（公寓锁本地密码变更）
+        /// </summary>
+        SuperAdminModifyPassword,
+        /// <summary>
+        /// 单次（公寓锁成员开锁权限，以下同）
+        /// </summary>
+        Once,
+        /// <summary>
+        /// 多次
+        /// </summary>
+        Times,
+        /// <summary>
+        /// 胁迫
+        /// </summary>
+        Duress,
+        /// <summary>
+        /// 禁止
+        /// </summary>
+        Forbidden,
+        /// <summary>
+        /// 取消禁止
+        /// </summary>
+        CancelProhibited,
+        /// <summary>
+        /// 常开开始
+        /// </summary>
+        AlwaysOpeningStart,
+        /// <summary>
+        /// 常开结束
+        /// </summary>
+        AlwaysOpeningStop
 
     }
 }

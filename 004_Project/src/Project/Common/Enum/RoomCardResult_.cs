@@ -21,6 +21,10 @@ namespace Calrebex.Debugging.Common.Enum
         /// <summary>
         /// 不存在
         /// </summary>
-        NoExist
+        NoExist,
+        /// <summary>
+        /// 有效时间无效
+        /// </summary>
+        InvalidTime
     }
 }

@@ -21,6 +21,10 @@ namespace Calrebex.Debugging.Common.Enum
         /// <summary>
         /// 密码不存在
         /// </summary>
-        PasswordNoExist
+        PasswordNoExist,
+        /// <summary>
+        /// 有效时间无效
+        /// </summary>
+        InvalidTime
     }
 }

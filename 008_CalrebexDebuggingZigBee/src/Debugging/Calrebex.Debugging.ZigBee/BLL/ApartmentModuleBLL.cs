@@ -131,7 +131,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
                     RecvSyncTime(frame);
                     break;
                 default:
-                    this.DefaultSend(frame, DebugHelperType.ApartmentModule);
+                    this.DefaultSend(frame, DebugHelperType.ZigBee);
                     break;
             }
         }
@@ -429,7 +429,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
         }
         public void SendAdminPassword()
         {
-            if (string.IsNullOrEmpty(DataModel.Password) && DataModel.OperationAuthority.Key == OperationAuthority.AddAndCancel)
+            if (string.IsNullOrEmpty(DataModel.Password) && DataModel.OperationAuthority.Key == OperationAuthority.Modify)
             {
                 Messenger.Default.Send<string>(SingletonInfo.GetInstance().globalresdic["Msg_EnterPwd"].ToString(), GlobalMessageCmd.SendCommonMessageShow);
             }
@@ -446,7 +446,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
                 data.Add((byte)GetPasswordManagementOptKey(DataModel.OperationAuthority.Key));
                 data.Add((byte)this.DataModel.MemberType.Key);
                 data.AddRange(Function.Int32toByte(int.Parse(this.DataModel.PasswordNo)).Skip(2).Take(2));
-                if (DataModel.OperationAuthority.Key == OperationAuthority.AddAndCancel)
+                if (DataModel.OperationAuthority.Key == OperationAuthority.Modify)
                 {
                     byte[] pass = Encoding.UTF8.GetBytes(DataModel.Password);
                     data.Add((byte)pass.Length);
@@ -464,7 +464,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             {
                 Messenger.Default.Send<string>(SingletonInfo.GetInstance().globalresdic["Msg_CardNoNull"].ToString(), GlobalMessageCmd.SendCommonMessageShow);
             }
-            else if (type == OperationAuthority.Query && string.IsNullOrEmpty(DataModel.CardData))
+            else if (type == OperationAuthority.Add && string.IsNullOrEmpty(DataModel.CardData))
             {
                 Messenger.Default.Send<string>(SingletonInfo.GetInstance().globalresdic["Msg_CardDataNull"].ToString(), GlobalMessageCmd.SendCommonMessageShow);
             }
@@ -475,7 +475,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
                 data.AddRange(Function.Int2ByteArray(Convert.ToInt32(DataModel.CardNo)));
                 switch (type)
                 {
-                    case OperationAuthority.Query:
+                    case OperationAuthority.Add:
                         data.Insert(0, 0x24);
                         data.Add((byte)GetCardTypeKey(DataModel.CardType.Key));
                         data.AddRange(Function.CalculateUTC(DataModel.RoomCardStartTime));
@@ -487,13 +487,13 @@ namespace Calrebex.Debugging.ZigBee.BLL
                     case OperationAuthority.Delete:
                         data.Insert(0, 0x25);
                         break;
-                    case OperationAuthority.AddAndCancel:
+                    case OperationAuthority.Modify:
                         data.Insert(0, 0x26);
                         data.Add((byte)GetCardTypeKey(DataModel.CardType.Key));
                         data.AddRange(Function.CalculateUTC(DataModel.RoomCardStartTime));
                         data.AddRange(Function.CalculateUTC(DataModel.RoomCardEndTime));
                         break;
-                    case OperationAuthority.Frozen:
+                    case OperationAuthority.Freeze:
                         data.Insert(0, 0x27);
                         break;
                     case OperationAuthority.Unfreeze:
@@ -523,7 +523,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             {
                 Messenger.Default.Send<string>(SingletonInfo.GetInstance().globalresdic["Msg_ClockfactoryNONull"].ToString(), GlobalMessageCmd.SendCommonMessageShow);
             }
-            else if ((type == OperationAuthority.Query || type == OperationAuthority.AddAndCancel) && string.IsNullOrEmpty(DataModel.TemporaryPassword))
+            else if ((type == OperationAuthority.Modify || type == OperationAuthority.Add) && string.IsNullOrEmpty(DataModel.TemporaryPassword))
             {
                 Messenger.Default.Send<string>(SingletonInfo.GetInstance().globalresdic["Msg_EnterPwd"].ToString(), GlobalMessageCmd.SendCommonMessageShow);
             }
@@ -536,7 +536,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
                 data.AddRange(Function.Int2ByteArray(int.Parse(this.DataModel.DoorLockManufacturerNo)));
                 switch (type)
                 {
-                    case OperationAuthority.Query:
+                    case OperationAuthority.Modify:
                         data.Insert(0, 0x02);
                         data.AddRange(Function.CalculateUTC(DataModel.TemporaryStartTime));
                         data.AddRange(Function.CalculateUTC(DataModel.TemporaryEndTime));
@@ -546,20 +546,20 @@ namespace Calrebex.Debugging.ZigBee.BLL
                     case OperationAuthority.Delete:
                         data.Insert(0, 0x03);
                         break;
-                    case OperationAuthority.AddAndCancel:
+                    case OperationAuthority.Add:
                         data.Insert(0, 0x04);
                         data.AddRange(Function.CalculateUTC(DataModel.TemporaryStartTime));
                         data.AddRange(Function.CalculateUTC(DataModel.TemporaryEndTime));
                         data.Add((byte)(DataModel.IsDisposable.Key ? 1 : 0));
                         data.AddRange(Encoding.UTF8.GetBytes(DataModel.TemporaryPassword));
                         break;
-                    case OperationAuthority.Frozen:
+                    case OperationAuthority.Freeze:
                         data.Insert(0, 0x05);
                         break;
                     case OperationAuthority.Unfreeze:
                         data.Insert(0, 0x06);
                         break;
-                    case OperationAuthority.Effective:
+                    case OperationAuthority.Empty:
                         data.Insert(0, 0x07);
                         break;
                     default:
@@ -621,7 +621,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
         public bool ReportCmd(object data, DpDataType dType, int tType, string devId)
         {
             WakeUpMcu();
-            byte cmd = dType == DpDataType.Status ? (byte)0x04 : (byte)0x23;
+            byte cmd = dType == DpDataType.NormalDp ? (byte)0x04 : (byte)0x23;
             if (data is DPCmdInfo)
             {
                 var p = data as DPCmdInfo;
@@ -634,14 +634,14 @@ namespace Calrebex.Debugging.ZigBee.BLL
         }
         private byte[] GetReportByte(byte[] bytes, DpDataType dType, DpTimeType tType)
         {
-            if (dType == DpDataType.Status)
+            if (dType == DpDataType.NormalDp)
             {
                 return bytes;
             }
             else
             {
                 List<byte> all = new List<byte>();
-                all.Add(tType == DpTimeType.Normal ? (byte)0x00 : (byte)0x01);
+                all.Add(tType == DpTimeType.GetWayTime ? (byte)0x00 : (byte)0x01);
                 all.AddRange(Function.CalculateUTC(DateTime.Now));
                 all.AddRange(bytes);
                 return all.ToArray();
@@ -651,13 +651,13 @@ namespace Calrebex.Debugging.ZigBee.BLL
         {
             switch (type)
             {
-                case OperationAuthority.AddAndCancel:
+                case OperationAuthority.Modify:
                     return 0x01;
-                case OperationAuthority.Frozen:
+                case OperationAuthority.Freeze:
                     return 0x02;
                 case OperationAuthority.Unfreeze:
                     return 0x03;
-                case OperationAuthority.Modify:
+                case OperationAuthority.Reset:
                     return 0x04;
                 default:
                     return -1;
@@ -667,9 +667,9 @@ namespace Calrebex.Debugging.ZigBee.BLL
         {
             switch (type)
             {
-                case RoomCardType.Guest:
+                case RoomCardType.ICCard:
                     return 0x01;
-                case RoomCardType.Generic:
+                case RoomCardType.IDCard:
                     return 0x02;
                 default:
                     return -1;

@@ -8,6 +8,7 @@ using System.Windows;
 using Calrebex.Debugging.Common;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Enum.ZigBee;
+using ModuleNetStatus = Calrebex.Debugging.Common.Enum.ZigBee.ModuleNetStatus;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.ViewModel;
@@ -110,7 +111,7 @@ namespace Calrebex.Debugging.ZigBee.ViewModel
         private void InitStateNotice()
         {
             var key = DataModel.StateNotice?.Key ?? default(ModuleNetStatus);
-            DataModel.StateNoticeList = GetUnspecifiedEnumShowList<ModuleNetStatus>(new string[] { ModuleNetStatus.ALREADY_CONNECT.ToString() });
+            DataModel.StateNoticeList = GetUnspecifiedEnumShowList<ModuleNetStatus>(new string[] { ModuleNetStatus.None.ToString() });
             DataModel.StateNotice = DataModel.StateNoticeList.FirstOrDefault(p => p.Key == key) ?? DataModel.StateNoticeList[0];
         }
 
@@ -123,11 +124,11 @@ namespace Calrebex.Debugging.ZigBee.ViewModel
 
             var key = DataModel.MemberType?.Key ?? MemberType.Administrator;
             // 成员模式(管理员 或 成员)
-            DataModel.MemberTypeList = GetEnumShowList<MemberType>(new string[] { MemberType.Administrator.ToString(), MemberType.TempManageUser.ToString() });
+            DataModel.MemberTypeList = GetEnumShowList<MemberType>(new string[] { MemberType.Administrator.ToString(), MemberType.Housekeeper.ToString() });
             DataModel.MemberType = DataModel.MemberTypeList.FirstOrDefault(p => p.Key == key) ?? DataModel.MemberTypeList[0];
 
             // 初始化操作权限
-            var optKey = DataModel.OperationAuthority?.Key ?? OperationAuthority.NONE;
+            var optKey = DataModel.OperationAuthority?.Key ?? OperationAuthority.None;
             InitOperationAuthorityList();
             DataModel.OperationAuthority = DataModel.OperationAuthorityList.FirstOrDefault(p => p.Key == optKey) ?? DataModel.OperationAuthorityList[0];
 
@@ -142,11 +143,11 @@ namespace Calrebex.Debugging.ZigBee.ViewModel
             // 根据选择的成员类型，展示不同的操作权限
             if (DataModel.MemberType.Key == MemberType.Administrator)
             {
-                DataModel.OperationAuthorityList = GetEnumShowList<OperationAuthority>(new string[] { OperationAuthority.NONE.ToString(), OperationAuthority.UserPassword.ToString(), OperationAuthority.TempPassword.ToString(), OperationAuthority.UserAndTempPassword.ToString() });
+                DataModel.OperationAuthorityList = GetEnumShowList<OperationAuthority>(new string[] { OperationAuthority.Modify.ToString(), OperationAuthority.Freeze.ToString(), OperationAuthority.Unfreeze.ToString(), OperationAuthority.Reset.ToString() });
             }
             else
             {
-                DataModel.OperationAuthorityList = GetEnumShowList<OperationAuthority>(new string[] { OperationAuthority.NONE.ToString(), OperationAuthority.UserPassword.ToString(), OperationAuthority.TempPassword.ToString(), OperationAuthority.UserAndTempPassword.ToString() });
+                DataModel.OperationAuthorityList = GetEnumShowList<OperationAuthority>(new string[] { OperationAuthority.Modify.ToString(), OperationAuthority.Freeze.ToString(), OperationAuthority.Unfreeze.ToString(), OperationAuthority.Reset.ToString() });
             }
         }
 
@@ -176,7 +177,7 @@ namespace Calrebex.Debugging.ZigBee.ViewModel
         /// <param name="type"></param>
         private void ChangeLanguage(LanguageType type)
         {
-            if (type == LanguageType.zh_cn)
+            if (type == LanguageType.Chinese)
                 DataModel.IntervalWidth = 20;
             else
                 DataModel.IntervalWidth = 80;

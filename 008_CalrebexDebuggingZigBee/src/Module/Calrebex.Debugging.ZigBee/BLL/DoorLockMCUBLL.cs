@@ -5,8 +5,6 @@ using System.Linq;
 using Calrebex.Debugging.Common;
 using Calrebex.Debugging.Common.BLL;
 using Calrebex.Debugging.Common.Enum;
-using Calrebex.Debugging.Common.Entity;
-using Calrebex.Debugging.Common.Extend;
 using Calrebex.Debugging.Common.Help;
 using System.Security.Cryptography;
 using System.Windows.Controls;
@@ -51,7 +49,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
                 findModel.IsDisposable = tempPwd.IsDisposable;
                 findModel.IsDisposableShow = tempPwd.IsDisposableShow;
                 findModel.Password = tempPwd.Password;
-                findModel.OptAuthority = OperationAuthority.Normal;
+                findModel.OptAuthority = OperationAuthority.Modify;
                 findModel.OperationTypeShow = tempPwd.OperationTypeShow;
             }
 
@@ -111,7 +109,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             {
                 findModel.ServerNo = tempPwd.ServerNo;
                 findModel.ClockFactoryNo = tempPwd.ClockFactoryNo;
-                findModel.OptAuthority = OperationAuthority.UnFreeze;
+                findModel.OptAuthority = OperationAuthority.Unfreeze;
                 findModel.OperationTypeShow = SingletonInfo.GetInstance().globalresdic["Dict_Unfreeze"].ToString();
             }
 

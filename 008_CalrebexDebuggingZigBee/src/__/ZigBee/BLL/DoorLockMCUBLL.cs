@@ -114,7 +114,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             tempPwd.ClockFactoryNo = Function.Byte2int(data.Skip(8).Take(2).ToArray()).ToString();
             tempPwd.StartTime = Function.ByteToDateTime(data.Skip(10).Take(4).ToArray()).ToString("yyyy/MM/dd HH:mm:ss");
             tempPwd.EndTime = Function.ByteToDateTime(data.Skip(14).Take(4).ToArray()).ToString("yyyy/MM/dd HH:mm:ss");
-            tempPwd.OptAuthority = Common.Enum.OperationAuthority.Visic;
+            tempPwd.OptAuthority = Common.Enum.OperationAuthority.Add;
             tempPwd.OperationTypeShow = SingletonInfo.GetInstance().globalresdic["Dict_Add"].ToString();
             if (data.Skip(18).Take(1).ToArray()[0] == 0x01)
             {

@@ -5,24 +5,17 @@ using System.Text;
 using System.Threading.Tasks;
 using Calrebex.Debugging.Common.BLL;
 using Calrebex.Debugging.Common.Sever;
-using Calrebex.Debugging.Common.Message;
-using Calrebex.Debugging.Common.Cmd;
 using Calrebex.Debugging.Common.Model;
 using GalaSoft.MvvmLight.Messaging;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model.Frame;
-using Calrebex.Debugging.Serialmgr;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.ZigBee.Model;
 using Calrebex.Module;
 using Calrebex;
 using Calrebex.Util;
-using Calrebex.Debugging.Common.ServerProtocol.Frame;
 using System.IO.Ports;
 using Calrebex.Debugging.Common;
-using Calrebex.Debugging.Helper;
-using Calrebex.Util.Net;
-using Calrebex.Debugging.Utils;
 using Calrebex.Model;
 using System.Windows;
 using Newtonsoft.Json;
@@ -75,7 +68,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
 
         private void RecvServerLog(object sender, ComLogInfo log)
         {
-            if (log.OpType != OperateType.RECEIVE) return;
+            if (log.OpType != OperateType.Receive) return;
             List<string> errList = protocolCheck.GetErrorData(log.Data, PortVer[0],true);
             if (errList != null)
             {
@@ -83,7 +76,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
                 {
                     var msg = new ZigBeeFrameMsgModel
                     {
-                        MsgType = MsgType.FAIL,
+                        MsgType = MsgType.Error,
                         Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuReportErr"].ToString(),
                         Details = p
                     };
@@ -162,7 +155,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
                     RecvSyncTime(frame);
                     break;
                 default:
-                    DefaultSend(frame, DebugHelperType.ZIGBEE);
+                    DefaultSend(frame, DebugHelperType.ZigBee);
                     break;
             }
             #endregion
@@ -181,7 +174,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             PrdInfoModel prdInfo = JsonConvert.DeserializeObject<PrdInfoModel>(Encoding.UTF8.GetString(frame.Data));
             if (prdInfo == null)
             {
-                msg.MsgType = MsgType.FAIL;
+                msg.MsgType = MsgType.Error;
                 msg.Details = "Error: " + SingletonInfo.GetInstance().globalresdic["Cmd_NoDataOrParseFail"].ToString();
                 SendToShowControl(msg);
             }
@@ -222,12 +215,12 @@ namespace Calrebex.Debugging.ZigBee.BLL
 
         private void RecvPassiveReportStatus(ZigBeeFrameModel frame)
         {
-            RecvReportStatus(0x05, frame, ReportMode.PASSIVE);
+            RecvReportStatus(0x05, frame, ReportMode.Passive);
         }
 
         private void RecvActiveReportStatus(ZigBeeFrameModel frame)
         {
-            RecvReportStatus(0x06, frame, ReportMode.ACTIVE);
+            RecvReportStatus(0x06, frame, ReportMode.Active);
         }
 
         private void RecvFuncTest(ZigBeeFrameModel frame)
@@ -243,8 +236,8 @@ namespace Calrebex.Debugging.ZigBee.BLL
 
             byte[] data = new byte[2];
 
-            data[0] = (DataModel.FuncResult.Key == ResultType.SUCCESS ? (byte)0x01 : (byte)0x00); //0:FAIL or 1:SUCCESS
-            data[1] = (DataModel.FuncResult.Key == ResultType.SUCCESS ? Byte.Parse(DataModel.RssiValue) : (byte)((int)DataModel.FuncError.Key));  //value
+            data[0] = (DataModel.FuncResult.Key == ResultType.Success ? (byte)0x01 : (byte)0x00); //0:FAIL or 1:SUCCESS
+            data[1] = (DataModel.FuncResult.Key == ResultType.Success ? (byte)DataModel.RssiValue : (byte)((int)DataModel.FuncError.Key));  //value
 
             PortSever.SendData<byte[]>(0x08, data, PortVer, frame.SerialNumber);
         }
@@ -332,7 +325,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             else
             {
                 msg.Details = GetResultString(frame.Data[0], "Dict_Fail");
-                msg.MsgType = MsgType.FAIL;
+                msg.MsgType = MsgType.Error;
             }
 
             SendToShowControl(msg);
@@ -355,7 +348,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             msg.Details = "PID: " + pid + ", UpgradeVersion: " + ver + ", Offset: " + offset.ToString() + ", EveryPackageLen: " + everyPkgLen.ToString();
 
             byte ret = 0x01;
-            msg.MsgType = MsgType.FAIL;
+            msg.MsgType = MsgType.Error;
             if (pid != DataModel.PID)
             {
                 msg.Details += "\r\nError: " + SingletonInfo.GetInstance().globalresdic["Dict_InconsistentPid"].ToString();
@@ -378,7 +371,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             }
             else
             {
-                msg.MsgType = MsgType.SUCCESS;
+                msg.MsgType = MsgType.Default;
                 ret = 0x00;
             }
             SendToShowControl(msg);
@@ -427,7 +420,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             string pid = Encoding.UTF8.GetString(frame.Data.Skip(1).Take(8).ToArray());
             string ver = Function.GetVersionByByte(frame.Data[9]);
 
-            msg.MsgType = MsgType.FAIL;
+            msg.MsgType = MsgType.Error;
 
             if (result != 0x00)
             {
@@ -446,7 +439,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
                 }
                 else
                 {
-                    msg.MsgType = MsgType.SUCCESS;
+                    msg.MsgType = MsgType.Default;
                 }
             }
 
@@ -481,11 +474,11 @@ namespace Calrebex.Debugging.ZigBee.BLL
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_RecvMCUSendData"].ToString()
             };
 
-            if (type == ReportMode.PASSIVE)
+            if (type == ReportMode.Passive)
             {
                 msg.Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendPassiveStatusReport"].ToString();
             }
-            else if (type == ReportMode.ACTIVE)
+            else if (type == ReportMode.Active)
             {
                 msg.Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendActiveStatusReport"].ToString();
             }
@@ -494,7 +487,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             msg.Details = dataPointBLL.GetDpShowText(frame.Data, DpInfo,out valid);
             if (!valid)
             {
-                msg.MsgType = MsgType.FAIL;
+                msg.MsgType = MsgType.Error;
             }
             SendToShowControl(msg);
             PortSever.SendData<byte>(cmd, (byte)(valid ? 1 : 0), PortVer, frame.SerialNumber);

@@ -114,7 +114,7 @@ namespace Calrebex.Debugging.ZigBee.ViewModel
         /// </summary>
         private void InitSupportOta()
         {
-            BoolType key = DataModel.SupportOta?.Key ?? BoolType.FALSE;
+            BoolType key = DataModel.SupportOta?.Key ?? BoolType.No;
             DataModel.SupportOtaList = GetEnumShowList<BoolType>();
             DataModel.SupportOta = DataModel.SupportOtaList.FirstOrDefault(p => p.Key == key) ?? DataModel.SupportOtaList[0];
         }
@@ -125,7 +125,7 @@ namespace Calrebex.Debugging.ZigBee.ViewModel
         /// <param name="type"></param>
         private void ChangeLanguage(LanguageType type)
         {
-            if (type == LanguageType.en_US)
+            if (type == LanguageType.English)
             {
                 DataModel.IntervalWidth = 40;
             }
@@ -144,19 +144,19 @@ namespace Calrebex.Debugging.ZigBee.ViewModel
                 {
                     p.IsDisposableShow = SingletonInfo.GetInstance().globalresdic["Dict_No"].ToString();
                 }
-                if (p.OptAuthority == OperationAuthority.ADD)
+                if (p.OptAuthority == OperationAuthority.Add)
                 {
                     p.OperationTypeShow = SingletonInfo.GetInstance().globalresdic["Dict_Add"].ToString();
                 }
-                else if (p.OptAuthority == OperationAuthority.MODIFY)
+                else if (p.OptAuthority == OperationAuthority.Modify)
                 {
                     p.OperationTypeShow = SingletonInfo.GetInstance().globalresdic["Dict_Modify"].ToString();
                 }
-                else if (p.OptAuthority == OperationAuthority.FREEZE)
+                else if (p.OptAuthority == OperationAuthority.Freeze)
                 {
                     p.OperationTypeShow = SingletonInfo.GetInstance().globalresdic["Dict_Freeze"].ToString();
                 }
-                else if (p.OptAuthority == OperationAuthority.UNFREEZE)
+                else if (p.OptAuthority == OperationAuthority.Unfreeze)
                 {
                     p.OperationTypeShow = SingletonInfo.GetInstance().globalresdic["Dict_Unfreeze"].ToString();
                 }
@@ -171,7 +171,7 @@ namespace Calrebex.Debugging.ZigBee.ViewModel
         {
             if (dataBLL.PortSever.ConnectEntity.IsOpen)
             {
-                ReportDpInfo(dpInfo.ToList(), dataBLL.ReportCmd, 0, DpDataType.time, "");
+                ReportDpInfo(dpInfo.ToList(), dataBLL.ReportCmd, 0, DpDataType.RecordDp, "");
             }
         }
 

@@ -4,8 +4,9 @@ using System.Text;
 using System.Threading.Tasks;
 using GalaSoft.MvvmLight.Messaging;
 using Calrebex.Debugging.Common.BLL;
+using Calrebex.Debugging.Common;
 using Calrebex.Debugging.Common.Enum;
-using Calrebex.Debugging.Common.GlobalParas;
+using Enum = Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model.Frame;
 using Calrebex.Debugging.ZigBee.Model;
@@ -263,7 +264,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
         /// <param name="seq"></param>
         public void TransactionReport(ZigBeeFrameModel frame,byte[] seq)
         {
-            base.WakeUp();
+            WakeUp();
 
             switch (frame.Data[0])
             {

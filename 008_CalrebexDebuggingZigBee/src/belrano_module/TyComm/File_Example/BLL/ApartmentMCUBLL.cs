@@ -10,12 +10,11 @@ using Calrebex.Debugging.Common;
 using Calrebex.Debugging.Common.BLL;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Enum.ZigBee;
-using Calrebex.Debugging.Common.GlobalNotify;
+using ModuleNetStatus = Calrebex.Debugging.Common.Enum.ZigBee.ModuleNetStatus;
 using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
 using Calrebex.Debugging.Common.Sever;
-using Calrebex.Debugging.Utils;
 using Calrebex.Debugging.ZigBee.Model;
 using Calrebex.Module;
 using Calrebex.Util;
@@ -49,7 +48,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
         {
             try
             {
-                byte[] tempBytes = CommunicationHelper.ConvertFrameToBytes(frame, FrameFieldType.SN | FrameFieldType.CM | FrameFieldType.DATA | FrameFieldType.LEN).ToArray();
+                byte[] tempBytes = CommunicationHelper.ConvertFrameToBytes(frame, FrameFieldType.SN | FrameFieldType.Cmd | FrameFieldType.Data | FrameFieldType.Length).ToArray();
                 GlobalParas.Log.Info(GlobalParas.DebugMCUName + "-接收的串口数据为：" + Function.ByteToHexStr(tempBytes));
                 DataAnalysis(frame);
             }
@@ -62,7 +61,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
 
         private void DataAnalysis(ZigBeeFrameModel frame)
         {
-            if (testReplyType == TestReplyType.ReplyNone) return;
+            if (testReplyType == TestReplyType.ManualReply) return;
             switch ((ZigBeeCMD)frame.CMD[0])
             {
                 case ZigBeeCMD.WakeUp:
@@ -130,7 +129,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
                     break;
 
                 default:
-                    DefaultSend(frame, DebugHelperType.ShowByZigBee);
+                    DefaultSend(frame, DebugHelperType.ZigBee);
                     break;
             }
         }
@@ -163,7 +162,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             }
             else
             {
-                frameMsg.MsgType = MsgType.FAIL;
+                frameMsg.MsgType = MsgType.Error;
                 frameMsg.Description = SingletonInfo.GetInstance().globalresdic["Cmd_WakeUpError"].ToString();
                 SendToShowControl(frameMsg);
             }
@@ -183,7 +182,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
 
             List<byte> data = new List<byte>();
             data.AddRange(Encoding.UTF8.GetBytes(GetRemoveNullJosnStr(new PrdInfoModel() { Pid = DataModel.PID, Ver = DataModel.ProVer })));
-            data.Add((byte)(DataModel.SupportOta.Key == BoolType.True ? 0x01 : 0x00));
+            data.Add((byte)(DataModel.SupportOta.Key == BoolType.Yes ? 0x01 : 0x00));
 
             PortSever.SendData<byte[]>((int)ZigBeeCMD.QueryProductInfo, data.ToArray(), PortVer, frame.SerialNumber);
         }
@@ -197,60 +196,60 @@ namespace Calrebex.Debugging.ZigBee.BLL
             };
             switch (frame.Data[0])
             {
-                case (int)ModuleNetStatus.GATEWAY_UNCONNECTED:
+                case (int)ModuleNetStatus.GatewayNotConnected:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_GatewayNotConnected");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.GATEWAY_UNCONNECTED;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.GatewayNotConnected;
                     break;
 
-                case (int)ModuleNetStatus.GATEWAY_CONNECTED:
+                case (int)ModuleNetStatus.GatewayConnected:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_GatewayConnected");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.GATEWAY_CONNECTED;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.GatewayConnected;
                     break;
 
-                case (int)ModuleNetStatus.SERVER_CONNECTED:
+                case (int)ModuleNetStatus.ServerEntered:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_ServerEntered");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.SERVER_CONNECTED;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.ServerEntered;
                     break;
 
-                case (int)ModuleNetStatus.CONNECTED:
+                case (int)ModuleNetStatus.GatewayAndServerConnected:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_GatewayAndServerConnected");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.CONNECTED;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.GatewayAndServerConnected;
                     break;
 
-                case (int)ModuleNetStatus.SERVER_UNCONNECTED:
+                case (int)ModuleNetStatus.ServerNotConnected:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_ServerNotConnected");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.SERVER_UNCONNECTED;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.ServerNotConnected;
                     break;
 
-                case (int)ModuleNetStatus.GTW_CONNED_NO_SERVER:
+                case (int)ModuleNetStatus.GatewayConnectedNoServer:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_GatewayConnectedNoServer");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.GTW_CONNED_NO_SERVER;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.GatewayConnectedNoServer;
                     break;
 
-                case (int)ModuleNetStatus.TRASMIT_SUCC:
+                case (int)ModuleNetStatus.TransReportSucceeded:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_TransReportSucceeded");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.TRASMIT_SUCC;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.TransReportSucceeded;
                     break;
 
-                case (int)ModuleNetStatus.TRAMIT_FAIL:
+                case (int)ModuleNetStatus.TransReportFailed:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_TransReportFailed");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.TRAMIT_FAIL;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.TransReportFailed;
                     break;
 
-                case (int)ModuleNetStatus.TRAMIT_TIMEOUT:
+                case (int)ModuleNetStatus.TransReportTimeOut:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_TransReportTimeOut");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.TRAMIT_TIMEOUT;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.TransReportTimeOut;
                     break;
 
-                case (int)ModuleNetStatus.TRAMIT_BUSY:
+                case (int)ModuleNetStatus.TransReportBusy:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_TransReportBusy");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.TRAMIT_BUSY;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.TransReportBusy;
                     break;
 
                 default:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_Unknown");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.UNKNOWN;
-                    frameMsg.MsgType = MsgType.FAIL;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.None;
+                    frameMsg.MsgType = MsgType.Error;
                     break;
             }
             SendToShowControl(frameMsg);
@@ -270,12 +269,12 @@ namespace Calrebex.Debugging.ZigBee.BLL
             else if (frame.Data[0] == 0x01)
             {
                 frameMsg.Details = GetResultString(frame.Data[0], "Dict_Fail");
-                frameMsg.MsgType = MsgType.FAIL;
+                frameMsg.MsgType = MsgType.Error;
             }
             else
             {
                 frameMsg.Details = GetResultString(frame.Data[0], "Dict_Unknown");
-                frameMsg.MsgType = MsgType.FAIL;
+                frameMsg.MsgType = MsgType.Error;
             }
             SendToShowControl(frameMsg);
         }
@@ -303,49 +302,49 @@ namespace Calrebex.Debugging.ZigBee.BLL
             };
             switch (frame.Data[0])
             {
-                case (int)ModuleNetStatus.GATEWAY_UNCONNECTED:
+                case (int)ModuleNetStatus.GatewayNotConnected:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_GatewayNotConnected");
                     break;
 
-                case (int)ModuleNetStatus.GATEWAY_CONNECTED:
+                case (int)ModuleNetStatus.GatewayConnected:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_GatewayConnected");
                     break;
 
-                case (int)ModuleNetStatus.SERVER_CONNECTED:
+                case (int)ModuleNetStatus.ServerEntered:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_ServerEntered");
                     break;
 
-                case (int)ModuleNetStatus.CONNECTED:
+                case (int)ModuleNetStatus.GatewayAndServerConnected:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_GatewayAndServerConnected");
                     break;
 
-                case (int)ModuleNetStatus.SERVER_UNCONNECTED:
+                case (int)ModuleNetStatus.ServerNotConnected:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_ServerNotConnected");
                     break;
 
-                case (int)ModuleNetStatus.GTW_CONNED_NO_SERVER:
+                case (int)ModuleNetStatus.GatewayConnectedNoServer:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_GatewayConnectedNoServer");
                     break;
 
-                case (int)ModuleNetStatus.TRASMIT_SUCC:
+                case (int)ModuleNetStatus.TransReportSucceeded:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_TransReportSucceeded");
                     break;
 
-                case (int)ModuleNetStatus.TRAMIT_FAIL:
+                case (int)ModuleNetStatus.TransReportFailed:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_TransReportFailed");
                     break;
 
-                case (int)ModuleNetStatus.TRAMIT_TIMEOUT:
+                case (int)ModuleNetStatus.TransReportTimeOut:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_TransReportTimeOut");
                     break;
 
-                case (int)ModuleNetStatus.TRAMIT_BUSY:
+                case (int)ModuleNetStatus.TransReportBusy:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_TransReportBusy");
                     break;
 
                 default:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_Unknown");
-                    frameMsg.MsgType = MsgType.FAIL;
+                    frameMsg.MsgType = MsgType.Error;
                     break;
             }
 
@@ -361,60 +360,60 @@ namespace Calrebex.Debugging.ZigBee.BLL
             };
             switch (frame.Data[0])
             {
-                case (int)ModuleNetStatus.GATEWAY_UNCONNECTED:
+                case (int)ModuleNetStatus.GatewayNotConnected:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_GatewayNotConnected");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.GATEWAY_UNCONNECTED;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.GatewayNotConnected;
                     break;
 
-                case (int)ModuleNetStatus.GATEWAY_CONNECTED:
+                case (int)ModuleNetStatus.GatewayConnected:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_GatewayConnected");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.GATEWAY_CONNECTED;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.GatewayConnected;
                     break;
 
-                case (int)ModuleNetStatus.SERVER_CONNECTED:
+                case (int)ModuleNetStatus.ServerEntered:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_ServerEntered");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.SERVER_CONNECTED;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.ServerEntered;
                     break;
 
-                case (int)ModuleNetStatus.CONNECTED:
+                case (int)ModuleNetStatus.GatewayAndServerConnected:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_GatewayAndServerConnected");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.CONNECTED;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.GatewayAndServerConnected;
                     break;
 
-                case (int)ModuleNetStatus.SERVER_UNCONNECTED:
+                case (int)ModuleNetStatus.ServerNotConnected:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_ServerNotConnected");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.SERVER_UNCONNECTED;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.ServerNotConnected;
                     break;
 
-                case (int)ModuleNetStatus.GTW_CONNED_NO_SERVER:
+                case (int)ModuleNetStatus.GatewayConnectedNoServer:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_GatewayConnectedNoServer");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.GTW_CONNED_NO_SERVER;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.GatewayConnectedNoServer;
                     break;
 
-                case (int)ModuleNetStatus.TRASMIT_SUCC:
+                case (int)ModuleNetStatus.TransReportSucceeded:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_TransReportSucceeded");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.TRASMIT_SUCC;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.TransReportSucceeded;
                     break;
 
-                case (int)ModuleNetStatus.TRAMIT_FAIL:
+                case (int)ModuleNetStatus.TransReportFailed:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_TransReportFailed");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.TRAMIT_FAIL;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.TransReportFailed;
                     break;
 
-                case (int)ModuleNetStatus.TRAMIT_TIMEOUT:
+                case (int)ModuleNetStatus.TransReportTimeOut:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_TransReportTimeOut");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.TRAMIT_TIMEOUT;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.TransReportTimeOut;
                     break;
 
-                case (int)ModuleNetStatus.TRAMIT_BUSY:
+                case (int)ModuleNetStatus.TransReportBusy:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_TransReportBusy");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.TRAMIT_BUSY;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.TransReportBusy;
                     break;
 
                 default:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_Unknown");
-                    DataModel.CurrentNetworkStatus = ModuleNetStatus.UNKNOWN;
-                    frameMsg.MsgType = MsgType.FAIL;
+                    DataModel.CurrentNetworkStatus = ModuleNetStatus.None;
+                    frameMsg.MsgType = MsgType.Error;
                     break;
             }
             SendToShowControl(frameMsg);
@@ -433,12 +432,12 @@ namespace Calrebex.Debugging.ZigBee.BLL
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendReqDynamicPassword"].ToString()
             };
-            frameMsg.MsgType = MsgType.FAIL;
+            frameMsg.MsgType = MsgType.Error;
             switch (frame.Data[0])
             {
                 case 0x00:
                     frameMsg.Details = GetResultString(frame.Data[0], "Dict_PassCodeVerification");
-                    frameMsg.MsgType = MsgType.PASS;
+                    frameMsg.MsgType = MsgType.Default;
                     break;
 
                 case 0x01:
@@ -491,12 +490,12 @@ namespace Calrebex.Debugging.ZigBee.BLL
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendOfflinePwdReport"].ToString()
             };
-            frameMsg.MsgType = MsgType.FAIL;
+            frameMsg.MsgType = MsgType.Error;
             switch (frame.Data[0])
             {
                 case 0x00:
                     frameMsg.Details = GetResultString(frame.Data[0], "Dict_PassCodeVerification");
-                    frameMsg.MsgType = MsgType.PASS;
+                    frameMsg.MsgType = MsgType.Default;
                     break;
 
                 case 0x01:
@@ -513,7 +512,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
 
                 case 0x04:
                     frameMsg.Details = GetResultString(frame.Data[0], "Dict_OfflineClearOk");
-                    frameMsg.MsgType = MsgType.PASS;
+                    frameMsg.MsgType = MsgType.Default;
                     //清除临时密码成功
                     break;
 
@@ -623,7 +622,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             }
             else
             {
-                frameMsg.MsgType = MsgType.FAIL;
+                frameMsg.MsgType = MsgType.Error;
                 frameMsg.Details = GetResultString(frame.Data[0], "Dict_Fail");
             }
 
@@ -669,7 +668,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             else
             {
                 frameMsg.Details = GetResultString(frame.Data[0], "Dict_Fail");
-                frameMsg.MsgType = MsgType.FAIL;
+                frameMsg.MsgType = MsgType.Error;
             }
             SendToShowControl(frameMsg);
         }
@@ -687,49 +686,49 @@ namespace Calrebex.Debugging.ZigBee.BLL
             };
             switch (frame.Data[0])
             {
-                case (int)ModuleNetStatus.GATEWAY_UNCONNECTED:
+                case (int)ModuleNetStatus.GatewayNotConnected:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_GatewayNotConnected");
                     break;
 
-                case (int)ModuleNetStatus.GATEWAY_CONNECTED:
+                case (int)ModuleNetStatus.GatewayConnected:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_GatewayConnected");
                     break;
 
-                case (int)ModuleNetStatus.SERVER_CONNECTED:
+                case (int)ModuleNetStatus.ServerEntered:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_ServerEntered");
                     break;
 
-                case (int)ModuleNetStatus.CONNECTED:
+                case (int)ModuleNetStatus.GatewayAndServerConnected:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_GatewayAndServerConnected");
                     break;
 
-                case (int)ModuleNetStatus.SERVER_UNCONNECTED:
+                case (int)ModuleNetStatus.ServerNotConnected:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_ServerNotConnected");
                     break;
 
-                case (int)ModuleNetStatus.GTW_CONNED_NO_SERVER:
+                case (int)ModuleNetStatus.GatewayConnectedNoServer:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_GatewayConnectedNoServer");
                     break;
 
-                case (int)ModuleNetStatus.TRASMIT_SUCC:
+                case (int)ModuleNetStatus.TransReportSucceeded:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_TransReportSucceeded");
                     break;
 
-                case (int)ModuleNetStatus.TRAMIT_FAIL:
+                case (int)ModuleNetStatus.TransReportFailed:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_TransReportFailed");
                     break;
 
-                case (int)ModuleNetStatus.TRAMIT_TIMEOUT:
+                case (int)ModuleNetStatus.TransReportTimeOut:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_TransReportTimeOut");
                     break;
 
-                case (int)ModuleNetStatus.TRAMIT_BUSY:
+                case (int)ModuleNetStatus.TransReportBusy:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_TransReportBusy");
                     break;
 
                 default:
                     frameMsg.Details = GetStatusString(frame.Data[0], "Dict_Unknown");
-                    frameMsg.MsgType = MsgType.FAIL;
+                    frameMsg.MsgType = MsgType.Error;
                     break;
             }
 
@@ -928,7 +927,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             temp.IsDisposable = frame.Data.Skip(18).Take(1).ToArray()[0] == 1;//是否一次性
             temp.IsDisposableShow = temp.IsDisposable == true ? SingletonInfo.GetInstance().globalresdic["Dict_Yes"].ToString() : SingletonInfo.GetInstance().globalresdic["Dict_No"].ToString();
             temp.Password = Encoding.UTF8.GetString(frame.Data.Skip(19).Take(frame.Data.Length - 19).ToArray());//临时密码
-            temp.TemporaryPasswordResultList = Function.CommonGetEnumShowList<TemporaryPasswordResult>(TemporaryPasswordResult.Empty.ToString());
+            temp.TemporaryPasswordResultList = Function.CommonGetEnumShowList<TemporaryPasswordResult>(TemporaryPasswordResult.PasswordFull.ToString());
             temp.TemporaryPasswordResult = temp.TemporaryPasswordResultList[0];
             AddTempPssword(temp);
         }
@@ -945,7 +944,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             temp.CalrebexNo = Function.Byte2int(frame.Data.Skip(4).Take(2).ToArray()).ToString();//序号
             temp.ServerNo = Function.Byte2int(frame.Data.Skip(6).Take(2).ToArray()).ToString();//服务密码序号
             temp.ClockFactoryNo = Function.Byte2int(frame.Data.Skip(8).Take(2).ToArray()).ToString();//时钟工厂序号
-            temp.TemporaryPasswordResultList = Function.CommonGetEnumShowList<TemporaryPasswordResult>(TemporaryPasswordResult.InvalidTime.ToString(), TemporaryPasswordResult.NoFound.ToString());
+            temp.TemporaryPasswordResultList = Function.CommonGetEnumShowList<TemporaryPasswordResult>(TemporaryPasswordResult.InvalidTime.ToString(), TemporaryPasswordResult.PasswordNoExist.ToString());
             temp.TemporaryPasswordResult = temp.TemporaryPasswordResultList[0];
             AddTempPssword(temp);
         }
@@ -1026,7 +1025,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             card.EndTime = Function.ByteToDateTimeStr(frame.Data.Skip(11).Take(4).ToArray());//有效结束时间
             card.Len = Function.Byte2int(frame.Data.Skip(15).Take(2).ToArray());//卡片数据长度
             card.CardData = Encoding.UTF8.GetString(frame.Data.Skip(17).Take(frame.Data.Length - 17).ToArray());//卡片数据
-            card.RoomCardResultList = Function.CommonGetEnumShowList<RoomCardResult>(RoomCardResult.Empty.ToString());
+            card.RoomCardResultList = Function.CommonGetEnumShowList<RoomCardResult>(RoomCardResult.Full.ToString());
             card.RoomCardResult = card.RoomCardResultList[0];
             AddRoomCard(card);
         }
@@ -1041,7 +1040,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             card.OperationType = frame.Data[0];//操作类型
             card.OperationTypeShow = GetRoomCardOptName(card.OperationType);
             card.CardNo = Function.Byte2int(frame.Data.Skip(4).Take(2).ToArray()).ToString();//卡序号
-            card.RoomCardResultList = Function.CommonGetEnumShowList<RoomCardResult>(RoomCardResult.InvalidTime.ToString(), RoomCardResult.NoFound.ToString());
+            card.RoomCardResultList = Function.CommonGetEnumShowList<RoomCardResult>(RoomCardResult.InvalidTime.ToString(), RoomCardResult.NoExist.ToString());
             card.RoomCardResult = card.RoomCardResultList[0];
             AddRoomCard(card);
         }
@@ -1060,7 +1059,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             card.CardTypeShow = GetCardTypeName(card.CardType);
             card.StartTime = Function.ByteToDateTimeStr(frame.Data.Skip(7).Take(4).ToArray());//有效开始时间
             card.EndTime = Function.ByteToDateTimeStr(frame.Data.Skip(11).Take(4).ToArray());//有效结束时间
-            card.RoomCardResultList = Function.CommonGetEnumShowList<RoomCardResult>(RoomCardResult.InvalidTime.ToString(), RoomCardResult.NoFound.ToString());
+            card.RoomCardResultList = Function.CommonGetEnumShowList<RoomCardResult>(RoomCardResult.InvalidTime.ToString(), RoomCardResult.NoExist.ToString());
             card.RoomCardResult = card.RoomCardResultList[0];
             AddRoomCard(card);
         }
@@ -1226,10 +1225,10 @@ namespace Calrebex.Debugging.ZigBee.BLL
         /// 功能指令下发
         /// </summary>
         /// <returns></returns>
-        public bool ReportCmd(object data, DpDataType dType = DpDataType.ZigBeeDP, int tType = (int)DpTimeType.UTCTime, string devId = "")
+        public bool ReportCmd(object data, DpDataType dType = DpDataType.NormalDp, int tType = (int)DpTimeType.MCUReportTime, string devId = "")
         {
             PortSever.SendData<byte[]>((int)ZigBeeCMD.WakeUp, null, PortVer, new byte[] { 0x55, 0xAA }, null, true);
-            byte cmd = (dType == DpDataType.ZigBeeDP) ? (byte)0x05 : (byte)0x23;
+            byte cmd = (dType == DpDataType.NormalDp) ? (byte)0x05 : (byte)0x23;
             if (data is DPCmdInfo)
             {
                 DPCmdInfo dpInfo = data as DPCmdInfo;
@@ -1243,12 +1242,12 @@ namespace Calrebex.Debugging.ZigBee.BLL
 
         private byte[] GetReportByte(byte[] bytes, DpDataType dType, DpTimeType tType)
         {
-            if (dType == DpDataType.ZigBeeDP)
+            if (dType == DpDataType.NormalDp)
                 return bytes;
 
             List<byte> tempBytes = new List<byte>();
 
-            tempBytes.Add((byte)(tType == DpTimeType.GmtTime ? 0x00 : 0x01));
+            tempBytes.Add((byte)(tType == DpTimeType.GetWayTime ? 0x00 : 0x01));
             //UTC时间
             tempBytes.AddRange(Function.CalculateUTC(DateTime.Now));
             tempBytes.AddRange(bytes);
@@ -1418,7 +1417,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             data.AddRange(Function.Int2ByteArray(int.Parse(DataModel.LocalPasswordNo)));
             switch (DataModel.OperationAuthority.Key)
             {
-                case OperationAuthority.AddPassword:
+                case OperationAuthority.Add:
                     //有效开始时间
                     data.AddRange(Function.CalculateUTC(DataModel.LocalPasswordStartTime));
                     //有效结束时间
@@ -1428,11 +1427,11 @@ namespace Calrebex.Debugging.ZigBee.BLL
                     data.AddRange(txLen);//密码
                     break;
 
-                case OperationAuthority.ModifyPassword:
-                case OperationAuthority.FreezePassword:
-                case OperationAuthority.UnfreezePassword:
-                case OperationAuthority.DeletePassword:
-                case OperationAuthority.EmptyPassword:
+                case OperationAuthority.Modify:
+                case OperationAuthority.Freeze:
+                case OperationAuthority.Unfreeze:
+                case OperationAuthority.Delete:
+                case OperationAuthority.Empty:
                     data.AddRange(new byte[4]);
                     data.AddRange(new byte[4]);
                     data.Add(0x00);
@@ -1551,16 +1550,16 @@ namespace Calrebex.Debugging.ZigBee.BLL
                 case TemporaryPasswordResult.Success:
                     return 0;
 
-                case TemporaryPasswordResult.HasExist:
+                case TemporaryPasswordResult.DuplicatePassword:
                     return 1;
 
                 case TemporaryPasswordResult.InvalidTime:
                     return 2;
 
-                case TemporaryPasswordResult.NoFound:
+                case TemporaryPasswordResult.PasswordNoExist:
                     return 3;
 
-                case TemporaryPasswordResult.Empty:
+                case TemporaryPasswordResult.PasswordFull:
                     return 2;
 
                 default:
@@ -1575,16 +1574,16 @@ namespace Calrebex.Debugging.ZigBee.BLL
                 case RoomCardResult.Success:
                     return 0;
 
-                case RoomCardResult.HasExist:
+                case RoomCardResult.Duplicate:
                     return 1;
 
                 case RoomCardResult.InvalidTime:
                     return 2;
 
-                case RoomCardResult.NoFound:
+                case RoomCardResult.NoExist:
                     return 3;
 
-                case RoomCardResult.Empty:
+                case RoomCardResult.Full:
                     return 2;
 
                 default:

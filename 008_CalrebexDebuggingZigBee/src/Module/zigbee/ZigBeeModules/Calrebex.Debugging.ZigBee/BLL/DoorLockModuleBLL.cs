@@ -65,14 +65,14 @@ namespace Calrebex.Debugging.ZigBee.BLL
         /// </summary>
         private void RecvServerLog(object sender, ComLogInfo log)
         {
-            if (log.OpType != OperateType.RECEIVE)
+            if (log.OpType != OperateType.Receive)
                 return;
             List<string> data = protocolCheck.GetErrorData(log.Data, PortVer[0], true);
             data?.ForEach((p) =>
             {
                 var show = new ZigBeeFrameMsgModel()
                 {
-                    MsgType = MsgType.ERROR,
+                    MsgType = MsgType.Error,
                     Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuReportErr"].ToString(),
                     Details = p
                 };
@@ -209,7 +209,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             }
             else
             {
-                show.MsgType = MsgType.ERROR;
+                show.MsgType = MsgType.Error;
                 show.Description = SingletonInfo.GetInstance().globalresdic["Cmd_WakeUpError"].ToString();
                 this.SendToShowControl(show);
             }
@@ -233,7 +233,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             {
                 show.Details = $"Error: {SingletonInfo.GetInstance().globalresdic["Cmd_NoDataOrParseFail"].ToString()}";
                 //失败原因
-                show.MsgType = MsgType.ERROR;
+                show.MsgType = MsgType.Error;
 
                 this.SendToShowControl(show);
             }
@@ -303,7 +303,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             else
             {
                 show.Details = base.GetResultString(frame.Data[0], "Dict_Fail");
-                show.MsgType = MsgType.ERROR;
+                show.MsgType = MsgType.Error;
             }
             this.SendToShowControl(show);
         }
@@ -326,7 +326,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             byte code = 0x10;
             if (!result)
             {
-                show.MsgType = MsgType.ERROR;
+                show.MsgType = MsgType.Error;
                 code = 0x20;
             }             
 
@@ -381,7 +381,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
                     break;
                 default:
                     show.Details = base.GetStatusString(frame.Data[0], "Dict_Unknown");
-                    show.MsgType = MsgType.ERROR;
+                    show.MsgType = MsgType.Error;
                     break;
             }
             this.SendToShowControl(show);
@@ -399,7 +399,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             };
             if (frame.Data == null || frame.Data.Length < 13)
             {
-                show.MsgType = MsgType.ERROR;
+                show.MsgType = MsgType.Error;
                 show.Details = $"Error: { SingletonInfo.GetInstance().globalresdic["Cmd_DataLenError"].ToString()}";
                 this.SendToShowControl(show);
                 PortSever.SendData(0x07, (byte)3, PortVer, frame.SerialNumber);
@@ -445,7 +445,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             byte code = 0x10;
             if (!result)
             {
-                show.MsgType = MsgType.ERROR;
+                show.MsgType = MsgType.Error;
                 code = 0x20;
             }
             this.SendToShowControl(show);
@@ -509,7 +509,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             else
             {
                 show.Details = base.GetResultString(frame.Data[0], "Dict_Fail");
-                show.MsgType = MsgType.ERROR;
+                show.MsgType = MsgType.Error;
             }
             this.SendToShowControl(show);
         }
@@ -571,7 +571,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             else
             {
                 show.Details += ", " + base.GetStatusString(frame.Data[0], "Dict_Fail");
-                show.MsgType = MsgType.ERROR;
+                show.MsgType = MsgType.Error;
             }
             this.SendToShowControl(show);
             PortSever.SendData(0x0D, (byte)0, PortVer, frame.SerialNumber);
@@ -602,7 +602,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             byte bResult = 0x10;
             if (!result)
             {
-                show.MsgType = MsgType.ERROR;
+                show.MsgType = MsgType.Error;
                 bResult = 0x20;
             }
             this.SendToShowControl(show);
@@ -719,7 +719,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
                 GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(SingletonInfo.GetInstance().globalresdic["Msg_ClockfactoryNONull"].ToString(), GlobalMessageCmd.SendCommonMessageShow);
                 return;
             }
-            if ((type== OperationAuthority.CREATE || type == OperationAuthority.MODIFY)
+            if ((type== OperationAuthority.Add || type == OperationAuthority.Modify)
                 && string.IsNullOrEmpty(DataModel.TemporaryPassword))
             {
                 GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(SingletonInfo.GetInstance().globalresdic["Msg_EnterPwd"].ToString(), GlobalMessageCmd.SendCommonMessageShow);
@@ -728,23 +728,23 @@ namespace Calrebex.Debugging.ZigBee.BLL
 
             switch (type)
             {
-                case OperationAuthority.CREATE:
+                case OperationAuthority.Add:
                     //创建临时密码
                     this.CreateTemporaryPassword();
                     break;
-                case OperationAuthority.MODIFY:
+                case OperationAuthority.Modify:
                     //修改临时密码
                     this.ModifyTemporaryPassword();
                     break;
-                case OperationAuthority.DELETE:
+                case OperationAuthority.Delete:
                     //删除临时密码
                     this.DelTemporaryPassword();
                     break;
-                case OperationAuthority.FROZEN:
+                case OperationAuthority.Freeze:
                     //冻结临时密码
                     this.FreezeTemporaryPassword();
                     break;
-                case OperationAuthority.UNFROZEN:
+                case OperationAuthority.Unfreeze:
                     //解冻临时密码
                     this.UnfreezeTemporaryPassword();
                     break;

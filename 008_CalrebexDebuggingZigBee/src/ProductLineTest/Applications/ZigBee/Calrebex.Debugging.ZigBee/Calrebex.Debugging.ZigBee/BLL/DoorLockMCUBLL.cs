@@ -48,7 +48,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
         {
             try
             {
-                byte[] data = frame.ConvertFrameToBytes((FrameFieldType)15).ToArray<byte>();
+                byte[] data = CommunicationHelper.ConvertFrameToBytes(frame, (FrameFieldType)15).ToArray<byte>();
                 GlobalParas.Log.Info(GlobalParas.DebugMCUName + "-接收的串口数据为：" + Function.ByteToHexStr(data));
                 DataAnalysis(frame);
             }
@@ -66,7 +66,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
         public void DataAnalysis(ZigBeeFrameModel frame)
         {
             //auto上传的数据直接进行解析
-            if (testReplyType != TestReplyType.Manual)
+            if (testReplyType != TestReplyType.ManualReply)
             {
                 // 进行解析
                 switch (frame.CMD[0])
@@ -120,7 +120,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
                         SynchronizationTime(frame);
                         break;
                     default:
-                        DefaultSend<ZigBeeFrameModel>(frame, DebugHelperType.BottomDebugHelper);
+                        DefaultSend<ZigBeeFrameModel>(frame, DebugHelperType.ZigBee);
                         break;
                 }
             }
@@ -158,7 +158,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             }
             else
             {
-                frameMsg.MsgType = (MsgType.Warining);
+                frameMsg.MsgType = (MsgType.Waring);
                 frameMsg.Details += GetResultString((int)frame.Data[0], "Dict_Unknown");
             }
             SendToShowControl<ZigBeeFrameMsgModel>(frameMsg);
@@ -191,7 +191,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             }
             else
             {
-                frameMsg.MsgType = (MsgType.Warining);
+                frameMsg.MsgType = (MsgType.Waring);
                 frameMsg.Description = SingletonInfo.GetInstance().globalresdic["Cmd_WakeUpError"].ToString();
                 SendToShowControl<ZigBeeFrameMsgModel>(frameMsg);
             }
@@ -213,7 +213,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
 
             List<byte> tempdata = new List<byte>();
             tempdata.AddRange(Encoding.UTF8.GetBytes(GetRemoveNullJosnStr<PrdInfoModel>(new PrdInfoModel() { Pid = DataModel.PID, Ver = DataModel.ProVer })));
-            tempdata.Add((DataModel.SupportOta.Key == BoolType.True) ? (byte)0x01 : (byte)0x00);
+            tempdata.Add((DataModel.SupportOta.Key == BoolType.Yes) ? (byte)0x01 : (byte)0x00);
             PortSever.SendData(0x01, tempdata.ToArray(), PortVer, frame.SerialNumber);//发送产品信息查询指令
         }
 
@@ -262,7 +262,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
                     break;
                 default:
                     frameMsg.Details = GetStatusString((int)frame.Data[0], "Dict_Unknown");
-                    frameMsg.MsgType = (MsgType.Warining);
+                    frameMsg.MsgType = (MsgType.Waring);
                     break;
             }
             SendToShowControl<ZigBeeFrameMsgModel>(frameMsg);
@@ -288,12 +288,12 @@ namespace Calrebex.Debugging.ZigBee.BLL
             else if (frame.Data[0] == 0x01)
             {
                 frameMsg.Details = GetResultString((int)frame.Data[0], "Dict_Fail");
-                frameMsg.MsgType = (MsgType.Warining);
+                frameMsg.MsgType = (MsgType.Waring);
             }
             else
             {
                 frameMsg.Details = GetResultString((int)frame.Data[0], "Dict_Unknown");
-                frameMsg.MsgType = (MsgType.Warining);
+                frameMsg.MsgType = (MsgType.Waring);
             }
             SendToShowControl<ZigBeeFrameMsgModel>(frameMsg);
         }
