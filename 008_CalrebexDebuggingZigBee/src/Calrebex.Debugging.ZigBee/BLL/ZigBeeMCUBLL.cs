@@ -575,7 +575,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
         /// <param name="devId">该设备的ID</param>
         public bool ReportCmd(object data, DpDataType dType, int tType, string devId)
         {
-            var cmd = DataModel.ReportType.Key == ReportMode.Passive ? (byte)0x06 : (byte)0x05;
+            var cmd = DataModel.ReportType.Key == ReportMode.Passive ? (byte)0x05 : (byte)0x06;
             if (data is DPCmdInfo)
             {
                 var cmdInfo = data as DPCmdInfo;

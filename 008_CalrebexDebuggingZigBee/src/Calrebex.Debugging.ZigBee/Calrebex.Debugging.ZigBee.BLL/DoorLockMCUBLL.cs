@@ -25,7 +25,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_DownDpInfo"].ToString()
             };
             SendToShowControl(msg);
-            SendData(PortSever, 0x0004, 0x00, PortVer, frame.SerialNumber);
+            SendData(PortSever, 0x0004, (byte)0x00, PortVer, frame.SerialNumber);
             Task.Run(() => TransactionReport(frame, frame.SerialNumber));
         }
 
@@ -147,7 +147,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
                     break;
             }
             SendToShowControl(msg);
-            SendData(PortSever, 0x0006, 0x10, PortVer, frame.SerialNumber);
+            SendData(PortSever, 0x0006, (byte)0x10, PortVer, frame.SerialNumber);
         }
 
         /// <summary>
