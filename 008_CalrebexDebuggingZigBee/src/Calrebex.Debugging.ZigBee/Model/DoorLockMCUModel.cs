@@ -11,9 +11,9 @@ namespace Calrebex.Debugging.ZigBee.Model
     public class DoorLockMCUModel : ZigBeeMCUModel
     {
         /// <summary>
-        /// 动态密码控件发送开锁消息的消息ID
+        /// 动态密码控件发送开锁消息的消息ID（即该控件的名称）
         /// </summary>
-        public string DynamicPasswordMessageId => GetType().Name + "DynamicPasswordCmd";
+        public string DynamicPasswordMessageId => "ZigBee" + GetType().Name.Replace("Model", "DynamicPwd");
 
         private ObservableCollection<ComboBoxInfoModel<BoolType>> _supportOtaList;
         /// <summary>

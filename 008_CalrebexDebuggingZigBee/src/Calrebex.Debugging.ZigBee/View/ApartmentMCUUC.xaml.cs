@@ -14,7 +14,7 @@ namespace Calrebex.Debugging.ZigBee.View
         {
             InitializeComponent();
             DataContext = vm;
-            vm.JoinView(true, vm.Register, ZigBeeApartmentMCUDataPoint.Name);
+            vm.JoinView(true, vm.Register, ZigBeeApartmentMCUDataPoint.Name, ZigBeeApartmentMCUDpException.Name, ZigBeeApartmentMCUHexSend.Name);
         }
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace Calrebex.Debugging.ZigBee.View
             InitializeComponent();
             var vm = new ViewModelLocator().DoorLockMCU;
             DataContext = vm;
-            vm.JoinView(true, vm.Register, ZigBeeDoorLockMCUDataPoint.Name);
+            vm.JoinView(true, vm.Register, ZigBeeDoorLockMCUDataPoint.Name, ZigBeeDoorLockMCUDpException.Name, ZigBeeDoorLockMCUHexSend.Name);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Calrebex.Debugging.ZigBee.View
             InitializeComponent();
             var vm = new ViewModelLocator().ZigBeeMCU;
             DataContext = vm;
-            vm.JoinView(true, vm.Register, ZigBeeMCUDataPoint.Name);
+            vm.JoinView(true, vm.Register, ZigBeeMCUDataPoint.Name, ZigBeeMCUDpException.Name, ZigBeeMCUHexSend.Name);
         }
     }
 }
