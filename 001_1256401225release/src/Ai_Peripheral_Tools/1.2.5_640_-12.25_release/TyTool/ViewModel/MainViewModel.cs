@@ -131,6 +131,10 @@ namespace SyteMex.ViewModel
         private void InitPageDict()
         {
             pageDict = new Dictionary<ToolType, Func<ToolType, Page>>();
+            pageDict.Add(ToolType.UARTCommon, new Calrebex.Debugging.ZigBee.View.MainPage().CreatePage);
+            pageDict.Add(ToolType.ZigbeeDoorLock, new Calrebex.Debugging.ZigBee.View.MainPage().CreatePage);
+            pageDict.Add(ToolType.ApartmentDoorLock, new Calrebex.Debugging.ZigBee.View.MainPage().CreatePage);
+            pageDict.Add(ToolType.ZigBeeApartmentDoorLock, new Calrebex.Debugging.ZigBee.View.MainPage().CreatePage);
             pageDict.Add(ToolType.BLEMesh, new Calrebex.Debugging.BLE.View.MainPage().CreatePage);
             pageDict.Add(ToolType.BLE, new Calrebex.Debugging.BLE.View.MainPage().CreatePage);
             pageDict.Add(ToolType.BLEDoorLock, new Calrebex.Debugging.BLE.View.MainPage().CreatePage);
