@@ -327,8 +327,10 @@ namespace Calrebex.Debugging.Tests.WiFi
             bll.ReportHKCmd(new byte[] { 0xA2 });
             bll.FeaturesConfigCmd(new byte[] { 0xA3 });
             bll.FeatureValueConfig();
+            bll.StopServiceConfig();
 
             Assert.All(sever.Frames, p => Assert.Equal(0x36, p.Cmd));
+            Assert.Equal(new byte[] { 0x01 }, sever.Frames[4].Data);
             Assert.Equal(new byte[] { 0x02, 0xA1 }, sever.Frames[0].Data);
             Assert.Equal(new byte[] { 0x04, 0xA2 }, sever.Frames[1].Data);
             Assert.Equal(new byte[] { 0x05, 0xA3 }, sever.Frames[2].Data);
