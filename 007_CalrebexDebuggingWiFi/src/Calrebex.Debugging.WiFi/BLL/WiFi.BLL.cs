@@ -72,7 +72,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 SendToShowControl(frameMsg);
 
                 ResultType result = DataModel.AttachDpTypeService.Key;
-                byte status = result == ResultType.Fail ? (byte)0x00 : (byte)0x01;
+                byte status = result == ResultType.Success ? (byte)0x00 : (byte)0x01;
 
                 PortSever.SendData(54, new byte[] { 0x01, status }, PortVer);
             }
