@@ -131,7 +131,16 @@ namespace SyteMex.ViewModel
         private void InitPageDict()
         {
             pageDict = new Dictionary<ToolType, Func<ToolType, Page>>();
+            pageDict.Add(ToolType.UARTCommon, new Calrebex.Debugging.ZigBee.View.MainPage().CreatePage);
+            pageDict.Add(ToolType.ZigbeeDoorLock, new Calrebex.Debugging.ZigBee.View.MainPage().CreatePage);
+            pageDict.Add(ToolType.ApartmentDoorLock, new Calrebex.Debugging.ZigBee.View.MainPage().CreatePage);
+            pageDict.Add(ToolType.ZigBeeApartmentDoorLock, new Calrebex.Debugging.ZigBee.View.MainPage().CreatePage);
+            pageDict.Add(ToolType.BLEMesh, new Calrebex.Debugging.BLE.View.MainPage().CreatePage);
+            pageDict.Add(ToolType.BLE, new Calrebex.Debugging.BLE.View.MainPage().CreatePage);
+            pageDict.Add(ToolType.BLEDoorLock, new Calrebex.Debugging.BLE.View.MainPage().CreatePage);
             pageDict.Add(ToolType.NB, new Calrebex.Debugging.NB.View.MainPage().CreatePage);
+            pageDict.Add(ToolType.DorriLix, new Calrebex.Debugging.DorriLix.View.MainPage().CreatePage);
+            pageDict.Add(ToolType.Cat1, new Calrebex.Debugging.CAT.View.MainPage().CreatePage);
         }
 
         private Frame _myControlFrame;
