@@ -138,8 +138,12 @@ namespace SyteMex.ViewModel
             pageDict.Add(ToolType.BLEMesh, new Calrebex.Debugging.BLE.View.MainPage().CreatePage);
             pageDict.Add(ToolType.BLE, new Calrebex.Debugging.BLE.View.MainPage().CreatePage);
             pageDict.Add(ToolType.BLEDoorLock, new Calrebex.Debugging.BLE.View.MainPage().CreatePage);
+            pageDict.Add(ToolType.WiFi, new Calrebex.Debugging.WiFi.View.MainPage().CreatePage);
+            pageDict.Add(ToolType.WiFiDoorLock, new Calrebex.Debugging.WiFi.View.MainPage().CreatePage);
+            pageDict.Add(ToolType.WiFiLowPower, new Calrebex.Debugging.WiFi.View.MainPage().CreatePage);
             pageDict.Add(ToolType.NB, new Calrebex.Debugging.NB.View.MainPage().CreatePage);
             pageDict.Add(ToolType.DorriLix, new Calrebex.Debugging.DorriLix.View.MainPage().CreatePage);
+            pageDict.Add(ToolType.HomeKit, new Calrebex.Debugging.WiFi.View.MainPage().CreatePage);
             pageDict.Add(ToolType.Cat1, new Calrebex.Debugging.CAT.View.MainPage().CreatePage);
         }
 
