@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using Calrebex.Debugging.BLE.BLL;
 using Calrebex.Debugging.BLE.Model;
@@ -8,7 +9,6 @@ using Calrebex.Debugging.Common.Enum.BLE;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
 using Xunit;
-using static Calrebex.Debugging.Tests.BLE.RecordingServer;
 
 namespace Calrebex.Debugging.Tests.BLE
 {
@@ -18,6 +18,15 @@ namespace Calrebex.Debugging.Tests.BLE
     public class BleMcuTests
     {
         private static readonly byte[] Dp = { 0x01, 0x01, 0x00, 0x01, 0x01 };
+
+        internal static object Call(object target, string method, params object[] args) =>
+            target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+
+        internal static void AssertFrame(RecordingServer.Frame frame, int cmd, params byte[] data)
+        {
+            Assert.Equal(cmd, frame.Cmd);
+            Assert.Equal(data, frame.Data ?? new byte[0]);
+        }
 
         [Fact]
         public void SingleMcuSendsItsCommandsWithTheChosenValues()
@@ -42,7 +51,7 @@ namespace Calrebex.Debugging.Tests.BLE
             bll.SendMcuVer();
             bll.ResetModuleNew();
 
-            var frames = port.Frames();
+            var frames = port.Frames;
             AssertFrame(frames[0], 0xE1, 0x01);
             AssertFrame(frames[1], 0xE5, 0x01);
             AssertFrame(frames[2], 0xE2, 20);
@@ -63,7 +72,7 @@ namespace Calrebex.Debugging.Tests.BLE
             doorLock.ReportCmd(Dp, DpDataType.NormalDp, 1, "");
             doorLock.ReportCmd(Dp, DpDataType.RecordDp, (int)BleDoorLockDpTimeType.McuSelfTime, "");
 
-            var frames = port.Frames();
+            var frames = port.Frames;
             AssertFrame(frames[0], 0x07, Dp);
             AssertFrame(frames[1], 0xE0, new byte[] { 0x01 }.Concat(Dp).ToArray());
             AssertFrame(frames[2], 0xE0, new byte[] { 0x02 }.Concat(Dp).ToArray());
@@ -79,14 +88,14 @@ namespace Calrebex.Debugging.Tests.BLE
         {
             var vm = new MeshMCUViewModel();
             var port = new RecordingServer();
-            var bll = (SingleMCUBLL)typeof(MeshMCUViewModel).GetField("dataBLL", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(vm);
+            var bll = (SingleMCUBLL)typeof(MeshMCUViewModel).GetField("dataBLL", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(vm);
             bll.PortSever = port;
             bll.PortVer = new byte[] { 0x00 };
 
             vm.ResetCommand.Execute(null);
 
             Assert.Same(vm.DataModel, bll.DataModel);
-            AssertFrame(Assert.Single(port.Frames()), 0x04);
+            AssertFrame(Assert.Single(port.Frames), 0x04);
         }
 
         [Fact]
@@ -101,7 +110,7 @@ namespace Calrebex.Debugging.Tests.BLE
             bll.SystemTiming(SystemTimingEnabledType.OpenSystemTiming);
             bll.SetWakeUpTime();
 
-            var frames = port.Frames();
+            var frames = port.Frames;
             AssertFrame(frames[0], 0xA3, 0x01);
             AssertFrame(frames[1], 0xA3, 0x00);
             AssertFrame(frames[2], 0xA6, 0x01, 0x00, 0x00, 0x00);
@@ -122,7 +131,7 @@ namespace Calrebex.Debugging.Tests.BLE
             // 蓝牙开锁
             Call(bll, "TransactionReport", new ComFrameModel { Data = new byte[] { 0x06, 0x00, 0x00, 0x02, 0x00, 0x07 } });
 
-            var frames = port.Frames();
+            var frames = port.Frames;
             AssertFrame(frames[0], 0x07, 0x01, 0x00, 0x00, 0x07, 0x01, 0x00, 0x01, 0x02, 0x03, 0x01, 0x00);
             AssertFrame(frames[1], 0x07, 0x01, 0x00, 0x00, 0x07, 0x01, 0xFC, 0x01, 0x02, 0x03, 0x01, 0x00);
             AssertFrame(frames[2], 0x07, 0x01, 0x00, 0x00, 0x07, 0x01, 0xFF, 0x01, 0x02, 0x03, 0x01, 0x00);

@@ -24,9 +24,9 @@ namespace Calrebex.Debugging.Tests.CAT
     {
         private static readonly byte[] Ver = { 0x03 };
 
-        private static (CatMCUBLL bll, RecordingSever sever) Mcu()
+        private static (CatMCUBLL bll, RecordingServer sever) Mcu()
         {
-            var sever = new RecordingSever();
+            var sever = new RecordingServer();
             var bll = new CatMCUBLL { DataModel = new CatMCUModel(), PortSever = sever, PortVer = Ver };
             return (bll, sever);
         }

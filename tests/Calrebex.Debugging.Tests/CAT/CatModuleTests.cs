@@ -16,9 +16,9 @@ namespace Calrebex.Debugging.Tests.CAT
     {
         private static readonly byte[] Ver = { 0x00 };
 
-        private static (CatModuleBLL bll, RecordingSever sever) Module()
+        private static (CatModuleBLL bll, RecordingServer sever) Module()
         {
-            var sever = new RecordingSever();
+            var sever = new RecordingServer();
             var bll = new CatModuleBLL { DataModel = new CatModuleModel(), PortSever = sever, PortVer = Ver };
             return (bll, sever);
         }

@@ -15,9 +15,9 @@ namespace Calrebex.Debugging.Tests.DorriLix
     {
         private static readonly byte[] Ver = { 0x00 };
 
-        private static (SMeshModuleBLL bll, RecordingSever sever) Module()
+        private static (SMeshModuleBLL bll, RecordingServer sever) Module()
         {
-            var sever = new RecordingSever();
+            var sever = new RecordingServer();
             var bll = new SMeshModuleBLL { DataModel = new SMeshModuleModel(), PortSever = sever, PortVer = Ver };
             return (bll, sever);
         }

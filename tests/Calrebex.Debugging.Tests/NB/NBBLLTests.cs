@@ -1,7 +1,5 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using Calrebex.Debugging.Common.Enum;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
@@ -11,35 +9,9 @@ using Xunit;
 
 namespace Calrebex.Debugging.Tests.NB
 {
-    /// <summary>
-    /// Stands where the serial server stands (BaseBLL.PortSever is dynamic): the same SendData forms,
-    /// recording each frame as it would go on the wire.
-    /// </summary>
-    public class RecordingSever
-    {
-        public List<byte[]> Frames = new List<byte[]>();
-        public List<DPCmdInfo> CmdInfos = new List<DPCmdInfo>();
-
-        public bool SendData(byte[] bytes)
-        {
-            Frames.Add(bytes);
-            return true;
-        }
-
-        public bool SendData(int cmd, byte[] req, byte[] version, DPCmdInfo cmdInfo = null) => SendData<byte[]>(cmd, req, version, cmdInfo);
-
-        public bool SendData<TReq>(int cmd, TReq req, byte[] version, DPCmdInfo cmdInfo = null)
-        {
-            byte[] data = req is byte b ? new[] { b } : req is string s ? Encoding.UTF8.GetBytes(s) : req as byte[];
-            Frames.Add(new ComFrameModel { Header = new byte[] { 0x55, 0xAA }, Version = version, CMD = new[] { (byte)cmd }, Data = data }.ConvertFrameToBytes().ToArray());
-            CmdInfos.Add(cmdInfo);
-            return true;
-        }
-    }
-
     public class NBMCUBLLTests
     {
-        private readonly RecordingSever sever = new RecordingSever();
+        private readonly RecordingServer sever = new RecordingServer();
         private readonly NBMCUBLL bll = new NBMCUBLL { DataModel = new NBMCUModel() };
 
         public NBMCUBLLTests()
@@ -62,7 +34,7 @@ namespace Calrebex.Debugging.Tests.NB
         {
             typeof(NBMCUBLL).GetMethod(job).Invoke(bll, null);
 
-            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, (byte)cmd, 0x00, 0x00, (byte)(0xFF + cmd) }, Assert.Single(sever.Frames));
+            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, (byte)cmd, 0x00, 0x00, (byte)(0xFF + cmd) }, Assert.Single(sever.Frames).Bytes);
         }
 
         [Fact]
@@ -72,7 +44,7 @@ namespace Calrebex.Debugging.Tests.NB
 
             bll.SetSleepLock();
 
-            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, 0xB2, 0x00, 0x01, 0x01, 0xB3 }, Assert.Single(sever.Frames));
+            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, 0xB2, 0x00, 0x01, 0x01, 0xB3 }, Assert.Single(sever.Frames).Bytes);
         }
 
         [Fact]
@@ -88,10 +60,10 @@ namespace Calrebex.Debugging.Tests.NB
             bll.DataModel.RTCTime = 600;
             bll.SetRTCTime();
 
-            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, 0xB3, 0x00, 0x04, 0x00, 0x00, 0x0E, 0x10, 0xD4 }, sever.Frames[0]);
-            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, 0xB9, 0x00, 0x04, 0x01, 0x02, 0x03, 0x04, 0xC6 }, sever.Frames[1]);
-            Assert.Equal(new byte[] { 0x00, 0x00, 0x00, 0x05 }, sever.Frames[2].Skip(6).Take(4));
-            Assert.Equal(new byte[] { 0x00, 0x00, 0x02, 0x58 }, sever.Frames[3].Skip(6).Take(4));
+            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, 0xB3, 0x00, 0x04, 0x00, 0x00, 0x0E, 0x10, 0xD4 }, sever.Frames[0].Bytes);
+            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, 0xB9, 0x00, 0x04, 0x01, 0x02, 0x03, 0x04, 0xC6 }, sever.Frames[1].Bytes);
+            Assert.Equal(new byte[] { 0x00, 0x00, 0x00, 0x05 }, sever.Frames[2].Bytes.Skip(6).Take(4));
+            Assert.Equal(new byte[] { 0x00, 0x00, 0x02, 0x58 }, sever.Frames[3].Bytes.Skip(6).Take(4));
         }
 
         [Fact]
@@ -102,9 +74,9 @@ namespace Calrebex.Debugging.Tests.NB
             Assert.True(bll.ReportCmd(dp, DpDataType.NormalDp, 0, ""));
             Assert.True(bll.ReportCmd(new byte[] { 0x65, 0x02, 0x00, 0x01, 0x03 }, DpDataType.RecordDp, 0, ""));
 
-            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, 0x05, 0x00, 0x05, 0x01, 0x01, 0x00, 0x01, 0x01, 0x0D }, sever.Frames[0]);
-            Assert.Same(dp, sever.CmdInfos[0]);
-            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, 0x08, 0x00, 0x0C, 0, 0, 0, 0, 0, 0, 0, 0x65, 0x02, 0x00, 0x01, 0x03 }, sever.Frames[1].Take(18));
+            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, 0x05, 0x00, 0x05, 0x01, 0x01, 0x00, 0x01, 0x01, 0x0D }, sever.Frames[0].Bytes);
+            Assert.Same(dp, sever.Frames[0].CmdInfo);
+            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, 0x08, 0x00, 0x0C, 0, 0, 0, 0, 0, 0, 0, 0x65, 0x02, 0x00, 0x01, 0x03 }, sever.Frames[1].Bytes.Take(18));
         }
 
         [Fact]
@@ -121,7 +93,7 @@ namespace Calrebex.Debugging.Tests.NB
 
     public class NBModuleBLLTests
     {
-        private readonly RecordingSever sever = new RecordingSever();
+        private readonly RecordingServer sever = new RecordingServer();
         private readonly NBModuleBLL bll = new NBModuleBLL { DataModel = new NBModuleModel() };
 
         public NBModuleBLLTests()
@@ -136,8 +108,8 @@ namespace Calrebex.Debugging.Tests.NB
             bll.QueryProInfo();
             bll.ElectricQuantityDetection();
 
-            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, 0x01, 0x00, 0x00, 0x00 }, sever.Frames[0]);
-            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, 0xBC, 0x00, 0x00, 0xBB }, sever.Frames[1]);
+            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, 0x01, 0x00, 0x00, 0x00 }, sever.Frames[0].Bytes);
+            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, 0xBC, 0x00, 0x00, 0xBB }, sever.Frames[1].Bytes);
         }
 
         [Fact]
@@ -147,7 +119,7 @@ namespace Calrebex.Debugging.Tests.NB
 
             bll.QueryDevNetStatus();
 
-            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, 0x02, 0x00, 0x01, 0x04, 0x06 }, Assert.Single(sever.Frames));
+            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, 0x02, 0x00, 0x01, 0x04, 0x06 }, Assert.Single(sever.Frames).Bytes);
         }
 
         [Fact]
@@ -158,9 +130,9 @@ namespace Calrebex.Debugging.Tests.NB
             Assert.True(bll.SendDpInfo(dp, ""));
             Assert.True(bll.SendDpInfo(new byte[] { 0x02, 0x02, 0x00, 0x04, 0x00, 0x00, 0x00, 0x10 }, ""));
 
-            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, 0x09, 0x00, 0x05, 0x01, 0x01, 0x00, 0x01, 0x00, 0x10 }, sever.Frames[0]);
-            Assert.Same(dp, sever.CmdInfos[0]);
-            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, 0x09, 0x00, 0x08, 0x02, 0x02, 0x00, 0x04, 0x00, 0x00, 0x00, 0x10, 0x28 }, sever.Frames[1]);
+            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, 0x09, 0x00, 0x05, 0x01, 0x01, 0x00, 0x01, 0x00, 0x10 }, sever.Frames[0].Bytes);
+            Assert.Same(dp, sever.Frames[0].CmdInfo);
+            Assert.Equal(new byte[] { 0x55, 0xAA, 0x00, 0x09, 0x00, 0x08, 0x02, 0x02, 0x00, 0x04, 0x00, 0x00, 0x00, 0x10, 0x28 }, sever.Frames[1].Bytes);
         }
     }
 }

@@ -14,34 +14,9 @@ using Xunit;
 
 namespace Calrebex.Debugging.Tests.WiFi
 {
-    /// <summary>
-    /// Stands where the serial server stands (BaseBLL.PortSever is dynamic), with the server's SendData
-    /// forms; keeps each frame's command, data and version as the server would put them on the wire.
-    /// </summary>
-    public class WiFiRecordingSever
-    {
-        public List<(byte Cmd, byte[] Data, byte[] Version)> Frames = new List<(byte, byte[], byte[])>();
-
-        public bool SendData(int cmd, byte[] req, byte[] version, DPCmdInfo cmdInfo = null) => SendData<byte[]>(cmd, req, version, cmdInfo);
-
-        public bool SendData<TReq>(int cmd, TReq req, byte[] version, DPCmdInfo cmdInfo = null)
-        {
-            byte[] data = req is byte b ? new[] { b } : req is byte[] bytes ? bytes : req is string s ? Encoding.UTF8.GetBytes(s)
-                : req == null ? null : Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(req));
-            Frames.Add(((byte)cmd, data ?? new byte[0], version));
-            return true;
-        }
-
-        public (byte Cmd, byte[] Data) Single()
-        {
-            var frame = Assert.Single(Frames);
-            return (frame.Cmd, frame.Data);
-        }
-    }
-
     public class WiFiMCUBLLTests
     {
-        private readonly WiFiRecordingSever sever = new WiFiRecordingSever();
+        private readonly RecordingServer sever = new RecordingServer();
         private readonly WiFiMCUBLL bll = new WiFiMCUBLL();
 
         public WiFiMCUBLLTests()
@@ -75,9 +50,9 @@ namespace Calrebex.Debugging.Tests.WiFi
         {
             job(bll);
 
-            var frame = sever.Single();
+            var frame = Assert.Single(sever.Frames);
             Assert.Equal((byte)cmd, frame.Cmd);
-            Assert.Equal(data, frame.Data);
+            Assert.Equal(data, frame.Data ?? new byte[0]);
             Assert.Equal(new byte[] { 0x03 }, Assert.Single(sever.Frames).Version);
         }
 
@@ -96,7 +71,7 @@ namespace Calrebex.Debugging.Tests.WiFi
 
             bll.FileInterUpdateCmd();
 
-            var frame = sever.Single();
+            var frame = Assert.Single(sever.Frames);
             Assert.Equal(0x37, frame.Cmd);
             Assert.Equal(new byte[] { 0x04, (byte)typeByte, (byte)reasonByte }, frame.Data);
         }
@@ -145,7 +120,7 @@ namespace Calrebex.Debugging.Tests.WiFi
 
     public class WiFiModuleBLLTests
     {
-        private readonly WiFiRecordingSever sever = new WiFiRecordingSever();
+        private readonly RecordingServer sever = new RecordingServer();
         private readonly WiFiModuleBLL bll = new WiFiModuleBLL { DataModel = new WiFiModuleModel() };
 
         public WiFiModuleBLLTests()
@@ -165,7 +140,7 @@ namespace Calrebex.Debugging.Tests.WiFi
             bll.QueryStatus();
             bll.StartUpgrade();
 
-            Assert.Equal(new byte[] { 0x02, 0x03, 0x08, 0x0A }, sever.Frames.Select(p => p.Cmd));
+            Assert.Equal(new[] { 0x02, 0x03, 0x08, 0x0A }, sever.Frames.Select(p => p.Cmd));
             Assert.Equal(new byte[] { 0x04 }, sever.Frames[1].Data);
             Assert.Equal(new byte[] { 0x00, 0x00, 0x01, 0x02 }, sever.Frames[3].Data);
         }
@@ -181,7 +156,7 @@ namespace Calrebex.Debugging.Tests.WiFi
 
     public class DoorLockMCUBLLTests
     {
-        private readonly WiFiRecordingSever sever = new WiFiRecordingSever();
+        private readonly RecordingServer sever = new RecordingServer();
         private readonly DoorLockMCUBLL bll = new DoorLockMCUBLL();
 
         public DoorLockMCUBLLTests()
@@ -202,9 +177,9 @@ namespace Calrebex.Debugging.Tests.WiFi
 
             bll.ReqTempPwd(type);
 
-            var frame = sever.Single();
+            var frame = Assert.Single(sever.Frames);
             Assert.Equal((byte)cmd, frame.Cmd);
-            Assert.Empty(frame.Data);
+            Assert.Empty(frame.Data ?? new byte[0]);
             Assert.Equal(type == TempPwdGroupType.Single, bll.DataModel.TempPwd == "");
             Assert.Equal(type == TempPwdGroupType.Multi, bll.DataModel.TempPwdList.Count == 0);
             Assert.Equal(type == TempPwdGroupType.Schedule, bll.DataModel.TempPwdScheduleList.Count == 0);
@@ -229,7 +204,7 @@ namespace Calrebex.Debugging.Tests.WiFi
 
             bll.CaptureNotifyEvent(false);
 
-            var frame = sever.Single();
+            var frame = Assert.Single(sever.Frames);
             Assert.Equal(0x64, frame.Cmd);
             Assert.Equal(new byte[] { 0x01, 0x00, (byte)EventInfoType.DoorbellReport, 0x02, 0x00, 0x00, 0x01, 24, 5, 6, 7, 8, 9 }, frame.Data);
         }
@@ -241,7 +216,7 @@ namespace Calrebex.Debugging.Tests.WiFi
 
             bll.CaptureNotifyEvent(false);
 
-            Assert.Equal(new byte[7], sever.Single().Data.Skip(6));
+            Assert.Equal(new byte[7], Assert.Single(sever.Frames).Data.Skip(6));
         }
 
         [Fact]
@@ -251,7 +226,7 @@ namespace Calrebex.Debugging.Tests.WiFi
 
             bll.NotifyPictureDownload();
 
-            var frame = sever.Single();
+            var frame = Assert.Single(sever.Frames);
             Assert.Equal(0x65, frame.Cmd);
             Assert.Equal(new byte[] { 0x04 }, frame.Data);
         }
@@ -266,7 +241,7 @@ namespace Calrebex.Debugging.Tests.WiFi
             bll.ReportCmd(dp, time, DpDataType.NormalDp, (int)WiFiDoorLockDpTimeType.LocalTime, "");
             bll.ReportCmd(dp, time, DpDataType.RecordDp, (int)WiFiDoorLockDpTimeType.LocalTime, "");
 
-            Assert.Equal(new byte[] { 0x05, 0x08 }, sever.Frames.Select(p => p.Cmd));
+            Assert.Equal(new[] { 0x05, 0x08 }, sever.Frames.Select(p => p.Cmd));
             Assert.Equal(dp, sever.Frames[0].Data);
             Assert.Equal(dp, sever.Frames[1].Data.Skip(sever.Frames[1].Data.Length - dp.Length));
             Assert.True(sever.Frames[1].Data.Length > dp.Length);
@@ -283,7 +258,7 @@ namespace Calrebex.Debugging.Tests.WiFi
                 AdminList = new ObservableCollection<AdminPwdModel> { new AdminPwdModel { Password = "88" } }
             });
 
-            var frame = sever.Single();
+            var frame = Assert.Single(sever.Frames);
             Assert.Equal(0x12, frame.Cmd);
             Assert.Equal(new byte[] { 0x04 }.Concat(Encoding.UTF8.GetBytes("1234")).Concat(new byte[] { 0x01, 0x02 }).Concat(Encoding.UTF8.GetBytes("88")),
                 frame.Data.Skip(frame.Data.Length - 9));
@@ -295,7 +270,7 @@ namespace Calrebex.Debugging.Tests.WiFi
         [Fact]
         public void DpReportSendsNormalDpsAs05AndRecordDpsAs08()
         {
-            var sever = new WiFiRecordingSever();
+            var sever = new RecordingServer();
             var bll = new LowPowerMCUBLL { DataModel = new LowPowerMCUModel(), PortSever = sever, PortVer = new byte[] { 0x00 } };
             var dp = new byte[] { 0x01, 0x01, 0x00, 0x01, 0x01 };
 
@@ -303,7 +278,7 @@ namespace Calrebex.Debugging.Tests.WiFi
             bll.ReportCmd(dp, DpDataType.RecordDp, (int)WiFiLowPowerDpTimeType.NoWithLocalTime, "");
             bll.ReportCmd(dp, DpDataType.RecordDp, (int)WiFiLowPowerDpTimeType.WithLocalTime, "");
 
-            Assert.Equal(new byte[] { 0x05, 0x08, 0x08 }, sever.Frames.Select(p => p.Cmd));
+            Assert.Equal(new[] { 0x05, 0x08, 0x08 }, sever.Frames.Select(p => p.Cmd));
             Assert.Equal(dp, sever.Frames[0].Data);
             Assert.Equal(new byte[] { 0x00, 0x01 }, sever.Frames.Skip(1).Select(p => p.Data[0]));
             Assert.All(sever.Frames.Skip(1), p => Assert.Equal(dp, p.Data.Skip(p.Data.Length - dp.Length)));
@@ -312,7 +287,7 @@ namespace Calrebex.Debugging.Tests.WiFi
 
     public class HomeKitBLLTests
     {
-        private readonly WiFiRecordingSever sever = new WiFiRecordingSever();
+        private readonly RecordingServer sever = new RecordingServer();
 
         [Fact]
         public void MCUServiceAndFeatureConfigurationGoAs36WithTheirSubCommand()
@@ -351,7 +326,7 @@ namespace Calrebex.Debugging.Tests.WiFi
             bll.SendHomeKitCmd(new byte[] { 0x01, 0xB0 });
             bll.SendDevNetStatus();
 
-            Assert.Equal(new byte[] { 0x36, 0x36, 0x03 }, sever.Frames.Select(p => p.Cmd));
+            Assert.Equal(new[] { 0x36, 0x36, 0x03 }, sever.Frames.Select(p => p.Cmd));
             Assert.Equal(new byte[] { 0x01 }, sever.Frames[0].Data);
             Assert.Equal(new byte[] { 0x03, 0x01, 0xB0 }, sever.Frames[1].Data);
             Assert.Equal(new byte[] { 0x01, 0x02 }, sever.Frames[2].Data);

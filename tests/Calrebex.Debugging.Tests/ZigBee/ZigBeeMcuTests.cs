@@ -19,9 +19,9 @@ namespace Calrebex.Debugging.Tests.ZigBee
     {
         private static readonly byte[] Seq = { 0x12, 0x34 };
 
-        internal static FakeZigBeeServer Join(BaseBLL bll)
+        internal static ZigBeeRecordingServer Join(BaseBLL bll)
         {
-            var server = new FakeZigBeeServer();
+            var server = new ZigBeeRecordingServer();
             bll.PortSever = server;
             bll.PortVer = new byte[] { 0x03 };
             return server;
@@ -30,7 +30,7 @@ namespace Calrebex.Debugging.Tests.ZigBee
         internal static object Call(object target, string method, params object[] args) =>
             target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, args.Select(a => a.GetType()).ToArray(), null).Invoke(target, args);
 
-        private static void AssertFrame(FakeZigBeeServer.Frame frame, int cmd, byte[] data)
+        private static void AssertFrame(ZigBeeRecordingServer.Frame frame, int cmd, byte[] data)
         {
             Assert.Equal(cmd, frame.Cmd);
             Assert.Equal(data, frame.Data);
