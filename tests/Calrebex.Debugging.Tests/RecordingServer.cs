@@ -10,10 +10,10 @@ using Newtonsoft.Json;
 namespace Calrebex.Debugging.Tests
 {
     /// <summary>
-    /// Stands where CommonSever stands (BaseBLL.PortSever is dynamic), with its SendData forms: keeps each
-    /// frame a BLL sends, the data encoded as the server encodes it, and the raw bytes sent as they are.
+    /// What the two recording servers share: each frame a BLL sends, the data encoded as the servers encode it,
+    /// and the raw bytes sent as they are.
     /// </summary>
-    public class RecordingServer
+    public abstract class RecordingServerBase
     {
         public class Port { public bool IsOpen { get; set; } = true; }
 
@@ -42,10 +42,6 @@ namespace Calrebex.Debugging.Tests
             return true;
         }
 
-        public bool SendData(int cmd, byte[] req, byte[] version, DPCmdInfo cmdInfo = null) => SendData<byte[]>(cmd, req, version, cmdInfo);
-
-        public bool SendData<TReq>(int cmd, TReq req, byte[] version, DPCmdInfo cmdInfo = null) => Add(cmd, req, version, null, cmdInfo, false);
-
         protected bool Add<TReq>(int cmd, TReq req, byte[] version, byte[] serialNumber, DPCmdInfo cmdInfo, bool isActiveWakeUp)
         {
             byte[] data = typeof(TReq) == typeof(byte) ? new[] { Convert.ToByte(req) } : typeof(TReq) == typeof(byte[]) ? req as byte[] : req == null ? null
@@ -64,10 +60,20 @@ namespace Calrebex.Debugging.Tests
     }
 
     /// <summary>
-    /// Stands where ZigBeeSever stands: its SendData forms carry the serial number and the active wake-up flag
-    /// (a separate class, as a null fourth argument would make the two servers' forms ambiguous on a dynamic call).
+    /// Stands where CommonSever stands (BaseBLL.PortSever is dynamic), with its SendData forms.
     /// </summary>
-    public class ZigBeeRecordingServer : RecordingServer
+    public class RecordingServer : RecordingServerBase
+    {
+        public bool SendData(int cmd, byte[] req, byte[] version, DPCmdInfo cmdInfo = null) => SendData<byte[]>(cmd, req, version, cmdInfo);
+
+        public bool SendData<TReq>(int cmd, TReq req, byte[] version, DPCmdInfo cmdInfo = null) => Add(cmd, req, version, null, cmdInfo, false);
+    }
+
+    /// <summary>
+    /// Stands where ZigBeeSever stands: its SendData forms carry the serial number and the active wake-up flag
+    /// (a class of its own: a call in the common server's form fails on it as on the real one).
+    /// </summary>
+    public class ZigBeeRecordingServer : RecordingServerBase
     {
         public bool SendData(int cmd, byte[] req, byte[] version, byte[] serialNumber, DPCmdInfo cmdInfo = null, bool isActiveWakeUp = false)
             => SendData<byte[]>(cmd, req, version, serialNumber, cmdInfo, isActiveWakeUp);
