@@ -1475,7 +1475,7 @@ namespace Calrebex.Debugging.BLE.BLL
         private void SyncUnlockMethod(byte[] data)
         {
             var l = data[4];
-            if (data.Length <= 5 + l * 3)
+            if (data.Length < 5 + l * 3)
                 return;
 
             var sendBytes = new List<byte>();
