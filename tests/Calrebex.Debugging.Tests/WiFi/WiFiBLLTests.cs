@@ -116,6 +116,64 @@ namespace Calrebex.Debugging.Tests.WiFi
             Assert.Equal(new byte[] { 0x09 }.Concat(Encoding.UTF8.GetBytes("{\"cc\":")).Concat(new byte[] { 0x02 }).Concat(Encoding.UTF8.GetBytes("}")), sever.Frames[0].Data);
             Assert.Equal(new byte[] { 0x08, 0x02 }, sever.Frames[1].Data);
         }
+
+        /// <summary>
+        /// File upload reads the package size from the size text the list shows for the chosen code (either language):
+        /// the packages are as long as the module expects for that code.
+        /// </summary>
+        [Fact]
+        public void FileUploadSendsPackagesOfTheSizeTheModuleMapsTheChosenCodeTo()
+        {
+            var dir = new System.IO.DirectoryInfo(AppContext.BaseDirectory);
+            while (!System.IO.File.Exists(System.IO.Path.Combine(dir.FullName, "Calrebex.sln"))) dir = dir.Parent;
+            var path = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllBytes(path, new byte[10241]);
+            bll.DataModel.FileList = new ObservableCollection<WiFiFileTransferModel> { new WiFiFileTransferModel { IsChecked = true, FileID = 1, FilePath = path } };
+            var trans = typeof(WiFiMCUBLL).GetMethod("TransFileInfo", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            var sizes = new[] { 256, 512, 1024, 2048, 3072, 4096, 5120, 10240 };
+            try
+            {
+                foreach (var language in new[] { "zh-cn", "en-us" })
+                {
+                    var texts = System.Xml.Linq.XDocument.Load(System.IO.Path.Combine(dir.FullName, "Calrebex.Styles", "Language", language + ".xaml")).Root.Elements()
+                        .ToDictionary(e => (string)e.Attribute((System.Xml.Linq.XNamespace)"http://schemas.microsoft.com/winfx/2006/xaml" + "Key"), e => e.Value);
+                    for (int i = 0; i < sizes.Length; i++)
+                    {
+                        sever.Frames.Clear();
+                        bll.DataModel.UploadPackSize = new ComboBoxInfoModel<FileTransferSize> { Key = (FileTransferSize)i, DisplayName = texts["Dict_Size" + i] };
+
+                        bll.FileUploadCmd();
+                        trans.Invoke(bll, null);
+
+                        Assert.Equal(new[] { 0x06, 0x07 }, sever.Frames.Select(p => (int)p.Data[0]));
+                        Assert.Equal(6 + sizes[i], sever.Frames[1].Data.Length);
+                    }
+                }
+            }
+            finally
+            {
+                System.IO.File.Delete(path);
+            }
+        }
+
+        /// <summary>The new-function notice (0x37, sub-command 0x00) carries the JSON names the module reads.</summary>
+        [Fact]
+        public void NewFunctionNoticeGoesAsTheFunctionSetModelTheModuleReads()
+        {
+            bll.DataModel.McuOTAMethod = new ComboBoxInfoModel<WiFiNewFuncSeType> { Key = WiFiNewFuncSeType.NoStorageCache };
+            bll.DataModel.BleRemoteCtrl = new ComboBoxInfoModel<McuRfControl> { Key = McuRfControl.ControlOpen };
+            bll.DataModel.RfControl = new ComboBoxInfoModel<McuRfControl> { Key = McuRfControl.ControlClose };
+            bll.DataModel.NewFuncSet = new ComboBoxInfoModel<FuncSetType> { Key = FuncSetType.BleStatusOpen };
+            bll.DataModel.OutIRValue = "3";
+            bll.DataModel.BufValue = "2";
+
+            bll.NewFuncNotifyCmd();
+
+            var frame = Assert.Single(sever.Frames);
+            Assert.Equal(new[] { 0x37, 0x00 }, new[] { frame.Cmd, frame.Data[0] });
+            var set = JsonConvert.DeserializeObject<WiFiNewFuncSetModel>(Encoding.UTF8.GetString(frame.Data.Skip(1).ToArray()));
+            Assert.Equal<(int, int?, int?, int)>((1, 5, 3, 2), (set.OTAMethod, set.Abv, set.outIRInfo, set.Buff));
+        }
     }
 
     public class WiFiModuleBLLTests

@@ -123,6 +123,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_HeartbeatInfoRsp"].ToString(),
             };
+            timeCount = 0;
             heartbeatTimer.Interval = new TimeSpan(0, 0, 15);
             if (isFirstStart)
             {

@@ -23,11 +23,11 @@ namespace Calrebex.Debugging.WiFi.BLL
             if (frame.Data[0] == (byte)ServerCmdType.OpenServicesRequest)
             {
                 sendModel.Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendOpenModuleTimeServer"].ToString();
-                if (frame.Data[1] == (byte)ResultType.Success)
+                if (frame.Data[1] == 0x00)
                 {
                     sendModel.Details = sendModel.Details + ", " + GetResultString(frame.Data[1], "Dict_Success");
                 }
-                else if (frame.Data[1] == (byte)ResultType.Fail)
+                else if (frame.Data[1] == 0x01)
                 {
                     sendModel.Details = sendModel.Details + ", " + GetResultString(frame.Data[1], "Dict_Fail");
                     sendModel.MsgType = MsgType.Error;
@@ -67,11 +67,11 @@ namespace Calrebex.Debugging.WiFi.BLL
             else if (frame.Data[0] == (byte)ServerCmdType.TestStatusReport)
             {
                 sendModel.Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendPrdTestStatusReport"].ToString();
-                if (frame.Data[1] == (byte)ResultType.Success)
+                if (frame.Data[1] == 0x00)
                 {
                     sendModel.Details = sendModel.Details + ", " + GetResultString(frame.Data[1], "Dict_Success");
                 }
-                else if (frame.Data[1] == (byte)ResultType.Fail)
+                else if (frame.Data[1] == 0x01)
                 {
                     sendModel.Details = sendModel.Details + ", " + GetResultString(frame.Data[1], "Dict_Fail");
                     sendModel.MsgType = MsgType.Error;
@@ -85,7 +85,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             else if (frame.Data[0] == (byte)ServerCmdType.WeatherStack)
             {
                 sendModel.Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendRequestWeatherServer"].ToString();
-                if (frame.Data[1] == (byte)ResultType.Success)
+                if (frame.Data[1] == 0x00)
                     sendModel.Details = sendModel.Details + ", " + GetResultString(frame.Data[1], "Dict_Success");
                 else
                 {
@@ -117,7 +117,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             else if (frame.Data[0] == (byte)ServerCmdType.GetSessionID)
             {
                 sendModel.Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendGetSessionID"].ToString();
-                if (frame.Data[1] == (byte)ResultType.Success)
+                if (frame.Data[1] == 0x00)
                 {
                     int id = Function.Byte2int(frame.Data.Skip(2).ToArray());
                     sendModel.Details += string.Format(", {0}, ID: {1}", GetResultString(frame.Data[1], "Dict_Success"), id);
@@ -131,7 +131,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             else if (frame.Data[0] == (byte)ServerCmdType.InmodeOut)
             {
                 sendModel.Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendOpenResetNotification"].ToString();
-                if (frame.Data[1] == (byte)ResultType.Success)
+                if (frame.Data[1] == 0x00)
                     sendModel.Details = sendModel.Details + ", " + GetResultString(frame.Data[1], "Dict_Success");
                 else
                 {
@@ -142,7 +142,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             else if (frame.Data[0] == (byte)ServerCmdType.SetGetWifiModuleData)
             {
                 sendModel.Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendGetModuleData"].ToString();
-                if (frame.Data[1] == (byte)ResultType.Success)
+                if (frame.Data[1] == 0x00)
                 {
                     var model = Newtonsoft.Json.JsonConvert.DeserializeObject<GetWiFiModuleDataModel>(Encoding.UTF8.GetString(frame.Data.Skip(2).Take(frame.Data.Length - 1).ToArray()));
                     sendModel.Details = sendModel.Details + ", ap: " + model.Ap + ", cc: " + model.CountryCode + ",, SN: " + model.ModuleSN + ",, ffs: " + model.FfsRecord;
@@ -158,7 +158,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             else if (frame.Data[0] == (byte)ServerCmdType.SetLogAdjustParam)
             {
                 sendModel.Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendLogAdjust"].ToString();
-                if (frame.Data[1] == (byte)ResultType.Success)
+                if (frame.Data[1] == 0x00)
                     sendModel.Details = sendModel.Details + ", " + GetResultString(frame.Data[1], "Dict_Success");
                 else
                     sendModel.Details = sendModel.Details + ", " + GetResultString(frame.Data[1], "Dict_Fail");
@@ -166,7 +166,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             else if (frame.Data[0] == (byte)ServerCmdType.SetDefaultValueParam)
             {
                 sendModel.Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendSetModuleData"].ToString();
-                if (frame.Data[1] == (byte)ResultType.Success)
+                if (frame.Data[1] == 0x00)
                     sendModel.Details = sendModel.Details + ", " + GetResultString(frame.Data[1], "Dict_Success");
                 else
                     sendModel.Details = sendModel.Details + ", " + GetResultString(frame.Data[1], "Dict_Fail");
@@ -179,7 +179,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             }
             else if (frame.Data[0] == (byte)ServerCmdType.TestMode)
             {
-                PortSever.SendData<byte[]>(52, new byte[] { 16, DataModel.ControlResult.Key == ResultType.Fail ? (byte)0 : (byte)1 }, PortVer);
+                PortSever.SendData<byte[]>(52, new byte[] { 16, DataModel.ControlResult.Key == ResultType.Fail ? (byte)1 : (byte)0 }, PortVer);
             }
             else if (frame.Data[0] == (byte)ServerCmdType.RemoteControl)
             {

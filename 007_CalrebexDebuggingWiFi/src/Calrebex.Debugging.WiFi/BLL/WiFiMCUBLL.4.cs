@@ -41,7 +41,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         {
             ComFrameMsgModel msgmodel = new ComFrameMsgModel();
             
-            dynamic param = new ExpandoObject();
+            WiFiNewFuncSetModel param = new WiFiNewFuncSetModel();
             if (!string.IsNullOrEmpty(DataModel.OutIRValue))
             {
                 param.outIRInfo = Convert.ToInt32(DataModel.OutIRValue);
@@ -60,7 +60,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
             List<byte> byter = new List<byte>();
             byter.Add(0x00);
-            byter.AddRange(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(param)));
+            byter.AddRange(Encoding.UTF8.GetBytes(GetRemoveNullJosnStr(param)));
             this.SendData(PortSever, 0x37, byter.ToArray(), PortVer);
         }
 

@@ -270,6 +270,8 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         private void AddFileCmd()
         {
             WiFiFileTransferModel transfer= new WiFiFileTransferModel() {Index= DataModel.FileList.Count+1 };
+            transfer.FileTypeList = GetEnumShowList<FileTypes>();
+            transfer.FileType = transfer.FileTypeList[0];
             DataModel.FileList.Add(transfer);
         }
 

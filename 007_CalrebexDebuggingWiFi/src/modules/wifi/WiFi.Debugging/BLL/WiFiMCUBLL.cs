@@ -318,6 +318,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             {
                 DataModel.ProVer = DataModel.ProUpgradedVer;
                 fileCacheBytes = null;
+                isMCUOTA = false;
             }
 
             //生成回应

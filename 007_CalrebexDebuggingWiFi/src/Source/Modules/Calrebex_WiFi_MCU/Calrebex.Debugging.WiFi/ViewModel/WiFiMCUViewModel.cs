@@ -1162,7 +1162,8 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void AddFileCmd()
         {
-            var temp = new WiFiFileTransferModel { Index = DataModel.FileList.Count + 1 };
+            var temp = new WiFiFileTransferModel { Index = DataModel.FileList.Count + 1, FileTypeList = GetEnumShowList<FileTypes>() };
+            temp.FileType = temp.FileTypeList[0];
             DataModel.FileList.Add(temp);
         }
         #endregion
