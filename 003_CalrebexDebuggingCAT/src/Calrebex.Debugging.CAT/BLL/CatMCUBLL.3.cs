@@ -103,8 +103,41 @@ namespace Calrebex.Debugging.CAT.BLL
                 case CatCmdCommon.CurrentNetStatusReq:
                     GetNetStatus(frame);
                     break;
+                case 0x06:
+                    RecvCmdDown(frame);
+                    break;
+                case 0x08:
+                    RecvQueryStatus(frame);
+                    break;
+                case CatCmdCommon.StartUpgradeReq:
+                    StartUpdate(frame);
+                    break;
+                case CatCmdCommon.TransOtaFileReq:
+                    TransferUpdateFile(frame);
+                    break;
+                case 0x23:
+                    SyncStatus(frame);
+                    break;
+                case CatCmdCommon.CheckModuleFunReq:
+                    RecvCheckModuleFunc(frame);
+                    break;
+                case CatCmdCommon.MemoryReq:
+                    RecvQueryMemory(frame);
+                    break;
+                case CatCmdCommon.OpenWeatherReq:
+                    OpenWeatherFunction(frame);
+                    break;
+                case CatCmdCommon.SendWeatherReq:
+                    SendWeatherData(frame);
+                    break;
+                case CatCmdCommon.ModuleMacReq:
+                    RecvGetMac(frame);
+                    break;
                 case CatCmdCommon.SubCmd:
                     RecvSubCmd(frame);
+                    break;
+                case CatCmdCommon.SepicalSubCmd:
+                    RecvSepicalSubCmd(frame);
                     break;
                 default:
                     DefaultSend(frame, DebugHelperType.Cat);
