@@ -30,7 +30,7 @@ namespace Calrebex.Debugging.CAT.BLL
                 {
                     message.Details += $", {GetStatusString(frame.Data[1], "Dict_FullFunctionMode")}";
                 }
-                else if (frame.Data[1] == 0x02)
+                else if (frame.Data[1] == 0x04)
                 {
                     message.Details += $", {GetStatusString(frame.Data[1], "Dict_FlightMode")}";
                 }
@@ -77,7 +77,7 @@ namespace Calrebex.Debugging.CAT.BLL
                 {
                     message.Details += $", {GetStatusString(1, "Dict_Success")}";
                     if (frame.DataLength[1] > 0x02)
-                        message.Details += $", Speed: {frame.Data[2]}";
+                        message.Details += $", Speed: {Function.Byte2int(frame.Data.Skip(2).Take(2).ToArray())}";
                 }
                 else
                 {
@@ -368,14 +368,14 @@ namespace Calrebex.Debugging.CAT.BLL
                 {
                     message.Description = SingletonInfo.GetInstance().globalresdic["Cmd_RecvModuleSendData"].ToString();
                 }
-                if (frame.Data == null || frame.Data.Length == 0)
+                if (frame.Data.Length <= 1)
                 {
                     message.Details += $", {SingletonInfo.GetInstance().globalresdic["Cmd_" + log.TrimEnd(':', ' ') + "IsNull"].ToString()}";
                     message.MsgType = MsgType.Error;
                 }
                 else
                 {
-                    message.Details += $", {log}{Encoding.UTF8.GetString(frame.Data)}";
+                    message.Details += $", {log}{Encoding.UTF8.GetString(frame.Data.Skip(1).ToArray())}";
                 }
             }
             SendToShowControl(message);
