@@ -2,23 +2,28 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 
 namespace GalaSoft.MvvmLight.Messaging
 {
     /// <summary>
-    /// Delivers each message to the actions registered for its payload type and token.
+    /// Delivers each message to the actions registered for its payload type and token. Recipients are held weakly,
+    /// as MVVM Light holds them: a recipient that nothing else references is collected and no longer receives.
     /// </summary>
     public class Messenger
     {
         private class Registration
         {
-            public object Recipient;
+            public WeakReference Recipient;
             public Type MessageType;
             public object Token;
-            public Delegate Action;
+            public WeakReference Action;
         }
 
         private readonly List<Registration> registrations = new List<Registration>();
+
+        /// <summary>Keeps each action (and a closure it runs on) alive as long as its recipient, without keeping the recipient alive.</summary>
+        private readonly ConditionalWeakTable<object, List<Delegate>> actions = new ConditionalWeakTable<object, List<Delegate>>();
 
         public static Messenger Default { get; } = new Messenger();
 
@@ -26,7 +31,8 @@ namespace GalaSoft.MvvmLight.Messaging
         {
             lock (registrations)
             {
-                registrations.Add(new Registration { Recipient = recipient, MessageType = typeof(TMessage), Token = token, Action = action });
+                registrations.Add(new Registration { Recipient = new WeakReference(recipient), MessageType = typeof(TMessage), Token = token, Action = new WeakReference(action) });
+                actions.GetOrCreateValue(recipient).Add(action);
             }
         }
 
@@ -36,7 +42,7 @@ namespace GalaSoft.MvvmLight.Messaging
             Register(recipient, null, action);
         }
 
-        /// <summary>Recipients are held until they unregister, so keepTargetAlive changes nothing here.</summary>
+        /// <summary>Each action is kept as long as its recipient, so keepTargetAlive changes nothing here.</summary>
         public void Register<TMessage>(object recipient, object token, Action<TMessage> action, bool keepTargetAlive)
         {
             Register(recipient, token, action);
@@ -49,14 +55,15 @@ namespace GalaSoft.MvvmLight.Messaging
 
         public void Send<TMessage>(TMessage message, object token)
         {
-            List<Registration> targets;
+            List<Action<TMessage>> targets;
             lock (registrations)
             {
-                targets = registrations.Where(r => r.MessageType == typeof(TMessage) && Equals(r.Token, token)).ToList();
+                registrations.RemoveAll(r => !r.Recipient.IsAlive);
+                targets = registrations.Where(r => r.MessageType == typeof(TMessage) && Equals(r.Token, token)).Select(r => r.Action.Target as Action<TMessage>).Where(a => a != null).ToList();
             }
             foreach (var target in targets)
             {
-                ((Action<TMessage>)target.Action)(message);
+                target(message);
             }
         }
 
@@ -64,7 +71,8 @@ namespace GalaSoft.MvvmLight.Messaging
         {
             lock (registrations)
             {
-                registrations.RemoveAll(r => ReferenceEquals(r.Recipient, recipient));
+                registrations.RemoveAll(r => ReferenceEquals(r.Recipient.Target, recipient));
+                actions.Remove(recipient);
             }
         }
     }
