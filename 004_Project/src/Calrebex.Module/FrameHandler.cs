@@ -66,12 +66,16 @@ namespace Calrebex.Module
                 int frameLen = headLen + (buffer[headLen - 2] << 8 | buffer[headLen - 1]) + 1;
                 if (buffer.Count < frameLen) return;
                 var bytes = buffer.Take(frameLen).ToArray();
-                buffer.RemoveRange(0, frameLen);
                 if (CommunicationHelper.Sumcheck(bytes, frameLen - 1) != bytes[frameLen - 1])
                 {
+                    //校验和错误：只丢弃到坏字节中的下一个0x55 0xAA，从那里重新找帧
+                    int next = FindHeader(1);
+                    bytes = buffer.Take(next > 0 && next < frameLen ? next : frameLen).ToArray();
+                    buffer.RemoveRange(0, bytes.Length);
                     ReportInvalid(bytes);
                     continue;
                 }
+                buffer.RemoveRange(0, frameLen);
 
                 ComFrameModel frame = hasSerialNumber ? new ZigBeeFrameModel { SerialNumber = bytes.Skip(3).Take(2).ToArray() } : new ComFrameModel();
                 frame.Header = bytes.Take(2).ToArray();
@@ -86,9 +90,9 @@ namespace Calrebex.Module
             }
         }
 
-        private int FindHeader()
+        private int FindHeader(int from = 0)
         {
-            for (int i = 0; i + 1 < buffer.Count; i++)
+            for (int i = from; i + 1 < buffer.Count; i++)
             {
                 if (buffer[i] == 0x55 && buffer[i + 1] == 0xAA) return i;
             }

@@ -87,7 +87,7 @@ namespace Calrebex.Debugging.Tests.Common
         }
 
         [Fact]
-        public void FrameWithBadChecksumIsReportedNotPassedOn()
+        public void FrameWithBadChecksumIsReportedNotPassedOnAndSpoilsNoFrameBehindIt()
         {
             Open<CommonSever>(new ComFrameModel());
 
@@ -97,6 +97,14 @@ namespace Calrebex.Debugging.Tests.Common
             Assert.Equal(0x08, NextFrame().CMD[0]);
             Assert.True(invalid.TryTake(out var bad, 1000));
             Assert.Equal(8, bad.Data.Length);
+
+            //the length field claims 9 bytes, 5 come: the heartbeat behind them still arrives
+            DeviceWrites(0x55, 0xAA, 0x03, 0x07, 0x00, 0x09, 0x01, 0x02, 0x03, 0x04, 0x05);
+            DeviceWrites(0x55, 0xAA, 0x03, 0x00, 0x00, 0x00, 0x02);
+
+            Assert.Equal(0x00, NextFrame().CMD[0]);
+            Assert.True(invalid.TryTake(out bad, 1000));
+            Assert.Equal(11, bad.Data.Length);
             Assert.Empty(frames);
         }
 
