@@ -148,6 +148,19 @@ namespace Calrebex.Debugging.Tests.Common
         }
 
         [Fact]
+        public void ARawDpWithAnOddNumberOfHexDigitsIsRefused()
+        {
+            var vm = JoinedViewModel("CommonTestDpExOddHex");
+            vm.CreateCommand.Execute(null);
+            vm.DpModel.DpCmd = new ComboboxInfoModel_DP { DataItem = new DpDataItem { Id = 3, Type = "raw" } };
+            vm.DpModel.TxtCmd = "55 AA 0";
+
+            vm.CreateCommand.Execute(null);
+
+            Assert.Equal(CorrectFrame, vm.DpModel.NewCmd);   //not 05 5A A0: the frame stays as it was
+        }
+
+        [Fact]
         public void ARowsDeleteButtonRemovesItAndRenumbersTheRest()
         {
             var vm = JoinedViewModel("CommonTestDpExDel");

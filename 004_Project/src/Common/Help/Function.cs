@@ -37,7 +37,7 @@ namespace Calrebex.Debugging.Common.Help
         public static byte[] HexStringToBytes(string hex)
         {
             hex = Regex.Replace(hex ?? string.Empty, @"\s", "");
-            if (hex.Length % 2 != 0) hex = "0" + hex;
+            if (hex.Length % 2 != 0) throw new FormatException();   //奇数个十六进制字符不成字节
             var bytes = new byte[hex.Length / 2];
             for (int i = 0; i < bytes.Length; i++)
             {
