@@ -97,6 +97,7 @@ namespace Calrebex.Debugging.Common
                 {
                     File = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Tuya", "TYDEBUG", "logs", "debug.log"),
                     AppendToFile = true,
+                    LockingModel = new FileAppender.MinimalLock(),   //每次写完即关闭文件，导出日志时可复制当前日志
                     RollingStyle = RollingFileAppender.RollingMode.Date,
                     DatePattern = "yyyyMMdd",
                     Layout = layout
