@@ -831,6 +831,7 @@ namespace Calrebex.Debugging.Common.ViewModel
 
                 if (isDebugging)
                 {
+                    StartOrStopDebuggingHandler?.Invoke(false);
                     baseModel.DebuggingButtonName = SingletonInfo.GetInstance().globalresdic["Button_StartDebugging"].ToString();  //"开始调试"
                     baseModel.IsCanFunc = false;
                     isStopSend = true;      //关闭所有发送和调试 ps:包括调试，上报、下发
