@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Linq;
+using System.Net.NetworkInformation;
 using System.Threading;
 using GalaSoft.MvvmLight.Messaging;
 using Calrebex.Debugging.Common;
@@ -28,6 +29,16 @@ namespace Calrebex.Module
     }
 
     /// <summary>
+    /// 串口：是否已打开也按网络连接的读法（Connected、State）给出
+    /// </summary>
+    public class SerialConnectEntity : SerialPort
+    {
+        public bool Connected => IsOpen;
+
+        public TcpState State => IsOpen ? TcpState.Established : TcpState.Closed;
+    }
+
+    /// <summary>
     /// 串口通信服务：打开串口，写出字节与帧，把读到的字节切成帧交给注册的处理方法
     /// </summary>
     public class CommunicationServer
@@ -45,7 +56,12 @@ namespace Calrebex.Module
         /// <summary>
         /// 串口
         /// </summary>
-        public SerialPort ConnectEntity { get; } = new SerialPort();
+        public SerialConnectEntity ConnectEntity { get; } = new SerialConnectEntity();
+
+        /// <summary>
+        /// 串口是否已打开
+        /// </summary>
+        public bool IsOpen => ConnectEntity.IsOpen;
 
         public DataHandler DataHandler { get; }
 
