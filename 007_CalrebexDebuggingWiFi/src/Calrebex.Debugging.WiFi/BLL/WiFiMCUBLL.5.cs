@@ -13,7 +13,6 @@ using Calrebex.Debugging.Common;
 using System.IO;
 using Calrebex.Module;
 using Calrebex.Debugging.Common.Enum;
-using GalaSoft.MvvmLight.Threading;
 using Calrebex.Debugging.Common.BLL;
 
 namespace Calrebex.Debugging.WiFi.BLL
