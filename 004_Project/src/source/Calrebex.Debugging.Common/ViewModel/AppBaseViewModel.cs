@@ -630,6 +630,7 @@ namespace Calrebex.Debugging.Common.ViewModel
         {
             if (baseBLL.PortSever != null && baseBLL.PortSever.ConnectEntity.IsOpen)
             {
+                if (isDebugging) StartOrStopDebuggingHandler?.Invoke(false);    //停止调试（模组心跳定时器等）
                 baseBLL.PortSever.Stop();    //关闭串口
                 baseBLL.PortSever = null;
             }
