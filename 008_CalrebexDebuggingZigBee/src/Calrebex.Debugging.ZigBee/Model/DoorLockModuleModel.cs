@@ -94,11 +94,6 @@ namespace Calrebex.Debugging.ZigBee.Model
             set { _remotePassword = value; RaisePropertyChanged(() => RemotePassword); }
         }
 
-        /// <summary>
-        /// 开门记录
-        /// </summary>
-        public ObservableCollection<string> OpenRecordList { get; } = new ObservableCollection<string>();
-
         #region 临时密码
         private string _temporaryCalrebexNo;
         /// <summary>

@@ -297,24 +297,5 @@ namespace Calrebex.Debugging.ZigBee.ViewModel
             set { _otaUpdatenotification = value; }
         }
 
-        private RelayCommand _clearOpenRecordCommand;
-        public RelayCommand ClearOpenRecordCommand
-        {
-            get
-            {
-                if (_clearOpenRecordCommand == null)
-                {
-                    return new RelayCommand(() => 
-                    {
-                        DataModel.OpenRecordList.Clear();
-
-                    }); 
-                }
-                return _clearOpenRecordCommand;
-
-            }
-            set { _clearOpenRecordCommand = value; }
-        }
-
     }
 }

@@ -171,7 +171,7 @@ namespace Calrebex.Debugging.ZigBee.ViewModel
         {
             if (dataBLL.PortSever.ConnectEntity.IsOpen)
             {
-                ReportDpInfo(dpInfo.ToList(), dataBLL.ReportCmd, 0, DpDataType.RecordDp, "");
+                ReportDpInfo(dpInfo.ToList(), dataBLL.ReportCmd, 0, DpDataType.NormalDp, "");
             }
         }
 
