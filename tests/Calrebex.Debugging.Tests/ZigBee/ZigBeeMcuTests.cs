@@ -1,8 +1,10 @@
+using System;
 using System.Linq;
 using System.Reflection;
 using System.Text;
 using Calrebex.Debugging.Common.BLL;
 using Calrebex.Debugging.Common.Enum;
+using Calrebex.Debugging.Common.Help;
 using Calrebex.Debugging.Common.Model;
 using Calrebex.Debugging.Common.Model.Frame;
 using Calrebex.Debugging.ZigBee;
@@ -185,6 +187,21 @@ namespace Calrebex.Debugging.Tests.ZigBee
         }
 
         [Fact]
+        public void DoorLockMcuStampsMcuTimeRecordsWithLocalTimeAndDynamicPasswordsWithUtc()
+        {
+            var bll = new DoorLockMCUBLL { DataModel = new DoorLockMCUModel() };
+            var server = Join(bll);
+            DateTime local = DateTime.Now, utc = DateTime.UtcNow;
+
+            bll.ReportCmd(new byte[] { 0x08, 0x01, 0x00, 0x01, 0x01 }, DpDataType.RecordDp, (int)DpTimeType.MCUReportTime, "");
+            bll.OpenByDynamicPassword(new DynamicPasswordModel { InputDynamicPassword = "12345678", AdminList = new System.Collections.ObjectModel.ObservableCollection<AdminPwdModel>() });
+
+            var sent = server.Commands;
+            Assert.InRange(Function.ByteToDateTime(sent[0].Data.Skip(1).Take(4).ToArray()), local.AddSeconds(-1), DateTime.Now);
+            Assert.InRange(Function.ByteToDateTime(sent[1].Data.Take(4).ToArray()), utc.AddSeconds(-1), DateTime.UtcNow);
+        }
+
+        [Fact]
         public void DoorLockMcuSendsTheDynamicPasswordWithTheAdminPasswords()
         {
             var bll = new DoorLockMCUBLL { DataModel = new DoorLockMCUModel() };
@@ -228,10 +245,12 @@ namespace Calrebex.Debugging.Tests.ZigBee
             Call(bll, "TransactionReport", Query(0));
             Assert.Equal(new byte[] { 0x1A, 0x1B, 0x1C, 0x1D }, server.Frames.Select(f => f.Data[5]).OrderBy(b => b));
             Assert.All(server.Frames, f => Assert.Equal((int)ZigBeeCMD.StateReport, f.Cmd));
+            // each DP's declared length is what it carries, and what its type (value: 4 bytes, bool/enum: 1) holds
+            Assert.All(server.Frames.Select(f => f.Data.Skip(5).ToArray()), dp => { Assert.Equal(dp.Length - 4, dp[2] << 8 | dp[3]); Assert.Equal(dp[1] == 0x02 ? 4 : 1, dp.Length - 4); });
 
             server.Frames.Clear();
             Call(bll, "TransactionReport", Query((byte)DoorLockStatusType.Volume));
-            Assert.Equal(new byte[] { 0x1B, 0x02, 0x01, 0x01, 0x00 }, server.Frames.Single().Data.Skip(5));
+            Assert.Equal(new byte[] { 0x1B, 0x04, 0x00, 0x01, 0x00 }, server.Frames.Single().Data.Skip(5));
         }
 
         [Fact]
@@ -249,25 +268,39 @@ namespace Calrebex.Debugging.Tests.ZigBee
         }
 
         [Fact]
-        public void ApartmentMcuReportsALocalPasswordChange()
+        public void ApartmentMcuReportsALocalPasswordChangeWithItsValidityForEveryOfferedAuthority()
         {
+            var start = new DateTime(2024, 1, 1, 8, 0, 0);   //as the date pickers give it
             var model = new ApartmentMCUModel
             {
-                OperationAuthority = new ComboBoxInfoModel<OperationAuthority> { Key = OperationAuthority.Add },
-                MemberType = new ComboBoxInfoModel<MemberType> { Key = MemberType.Administrator },
+                MemberType = new ComboBoxInfoModel<MemberType> { Key = MemberType.Visitor },
                 LocalPasswordNo = "3",
-                LocalPassword = "1234"
+                LocalPassword = "1234",
+                LocalPasswordStartTime = start,
+                LocalPasswordEndTime = start.AddYears(1)
             };
             var bll = new ApartmentMCUBLL { DataModel = model };
             var server = Join(bll);
+            // what the view's authority list (InitOperationAuthorityList) offers over all member types
+            var offered = new[] { OperationAuthority.Once, OperationAuthority.Times, OperationAuthority.Duress, OperationAuthority.Forbidden,
+                OperationAuthority.CancelProhibited, OperationAuthority.AlwaysOpeningStart, OperationAuthority.AlwaysOpeningStop };
 
-            bll.ChangeLocalPassword();
+            foreach (var authority in offered)
+            {
+                model.OperationAuthority = new ComboBoxInfoModel<OperationAuthority> { Key = authority };
+                bll.ChangeLocalPassword();
+            }
 
-            var frame = server.Commands.Single();
-            Assert.Equal(0x05, frame.Cmd);
-            Assert.Equal(new byte[] { 0, 0 }, frame.SerialNumber);
-            Assert.Equal(new byte[] { (byte)TSLCmd.TempPsswordResultReport, 0x00, 0x00, 0x11, 0x01, 0x01, 0x00, 0x03 }, frame.Data.Take(8));
-            Assert.Equal(new byte[] { 4, (byte)'1', (byte)'2', (byte)'3', (byte)'4' }, frame.Data.Skip(16));
+            Assert.All(server.Commands.Zip(offered), sent =>
+            {
+                var (frame, authority) = sent;
+                Assert.Equal(0x05, frame.Cmd);
+                Assert.Equal(new byte[] { 0, 0 }, frame.SerialNumber);
+                Assert.Equal(new byte[] { (byte)TSLCmd.TempPsswordResultReport, 0x00, 0x00, 0x11, (byte)authority, (byte)MemberType.Visitor, 0x00, 0x03 }, frame.Data.Take(8));
+                Assert.Equal("2024/01/01 08:00:00", Function.ByteToDateTimeStr(frame.Data.Skip(8).Take(4).ToArray()));
+                Assert.Equal("2025/01/01 08:00:00", Function.ByteToDateTimeStr(frame.Data.Skip(12).Take(4).ToArray()));
+                Assert.Equal(new byte[] { 4, (byte)'1', (byte)'2', (byte)'3', (byte)'4' }, frame.Data.Skip(16));
+            });
         }
 
         [Fact]

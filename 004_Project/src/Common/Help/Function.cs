@@ -206,11 +206,11 @@ namespace Calrebex.Debugging.Common.Help
         #region 时间
 
         /// <summary>
-        /// 时间转UTC秒数（自1970-01-01起，四字节大端）
+        /// 时间转秒数（按所给时间计：UTC时间得UTC秒数，本地时间得本地秒数；自1970-01-01起，四字节大端）
         /// </summary>
         public static byte[] CalculateUTC(this DateTime time)
         {
-            return Int32toByte(GetUTCTimeSpan(time.ToUniversalTime()));
+            return Int32toByte(GetUTCTimeSpan(time));
         }
 
         /// <summary>

@@ -1184,7 +1184,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             {
                 //静音
                 bytes.Add(0x1C);
-                bytes.Add(0x02);
+                bytes.Add(0x01);
                 bytes.Add(0x00);
                 bytes.Add(0x01);
                 bytes.Add(0x00);
@@ -1193,8 +1193,8 @@ namespace Calrebex.Debugging.ZigBee.BLL
             {
                 //音量
                 bytes.Add(0x1B);
-                bytes.Add(0x02);
-                bytes.Add(0x01);
+                bytes.Add(0x04);
+                bytes.Add(0x00);
                 bytes.Add(0x01);
                 bytes.Add(0x00);
             }
@@ -1202,7 +1202,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             {
                 //布防
                 bytes.Add(0x1D);
-                bytes.Add(0x02);
+                bytes.Add(0x01);
                 bytes.Add(0x00);
                 bytes.Add(0x01);
                 bytes.Add(0x00);
@@ -1418,6 +1418,14 @@ namespace Calrebex.Debugging.ZigBee.BLL
             switch (DataModel.OperationAuthority.Key)
             {
                 case OperationAuthority.Add:
+                //界面所选的开锁权限（单次、多次等）：随有效期及密码上报
+                case OperationAuthority.Once:
+                case OperationAuthority.Times:
+                case OperationAuthority.Duress:
+                case OperationAuthority.Forbidden:
+                case OperationAuthority.CancelProhibited:
+                case OperationAuthority.AlwaysOpeningStart:
+                case OperationAuthority.AlwaysOpeningStop:
                     //有效开始时间
                     data.AddRange(Function.CalculateUTC(DataModel.LocalPasswordStartTime));
                     //有效结束时间
