@@ -14,6 +14,28 @@ using Xunit;
 
 namespace Calrebex.Debugging.Tests.WiFi
 {
+    /// <summary>The WiFi door-lock and HomeKit tabs, each against the other side's BLL.</summary>
+    public class DoorLockHomeKitTabTests
+    {
+        private readonly RecordingServer sever = new RecordingServer();
+
+        /// <summary>The shipped Config/Service.json, read as both HomeKit view models read it: products by category number, services and their features of the types a command row knows.</summary>
+        [Fact]
+        public void ShippedHomeKitServiceFileListsProductsServicesAndFeatures()
+        {
+            var dir = new System.IO.DirectoryInfo(AppContext.BaseDirectory);
+            while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir.FullName, "001_1256401225release"))) dir = dir.Parent;
+            var model = Calrebex.Debugging.Common.Help.Function.JsonDiserialData<HomeKitServiceModel>(System.IO.Path.Combine(dir.FullName, "001_1256401225release", "Config", "Service.json"));
+
+            Assert.True(model.HK_Data.Count >= 2);
+            Assert.All(model.HK_Data, p => Assert.True(Convert.ToInt32(p.ProNumber) > 0));
+            Assert.All(model.HK_Data.SelectMany(p => p.Services), p => Assert.False(string.IsNullOrEmpty(p.Mark)));
+            var features = model.HK_Data.SelectMany(p => p.Services).SelectMany(p => p.Features).ToList();
+            Assert.All(features, p => Assert.Contains(p.FeatureType, new[] { "bool", "int", "uint", "float", "ulong", "string", "raw" }));
+            Assert.Contains(features, p => p.FeatureFlag == "optional");
+        }
+    }
+
     public class WiFiMCUBLLTests
     {
         private readonly RecordingServer sever = new RecordingServer();
