@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using GalaSoft.MvvmLight.Messaging;
 using Calrebex.Debugging.Common.View.Controls;
 using Calrebex.Debugging.WiFi.Model;
 using Calrebex.Debugging.WiFi.ViewModel;
@@ -19,7 +20,14 @@ namespace Calrebex.Debugging.WiFi.View.HomeKit
 
         private void HomeKitCmdUC_Loaded(object sender, RoutedEventArgs e)
         {
-            LoadControl(() => (DataContext as HomeKitCmdViewModel).ControlName = Name);
+            LoadControl(() =>
+            {
+                var vm = DataContext as HomeKitCmdViewModel;
+                vm.ControlName = Name;
+                //以控件名称接收HomeKit文件和要删除的命令行
+                Messenger.Default.Register<HomeKitServiceModel>(this, Name, msg => vm.DataModel.HKModel = msg);
+                Messenger.Default.Register<HKCmdInfo>(this, Name, msg => vm.DataModel.HKCmdInfoList.Remove(msg));
+            });
         }
 
         /// <summary>

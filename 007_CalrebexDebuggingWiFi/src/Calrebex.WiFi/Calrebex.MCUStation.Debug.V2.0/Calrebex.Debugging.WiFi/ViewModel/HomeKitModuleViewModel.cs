@@ -331,7 +331,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             if (isOpening)
             {
                 dataBLL.Start();
-                HomeKitServiceModel model = null;
+                HomeKitServiceModel model = DataModel.InitDataModel.HKModel;
                 Messenger.Default.Send(model, Name);
             }
             else
