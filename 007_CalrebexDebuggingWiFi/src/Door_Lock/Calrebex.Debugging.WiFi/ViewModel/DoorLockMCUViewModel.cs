@@ -35,7 +35,6 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             dataBLL.InitDir("Wi-Fi", "DoorLock");
             StartOrStopDebuggingHandler = StartOrStopDebugging;
             SendDpInfoHandler = InitDpCache;
-            SendDpInfoHandler += InitDpInfo;
             InitProtocolVersion();
             InitDataSet();
             ChangeLanguage(GlobalParas.CurrentConf.Language);

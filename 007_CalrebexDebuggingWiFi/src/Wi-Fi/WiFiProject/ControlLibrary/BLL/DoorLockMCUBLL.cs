@@ -305,6 +305,10 @@ namespace Calrebex.Debugging.WiFi.BLL
             }
             buff.Add((byte)currentPackageNo); //包序号
             buff.Add(1);
+            //是否带拍照时间及时间（年月日时分秒周），图片数据从第13字节起
+            bool withTime = photoList[0].WithTime?.Key == BoolType.Yes;
+            buff.Add((byte)(withTime ? 1 : 0));
+            buff.AddRange(withTime ? GetDateByte(photoList[0].PhotoTime) : new byte[7]);
             if ((currentPackageNo + 1) * photoList[0].PackSize > photoByte.Length)
             {
                 buff.AddRange(photoByte.Skip(currentPackageNo * photoList[0].PackSize).Take(photoByte.Length - (currentPackageNo * photoList[0].PackSize)));
