@@ -252,11 +252,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="data"></param>
         /// <param name="typeName"></param>
         /// <returns></returns>
-        private void RecordingOpenAuthentication(byte[] data, string typeName, string[] DpMethodConfiguration, bool isBhLock)
+        private void RecordingOpenAuthentication(byte[] data, string typeName, string[] DpMethodConfiguration, bool isBhLock, List<byte> unlockValue)
         {
             if (!isInInputUnlock)
             {
                 isInInputUnlock = true;
+                GlobalParas.IsInterruptionLin = false;
             }
             else
             {
@@ -291,6 +292,8 @@ namespace Calrebex.Debugging.WiFi.BLL
                 value.Add((byte)0x00);//录入状态
                 value.Add((byte)0x00);//返回状态
             }
+            //录入阶段、次数、返回状态按开锁方式录入DP的格式（方式、阶段、管理员、用户、硬件编号、次数、状态）写入
+            value = unlockValue;
             SendDpReply(GetDPReportBytes(data[0], data[1], value.ToArray()));
 
             bool isEnd = false;
@@ -400,6 +403,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                         finally
                         {
                             isEnd = true;
+                            isInInputUnlock = false;
                         }
                     }), null);
                 }));

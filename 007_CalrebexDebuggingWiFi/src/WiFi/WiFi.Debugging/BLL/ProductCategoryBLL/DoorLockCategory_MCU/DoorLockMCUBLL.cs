@@ -253,7 +253,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                     break;
             }
 
-            if (data[0] != (int)DoorLockDpId.UnlockInfo && data[0] != (int)DoorLockDpId.AddTempPassword)
+            if (data[0] != (int)DoorLockDpId.UnlockInfo && data[0] != (int)BhDoorLockDpId.AddTempPassword)
             {
                 SendDpReply(sendData.ToArray());
             }
@@ -271,6 +271,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             //已删除  已挂起                       cascade_password_id       随机因子                         密文
             Application.Current.Dispatcher.Invoke(() =>
             {
+                AddTempPassword(data, isBhLock);
                 if (!isBhLock)
                 {
                     switch (data[16])
@@ -335,6 +336,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                     }
                 }
             });
+            SendDpReply(send.ToArray());
         }
 
 
@@ -345,7 +347,6 @@ namespace Calrebex.Debugging.WiFi.BLL
         {
             DoorLockMCUModel model = DataModel;
             List<byte> value = new List<byte>();
-            isInInputUnlock = true;
             //data=0x02 0000 01 0028 42C0A80021 01A0 04 06000000 0607D007A4 00 
             byte bytType = data[4];
             string strType = GetUnlockTypeShow(data[4]);
@@ -370,11 +371,11 @@ namespace Calrebex.Debugging.WiFi.BLL
             value.AddRange(new byte[] { times, 0x00 });
             value.AddRange(data.Reverse().Take(2).Reverse());
 
-            byte[] dpReportData = GetDPReportBytes(data[0], data[1], value.ToArray());
-            SendDpReply(dpReportData);
             bool isEnd = false;
             System.Threading.ThreadPool.QueueUserWorkItem(delegate
             {
+                //上报开始阶段并逐次弹出录入窗口（BLLock各开锁方式未配置Short，不询问管理员）
+                RecordingOpenAuthentication(data, strType, new string[byte.MaxValue], isBhLock, value);
                 isEnd = true;
             });
 
