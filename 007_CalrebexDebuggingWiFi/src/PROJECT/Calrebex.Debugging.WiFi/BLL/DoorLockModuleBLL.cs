@@ -255,6 +255,8 @@ namespace Calrebex.Debugging.WiFi.BLL
             base.SendToShowControl(showModel);
 
             PortSever.SendData(28, (byte)DataModel.PwdBaseService.Key, PortVer);
+            //应答成功即切换为变长密码（0x13/0x14回复中每组带密码长度）
+            IsPwdBaseService = DataModel.PwdBaseService.Key == NewResultType.Success;
 
         }
         private void RecvDebugProcotol(ComFrameModel frame)

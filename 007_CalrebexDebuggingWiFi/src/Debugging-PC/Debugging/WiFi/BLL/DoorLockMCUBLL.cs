@@ -257,6 +257,10 @@ namespace Calrebex.Debugging.WiFi.BLL
                     {
                         groupIndex = i * (0x0F + pwdLen);
                     }
+                    else
+                    {
+                        pwdLen = frame.Data[groupIndex + 2];//变长：每组以密码长度开头
+                    }
 
                     TempPwdModel model = new TempPwdModel()
                     {
@@ -274,8 +278,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
                     if (DataModel.PwdBaseService.Key == DoorLockPwdServiceEnum.Open)
                     {
-                        pwdLen = frame.Data[3 + pwdLen + 0x0F];
-                        groupIndex += (17 + pwdLen);
+                        groupIndex += (0x10 + pwdLen);//长度、序号、次数、状态、起止时间和密码
                     }
 
                 }
