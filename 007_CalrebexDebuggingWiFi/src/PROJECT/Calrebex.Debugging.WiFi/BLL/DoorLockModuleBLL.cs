@@ -303,7 +303,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             base.SendToShowControl(showModel);
 
             var temp = new List<byte>();
-            temp.Add(0x02);
+            temp.Add((byte)DataModel.UploadStatusType.Key);//所选图片上传状态
             temp.Add(0x01);
             temp.Add(0x00);
             temp.Add(0x02);
@@ -998,7 +998,10 @@ namespace Calrebex.Debugging.WiFi.BLL
             showModel.Details = $"EventInfoCode: {Function.Byte2int(frame.Data.Take(2).ToArray())}, Data: {frame.Data[2]},{frame.Data[3]}";
             base.SendToShowControl(showModel);
 
-            PortSever.SendData(96, DataModel.EventStatusNotifyResult.Key == ResultType.Success ? (byte)0x00 : (byte)0x01, PortVer);
+            //结果及所选事件信息（事件码2字节，同MCU的写法）
+            var datas = new List<byte> { DataModel.EventStatusNotifyResult.Key == ResultType.Success ? (byte)0x00 : (byte)0x01 };
+            datas.AddRange(Function.Int2ByteArray((int)DataModel.EventInfo.Key));
+            PortSever.SendData(96, datas.ToArray(), PortVer);
         }
 
         private string picturePath;
@@ -1031,7 +1034,8 @@ namespace Calrebex.Debugging.WiFi.BLL
                     fs.Close();
                 }
             }
-            PortSever.SendData(97, DataModel.PictureUploadResult.Key == ResultType.Success ? (byte)0x00 : (byte)0x01, PortVer);
+            //结果及所选图片上传状态
+            PortSever.SendData(97, new byte[] { DataModel.PictureUploadResult.Key == ResultType.Success ? (byte)0x00 : (byte)0x01, (byte)DataModel.UploadStatusType.Key }, PortVer);
 
             var uploadResult = -1;
             if (DataModel.PictureUploadResult.Key != ResultType.Success)
