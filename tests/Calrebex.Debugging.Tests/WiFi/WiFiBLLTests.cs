@@ -17,8 +17,6 @@ namespace Calrebex.Debugging.Tests.WiFi
     /// <summary>The WiFi door-lock and HomeKit tabs, each against the other side's BLL.</summary>
     public class DoorLockHomeKitTabTests
     {
-        private readonly RecordingServer sever = new RecordingServer();
-
         /// <summary>The shipped Config/Service.json, read as both HomeKit view models read it: products by category number, services and their features of the types a command row knows.</summary>
         [Fact]
         public void ShippedHomeKitServiceFileListsProductsServicesAndFeatures()
