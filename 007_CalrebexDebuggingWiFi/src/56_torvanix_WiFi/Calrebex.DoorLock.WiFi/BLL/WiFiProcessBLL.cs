@@ -331,6 +331,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                                         Index = DataModel.UnlockMethodList.Count() + 1,
                                         UnlockType = data[4],
                                         UnlockTypeShow = GetUnlockTypeShow(data[4]),
+                                        HardwareID = DataModel.HardwareNo,
                                         Stage = customResultWin.Dp1Stage.DisplayName
                                     };
                                     if ((int)customResultWin.Dp1Stage.Key == 0xFD)
@@ -372,6 +373,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                                         Index = DataModel.UnlockMethodList.Count() + 1,
                                         UnlockType = data[4],
                                         UnlockTypeShow = GetUnlockTypeShow(data[4]),
+                                        HardwareID = DataModel.HardwareNo,
                                         Stage = SingletonInfo.GetInstance().globalresdic["Dict_EntryFinish"].ToString(),
                                         Times = "0x00",
                                         ReturnStatus = "0x00"
