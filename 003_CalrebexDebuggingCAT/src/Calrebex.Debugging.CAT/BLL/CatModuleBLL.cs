@@ -261,7 +261,7 @@ namespace Calrebex.Debugging.CAT.BLL
                     msg.Details += ", " + GetStatusString(frame.Data[1], "Dict_Closed");
                 else if (frame.Data[1] == 1)
                     msg.Details += ", " + GetStatusString(frame.Data[1], "Dict_Opened");
-                data.Add((byte)DataModel.GnssMainPowerState.Key);
+                data.Add((byte)DataModel.GnssSwitch.Key);
             }
             else if (frame.Data[0] == CatCmdCommon.McuSendVolumeSetReq)
             {

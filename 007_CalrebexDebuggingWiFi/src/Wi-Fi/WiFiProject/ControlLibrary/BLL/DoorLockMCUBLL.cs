@@ -40,7 +40,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 if (frame.Data.Length > 2)
                 {
                     //Calrebex2.0 Lock
-                    if (DataModel.PwdBaseService.Key == DoorLockPwdServiceEnum.Open)
+                    if (DataModel.PwdBaseService.Key == DoorLockPwdServiceEnum.Close)
                     {
                         msg.Details += string.Format(", PasswordLen: {0}", frame.Data[2]);
                         msg.Details += ", IsEnd: " + ((frame.Data[3] & 0x80) == 0x80 ? "False" : "True");
@@ -59,7 +59,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 {
                     if (DataModel.PwdBaseService.Key == DoorLockPwdServiceEnum.Close)
                     {
-                        length = frame.Data[i - 1]; //Calrebex1.0的密码长度
+                        length = frame.Data[2]; //Calrebex1.0的密码长度
                     }
                     else
                     {
@@ -83,7 +83,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                     for (int j = 0; j < scheduleCount; j++)
                     {
                         ScheduleModel schedule = new ScheduleModel();
-                        if (frame.Data[++i] == 0)
+                        if (frame.Data[++i] == 1)
                         {
                             schedule.EffectiveTypeShow = SingletonInfo.GetInstance().globalresdic[EnumLanguage.检测固件类型.Dict_No].ToString();
                             schedule.EffectiveTimeShow = frame.Data[++i].ToString("d2") + ":" + frame.Data[++i].ToString("d2");
@@ -100,7 +100,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                     }
                     tempPwdList.Add(tempPwd);
 
-                    if (DataModel.PwdBaseService.Key == DoorLockPwdServiceEnum.Close)
+                    if (DataModel.PwdBaseService.Key == DoorLockPwdServiceEnum.Open)
                     {
                         i++;
                     }
