@@ -1675,7 +1675,7 @@ namespace Calrebex.Debugging.BLE.BLL
                                 value[5] = Convert.ToByte(i.ToString());
                                 value[6] = 0x00;
                                 sendByte = GetDPReportBytes(dpId, dpType, value);
-                                result = true;
+                                result = i == this.DataModel.FingerprintEnterTimes;
                             }
                             else
                             {
