@@ -287,7 +287,7 @@ namespace Calrebex.Debugging.BLE.BLL
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendConnectStatus"].ToString()
             };
             SendToShowControl(comFrameReplyModel);
-            PortSever.SendData(0x03, (byte)DataModel.WorkStatus.Key, PortVer);
+            PortSever.SendData(0x0A, (byte)DataModel.WorkStatus.Key, PortVer);
         }
 
         private void RecvRfTest(ComFrameModel frame)
