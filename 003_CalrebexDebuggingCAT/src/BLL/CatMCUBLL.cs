@@ -75,8 +75,8 @@ namespace Calrebex.Debugging.CAT.BLL
                 case "bitmap":
                     dpList.Add(0x05);
                     dpList.Add(0x00);
-                    dpList.Add((byte)(item.Property.Label.Count / 8));
-                    for (int i = 0; i < item.Property.Label.Count / 8; i++)
+                    dpList.Add((byte)((item.Property.Label.Count + 7) / 8));
+                    for (int i = 0; i < (item.Property.Label.Count + 7) / 8; i++)
                     {
                         dpList.Add(0x01);
                     }

@@ -158,6 +158,19 @@ namespace Calrebex.Debugging.Tests.CAT
             Assert.Equal(dp.DpCmdBytes, sever.Frames[0].Data);
         }
 
+        /// <summary>The answer to the module's state query (0x08) fills each DP through SetObjDpInfo: a bitmap of fewer than eight labels still takes its one byte.</summary>
+        [Fact]
+        public void StateAnswerGivesABitmapOfFewerThanEightLabelsOneByte()
+        {
+            var (bll, _) = Mcu();
+            var dpList = new System.Collections.Generic.List<byte>();
+            var bitmap = new DpDataItem { Property = new Property { Type = "bitmap", Label = new System.Collections.Generic.List<string> { "fault1", "fault2", "fault3" } } };
+
+            typeof(CatMCUBLL).GetMethod("SetObjDpInfo", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bll, new object[] { bitmap, dpList });
+
+            Assert.Equal(new byte[] { 0x05, 0x00, 0x01, 0x01 }, dpList);
+        }
+
         [Fact]
         public void StartRegistersTheReceiveHandlerWithTheOpenServer()
         {
