@@ -264,12 +264,15 @@ namespace Calrebex.Debugging.Common.View.Controls
                 if (currentV > msg.MaxValue)
                 {
                     currentV = msg.MaxValue;
-                    break;
                 }
                 ComboBoxInfoModel<int> rang = new ComboBoxInfoModel<int>();
                 rang.Key = (int)currentV;
                 rang.DisplayName = currentV.ToString() + msg.UnitValue;
                 msg.DpValueList.Add(rang);
+                if (currentV == msg.MaxValue)
+                {
+                    break;
+                }
             }
             if (msg.DpValueList.Count > 0)
             {
