@@ -564,7 +564,7 @@ namespace Calrebex.Debugging.Common.ViewModel
         {
             var reportInfo = new ReportDpInfo<GatewayDpTimeType>();
             reportInfo.DataType = DPModel.DpType.Key;
-            reportInfo.DevId = DPModel.DevId.Key;
+            reportInfo.DevId = DPModel.DevId?.Key;
             reportInfo.TimeType = DPModel.GatewayTimeType.Key;
             reportInfo.DPCmdInfoList = sendDpList;
             Messenger.Default.Send(reportInfo, ControlName + GlobalMessageCmd.DpMsgEndPartEx);
@@ -620,12 +620,11 @@ namespace Calrebex.Debugging.Common.ViewModel
             {
                 for (int i = 0; i < EveryShowNum; i++)
                 {
-                    showVal = showVal + DPModel.DpCmd.DataItem.Property.Step;
-                    if (showVal > DPModel.DpCmd.DataItem.Property.Max)
+                    if (showVal >= DPModel.DpCmd.DataItem.Property.Max)
                     {
-                        showVal = DPModel.DpCmd.DataItem.Property.Max;
                         break;
                     }
+                    showVal = Math.Min(showVal + DPModel.DpCmd.DataItem.Property.Step, DPModel.DpCmd.DataItem.Property.Max);
                     ComboboxInfoModel_DP model = new ComboboxInfoModel_DP()
                     {
                         Key = keyVal++,
