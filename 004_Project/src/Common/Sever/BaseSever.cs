@@ -24,6 +24,10 @@ namespace Calrebex.Debugging.Common.Sever
                 {
                     messageShowId = "Cmd_ModuleSendData";
                 }
+                else
+                {
+                    messageShowId = "Cmd_MCUSendData";
+                }
             }
         }
         /// <summary>
