@@ -65,8 +65,9 @@ namespace Calrebex.Debugging.Common.ViewModel
             {
                 SendDataSet.WiFiDataFormat = SendDataSet.Dataformat == DataFormat.Combination?"combine":"subsection";
                 SendDataSet.TimeFlag = SendDataSet.DataSendmode == DataSendMode.Single ? false : true;
-                SendDataSet.DelayTimes = String.IsNullOrEmpty(SendDataSet.TimingTime) == true ? 100: int.Parse(SendDataSet.TimingTime);
-                SendDataSet.IntervalTimes = String.IsNullOrEmpty(SendDataSet.IntervalTime)==true? 100:int.Parse(SendDataSet.IntervalTime);
+                int delayTimes, intervalTimes;
+                SendDataSet.DelayTimes = int.TryParse(SendDataSet.TimingTime, out delayTimes) ? delayTimes : 100;
+                SendDataSet.IntervalTimes = int.TryParse(SendDataSet.IntervalTime, out intervalTimes) ? intervalTimes : 100;
                 SendDataSet.DataType = Convert.ToInt32(SendDataSet.DataCurrentType);
             }
             if (SendDataSet.Duration == DurationType.Specified)
