@@ -145,7 +145,7 @@ namespace Calrebex.Debugging.Common.ViewModel
             string prdKey = "";
             if (dp != null)
             {
-                prdKey = dp.DataPoint.Pro_Key;
+                prdKey = dp.DataPoint?.Pro_Key ?? "";
                 dp.DataPoint = model.DataPoint?.Clone();
             }
             else
@@ -987,7 +987,7 @@ namespace Calrebex.Debugging.Common.ViewModel
             int idIndex = DpModel.PropertyList[DpModel.PropertyList.Count - 1].Key + 1;
             DpModel.PropertyList.Clear();
             //显示到最后
-            if (num == DpModel.DpCmd.DataItem.Property.Max)
+            if (num + DpModel.DpCmd.DataItem.Property.Step > DpModel.DpCmd.DataItem.Property.Max)
             {
                 num = 0; idIndex = 0;
                 for (int i = 0; i < EveryShowNum; ++i)
