@@ -236,6 +236,7 @@ namespace Calrebex.Debugging.Common.View.Controls
             };
             if (FileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
+                List<string> msgList = new List<string>(saveMsgList);
                 Task.Run(() =>
                 {
                     FileStream fs = null;
@@ -246,7 +247,7 @@ namespace Calrebex.Debugging.Common.View.Controls
                         fs.Close();
                         fs = null;
                         sw = new StreamWriter(FileDialog.FileName, true);
-                        saveMsgList.ForEach(p => sw.Write(p));
+                        msgList.ForEach(p => sw.Write(p));
                         sw.Close();
                         sw = null;
                         Messenger.Default.Send(SingletonInfo.GetInstance().globalresdic["Msg_SaveSuccess"].ToString(), GlobalMessageCmd.SendCommonMessageShow);
