@@ -633,6 +633,10 @@ namespace Calrebex.Debugging.Common.ViewModel
                 if (isDebugging) StartOrStopDebuggingHandler?.Invoke(false);    //停止调试（模组心跳定时器等）
                 baseBLL.PortSever.Stop();    //关闭串口
                 baseBLL.PortSever = null;
+                isOpening = false;
+                isDebugging = false;
+                isStopSend = true;      //关闭所有发送和调试
+                baseModel.IsCanSelectSerialPort = true;
             }
         }
 
