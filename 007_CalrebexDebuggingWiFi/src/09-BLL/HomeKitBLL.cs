@@ -42,7 +42,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                     {
                         case 6:
                             data.Append("Type: raw\r\n");
-                            strValue = Common.Help.Function.ByteToHexStr(hkByte.Skip(m + 3).Take(System.BitConverter.ToInt16(new byte[] { hkByte[m + 5], hkByte[m + 4] }, 0)).ToArray());
+                            strValue = Common.Help.Function.ByteToHexStr(hkByte.Skip(m + 3).Take(System.BitConverter.ToInt16(new byte[] { hkByte[m + 2], hkByte[m + 1] }, 0)).ToArray());
                             data.Append("Value: " + strValue);
                             break;
                         case 0:
@@ -68,13 +68,13 @@ namespace Calrebex.Debugging.WiFi.BLL
                             break;
                         case 5:
                             data.Append("Type: string\r\n");
-                            strValue = Encoding.UTF8.GetString(hkByte.Skip(m + 3).Take(System.BitConverter.ToInt16(new byte[] { hkByte[i + 5], hkByte[i + 4] }, 0)).ToArray());
+                            strValue = Encoding.UTF8.GetString(hkByte.Skip(m + 3).Take(System.BitConverter.ToInt16(new byte[] { hkByte[m + 2], hkByte[m + 1] }, 0)).ToArray());
                             data.Append("value: " + strValue);
                             break;
                         case 3:
                             data.Append("Type: uint64\r\n");
-                            strValue = Common.Help.Function.BytetoIn32(new byte[] { hkByte[m + 3], hkByte[m + 4], hkByte[m + 5], hkByte[m + 6] }).ToString();
-                            strValue += Common.Help.Function.BytetoIn32(new byte[] { hkByte[m + 7], hkByte[m + 8], hkByte[m + 9], hkByte[m + 10] }).ToString();
+                            strValue = (((ulong)Common.Help.Function.ByteToUint(new byte[] { hkByte[m + 3], hkByte[m + 4], hkByte[m + 5], hkByte[m + 6] }) << 32)
+                                | Common.Help.Function.ByteToUint(new byte[] { hkByte[m + 7], hkByte[m + 8], hkByte[m + 9], hkByte[m + 10] })).ToString();
                             data.Append("Value: " + strValue);
                             break;
                         default:
