@@ -82,27 +82,27 @@ namespace Calrebex.Debugging.WiFi.BLL
                 frameMsg.Details = frameMsg.Details + string.Format(", Report Type:{0}", frame.Data[1]);
                 if (frame.Data[1] == 0x02)
                 {
-                    if (frame.Data[1] == 0x00)
+                    if (frame.Data[2] == 0x00)
                         frameMsg.Details = frameMsg.Details + string.Format(", Source Type:{0}", SingletonInfo.GetInstance().globalresdic["Dict_UnKnown"]);
-                    else if (frame.Data[1] == 0x01)
+                    else if (frame.Data[2] == 0x01)
                         frameMsg.Details = frameMsg.Details + string.Format(", Source Type:{0}", SingletonInfo.GetInstance().globalresdic["Dict_LocalAreaNetwork"]);
-                    else if (frame.Data[1] == 0x02)
+                    else if (frame.Data[2] == 0x02)
                         frameMsg.Details = frameMsg.Details + string.Format(", Source Type:{0}", SingletonInfo.GetInstance().globalresdic["Dict_Wan"]);
-                    else if (frame.Data[1] == 0x03)
+                    else if (frame.Data[2] == 0x03)
                         frameMsg.Details = frameMsg.Details + string.Format(", Source Type:{0}", SingletonInfo.GetInstance().globalresdic["Dict_LocalTiming"]);
-                    else if (frame.Data[1] == 0x04)
+                    else if (frame.Data[2] == 0x04)
                         frameMsg.Details = frameMsg.Details + string.Format(", Source Type:{0}", SingletonInfo.GetInstance().globalresdic["Dict_WANSceneLinkage"]);
-                    else if (frame.Data[1] == 0x05)
+                    else if (frame.Data[2] == 0x05)
                         frameMsg.Details = frameMsg.Details + string.Format(", Source Type:{0}", SingletonInfo.GetInstance().globalresdic["Dict_ReliableChannel"]);
-                    else if (frame.Data[1] == 0x06)
+                    else if (frame.Data[2] == 0x06)
                         frameMsg.Details = frameMsg.Details + string.Format(", Source Type:{0}", SingletonInfo.GetInstance().globalresdic["Dict_Bluetooth"]);
-                    else if (frame.Data[1] == 0x07)
+                    else if (frame.Data[2] == 0x07)
                         frameMsg.Details = frameMsg.Details + string.Format(", Source Type:{0}", SingletonInfo.GetInstance().globalresdic["Dict_LocalSceneLinkage"]);
-                    else if (frame.Data[1] == 0xF0)
+                    else if (frame.Data[2] == 0xF0)
                         frameMsg.Details = frameMsg.Details + string.Format(", Source Type:{0}", SingletonInfo.GetInstance().globalresdic["Dict_OfflineVoiceModule"]);
                 }
                 bool isContain;
-                frameMsg.Details = dataPointBLL.GetDpShowText(frame.Data.Skip(3).ToArray(), DpInfo, out isContain);
+                frameMsg.Details = frameMsg.Details + ", " + dataPointBLL.GetDpShowText(frame.Data.Skip(3).ToArray(), DpInfo, out isContain);
 
                 if (!isContain)
                     frameMsg.MsgType = MsgType.Waring;
