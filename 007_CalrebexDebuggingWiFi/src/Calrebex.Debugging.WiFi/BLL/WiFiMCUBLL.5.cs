@@ -170,6 +170,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                         else
                         {
                             slee = i;
+                            figure = 0;
                         }
                     }
                     Thread.Sleep(GetFlowTransInterval());
