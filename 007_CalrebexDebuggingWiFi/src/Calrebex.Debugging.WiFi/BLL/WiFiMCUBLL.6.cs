@@ -32,7 +32,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 if (p.IsChecked)
                 {
                     if (p.Key == 0)//当时空信号时，用255代替
-                        data.Insert(1, 255);
+                        data.Add(255);
                     else
                         data.Add((byte)p.Key);
                 }
