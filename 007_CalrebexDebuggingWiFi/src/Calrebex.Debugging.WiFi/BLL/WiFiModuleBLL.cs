@@ -408,7 +408,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 base.SendToShowControl(msg);
                 List<byte> data = new List<byte>();
                 data.Add(0x07);
-                var fn = filePath?.Split('_');
+                var fn = Path.GetFileName(filePath)?.Split('_');
                 if (string.IsNullOrEmpty(filePath) || fn[1] != frame.Data[1].ToString())
                     filePath = Path.Combine(specifyProtocolDir, $"File_{frame.Data[1]}_{DateTime.Now.ToString("yyyyMMddHHmmssfff")}");
                 if (DataModel.FileTransferResult.Key == FileResultType.Success)
