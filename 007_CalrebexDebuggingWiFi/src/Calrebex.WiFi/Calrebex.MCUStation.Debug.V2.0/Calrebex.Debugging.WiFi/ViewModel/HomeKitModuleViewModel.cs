@@ -148,7 +148,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             }
             else
             {
-                GlobalParas.Log.Warn(GlobalParas.DebugModuleName + "-下发HomeKit错误：" + sendDataSetModel.Dataformat);
+                GlobalParas.Log.Warn(GlobalParas.DebugModuleName + "-下发HomeKit错误：" + sendDataSetModel?.Dataformat);
                 isDowning = false;
             }
         }
