@@ -310,7 +310,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                         sendDatas.Add(isSucc);
                         byte[] len = new byte[2] { frame.Data[i], 0x00 };
                         msg.Details += "Feature Mark: " + Encoding.UTF8.GetString(frame.Data.Skip(i + 1).Take((int)BitConverter.ToUInt16(len, 0)).ToArray()) + "\r\n";
-                        i += 2;
+                        i += (int)BitConverter.ToUInt16(len, 0);
                     }
                 }
             }
@@ -357,7 +357,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                             "Service Serial Number: {0}, Service ID:{1}",
                             frame.Data[i],
                             Encoding.UTF8.GetString(frame.Data.Skip(i + 2).Take((int)BitConverter.ToUInt16(len, 0)).ToArray()));
-                        i += 3;
+                        i += 1 + (int)BitConverter.ToUInt16(len, 0);
                     }
                 }
             }
