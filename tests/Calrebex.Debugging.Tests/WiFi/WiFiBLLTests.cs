@@ -194,6 +194,21 @@ namespace Calrebex.Debugging.Tests.WiFi
             var set = JsonConvert.DeserializeObject<WiFiNewFuncSetModel>(Encoding.UTF8.GetString(frame.Data.Skip(1).ToArray()));
             Assert.Equal<(int, int?, int?, int)>((1, 5, 3, 2), (set.OTAMethod, set.Abv, set.outIRInfo, set.Buff));
         }
+
+        /// <summary>The WiFi and HomeKit MCUs answer the module's state query with SetObjDpInfo's bytes for each DP: a bitmap of fewer than eight labels still takes its one byte.</summary>
+        [Theory]
+        [InlineData(typeof(WiFiMCUBLL))]
+        [InlineData(typeof(HomeKitMCUBLL))]
+        public void StateAnswerGivesABitmapOfFewerThanEightLabelsOneByte(Type mcu)
+        {
+            var dpList = new List<byte>();
+            var bitmap = new DpDataItem { Property = new Property { Type = "bitmap", Label = new List<string> { "fault1", "fault2", "fault3" } } };
+
+            mcu.GetMethod("SetObjDpInfo", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(mcu), new object[] { bitmap, dpList });
+
+            Assert.Equal(new byte[] { 0x05, 0x00, 0x01, 0x01 }, dpList);
+        }
     }
 
     public class WiFiModuleBLLTests

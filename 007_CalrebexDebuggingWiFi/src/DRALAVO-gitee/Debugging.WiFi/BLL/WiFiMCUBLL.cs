@@ -232,9 +232,9 @@ namespace Calrebex.Debugging.WiFi.BLL
                 case "bitmap":
                     dpList.Add(0x05);
                     dpList.Add(0x00);
-                    int byteCount = item.Property.Label.Count / 8;
+                    int byteCount = (item.Property.Label.Count + 7) / 8;
                     dpList.Add((byte)(byteCount));
-                    for (int i = 0; i < item.Property.Label.Count / 8; i++)
+                    for (int i = 0; i < byteCount; i++)
                     {
                         dpList.Add((byte)0x01);
                     }
