@@ -373,7 +373,8 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// </summary>
         private void InitUploadCaputurePicture()
         {
-            DataModel.UploadPhotoWifiLock = new UploadPhotoWifiLockModel();
+            if (DataModel.UploadPhotoWifiLock == null)
+                DataModel.UploadPhotoWifiLock = new UploadPhotoWifiLockModel();
             SubCommand subCmd = DataModel.UploadPhotoWifiLock.SubCommand?.Key ?? SubCommand.SubCommandZero;
             DataModel.UploadPhotoWifiLock.SubCommandList = GetEnumShowList<SubCommand>();
             DataModel.UploadPhotoWifiLock.SubCommand = DataModel.UploadPhotoWifiLock.SubCommandList.FirstOrDefault(p => p.Key == subCmd) ?? DataModel.UploadPhotoWifiLock.SubCommandList[0];
@@ -385,7 +386,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             WiFiDoorLockDpTimeType timeKey = DataModel.UploadPhotoWifiLock.TimeType?.Key ?? WiFiDoorLockDpTimeType.None;
             DataModel.UploadPhotoWifiLock.TimeTypeList = GetEnumShowList<WiFiDoorLockDpTimeType>();
             DataModel.UploadPhotoWifiLock.TimeType = DataModel.UploadPhotoWifiLock.TimeTypeList.FirstOrDefault(p => p.Key == timeKey) ?? DataModel.UploadPhotoWifiLock.TimeTypeList[0];
-            DataModel.UploadPhotoWifiLock.IsOpenTimed = SingletonInfo.GetInstance().globalresdic["Button_OpenTimedTriggerNotify"].ToString();
+            DataModel.UploadPhotoWifiLock.IsOpenTimed = SingletonInfo.GetInstance().globalresdic[isOpenTimed ? "Button_CloseTimedTriggerNotify" : "Button_OpenTimedTriggerNotify"].ToString();
         }
         /// <summary>
         ///  初始化DP数据
