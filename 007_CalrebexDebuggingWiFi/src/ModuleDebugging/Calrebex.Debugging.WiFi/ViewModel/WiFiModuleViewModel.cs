@@ -895,7 +895,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             }
             else
             {
-                GlobalParas.Log.Warn(GlobalParas.DebugModuleName + "-下发DP点条件错误：" + sendDataSetModel.Dataformat);
+                GlobalParas.Log.Warn(GlobalParas.DebugModuleName + "-下发DP点条件错误：" + sendDataSetModel?.Dataformat);
                 isDowning = false;
                 return;
             }
