@@ -1025,7 +1025,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             if (string.IsNullOrEmpty(picturePath))
                 picturePath = Path.Combine(specifyProtocolDir, $"Picture_{id}_{DateTime.Now.ToString("yyyyMMddHHmmssfff")}");
 
-            if (DataModel.EventStatusNotifyResult.Key == ResultType.Success)
+            if (DataModel.PictureUploadResult.Key == ResultType.Success)
             {
                 using (FileStream fs = new FileStream(picturePath, FileMode.Append))
                 {
