@@ -38,9 +38,15 @@ namespace Calrebex.Debugging.WiFi.View.DoorLock
         /// <param name="e">The <see cref="RoutedEventArgs"/> instance containing the event data.</param>
         private void ConfirmBtn_Click(object sender, RoutedEventArgs e)
         {
+            int parsedId;
+            if (!int.TryParse(TxtId.Text, out parsedId))
+            {
+                return;
+            }
+
             DialogResult = true;
             returnStatus = CmbStatus.SelectedItem as ComboBoxInfoModel<Dp5ReturnStatusType>;
-            id = Convert.ToInt32(TxtId.Text);
+            id = parsedId;
             Close();
         }
     }
