@@ -106,6 +106,7 @@ namespace Calrebex.Debugging.WiFi.View.HomeKit
         /// <param name="e">The <see cref="System.Windows.Controls.SelectionChangedEventArgs"/> instance containing the event data.</param>
         private void CmbServiceChange_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            model = this.DataContext as HomeKitMCUViewModel ?? model;
             //写服务代码
             model.DataModel.ServiceMark = model.DataModel.Service?.Obj?.ToString();
             model.DataModel.OptionalFeaturesList?.Clear();
@@ -209,6 +210,7 @@ namespace Calrebex.Debugging.WiFi.View.HomeKit
         /// <param name="e">The <see cref="System.Windows.Controls.SelectionChangedEventArgs"/> instance containing the event data.</param>
         private void CmbHKServiceChange_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
+            model = this.DataContext as HomeKitMCUViewModel ?? model;
             if (model.DataModel.InitDataModel.HkService == null)
                 return;
             model.DataModel.InitDataModel.FeaturesList?.Clear();
@@ -314,6 +316,7 @@ namespace Calrebex.Debugging.WiFi.View.HomeKit
         /// <param name="e">The <see cref="System.Windows.Controls.SelectionChangedEventArgs"/> instance containing the event data.</param>
         private void cmbBoxHKPro_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            model = this.DataContext as HomeKitMCUViewModel ?? model;
             model.DataModel.InitDataModel.HkServiceList?.Clear();
             model.DataModel.ServiceList?.Clear();
             string strPro = model.DataModel.HomeKitProType?.Key;
