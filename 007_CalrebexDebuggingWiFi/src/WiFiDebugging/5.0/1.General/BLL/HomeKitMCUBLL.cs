@@ -944,9 +944,9 @@ namespace Calrebex.Debugging.WiFi.BLL
                 case "bitmap":
                     dpList.Add(0x05);
                     dpList.Add(0x00);
-                    int n = item.Property.Label.Count / 8;
+                    int n = (item.Property.Label.Count + 7) / 8;
                     dpList.Add((byte)n);
-                    for (int j = 0; j < (item.Property.Label.Count / 8); ++j)
+                    for (int j = 0; j < n; ++j)
                     {
                         dpList.Add(0x01);
                     }
