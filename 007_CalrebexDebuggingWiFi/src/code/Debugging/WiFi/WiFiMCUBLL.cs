@@ -112,7 +112,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                     showModel.Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendDownloadTransfer"].ToString();
                     showModel.Details += string.Format(", File ID:{0}, Current Package Offset:{1}", frame.Data[1],Function.BytetoIn32((frame.Data.Skip(2).Take(4).ToArray())));
                     SendToShowControl(showModel);
-                    string[] path = filePath?.Split('_');
+                    string[] path = Path.GetFileName(filePath)?.Split('_');
                     if (string.IsNullOrEmpty(filePath) || path[1] != frame.Data[1].ToString())
                         filePath = Path.Combine(specifyProtocolDir, "File_" + frame.Data[1].ToString() + "_" + DateTime.Now.ToString("yyyyMMddHHmmssfff"));
 
