@@ -359,7 +359,7 @@ namespace Calrebex.Debugging.ZigBee.ViewModel
                     {
                         RemotePasswordModel model = new RemotePasswordModel();
                         model.Index = DataModel.RemotePasswordList.Count + 1;
-                        model.PasswordID = model.Index;
+                        model.PasswordID = DataModel.RemotePasswordList.Count == 0 ? 1 : DataModel.RemotePasswordList.Max(p => p.PasswordID) + 1;
                         DataModel.RemotePasswordList.Add(model);
                     }, false);
                 }
