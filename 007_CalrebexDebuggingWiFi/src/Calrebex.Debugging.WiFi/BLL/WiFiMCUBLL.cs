@@ -129,7 +129,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
                 bool isSupport;
 
-                model.Details = dataPointBLL.GetDpShowText(frame.Data.Skip(2).ToArray(), DpInfo, out isSupport);
+                model.Details += ", " + dataPointBLL.GetDpShowText(frame.Data.Skip(2).ToArray(), DpInfo, out isSupport);
 
                 if (!isSupport)
                 {
