@@ -22,8 +22,8 @@ namespace Calrebex.Debugging.Tests.WiFi
         public void ShippedHomeKitServiceFileListsProductsServicesAndFeatures()
         {
             var dir = new System.IO.DirectoryInfo(AppContext.BaseDirectory);
-            while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir.FullName, "001_1256401225release"))) dir = dir.Parent;
-            var model = Calrebex.Debugging.Common.Help.Function.JsonDiserialData<HomeKitServiceModel>(System.IO.Path.Combine(dir.FullName, "001_1256401225release", "Config", "Service.json"));
+            while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir.FullName, "CalrebexAssistant"))) dir = dir.Parent;
+            var model = Calrebex.Debugging.Common.Help.Function.JsonDiserialData<HomeKitServiceModel>(System.IO.Path.Combine(dir.FullName, "CalrebexAssistant", "Config", "Service.json"));
 
             Assert.True(model.HK_Data.Count >= 2);
             Assert.All(model.HK_Data, p => Assert.True(Convert.ToInt32(p.ProNumber) > 0));
