@@ -199,12 +199,11 @@ namespace Calrebex.Debugging.CAT.BLL
 
         private void RecvCheckModuleFunc(ComFrameModel frame)
         {
-            ComFrameMsgModel baseTransFerModel = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendCheckModuleFunc"].ToString()
             };
-            var msg = baseTransFerModel;
             SendToShowControl(msg);
 
             List<byte> data = new List<byte>();
@@ -218,11 +217,10 @@ namespace Calrebex.Debugging.CAT.BLL
 
         private void RecvSepicalSubCmd(ComFrameModel frame)
         {
-            ComFrameMsgModel baseTransFerModel = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame
             };
-            var msg = baseTransFerModel;
             msg.Details = "SubCmd: 0x" + frame.Data[0].ToString("x2").ToUpper();
 
             List<byte> data = new List<byte>();
@@ -287,12 +285,11 @@ namespace Calrebex.Debugging.CAT.BLL
 
         private void RecvGetMac(ComFrameModel frame)
         {
-            ComFrameMsgModel baseTransFerModel = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendGetModuleMac"].ToString()
             };
-            var msg = baseTransFerModel;
             SendToShowControl(msg);
 
             List<byte> mData = new List<byte>();
@@ -328,11 +325,10 @@ namespace Calrebex.Debugging.CAT.BLL
 
         private void RecvSubCmd(ComFrameModel frame)
         {
-            ComFrameMsgModel baseTransFerModel = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame
             };
-            var msg = baseTransFerModel;
             msg.Details = "SubCmd: 0x" + frame.Data[0].ToString("x2").ToUpper();
 
             List<byte> data = new List<byte>();
@@ -522,11 +518,10 @@ namespace Calrebex.Debugging.CAT.BLL
 
         private void RecvSendWeatherData(ComFrameModel frame)
         {
-            ComFrameMsgModel baseTransFerModel = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame
             };
-            var msg = baseTransFerModel;
             msg.Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendWeatherInfo"].ToString();
 
             SendToShowControl(msg);
@@ -534,11 +529,10 @@ namespace Calrebex.Debugging.CAT.BLL
 
         private void RecvOpenWeatherFunc(ComFrameModel frame)
         {
-            ComFrameMsgModel baseTransFerModel = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame
             };
-            var msg = baseTransFerModel;
             msg.Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendOpenWeatherFunc"].ToString();
 
             msg.Details = "WeatherData: ";
@@ -718,12 +712,11 @@ namespace Calrebex.Debugging.CAT.BLL
 
         private void RecvTransFile(ComFrameModel frame)
         {
-            ComFrameMsgModel baseTransFerModel = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendMcuFileInfo"].ToString()
             };
-            var msg = baseTransFerModel;
 
             if (frame.Version[0] == otaVer && frame.Data[0] != 0x00)
             {
@@ -786,12 +779,11 @@ namespace Calrebex.Debugging.CAT.BLL
 
         private void RecvUpgradeStart(ComFrameModel frame)
         {
-            ComFrameMsgModel baseTransFerModel = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendStartUpgrade"].ToString()
             };
-            var msg = baseTransFerModel;
 
             if (frame.Data[0] == 0x00)
             {
@@ -878,12 +870,11 @@ namespace Calrebex.Debugging.CAT.BLL
 
         private void RecvQueryMemory(ComFrameModel frame)
         {
-            ComFrameMsgModel baseTransFerModel = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendGetMemory"].ToString()
             };
-            var msg = baseTransFerModel;
             SendToShowControl(msg);
 
             PortSever.SendData(CatCmdCommon.MemoryReq, Help.Function.Int32toByte(DataModel.MemorySize < 0 ? 0 : DataModel.MemorySize), PortVer);
@@ -891,12 +882,11 @@ namespace Calrebex.Debugging.CAT.BLL
 
         private void RecvNetStatus(ComFrameModel frame)
         {
-            ComFrameMsgModel baseTransFerModel = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendCurrentNetStatus"].ToString()
             };
-            var msg = baseTransFerModel;
             SendToShowControl(msg);
 
             PortSever.SendData(CatCmdCommon.CurrentNetStatusReq, (byte)DataModel.GetNetStatus.Key, PortVer);
@@ -904,12 +894,11 @@ namespace Calrebex.Debugging.CAT.BLL
 
         private void RecvStopHeartbeat(ComFrameModel frame)
         {
-            ComFrameMsgModel baseTransFerModel = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendCloseHeartbeat"].ToString()
             };
-            var msg = baseTransFerModel;
             SendToShowControl(msg);
 
             PortSever.SendData(CatCmdCommon.StopHeartbeatReq, null, PortVer);
@@ -919,12 +908,11 @@ namespace Calrebex.Debugging.CAT.BLL
 
         private void RecvGetSignalStrength(ComFrameModel frame)
         {
-            ComFrameMsgModel baseTransFerModel = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendCurrentRSSI"].ToString()
             };
-            var msg = baseTransFerModel;
             SendToShowControl(msg);
 
             byte signalStrength = (DataModel.SignalStrengthResult.Key == ResultType.Success 
@@ -934,12 +922,11 @@ namespace Calrebex.Debugging.CAT.BLL
 
         private void RecvQueryLocalTime(ComFrameModel frame)
         {
-            ComFrameMsgModel baseTransFerModel = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendLocalTime"].ToString()
             };
-            var msg = baseTransFerModel;
             SendToShowControl(msg);
 
             List<byte> data = new List<byte>();
@@ -951,12 +938,11 @@ namespace Calrebex.Debugging.CAT.BLL
 
         private void RecvQueryGreenTime(ComFrameModel frame)
         {
-            ComFrameMsgModel baseTransFerModel = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendGreenTime"].ToString()
             };
-            var msg = baseTransFerModel;
             SendToShowControl(msg);
 
             List<byte> data = new List<byte>();
@@ -967,12 +953,11 @@ namespace Calrebex.Debugging.CAT.BLL
 
         private void RecvSetWorkMode(ComFrameModel frame)
         {
-            ComFrameMsgModel baseTransFerModel = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendSetWorkMode"].ToString()
             };
-            var msg = baseTransFerModel;
 
             if (frame.Data[0] == 0x00)
             {
@@ -999,12 +984,11 @@ namespace Calrebex.Debugging.CAT.BLL
 
         private void RecvReset(ComFrameModel frame)
         {
-            ComFrameMsgModel baseTransFerModel = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModuleResetReq"].ToString()
             };
-            var msg = baseTransFerModel;
             SendToShowControl(msg);
 
             PortSever.SendData(CatCmdCommon.ModuleResetReq, null, PortVer);
@@ -1012,12 +996,11 @@ namespace Calrebex.Debugging.CAT.BLL
 
         private void RecvQueryWorkMode(ComFrameModel frame)
         {
-            ComFrameMsgModel baseTransFerModel = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSenWorkMode"].ToString()
             };
-            var msg = baseTransFerModel;
             int dataLen = Help.Function.Byte2int(frame.DataLength.Take(2).ToArray());
             if (dataLen == 0)
             {
@@ -1039,24 +1022,22 @@ namespace Calrebex.Debugging.CAT.BLL
 
         private void RecvDevNetStatus(ComFrameModel frame)
         {
-            ComFrameMsgModel baseTransFerModel = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendDevNetStatus"].ToString()
             };
-            var msg = baseTransFerModel;
             SendToShowControl(msg);
         }
 
         private void RecvQueryProInfo(ComFrameModel frame)
         {
             OpenFunction(DataModel);
-            ComFrameMsgModel baseTransFerModel = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_QueryStatusRsp"].ToString()
             };
-            var msg = baseTransFerModel;
             CatPrdInfoModel tmpCatPrdInfoModel = JsonConvert.DeserializeObject<CatPrdInfoModel>(System.Text.Encoding.UTF8.GetString(frame.Data));
             msg.Details = string.Format("PID: {0}, Version: {1}, Power: {2}", tmpCatPrdInfoModel?.Pid, tmpCatPrdInfoModel?.Ver, tmpCatPrdInfoModel?.Power);
             if (!string.IsNullOrEmpty(tmpCatPrdInfoModel?.Apn))
@@ -1073,12 +1054,11 @@ namespace Calrebex.Debugging.CAT.BLL
 
         private void RecvHeartbeat(ComFrameModel frame)
         {
-            ComFrameMsgModel baseTransFerModel = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_HeartbeatInfoRsp"].ToString()
             };
-            var msg = baseTransFerModel;
             //发送状态类查询指令和开始循环心跳
             if (isFirstStart)
             {

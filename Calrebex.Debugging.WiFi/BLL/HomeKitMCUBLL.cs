@@ -218,13 +218,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="frame">Frame</param>
         private void RecvFeatureValueConfig(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendFeatureValueConfig"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
             sendMsgModel.Details = "SubCmd: 0x" + frame.Data[0].ToString("x2").ToUpper();
 
             if (frame.Data[1] == 0x00)
@@ -255,13 +254,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="frame">Frame</param>
         private void RecvWifiModuleData(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_RecvModuleSendData"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
             sendMsgModel.Details = "SubCmd: 0x" + frame.Data[0].ToString("x2").ToUpper();
             sendMsgModel.Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendGetModuleData"].ToString();
             if (frame.Data[1] == 0x00)
@@ -283,13 +281,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// </summary>
         private void RecvNewFuncSet(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendNewFuncSetNotify"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
             if (frame.Data[1] == 0x00)
                 sendMsgModel.Details = base.GetResultString(0, "Dict_Success");
             else if (frame.Data[1] == 0x01) //数据非法
@@ -308,13 +305,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="frame">Frame</param>
         private void RecvHKCmdDown(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_DownHkInfo"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
             bool detailState;
             sendMsgModel.Details = HKBLL.GetHkShowText(frame.Data.Skip(1).ToArray(), out detailState);
             if (!detailState)
@@ -336,13 +332,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="frame">Frame</param>
         private void RecvFeatureConfig(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendFeatureConfig"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
             if (frame.Data[1] == 0x00)
             {
                 sendMsgModel.Details = base.GetResultString(frame.Data[1], "Dict_Success");
@@ -386,13 +381,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="frame">Frame</param>
         private void RecvServiceConfig(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendServiceConfig"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
             if (frame.Data[1] == 0x00)
             {
                 sendMsgModel.Details = base.GetResultString(frame.Data[1], "Dict_Success");
@@ -462,13 +456,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="frame">Frame</param>
         private void RecvServiceConfigQuery(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendServiceConfigQuery"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
             base.SendToShowControl(sendMsgModel);
             Messenger.Default.Send("Service Config");
         }
@@ -479,13 +472,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="frame">Frame</param>
         private void RecvModuleMac(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendGetModuleMac"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
             if (frame.Data[0] != 0x00)
             {
                 sendMsgModel.Details = base.GetResultString(frame.Data[0], "Dict_Fail");
@@ -505,13 +497,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// </summary>
         private void RecvNetStatus(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendCurrentWiFiNetStatus"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
             if (frame.Data[0] == (byte)NetworkType.Calrebex)
             {
                 switch (frame.Data[1])
@@ -578,13 +569,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="frame">接收的数据</param>
         private void ReportCloseHeart(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendCloseHeartbeat"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
             base.SendToShowControl(sendMsgModel);
         }
 
@@ -594,13 +584,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="frame">接收的数据</param>
         private void GetSignalStrength(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendCurrentWiFiRSSI"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
             if (frame.Data[0] == 0)
             {
                 sendMsgModel.Details = base.GetResultString(frame.Data[0], "Dict_Fail");
@@ -620,12 +609,11 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="frame">接收的数据</param>
         private void GetModuleMemory(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendGetMemory"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
             sendMsgModel.Details = string.Format("MemorySize: {0} Byte", Function.BytetoIn32(frame.Data));
 
             frame.Data = frame.Data.Reverse().ToArray();
@@ -640,13 +628,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="frame">接收的数据</param>
         private void WiFiFunctionTest(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendWiFiFuncTest"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
             if (frame.Data[0] == 1)
             {
                 sendMsgModel.Details = base.GetResultString(frame.Data[0], "Dict_Success");
@@ -680,13 +667,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="frame">接收的数据</param>
         private void GetLocalTime(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendLocalTime"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
 
             if (frame.Data[0] != 0x01)
             {
@@ -708,13 +694,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="frame">接收的数据</param>
         private void GetSystemTime(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendGreenTime"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
 
             if (frame.Data[0] != 0x01)
             {
@@ -736,13 +721,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="frame">接收的数据</param>
         private void TransferUpdateFile(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendMcuFileInfo"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
             base.SendToShowControl(sendMsgModel);
 
             //保存数据
@@ -816,13 +800,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="frame">接收的数据</param>
         private void StartUpdate(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendStartUpgrade"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
             base.SendToShowControl(sendMsgModel);
             fileCacheBytesIndex = 0;
             fileCacheBytes = null;
@@ -849,13 +832,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// </summary>
         private void QueryStatus(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModuleQueryStatusReq"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
             base.SendToShowControl(sendMsgModel);
             if (this.isClosePort)
                 return;
@@ -964,13 +946,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="frame">接收的数据</param>
         private void SendCmd(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_DownDpInfo"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
             bool detailState;
             sendMsgModel.Details = dataPointBLL.GetDpShowText(frame.Data, this.DpInfo, out detailState);
             if (!detailState)
@@ -987,13 +968,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="frame">接收的数据</param>
         private void ResetWiFi(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModuleResetRsp"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
             base.SendToShowControl(sendMsgModel);
         }
 
@@ -1003,13 +983,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="frame">接收的数据</param>
         private void GetMCUWorkModel(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSenWorkMode"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
             base.SendToShowControl(sendMsgModel);
 
             //MCU与模块配合处理模式
@@ -1051,13 +1030,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="frame">接收的数据</param>
         private void ReportDevConnectStatus(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModuleSendDevNetStatus"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
 
             if (DataModel.ModWorkModel.Key != ModuleWorkModel.MCUandModule)
             {
@@ -1134,12 +1112,11 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="frame">接收的数据</param>
         private void GetProductInfo(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_QueryProductInfoReq"].ToString(),
             };
-            ComFrameMsgModel sendMsgModel = msgModel;
             base.SendToShowControl(sendMsgModel);
 
             HomeKitPrdInfoModel info = new HomeKitPrdInfoModel();
@@ -1155,13 +1132,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <param name="frame">接收的数据</param>
         private void BeatsTest(ComFrameModel frame)
         {
-            ComFrameMsgModel msgModel = new ComFrameMsgModel()
+            ComFrameMsgModel sendMsgModel = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_HeartbeatInfoReq"].ToString(),
             };
 
-            ComFrameMsgModel sendMsgModel = msgModel;
             base.SendToShowControl(sendMsgModel);
 
             //第一次发送0x00

@@ -109,12 +109,11 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         private void RecvQueryPrdInfo(ComFrameModel frame)
         {
-            ComFrameMsgModel obj = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_QueryProductInfoReq"].ToString()
             };
-            ComFrameMsgModel msg = obj;
             SendToShowControl(msg);
             PrdInfoModel prdInfoModel = new PrdInfoModel
             {
@@ -126,12 +125,11 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         private void RecvReportDevNetStatus(ComFrameModel frame)
         {
-            ComFrameMsgModel obj = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModuleSendDevNetStatus"].ToString()
             };
-            ComFrameMsgModel msg = obj;
             if (frame.Data[0] == 0)
             {
                 msg.Details = GetStatusString(frame.Data[0], "Dict_EZ");
@@ -170,34 +168,31 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         private void RecvResetWiFi(ComFrameModel frame)
         {
-            ComFrameMsgModel obj = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModuleResetRsp"].ToString()
             };
-            ComFrameMsgModel msg = obj;
             SendToShowControl(msg);
         }
 
         private void RecvSetConfMode(ComFrameModel frame)
         {
-            ComFrameMsgModel obj = new ComFrameMsgModel
+            ComFrameMsgModel comFrameMsgModel = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendConfMode"].ToString()
             };
-            ComFrameMsgModel comFrameMsgModel = obj;
             SendToShowControl(comFrameMsgModel);
         }
 
         private void RecvReportRealTimeStatus(ComFrameModel frame)
         {
-            ComFrameMsgModel obj = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendRealTimeReport"].ToString()
             };
-            ComFrameMsgModel msg = obj;
             if (frame.Data[0] == 0)
             {
                 msg.Details = GetResultString(frame.Data[0], "Dict_Success");
@@ -213,12 +208,11 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         private void RecvQueryLocalTime(ComFrameModel frame)
         {
-            ComFrameMsgModel obj = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendLocalTime"].ToString()
             };
-            ComFrameMsgModel msg = obj;
             if (frame.Data[0] != 1)
             {
                 msg.Details = GetResultString(frame.Data[0], "Cmd_GetLocalTimeFail");
@@ -234,12 +228,11 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         private void RecvFuncTest(ComFrameModel frame)
         {
-            ComFrameMsgModel obj = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendFuncTest"].ToString()
             };
-            ComFrameMsgModel msg = obj;
             if (frame.Data[0] == 1)
             {
                 msg.Details = string.Format("{0}, RSSI: {1}",
@@ -262,12 +255,11 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         private void RecvReportRecordType(ComFrameModel frame)
         {
-            ComFrameMsgModel obj = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendRecordReport"].ToString()
             };
-            ComFrameMsgModel msg = obj;
             if (frame.Data[0] == 0)
             {
                 msg.Details = GetResultString(frame.Data[0], "Dict_Success");
@@ -292,13 +284,12 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         private void RecvCmdDown(ComFrameModel frame)
         {
-            ComFrameMsgModel obj = new ComFrameMsgModel
+            ComFrameMsgModel comFrameMsgModel = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_DownDpInfo"].ToString(),
                 Details = dataPointBLL.GetDpShowText(frame.Data, DpInfo, out bool success)
             };
-            ComFrameMsgModel comFrameMsgModel = obj;
             if (!success)
             {
                 comFrameMsgModel.MsgType = MsgType.Error;
@@ -314,12 +305,11 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         private void RecvWifiFirmwareUpgradeReq(ComFrameModel frame)
         {
-            ComFrameMsgModel obj = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendModUpgrade"].ToString()
             };
-            ComFrameMsgModel msg = obj;
             switch (frame.Data[0])
             {
                 case 0:
@@ -348,12 +338,11 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         private void RecvQueryRssi(ComFrameModel frame)
         {
-            ComFrameMsgModel obj = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendQueryRssi"].ToString()
             };
-            ComFrameMsgModel msg = obj;
             if (frame.Data[0] == 1)
             {
                 msg.Details = string.Format("{0}, RSSI: {1}",
@@ -376,12 +365,11 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         private void RecvFirmwareUpgradeReq(ComFrameModel frame)
         {
-            ComFrameMsgModel obj = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendMcuUpgrade"].ToString()
             };
-            ComFrameMsgModel msg = obj;
             switch (frame.Data[0])
             {
                 case 0:
@@ -410,12 +398,11 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         private void RecvNotifyUpgradePackageSize(ComFrameModel frame)
         {
-            ComFrameMsgModel obj = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendMcuFileSize"].ToString()
             };
-            ComFrameMsgModel msg = obj;
             msg.Details = string.Format("UpgradePackageSize: {0} Byte",
                 Function.BytetoIn32(frame.Data.Take(4).ToArray()));
             SendToShowControl(msg);
@@ -425,12 +412,11 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         private void RecvUpgradePackageTrans(ComFrameModel frame)
         {
-            ComFrameMsgModel obj = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendMcuFileInfo"].ToString()
             };
-            ComFrameMsgModel msg = obj;
             msg.Details = string.Format("Offset: {0}", Function.BytetoIn32(frame.Data.Take(4).ToArray()));
             SendToShowControl(msg);
             byte[] array = frame.Data.Skip(4).Take(frame.Data.Length - 4).ToArray();
@@ -444,12 +430,11 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         private void RecvGetDpCache(ComFrameModel frame)
         {
-            ComFrameMsgModel obj = new ComFrameMsgModel
+            ComFrameMsgModel msg = new ComFrameMsgModel
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_ModSendGetDpCache"].ToString()
             };
-            ComFrameMsgModel msg = obj;
             if (frame.Data[0] != 1)
             {
                 msg.Details = GetResultString(frame.Data[0], "Dict_Fail");

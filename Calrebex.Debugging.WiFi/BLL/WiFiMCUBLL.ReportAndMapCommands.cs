@@ -92,12 +92,11 @@ namespace Calrebex.Debugging.WiFi.BLL
                 return false;
             }
 
-            ComFrameMsgModel comFrameMsgModel = new ComFrameMsgModel
+            ComFrameMsgModel msgModel = new ComFrameMsgModel
             {
                 State = DataState.None,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_CanelMultiMap"].ToString()
             };
-            ComFrameMsgModel msgModel = comFrameMsgModel;
             SendToShowControl<ComFrameMsgModel>(msgModel);
             GlobalParas.Log.Info(GlobalParas.DebugMCUName + "-多地图文件传输时，用户取消了传输");
             return true;
@@ -122,12 +121,11 @@ namespace Calrebex.Debugging.WiFi.BLL
                     return false;
                 }
 
-                ComFrameMsgModel comFrameMsgModel = new ComFrameMsgModel
+                ComFrameMsgModel msgModel = new ComFrameMsgModel
                 {
                     State = DataState.None,
                     Description = isTransMultiOk == null ? SingletonInfo.GetInstance().globalresdic["Cmd_ReReportMapInfo"].ToString() : SingletonInfo.GetInstance().globalresdic["Cmd_FailToReReportMap"].ToString()
                 };
-                ComFrameMsgModel msgModel = comFrameMsgModel;
                 SendToShowControl<ComFrameMsgModel>(msgModel);
 
                 isTransMultiOk = null;

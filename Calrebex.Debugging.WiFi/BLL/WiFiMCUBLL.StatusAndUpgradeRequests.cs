@@ -29,12 +29,11 @@ namespace Calrebex.Debugging.WiFi.BLL
         private void ReportDevConnectStatus(ComFrameModel frame)
         {
             //帧展示
-            ComFrameMsgModel msg = new ComFrameMsgModel()
+            ComFrameMsgModel msg1 = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic[nameof(GCmdInfo.Cmd_ModuleSendDevNetStatus)].ToString(),
             };
-            var msg1 = msg;
             //更新DataModel
             if (DataModel.ModWorkModel.Key != 0)
             {
@@ -100,12 +99,11 @@ namespace Calrebex.Debugging.WiFi.BLL
         private void ResetWiFi(ComFrameModel frame)
         {
             //帧展示
-            ComFrameMsgModel msg = new ComFrameMsgModel()
+            ComFrameMsgModel msg1 = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic[nameof(GCmdInfo.Cmd_ModuleResetRsp)].ToString(),
             };
-            var msg1 = msg;
 
             SendToShowControl(msg1);
         }
@@ -117,12 +115,11 @@ namespace Calrebex.Debugging.WiFi.BLL
         private void ResetWiFiConfModel(ComFrameModel frame)
         {
             //帧展示
-            ComFrameMsgModel msg = new ComFrameMsgModel()
+            ComFrameMsgModel msg1 = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic[nameof(GCmdInfo.Cmd_ModSendConfMode)].ToString(),
             };
-            var msg1 = msg;
 
             SendToShowControl(msg1);
         }
@@ -134,12 +131,11 @@ namespace Calrebex.Debugging.WiFi.BLL
         private void SendCmd(ComFrameModel frame)
         {
             //帧展示
-            ComFrameMsgModel msg = new ComFrameMsgModel()
+            ComFrameMsgModel msg1 = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic[nameof(GCmdInfo.Cmd_DownDpInfo)].ToString(),
             };
-            var msg1 = msg;
             //数据解析，收的数据
             bool isOk;
             msg1.Details = dataPointBLL.GetDpShowText(frame.Data, DpInfo, out isOk);
@@ -159,12 +155,11 @@ namespace Calrebex.Debugging.WiFi.BLL
         private void QueryStatus(ComFrameModel frame)
         {
             //帧展示
-            ComFrameMsgModel msg = new ComFrameMsgModel()
+            ComFrameMsgModel msg1 = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic[nameof(GCmdInfo.Cmd_ModuleQueryStatusReq)].ToString(),
             };
-            var msg1 = msg;
 
             SendToShowControl(msg1);
             //MCU发送实时数据点查询
@@ -223,12 +218,11 @@ namespace Calrebex.Debugging.WiFi.BLL
         private void StartUpdate(ComFrameModel frame)
         {
             //帧展示
-            ComFrameMsgModel msg = new ComFrameMsgModel()
+            ComFrameMsgModel msg1 = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic[nameof(GCmdInfo.Cmd_ModSendStartUpgrade)].ToString(),
             };
-            var msg1 = msg;
 
             SendToShowControl(msg1);
             //下位机主动升级
@@ -265,12 +259,11 @@ namespace Calrebex.Debugging.WiFi.BLL
         private void TransferUpdateFile(ComFrameModel frame)
         {
             //帧展示
-            ComFrameMsgModel msg = new ComFrameMsgModel()
+            ComFrameMsgModel msg1 = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic[nameof(GCmdInfo.Cmd_ModSendMcuFileInfo)].ToString(),
             };
-            var msg1 = msg;
 
             SendToShowControl(msg1);
 
@@ -342,13 +335,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         private void GetSystemTime(ComFrameModel frame)
         {
             //帧展示
-            ComFrameMsgModel msg = new ComFrameMsgModel()
+            ComFrameMsgModel msg1 = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic[nameof(GCmdInfo.Cmd_ModSendGreenTime)].ToString(),
             };
 
-            var msg1 = msg;
             //成功
             if (frame.Data[0] == 1)
             {
@@ -369,13 +361,12 @@ namespace Calrebex.Debugging.WiFi.BLL
         private void GetLocalTime(ComFrameModel frame)
         {
             //帧展示
-            ComFrameMsgModel msg = new ComFrameMsgModel()
+            ComFrameMsgModel msg1 = new ComFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic[nameof(GCmdInfo.Cmd_ModSendLocalTime)].ToString(),
             };
 
-            var msg1 = msg;
             //成功
             if (frame.Data[0] == 1)
             {

@@ -170,13 +170,12 @@ namespace Calrebex.Debugging.ZigBee.BLL
 
         private void RecvGetProductInfo(ZigBeeFrameModel frame)
         {
-            ZigBeeFrameMsgModel zigBeeFrameMsg = new ZigBeeFrameMsgModel()
+            ZigBeeFrameMsgModel frameMsg = new ZigBeeFrameMsgModel()
             {
                 Data = frame,
                 Description = SingletonInfo.GetInstance().globalresdic["Cmd_QueryProductInfoReq"].ToString()
             };
 
-            ZigBeeFrameMsgModel frameMsg = zigBeeFrameMsg;
 
             SendToShowControl(frameMsg);
 
