@@ -292,9 +292,9 @@ namespace Calrebex.Debugging.WiFi.BLL
             else if (frame.Data[1] == 0x01) //数据非法
                 sendMsgModel.Details = base.GetResultString(0, "Dict_IllegalData");
             else if (frame.Data[1] == 0x02) //设置失败
-                sendMsgModel.Details = sendMsgModel.Details = base.GetResultString(0, "Dict_SetFailed");
+                sendMsgModel.Details = base.GetResultString(0, "Dict_SetFailed");
             else
-                sendMsgModel.Details = sendMsgModel.Details = base.GetResultString(frame.Data[1], "Dict_UnKnown");
+                sendMsgModel.Details = base.GetResultString(frame.Data[1], "Dict_UnKnown");
 
             base.SendToShowControl(sendMsgModel);
         }

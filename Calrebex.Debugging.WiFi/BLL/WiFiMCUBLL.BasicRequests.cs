@@ -59,7 +59,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// </summary>
         private void RecvAttachDpTypeService(ComFrameModel frame)
         {
-            ComFrameMsgModel model = new ComFrameMsgModel() { Data = (ComFrameModel)frame, Details = "SubCmd: 0x" + frame.Data[0].ToString("x2").ToUpper() };
+            ComFrameMsgModel model = new ComFrameMsgModel() { Data = frame, Details = "SubCmd: 0x" + frame.Data[0].ToString("x2").ToUpper() };
 
             if (frame.Data[0] == 0x01)
             {
