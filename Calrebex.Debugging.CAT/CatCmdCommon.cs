@@ -115,7 +115,7 @@ namespace Calrebex.Debugging.CAT
         /// <summary>
         /// 设置类子命令
         /// </summary>
-        public const byte SepicalSubCmd = 0x72;
+        public const byte SpecialSubCmd = 0x72;
 
         #endregion
 
@@ -140,7 +140,7 @@ namespace Calrebex.Debugging.CAT
 
         #endregion
 
-        #region 子命令（SepicalSubCmd）
+        #region 子命令（SpecialSubCmd）
 
         public const byte McuSendGNSSPositionReq = 0x81;
         public const byte McuSendWiFiPositionReq = 0x82;

@@ -63,7 +63,7 @@ namespace Calrebex.Debugging.BLE.BLL
         /// <summary>
         /// 是否取消录入
         /// </summary>
-        private bool isCancleInput = false;
+        private bool isCancelInput = false;
         /// <summary>
         /// 密码录入窗口
         /// </summary>
@@ -100,7 +100,7 @@ namespace Calrebex.Debugging.BLE.BLL
             //注册事件：通讯连接已初始化且已打开
             if (this.PortSever != null && this.PortSever.ConnectEntity.IsOpen)
             {
-                (this.PortSever as Common.Sever.CommonSever).FrameHandler.RegisterFrameReceivedHandler(this.framePattern, this.DataRecieved);
+                (this.PortSever as Common.Sever.CommonSever).FrameHandler.RegisterFrameReceivedHandler(this.framePattern, this.DataReceived);
             }
         }
 
@@ -109,7 +109,7 @@ namespace Calrebex.Debugging.BLE.BLL
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="frame"></param>
-        private void DataRecieved(object sender, ComFrameModel frame)
+        private void DataReceived(object sender, ComFrameModel frame)
         {
             try
             {
@@ -1265,8 +1265,8 @@ namespace Calrebex.Debugging.BLE.BLL
         private void CreateUnlockMethod(byte[] data)
         {
             UnlockMethodModel model = null;
-            isCancleInput = data[5] == 0xFE;
-            if (data.Length > 28 && !isCancleInput)
+            isCancelInput = data[5] == 0xFE;
+            if (data.Length > 28 && !isCancelInput)
             {
                 //组装开锁方式实体
                 model = new UnlockMethodModel();
@@ -1289,7 +1289,7 @@ namespace Calrebex.Debugging.BLE.BLL
             val[2] = data[6];
             val[3] = data[7];
             val[4] = GetHardwareNo(data[8]);
-            if (!isInInputUnlock && isCancleInput)
+            if (!isInInputUnlock && isCancelInput)
                 return;
             var result = false;
             if (data[4] == 1)
@@ -1523,9 +1523,9 @@ namespace Calrebex.Debugging.BLE.BLL
             //返回数据
             SendDpReply(sendByte);
 
-            if (isCancleInput)
+            if (isCancelInput)
             {
-                CancleCreateUnlockMethod(dpId, dpType, value);
+                CancelCreateUnlockMethod(dpId, dpType, value);
                 return false;
             }
 
@@ -1534,9 +1534,9 @@ namespace Calrebex.Debugging.BLE.BLL
             //返回数据
             SendDpReply(sendByte);
 
-            if (isCancleInput)
+            if (isCancelInput)
             {
-                CancleCreateUnlockMethod(dpId, dpType, value);
+                CancelCreateUnlockMethod(dpId, dpType, value);
                 return false;
             }
 
@@ -1571,9 +1571,9 @@ namespace Calrebex.Debugging.BLE.BLL
                 {
                     try
                     {
-                        if (isCancleInput)
+                        if (isCancelInput)
                         {
-                            CancleCreateUnlockMethod(dpId, dpType, value);
+                            CancelCreateUnlockMethod(dpId, dpType, value);
                             return;
                         }
                         var inputWin = new PasswordInputWin(SingletonInfo.GetInstance().globalresdic[SingletonInfo.dicTempMCULanNames.Dict_DoorCardEntry.ToString()].ToString());
@@ -1641,30 +1641,30 @@ namespace Calrebex.Debugging.BLE.BLL
                 {
                     try
                     {
-                        if (isCancleInput)
+                        if (isCancelInput)
                         {
                             if (passwordInputWin != null)
                             {
                                 passwordInputWin.Close();
                                 passwordInputWin = null;
                             }
-                            CancleCreateUnlockMethod(dpId, dpType, value);
+                            CancelCreateUnlockMethod(dpId, dpType, value);
                             return;
                         }
                         //模拟录入指纹次数==>按一次成功一次
                         for (int i = 1; i < this.DataModel.FingerprintEnterTimes + 1; i++)
                         {
-                            if (isCancleInput)
+                            if (isCancelInput)
                             {
-                                CancleCreateUnlockMethod(dpId, dpType, value);
+                                CancelCreateUnlockMethod(dpId, dpType, value);
                                 break;
                             }
                             //回复每一步成功
                             SendDpReply(sendByte);
 
-                            if (isCancleInput)
+                            if (isCancelInput)
                             {
-                                CancleCreateUnlockMethod(dpId, dpType, value);
+                                CancelCreateUnlockMethod(dpId, dpType, value);
                                 break;
                             }
                             passwordInputWin = new PasswordInputWin(SingletonInfo.GetInstance().globalresdic[SingletonInfo.dicTempMCULanNames.Dict_FingerprintInput.ToString()].ToString() + i.ToString());
@@ -1743,9 +1743,9 @@ namespace Calrebex.Debugging.BLE.BLL
                 {
                     try
                     {
-                        if (isCancleInput)
+                        if (isCancelInput)
                         {
-                            CancleCreateUnlockMethod(dpId, dpType, value);
+                            CancelCreateUnlockMethod(dpId, dpType, value);
                             return;
                         }
                         var inputWin = new PasswordInputWin(SingletonInfo.GetInstance().globalresdic[SingletonInfo.dicTempMCULanNames.Dict_FaceEntry.ToString()].ToString());
@@ -1857,7 +1857,7 @@ namespace Calrebex.Debugging.BLE.BLL
         /// <param name="dpId"></param>
         /// <param name="dpType"></param>
         /// <param name="value"></param>
-        private void CancleCreateUnlockMethod(int dpId, int dpType, byte[] value)
+        private void CancelCreateUnlockMethod(int dpId, int dpType, byte[] value)
         {
             value[1] = 0xFE;
             value[5] = 0x00;

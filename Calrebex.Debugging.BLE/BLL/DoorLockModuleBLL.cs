@@ -43,7 +43,7 @@ namespace Calrebex.Debugging.BLE.BLL
                 StartCheckProInfoTimer(DataModel);
 
                 CommonSever currPortSever = PortSever as CommonSever;
-                currPortSever.FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(this.framePattern, DataRecieved);
+                currPortSever.FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(this.framePattern, DataReceived);
 
                 (PortSever as CommonSever).ServerLogEvent -= RecvServerLog;
                 (PortSever as CommonSever).ServerLogEvent += RecvServerLog;
@@ -97,7 +97,7 @@ namespace Calrebex.Debugging.BLE.BLL
         /// <summary>
         /// 数据解析
         /// </summary>
-        private void DataRecieved(object sender, ComFrameModel frame)
+        private void DataReceived(object sender, ComFrameModel frame)
         {
             try
             {
@@ -403,7 +403,7 @@ namespace Calrebex.Debugging.BLE.BLL
             {
                 model.Ret = false;
             }
-            PortSever.SendData(CMD.RF_TEST, GetRemoveNullJosnStr(model), PortVer);
+            PortSever.SendData(CMD.RF_TEST, GetRemoveNullJsonStr(model), PortVer);
         }
 
         /// <summary>

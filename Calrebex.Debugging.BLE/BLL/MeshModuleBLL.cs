@@ -42,7 +42,7 @@ namespace Calrebex.Debugging.BLE.BLL
                 StartCheckProInfoTimer(DataModel);
 
                 var port = PortSever as CommonSever;
-                port.FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(framePattern, DataRecieved);
+                port.FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(framePattern, DataReceived);
 
                 port.ServerLogEvent -= RecvServerLog;
                 port.ServerLogEvent += RecvServerLog;
@@ -91,7 +91,7 @@ namespace Calrebex.Debugging.BLE.BLL
             }
         }
 
-        private void DataRecieved(object sender, ComFrameModel frame)
+        private void DataReceived(object sender, ComFrameModel frame)
         {
             try
             {

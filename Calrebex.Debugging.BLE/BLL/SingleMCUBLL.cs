@@ -54,7 +54,7 @@ namespace Calrebex.Debugging.BLE.BLL
 
             if (PortSever != null && PortSever.ConnectEntity.IsOpen)
             {
-                (PortSever as CommonSever).FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(framePattern, DataRecieved);
+                (PortSever as CommonSever).FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(framePattern, DataReceived);
                 SendMcuVer();
             }
         }
@@ -65,7 +65,7 @@ namespace Calrebex.Debugging.BLE.BLL
         /// </summary>
         /// <param name="sender">发送者</param>
         /// <param name="frame">7层数据</param>
-        void DataRecieved(object sender, ComFrameModel frame)
+        void DataReceived(object sender, ComFrameModel frame)
         {
             try
             {

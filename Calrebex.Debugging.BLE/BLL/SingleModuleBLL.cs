@@ -39,7 +39,7 @@ namespace Calrebex.Debugging.BLE.BLL
             {
                 StartCheckProInfoTimer(DataModel);
                 var comSever = PortSever as CommonSever;
-                comSever.FrameHandler.RegisterFrameReceivedHandler(framePattern, DataRecieved);
+                comSever.FrameHandler.RegisterFrameReceivedHandler(framePattern, DataReceived);
                 comSever.ServerLogEvent -= RecvServerLog;
                 comSever.ServerLogEvent += RecvServerLog;
                 if (heartbeatTimer == null)
@@ -78,7 +78,7 @@ namespace Calrebex.Debugging.BLE.BLL
             });
         }
 
-        private void DataRecieved(object sender, ComFrameModel frame)
+        private void DataReceived(object sender, ComFrameModel frame)
         {
             try
             {
@@ -308,7 +308,7 @@ namespace Calrebex.Debugging.BLE.BLL
             {
                 result.Ret = false;
             }
-            PortSever.SendData(14, GetRemoveNullJosnStr(result), PortVer);
+            PortSever.SendData(14, GetRemoveNullJsonStr(result), PortVer);
         }
 
         private void RecvOfflineFlash(ComFrameModel frame)

@@ -412,7 +412,7 @@ namespace Calrebex.Debugging.CAT.BLL
         /// <summary>
         /// 模组回复设置类子命令（GNSS、Wi-Fi定位、主电源、音量）
         /// </summary>
-        private void RecvSepicalSubCmd(ComFrameModel frame)
+        private void RecvSpecialSubCmd(ComFrameModel frame)
         {
             ComFrameMsgModel msg = new ComFrameMsgModel()
             {
@@ -574,7 +574,7 @@ namespace Calrebex.Debugging.CAT.BLL
             if (!string.IsNullOrEmpty(DataModel.ConfigApn))
                 deviceInfo.Apn = DataModel.ConfigApn;
 
-            PortSever.SendData(1, GetRemoveNullJosnStr(deviceInfo), PortVer);
+            PortSever.SendData(1, GetRemoveNullJsonStr(deviceInfo), PortVer);
         }
         #endregion
 

@@ -135,11 +135,11 @@ namespace Calrebex.Debugging.CAT.BLL
         {
             this.PortSever.SendData<byte>(0x71, 17, this.PortVer);
         }
-        public void GpsPositonInfo()
+        public void GpsPositionInfo()
         {
             this.PortSever.SendData<byte>(0x71, 16, this.PortVer);
         }
-        public void GpsPositonFunc()
+        public void GpsPositionFunc()
         {
             this.PortSever.SendData(0x72, new byte[] { 0x81, (byte)this.DataModel.GpsControlCmd.Key,(byte)this.DataModel.PositionType.Key }, this.PortVer);
 

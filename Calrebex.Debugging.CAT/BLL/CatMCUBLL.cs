@@ -29,7 +29,7 @@ namespace Calrebex.Debugging.CAT.BLL
             isClosePort = false;
             if (PortSever != null && PortSever.ConnectEntity.IsOpen)
             {
-                (PortSever as CommonSever).FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(framePattern, DataRecieved);
+                (PortSever as CommonSever).FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(framePattern, DataReceived);
             }
         }
 
@@ -41,7 +41,7 @@ namespace Calrebex.Debugging.CAT.BLL
         /// <summary>
         /// 查询定位功能服务（GNSS、Wi-Fi、LBS）
         /// </summary>
-        public void QuerypPostion()
+        public void QueryPosition()
         {
             PortSever.SendData<byte>(113, 0x30, PortVer);
         }
@@ -49,7 +49,7 @@ namespace Calrebex.Debugging.CAT.BLL
         /// <summary>
         /// 接收串口数据
         /// </summary>
-        private void DataRecieved(object sender, ComFrameModel frame)
+        private void DataReceived(object sender, ComFrameModel frame)
         {
             try
             {
@@ -136,8 +136,8 @@ namespace Calrebex.Debugging.CAT.BLL
                 case CatCmdCommon.SubCmd:
                     RecvSubCmd(frame);
                     break;
-                case CatCmdCommon.SepicalSubCmd:
-                    RecvSepicalSubCmd(frame);
+                case CatCmdCommon.SpecialSubCmd:
+                    RecvSpecialSubCmd(frame);
                     break;
                 default:
                     DefaultSend(frame, DebugHelperType.Cat);

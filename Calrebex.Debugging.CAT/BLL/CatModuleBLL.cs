@@ -61,7 +61,7 @@ namespace Calrebex.Debugging.CAT.BLL
             {
                 StartCheckProInfoTimer(DataModel);
                 CommonSever PortServer = PortSever as CommonSever;
-                PortServer.FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(framePattern, DataRecieved);
+                PortServer.FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(framePattern, DataReceived);
 
                 Thread.Sleep(10);
                 if (heartbeatTimer == null)
@@ -84,7 +84,7 @@ namespace Calrebex.Debugging.CAT.BLL
             heartbeatTimer?.Stop();
         }
 
-        private void DataRecieved(object sender, ComFrameModel frame)
+        private void DataReceived(object sender, ComFrameModel frame)
         {
             try
             {
@@ -187,8 +187,8 @@ namespace Calrebex.Debugging.CAT.BLL
                     RecvSubCmd(frame);
                     break;
 
-                case CatCmdCommon.SepicalSubCmd:
-                    RecvSepicalSubCmd(frame);
+                case CatCmdCommon.SpecialSubCmd:
+                    RecvSpecialSubCmd(frame);
                     break;
 
                 default:
@@ -215,7 +215,7 @@ namespace Calrebex.Debugging.CAT.BLL
             PortSever.SendData(CatCmdCommon.CheckModuleFunReq, data.ToArray(), PortVer);
         }
 
-        private void RecvSepicalSubCmd(ComFrameModel frame)
+        private void RecvSpecialSubCmd(ComFrameModel frame)
         {
             ComFrameMsgModel msg = new ComFrameMsgModel
             {
@@ -280,7 +280,7 @@ namespace Calrebex.Debugging.CAT.BLL
 
             SendToShowControl(msg);
 
-            PortSever.SendData(CatCmdCommon.SepicalSubCmd, data.ToArray(), PortVer);
+            PortSever.SendData(CatCmdCommon.SpecialSubCmd, data.ToArray(), PortVer);
         }
 
         private void RecvGetMac(ComFrameModel frame)

@@ -505,7 +505,7 @@ namespace Calrebex.Debugging.CAT.ViewModel
         {
             get
             {
-                return _gpsPositionInfoCommand == null ? new Action(dataBLL.GpsPositonInfo) : _gpsPositionInfoCommand;
+                return _gpsPositionInfoCommand == null ? new Action(dataBLL.GpsPositionInfo) : _gpsPositionInfoCommand;
             }
             set { _gpsPositionInfoCommand = value; }
         }
@@ -514,7 +514,7 @@ namespace Calrebex.Debugging.CAT.ViewModel
         {
             get
             {
-                return _gpsPositionFuncCommand == null ? new Action(dataBLL.GpsPositonFunc) : _gpsPositionFuncCommand;
+                return _gpsPositionFuncCommand == null ? new Action(dataBLL.GpsPositionFunc) : _gpsPositionFuncCommand;
             }
             set { _gpsPositionFuncCommand = value; }
         }
@@ -599,18 +599,18 @@ namespace Calrebex.Debugging.CAT.ViewModel
             set { _queryMemoryCommand = value; }
         }
 
-        private Action _queryPostionCommand;
+        private Action _queryPositionCommand;
 
         /// <summary>
         /// 查询定位
         /// </summary>
-        public Action QueryPostionCommand
+        public Action QueryPositionCommand
         {
             get
             {
-                return _queryPostionCommand == null ? new Action(dataBLL.QuerypPostion) : _queryPostionCommand;
+                return _queryPositionCommand == null ? new Action(dataBLL.QueryPosition) : _queryPositionCommand;
             }
-            set { _queryPostionCommand = value; }
+            set { _queryPositionCommand = value; }
         }
 
         private Action _getWorkModeCommand;

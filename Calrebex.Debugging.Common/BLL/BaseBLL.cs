@@ -188,7 +188,7 @@ namespace Calrebex.Debugging.Common.BLL
         /// </summary>
         /// <param name="info">Object</param>
         /// <returns>String</returns>
-        protected string GetRemoveNullJosnStr<T>(T info)
+        protected string GetRemoveNullJsonStr<T>(T info)
         {
             JsonSerializerSettings settings = new JsonSerializerSettings();
             settings.NullValueHandling = NullValueHandling.Ignore;

@@ -29,11 +29,11 @@ namespace Calrebex.Debugging.DorriLix.BLL
             isFirstStart = true;
             if (PortSever != null && PortSever.ConnectEntity.IsOpen)
             {
-                (PortSever as CommonSever).FrameHandler.RegisterFrameReceivedHandler(framePattern, DataRecieved);
+                (PortSever as CommonSever).FrameHandler.RegisterFrameReceivedHandler(framePattern, DataReceived);
             }
         }
 
-        private void DataRecieved(object sender, ComFrameModel frame)
+        private void DataReceived(object sender, ComFrameModel frame)
         {
             try
             {
@@ -127,7 +127,7 @@ namespace Calrebex.Debugging.DorriLix.BLL
                 Pid = DataModel.PID,
                 Ver = DataModel.ProVer,
             };
-            PortSever.SendData(1, GetRemoveNullJosnStr(model), PortVer);
+            PortSever.SendData(1, GetRemoveNullJsonStr(model), PortVer);
         }
 
         private void RecvQueryWorkMode(ComFrameModel frame)

@@ -34,7 +34,7 @@ namespace Calrebex.Debugging.DorriLix.BLL
             {
                 StartCheckProInfoTimer(DataModel);
 
-                (PortSever as CommonSever).FrameHandler.RegisterFrameReceivedHandler(framePattern, DataRecieved);
+                (PortSever as CommonSever).FrameHandler.RegisterFrameReceivedHandler(framePattern, DataReceived);
                 (PortSever as CommonSever).ServerLogEvent -= RecvServerLog;
                 (PortSever as CommonSever).ServerLogEvent += RecvServerLog;
                 System.Threading.Thread.Sleep(10);
@@ -64,7 +64,7 @@ namespace Calrebex.Debugging.DorriLix.BLL
             });
         }
 
-        private void DataRecieved(object sender, ComFrameModel frame)
+        private void DataReceived(object sender, ComFrameModel frame)
         {
             try
             {

@@ -35,7 +35,7 @@ namespace Calrebex.Debugging.NB.BLL
             if (PortSever != null && PortSever.ConnectEntity.IsOpen)
             {
                 (PortSever as CommonSever).FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>
-                    (framePattern, DataRecieved);
+                    (framePattern, DataReceived);
             }
         }
 
@@ -44,7 +44,7 @@ namespace Calrebex.Debugging.NB.BLL
         /// </summary>
         /// <param name="sender">事件调用者对象</param>
         /// <param name="frame">帧类型</param>
-        private void DataRecieved(object sender, ComFrameModel frame)
+        private void DataReceived(object sender, ComFrameModel frame)
         {
             try
             {
@@ -171,7 +171,7 @@ namespace Calrebex.Debugging.NB.BLL
                 PowerConsumptionMode = DataModel.PowerConsumpMode?.Key.ToString(),
                 ConnCloudMode = DataModel.ConnCloudMode?.Key.ToString(),
             };
-            SendData(PortSever, 1, GetRemoveNullJosnStr(prd), PortVer);
+            SendData(PortSever, 1, GetRemoveNullJsonStr(prd), PortVer);
         }
 
         /// <summary>

@@ -35,7 +35,7 @@ namespace Calrebex.Debugging.NB.BLL
                 //-- 检查模块状态定时器 - 特殊处理
                 StartCheckProInfoTimer(DataModel);
                 CommonSever sever = PortSever as CommonSever;
-                sever.FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(framePattern, DataRecieved);
+                sever.FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(framePattern, DataReceived);
                 sever.ServerLogEvent -= RecvServerLog;
                 sever.ServerLogEvent += RecvServerLog;
 
@@ -75,7 +75,7 @@ namespace Calrebex.Debugging.NB.BLL
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="frame"></param>
-        private void DataRecieved(object sender, ComFrameModel frame)
+        private void DataReceived(object sender, ComFrameModel frame)
         {
             try
             {

@@ -106,7 +106,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// 动态密码校验
         /// </summary>
         /// <returns></returns>
-        public void ChcekDynamicPassword(DynamicPasswordModel pwd)
+        public void CheckDynamicPassword(DynamicPasswordModel pwd)
         {
             DateTime dt = Function.LocalToGreenwishTime(DateTime.Now);
             List<byte> data = new List<byte>();
@@ -175,7 +175,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 AesKey = DataModel.Aeskey,
                 DeviceType = DataModel.DeviceType,
             };
-            SendData(PortSever, 112, GetRemoveNullJosnStr(oper), PortVer);
+            SendData(PortSever, 112, GetRemoveNullJsonStr(oper), PortVer);
         }
 
         /// <summary>

@@ -117,7 +117,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             SendData<byte[]>(PortSever, 11, null, PortVer);
         }
 
-        public void ReprotSn()
+        public void ReportSn()
         {
             List<byte> data = new List<byte>();
             if (string.IsNullOrEmpty(DataModel.McuSn))

@@ -118,7 +118,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             {
                 model.NetMode = (int)DataModel.DistributionNetworkMode.Key;
             }
-            PortSever.SendData(1, GetRemoveNullJosnStr(model), PortVer);
+            PortSever.SendData(1, GetRemoveNullJsonStr(model), PortVer);
         }
 
         /// <summary>

@@ -47,11 +47,11 @@ namespace Calrebex.Debugging.WiFi.BLL
 
             if (PortSever != null && PortSever.ConnectEntity.IsOpen)
             {
-                (PortSever as Calrebex.Debugging.Common.Sever.CommonSever).FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(framePattern, DataRecieved);
+                (PortSever as Calrebex.Debugging.Common.Sever.CommonSever).FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(framePattern, DataReceived);
             }
         }
 
-        private void DataRecieved(object sender, ComFrameModel frame)
+        private void DataReceived(object sender, ComFrameModel frame)
         {
             try
             {
@@ -190,7 +190,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                     RecvHeartbeatReport(frame);
                     break;
                 case 219:
-                    RecvDebugProcotol(frame);
+                    RecvDebugProtocol(frame);
                     break;
                 default:
                     DefaultSend(frame);
@@ -227,7 +227,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
         #region 调试协议
 
-        void RecvDebugProcotol(ComFrameModel frame)
+        void RecvDebugProtocol(ComFrameModel frame)
         {
             var content = new ComFrameMsgModel()
             {

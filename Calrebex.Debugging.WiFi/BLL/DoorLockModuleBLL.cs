@@ -75,7 +75,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 //开始查询产品信息定时器
                 base.StartCheckProInfoTimer(DataModel);
                 var senderPort = PortSever as CommonSever;
-                senderPort.FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(framePattern, DataRecieved);
+                senderPort.FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(framePattern, DataReceived);
                 senderPort.ServerLogEvent -= RecvServerLog;
                 senderPort.ServerLogEvent += RecvServerLog;
                 Thread.Sleep(10);
@@ -110,7 +110,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="frame"></param>
-        private void DataRecieved(object sender, ComFrameModel frame)
+        private void DataReceived(object sender, ComFrameModel frame)
         {
             try
             {
@@ -142,7 +142,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                     RecvResetWiFi(frame);
                     break;
                 case 0x04:
-                    RecvConfMoudle(frame);
+                    RecvConfModule(frame);
                     break;
                 case 0x05:
                     RecvRealTimeDataReport(frame);
@@ -241,7 +241,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                     RecvHeartbeatReport(frame);
                     break;
                 case 0xDB:
-                    RecvDebugProcotol(frame);
+                    RecvDebugProtocol(frame);
                     break;
                 default:
                     base.DefaultSend(frame);
@@ -259,7 +259,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             IsPwdBaseService = DataModel.PwdBaseService.Key == NewResultType.Success;
 
         }
-        private void RecvDebugProcotol(ComFrameModel frame)
+        private void RecvDebugProtocol(ComFrameModel frame)
         {
             var showModel = new ComFrameMsgModel() { Data = frame, Description = SingletonInfo.GetInstance().globalresdic["Cmd_McuSendDebugReply"].ToString() };
             var len = Function.Byte2int(frame.DataLength);
@@ -432,7 +432,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// 收到MCU请求进入配网模式
         /// </summary>
         /// <param name="frame"></param>
-        private void RecvConfMoudle(ComFrameModel frame)
+        private void RecvConfModule(ComFrameModel frame)
         {
             var showModel = new ComFrameMsgModel()
             {

@@ -85,7 +85,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             #region 测试界面关注数据信息
             if (PortSever != null && PortSever.ConnectEntity.IsOpen)
             {
-                ((CommonSever)PortSever).FrameHandler.RegisterFrameReceivedHandler(this.framePattern, this.DataRecieved);
+                ((CommonSever)PortSever).FrameHandler.RegisterFrameReceivedHandler(this.framePattern, this.DataReceived);
             }
             #endregion
         }
@@ -95,7 +95,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// </summary>
         /// <param name="sender">接收的串口</param>
         /// <param name="frame">帧</param>
-        private void DataRecieved(object sender, ComFrameModel frame)
+        private void DataReceived(object sender, ComFrameModel frame)
         {
             try
             {
@@ -1123,7 +1123,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             info.Pid = DataModel.PID;
             info.Ver = DataModel.ProVer;
             info.HomeKitPrd = Convert.ToInt32(DataModel.HomeKitProType?.Key);
-            PortSever.SendData<string>((int)FrameCmd.cQueryProductInfoReq, base.GetRemoveNullJosnStr(info), PortVer);
+            PortSever.SendData<string>((int)FrameCmd.cQueryProductInfoReq, base.GetRemoveNullJsonStr(info), PortVer);
         }
 
         /// <summary>

@@ -51,7 +51,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             if (PortSever != null && PortSever.ConnectEntity.IsOpen)
             {
                 StartCheckProInfoTimer(DataModel);
-                (PortSever as CommonSever).FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(framePattern, DataRecieved);//注册帧事件
+                (PortSever as CommonSever).FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(framePattern, DataReceived);//注册帧事件
                 if (heartbeatTimer == null)
                 {
                     heartbeatTimer = new DispatcherTimer();
@@ -70,7 +70,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <summary>
         /// 接收数据
         /// </summary>
-        private void DataRecieved(object sender, ComFrameModel frame)
+        private void DataReceived(object sender, ComFrameModel frame)
         {
             try
             {

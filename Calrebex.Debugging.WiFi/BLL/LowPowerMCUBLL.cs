@@ -32,11 +32,11 @@ namespace Calrebex.Debugging.WiFi.BLL
             if (PortSever != null && PortSever.ConnectEntity.IsOpen)
             {
                 Calrebex.Module.CommunicationServer portSever = (Calrebex.Module.CommunicationServer)(PortSever as CommonSever);
-                portSever.FrameHandler.RegisterFrameReceivedHandler(framePattern, new TyEventHandler<ComFrameModel>(DataRecieved));
+                portSever.FrameHandler.RegisterFrameReceivedHandler(framePattern, new TyEventHandler<ComFrameModel>(DataReceived));
             }
         }
 
-        private void DataRecieved(object sender, ComFrameModel frame)
+        private void DataReceived(object sender, ComFrameModel frame)
         {
             try
             {
@@ -120,7 +120,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 Pid = DataModel.PID,
                 Ver = DataModel.ProVer
             };
-            PortSever.SendData(1, GetRemoveNullJosnStr(prdInfoModel), PortVer);
+            PortSever.SendData(1, GetRemoveNullJsonStr(prdInfoModel), PortVer);
         }
 
         private void RecvReportDevNetStatus(ComFrameModel frame)

@@ -40,7 +40,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             {
                 StartCheckProInfoTimer(DataModel);
                 CommonSever commonSever = (PortSever as CommonSever);
-                commonSever.FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(framePattern, DataRecieved);
+                commonSever.FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(framePattern, DataReceived);
                 commonSever.ServerLogEvent -= RecvServerLog;
                 commonSever.ServerLogEvent += RecvServerLog;
                 Thread.Sleep(10);
@@ -70,7 +70,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             }
         }
 
-        void DataRecieved(object sender, ComFrameModel frame)
+        void DataReceived(object sender, ComFrameModel frame)
         {
             try
             {
@@ -98,7 +98,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 case 0x01: RecvQueryProInfo(frame); break;
                 case 0x02: RecvReportDevNetStatus(frame); break;
                 case 0x03: RecvResetWiFi(frame); break;
-                case 0x04: RecvConfMoudle(frame); break;
+                case 0x04: RecvConfModule(frame); break;
                 case 0x05: RecvRealTimeDataReport(frame); break;
                 case 0x06: RecvGetLocalTime(frame); break;
                 case 0x07: RecvFuncTest(frame); break;
@@ -157,7 +157,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             (PortSever as CommonSever).SendData(3, null, PortVer);
         }
 
-        private void RecvConfMoudle(ComFrameModel frame)
+        private void RecvConfModule(ComFrameModel frame)
         {
             ComFrameMsgModel msg = new ComFrameMsgModel
             {

@@ -213,7 +213,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 prdInfo.FirmType = DataModel.McuFirmwareType.Key;
             }
 
-            SendData(PortSever, 0x1, GetRemoveNullJosnStr(prdInfo), PortVer);
+            SendData(PortSever, 0x1, GetRemoveNullJsonStr(prdInfo), PortVer);
 
             if (DataModel.McuOTAMethod.Key != Common.Enum.WiFi.WiFiNewFuncSeType.Null)
             {

@@ -60,7 +60,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
             List<byte> byter = new List<byte>();
             byter.Add(0x00);
-            byter.AddRange(Encoding.UTF8.GetBytes(GetRemoveNullJosnStr(param)));
+            byter.AddRange(Encoding.UTF8.GetBytes(GetRemoveNullJsonStr(param)));
             this.SendData(PortSever, 0x37, byter.ToArray(), PortVer);
         }
 

@@ -55,7 +55,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 {
                     foreach (var m in list)
                     {
-                        if (IsCanelMultiMap())
+                        if (IsCancelMultiMap())
                         {
                             return;
                         }
@@ -88,7 +88,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
                         for (int i = 0; i < count; i++)
                         {
-                            if (IsCanelMultiMap())
+                            if (IsCancelMultiMap())
                             {
                                 return;
                             }
@@ -129,7 +129,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 finally
                 {
                     isAtTransMulti = false;
-                    isCanelTransMulti = false;
+                    isCancelTransMulti = false;
                 }
             });
         }

@@ -25,7 +25,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         private bool isTransFlowOk = false;
         private bool isClosePort = false;
         private bool isAtTransMulti = false;
-        private bool isCanelTransMulti = false;
+        private bool isCancelTransMulti = false;
         private bool? isTransMultiOk = null;
         private bool? isGetResult = null;
         private bool isOpenAttachDpType = false;
@@ -85,9 +85,9 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// 判断MCU是否取消了多地图传输
         /// </summary>
         /// <returns></returns>
-        private bool IsCanelMultiMap()
+        private bool IsCancelMultiMap()
         {
-            if (!isCanelTransMulti)
+            if (!isCancelTransMulti)
             {
                 return false;
             }
@@ -116,7 +116,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
             for (int i = 0; i < 3; i++)
             {
-                if (IsCanelMultiMap())
+                if (IsCancelMultiMap())
                 {
                     return false;
                 }

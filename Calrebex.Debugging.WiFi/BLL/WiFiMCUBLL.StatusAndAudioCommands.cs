@@ -101,7 +101,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         public void EndTransMultiMapInfo()
         {
             if (isAtTransMulti)
-                isCanelTransMulti = true;
+                isCancelTransMulti = true;
         }
         #endregion
 

@@ -272,7 +272,7 @@ namespace Calrebex.Debugging.WiFi.BLL
         /// <summary>
         /// 风扇功能实现
         /// </summary>
-        public void FanFcuntion()
+        public void FanFunction()
         {
             List<byte> sendData = new List<byte>();
             sendData.Add(0x01);

@@ -35,7 +35,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             isClosePort = false;
             if (PortSever != null && PortSever.ConnectEntity.IsOpen)
             {
-                (PortSever as CommonSever).FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(framePattern, DataRecieved);
+                (PortSever as CommonSever).FrameHandler.RegisterFrameReceivedHandler<ComFrameModel>(framePattern, DataReceived);
             }
         }
 
@@ -44,7 +44,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             isClosePort = true;
         }
 
-        private void DataRecieved(Object sender, ComFrameModel frame)
+        private void DataReceived(Object sender, ComFrameModel frame)
         {
             try
             {

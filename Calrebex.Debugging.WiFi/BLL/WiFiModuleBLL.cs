@@ -51,7 +51,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                 StartCheckProInfoTimer(DataModel);                
 
                 CommonSever cs = PortSever as CommonSever;
-                cs.FrameHandler.RegisterFrameReceivedHandler(framePattern, DataRecieved);
+                cs.FrameHandler.RegisterFrameReceivedHandler(framePattern, DataReceived);
                 cs.ServerLogEvent -= RecvServerLog;
                 cs.ServerLogEvent += RecvServerLog;
 
@@ -103,7 +103,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             });
         }
 
-        private void DataRecieved(object sender, ComFrameModel frame)
+        private void DataReceived(object sender, ComFrameModel frame)
         {
             try
             {

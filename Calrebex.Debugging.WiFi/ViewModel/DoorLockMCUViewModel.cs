@@ -428,7 +428,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             //停止异常数据上报
             Messenger.Default.Register<bool>(this, DPExceptionName + GlobalMessageCmd.StopDpExceptionEndPart, msg => StopSendDpExceptionCmd(msg));
             //检查动态密码
-            Messenger.Default.Register<DynamicPasswordModel>(this, DataModel.DynamicPasswordMessageId, msg => ChcekDynamicPassword(msg));
+            Messenger.Default.Register<DynamicPasswordModel>(this, DataModel.DynamicPasswordMessageId, msg => CheckDynamicPassword(msg));
             //多组临时密码、多组周期临时密码的查询结果
             Messenger.Default.Register<List<TempPwdModel>>(this, DataModel.SendMultipleTempPwdMessageId, msg => DataModel.TempPwdList = new ObservableCollection<TempPwdModel>(msg));
             Messenger.Default.Register<List<TempPwdModel>>(this, DataModel.SendMultipleScheduleTempPwdMessageId, msg => DataModel.TempPwdScheduleList = new ObservableCollection<TempPwdModel>(msg));
@@ -445,7 +445,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         private RelayCommand _greenTimeCommand;
         private RelayCommand _funcTestCommand;
         private RelayCommand _rssiQueryCommand;
-        private RelayCommand _reprotSnCommand;
+        private RelayCommand _reportSnCommand;
         private RelayCommand _reportOffLineDynamicPwdCommand;
         private RelayCommand<TempPwdGroupType> _reqTempPwdCommand;
         private RelayCommand _wifiFirmwareUpgradeCommand;
@@ -497,10 +497,10 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             get { return _rssiQueryCommand ?? new RelayCommand(() => dataBLL.QueryRssi()); }
             set { _rssiQueryCommand = value; }
         }
-        public RelayCommand ReprotSnCommand
+        public RelayCommand ReportSnCommand
         {
-            get { return _reprotSnCommand ?? new RelayCommand(() => dataBLL.ReprotSn()); }
-            set { _reprotSnCommand = value; }
+            get { return _reportSnCommand ?? new RelayCommand(() => dataBLL.ReportSn()); }
+            set { _reportSnCommand = value; }
         }
         /// <summary>
         /// 上报离线动态密码命令
@@ -833,9 +833,9 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// 检查动态密码
         /// </summary>
         /// <param name="pwdList">动态密码集合</param>
-        private void ChcekDynamicPassword(DynamicPasswordModel pwdList)
+        private void CheckDynamicPassword(DynamicPasswordModel pwdList)
         {
-            dataBLL.ChcekDynamicPassword(pwdList);
+            dataBLL.CheckDynamicPassword(pwdList);
         }
 
         /// <summary>

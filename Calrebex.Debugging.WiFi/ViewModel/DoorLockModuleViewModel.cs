@@ -123,7 +123,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             DataModel.ResetStatusTypeList = base.GetEnumShowList<ResetStatusType>();
             DataModel.ResetStatusType = DataModel.ResetStatusTypeList.FirstOrDefault(p => p.Key == id) ?? DataModel.ResetStatusTypeList[0];
         }
-        private void InitDebugProcotol()
+        private void InitDebugProtocol()
         {
             // debug子命令
             DebugSubCmdType subCmd = DataModel.DebugCmd?.Key ?? 0;
@@ -382,7 +382,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             InitHeartbeatReport();
 
             // debug子命令
-            InitDebugProcotol();
+            InitDebugProtocol();
 
             //固件类型
             InitFirmwareType();

@@ -246,7 +246,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             DataModel.FeatureConfigResult = DataModel.FeatureConfigResultList.FirstOrDefault(p => p.Key == ret) ?? DataModel.FeatureConfigResultList[0];
         }
 
-        private void InitGetModuleFucntion()
+        private void InitGetModuleFunction()
         {
             var ret = DataModel.ExecutionResult?.Key ?? ResultType.Success;
             DataModel.ExecutionResultList = GetEnumShowList<ResultType>();
@@ -281,7 +281,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             InitFeatureResults();
             InitHomeKit();
             InitNewFuncSetCmd();
-            InitGetModuleFucntion();
+            InitGetModuleFunction();
             InitFeatureValueResults();
         }
 

@@ -446,7 +446,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
 
         public RelayCommand FanFuntionTestCommand
         {
-            get => _FanFuntionTestCommand ?? new RelayCommand(dataBLL.FanFcuntion);
+            get => _FanFuntionTestCommand ?? new RelayCommand(dataBLL.FanFunction);
             set => _FanFuntionTestCommand = value;
         }
 

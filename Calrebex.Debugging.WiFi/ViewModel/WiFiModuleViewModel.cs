@@ -648,7 +648,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
         /// <summary>
         /// 初始化获取模组功能结果
         /// </summary>
-        private void InitGetModuleFucntion()
+        private void InitGetModuleFunction()
         {
             ResultType ret = DataModel.ExecutionResult?.Key ?? ResultType.Fail;
             DataModel.ExecutionResultList = GetEnumShowList<ResultType>();
@@ -777,7 +777,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
             InitRf();
             InitBleFuncStatus();
             InitMCUFunctionSettingResult();
-            InitGetModuleFucntion();
+            InitGetModuleFunction();
             InitLogAdjust();
             InitSessionIDResult();
             InitWakeModuleResult();

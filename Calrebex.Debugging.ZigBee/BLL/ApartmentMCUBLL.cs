@@ -39,12 +39,12 @@ namespace Calrebex.Debugging.ZigBee.BLL
 
             if (PortSever != null && PortSever.ConnectEntity.IsOpen)
             {
-                (PortSever as ZigBeeSever).FrameHandler.RegisterFrameReceivedHandler<ZigBeeFrameModel>(zigBeeFramePattern, DataRecieved);
+                (PortSever as ZigBeeSever).FrameHandler.RegisterFrameReceivedHandler<ZigBeeFrameModel>(zigBeeFramePattern, DataReceived);
             }
         }
 
         #region 数据接收
-        private void DataRecieved(object sender, ZigBeeFrameModel frame)
+        private void DataReceived(object sender, ZigBeeFrameModel frame)
         {
             try
             {
@@ -180,7 +180,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             SendToShowControl(frameMsg);
 
             List<byte> data = new List<byte>();
-            data.AddRange(Encoding.UTF8.GetBytes(GetRemoveNullJosnStr(new PrdInfoModel() { Pid = DataModel.PID, Ver = DataModel.ProVer })));
+            data.AddRange(Encoding.UTF8.GetBytes(GetRemoveNullJsonStr(new PrdInfoModel() { Pid = DataModel.PID, Ver = DataModel.ProVer })));
             data.Add((byte)(DataModel.SupportOta.Key == BoolType.Yes ? 0x01 : 0x00));
 
             PortSever.SendData<byte[]>((int)ZigBeeCMD.QueryProductInfo, data.ToArray(), PortVer, frame.SerialNumber);

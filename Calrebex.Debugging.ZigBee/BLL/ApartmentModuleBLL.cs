@@ -34,7 +34,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             {
                 this.StartCheckProInfoTimer(DataModel);
                 ZigBeeSever ser = this.PortSever as ZigBeeSever;
-                ser.FrameHandler.RegisterFrameReceivedHandler<ZigBeeFrameModel>(zigBeeFramePattern, DataRecieved);
+                ser.FrameHandler.RegisterFrameReceivedHandler<ZigBeeFrameModel>(zigBeeFramePattern, DataReceived);
                 ser.ServerLogEvent -= RecvServerLog;
                 ser.ServerLogEvent += RecvServerLog;
                 Thread.Sleep(10);
@@ -64,7 +64,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
                 }
             }
         }
-        private void DataRecieved(object sender, ZigBeeFrameModel frame)
+        private void DataReceived(object sender, ZigBeeFrameModel frame)
         {
             try
             {

@@ -35,7 +35,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
 
             if (PortSever != null && PortSever.ConnectEntity.IsOpen)
             {
-                (PortSever as Calrebex.Debugging.Common.Sever.ZigBeeSever).FrameHandler.RegisterFrameReceivedHandler<ZigBeeFrameModel>(zigBeeFramePattern, DataRecieved);
+                (PortSever as Calrebex.Debugging.Common.Sever.ZigBeeSever).FrameHandler.RegisterFrameReceivedHandler<ZigBeeFrameModel>(zigBeeFramePattern, DataReceived);
             }
         }
 
@@ -44,7 +44,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="frame"></param>
-        private void DataRecieved(object sender, ZigBeeFrameModel frame)
+        private void DataReceived(object sender, ZigBeeFrameModel frame)
         {
             try
             {
@@ -212,7 +212,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             SendToShowControl<ZigBeeFrameMsgModel>(frameMsg);
 
             List<byte> tempdata = new List<byte>();
-            tempdata.AddRange(Encoding.UTF8.GetBytes(GetRemoveNullJosnStr<PrdInfoModel>(new PrdInfoModel() { Pid = DataModel.PID, Ver = DataModel.ProVer })));
+            tempdata.AddRange(Encoding.UTF8.GetBytes(GetRemoveNullJsonStr<PrdInfoModel>(new PrdInfoModel() { Pid = DataModel.PID, Ver = DataModel.ProVer })));
             tempdata.Add((DataModel.SupportOta.Key == BoolType.Yes) ? (byte)0x01 : (byte)0x00);
             PortSever.SendData(0x01, tempdata.ToArray(), PortVer, frame.SerialNumber);//发送产品信息查询指令
         }

@@ -40,7 +40,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
 
                 ZigBeeSever localGateway = PortSever as ZigBeeSever;
                 //关键数据帧接收事件
-                localGateway.FrameHandler.RegisterFrameReceivedHandler<ZigBeeFrameModel>(zigBeeFramePattern, DataRecieved);
+                localGateway.FrameHandler.RegisterFrameReceivedHandler<ZigBeeFrameModel>(zigBeeFramePattern, DataReceived);
                 //服务器日志消息
                 localGateway.ServerLogEvent -= RecvServerLog;
                 localGateway.ServerLogEvent += RecvServerLog;
@@ -84,7 +84,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
         /// <summary>
         /// 接收串口数据事件
         /// </summary>
-        private void DataRecieved(object sender, ZigBeeFrameModel frame)
+        private void DataReceived(object sender, ZigBeeFrameModel frame)
         {
             try
             {

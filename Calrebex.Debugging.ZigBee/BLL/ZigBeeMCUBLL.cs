@@ -39,11 +39,11 @@ namespace Calrebex.Debugging.ZigBee.BLL
             if (PortSever != null && PortSever.ConnectEntity.IsOpen)
             {
                 //zigBee模组向串口注册帧订阅事件
-                (PortSever as ZigBeeSever).FrameHandler.RegisterFrameReceivedHandler<ZigBeeFrameModel>(zigBeeFramePattern, new TyEventHandler<ZigBeeFrameModel>(DataRecieved));
+                (PortSever as ZigBeeSever).FrameHandler.RegisterFrameReceivedHandler<ZigBeeFrameModel>(zigBeeFramePattern, new TyEventHandler<ZigBeeFrameModel>(DataReceived));
             }
         }
         
-        private void DataRecieved(object sender, ZigBeeFrameModel frame)
+        private void DataReceived(object sender, ZigBeeFrameModel frame)
         {
             try
             {
@@ -130,7 +130,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
                 Ver = DataModel.ProVer
             };
             //获取产品信息
-            PortSever.SendData(1, GetRemoveNullJosnStr(prdInfo), PortVer, frame.SerialNumber);
+            PortSever.SendData(1, GetRemoveNullJsonStr(prdInfo), PortVer, frame.SerialNumber);
         }
         
         //MCU主动发送联网状态通知

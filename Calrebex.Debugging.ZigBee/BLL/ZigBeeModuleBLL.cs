@@ -50,7 +50,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
             {
                 // 开启定时查询
                 StartCheckProInfoTimer(DataModel);
-                (PortSever as ZigBeeSever).FrameHandler.RegisterFrameReceivedHandler<ZigBeeFrameModel>(zigBeeFramePattern, DataRecieved);
+                (PortSever as ZigBeeSever).FrameHandler.RegisterFrameReceivedHandler<ZigBeeFrameModel>(zigBeeFramePattern, DataReceived);
                 (PortSever as ZigBeeSever).ServerLogEvent -= RecvServerLog;
                 (PortSever as ZigBeeSever).ServerLogEvent += RecvServerLog;
                 System.Threading.Thread.Sleep(10);
@@ -89,7 +89,7 @@ namespace Calrebex.Debugging.ZigBee.BLL
         /// 处理收到串口数据
         /// </summary>
         /// <param name="frame"></param>
-        private void DataRecieved(object sender, ZigBeeFrameModel frame)
+        private void DataReceived(object sender, ZigBeeFrameModel frame)
         {
             try
             {

@@ -111,11 +111,11 @@ namespace Calrebex.Debugging.ZigBee.ViewModel
         /// <summary>
         /// ?/? /
         /// </summary>
-        private RelayCommand _roomCradCleanCommand;
+        private RelayCommand _roomCardCleanCommand;
         /// <summary>
         /// ?/? //?
         /// </summary>
-        private RelayCommand _roomCradCommand;
+        private RelayCommand _roomCardCommand;
 
         #endregion
 
@@ -547,32 +547,32 @@ namespace Calrebex.Debugging.ZigBee.ViewModel
         /// <summary>
         /// ?/? /
         /// </summary>
-        public RelayCommand RoomCradCleanCommand
+        public RelayCommand RoomCardCleanCommand
         {
             get
             {
-                if (_roomCradCleanCommand == null)
+                if (_roomCardCleanCommand == null)
                     return new RelayCommand(() =>
                     {
                         DataModel.RoomCardList?.Clear();
                     });
-                return _roomCradCleanCommand;
+                return _roomCardCleanCommand;
             }
-            set { _roomCradCleanCommand = value; }
+            set { _roomCardCleanCommand = value; }
         }
 
         /// <summary>
         /// ?/?? //?
         /// </summary>
-        public RelayCommand RoomCradCommand
+        public RelayCommand RoomCardCommand
         {
             get
             {
-                if (_roomCradCommand == null)
+                if (_roomCardCommand == null)
                     return new RelayCommand(() => dataBLL.SendRoomCard());
-                return _roomCradCommand;
+                return _roomCardCommand;
             }
-            set { _roomCradCommand = value; }
+            set { _roomCardCommand = value; }
         }
 
         #endregion

@@ -45,7 +45,7 @@ namespace Calrebex.Debugging.WiFi.View.DoorLock
             }
         }
 
-        private void ConfrimBtn_Click(object sender, RoutedEventArgs e)
+        private void ConfirmBtn_Click(object sender, RoutedEventArgs e)
         {
             this.Dp1Stage = this.cmbDp1Stage.SelectedItem as ComboBoxInfoModel<Dp1StageType>;
             this.Dp1CurrentStage = this.cmbDp1CurStage.SelectedItem as ComboBoxInfoModel<CurrentStageType>;

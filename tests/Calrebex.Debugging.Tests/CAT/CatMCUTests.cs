@@ -47,7 +47,7 @@ namespace Calrebex.Debugging.Tests.CAT
         [InlineData(nameof(CatMCUBLL.GetIMSI), 0x71, "02")]
         [InlineData(nameof(CatMCUBLL.GetIMCI), 0x71, "03")]
         [InlineData(nameof(CatMCUBLL.GetIMEI), 0x71, "04")]
-        [InlineData(nameof(CatMCUBLL.GpsPositonInfo), 0x71, "10")]
+        [InlineData(nameof(CatMCUBLL.GpsPositionInfo), 0x71, "10")]
         [InlineData(nameof(CatMCUBLL.GpsSignalStrength), 0x71, "11")]
         [InlineData(nameof(CatMCUBLL.GpsSpeed), 0x71, "12")]
         [InlineData(nameof(CatMCUBLL.WiFiPositionInfo), 0x71, "20")]
@@ -60,7 +60,7 @@ namespace Calrebex.Debugging.Tests.CAT
         [InlineData(nameof(CatMCUBLL.ElectricityQuery), 0x71, "25")]
         [InlineData(nameof(CatMCUBLL.ChargeStateQuery), 0x71, "26")]
         [InlineData(nameof(CatMCUBLL.AudioPlayQuery), 0x71, "28")]
-        [InlineData(nameof(CatMCUBLL.QuerypPostion), 0x71, "30")]
+        [InlineData(nameof(CatMCUBLL.QueryPosition), 0x71, "30")]
         public void QueryCommandSendsItsCommandAndSubCommand(string method, int cmd, string data)
         {
             var (bll, sever) = Mcu();
@@ -96,7 +96,7 @@ namespace Calrebex.Debugging.Tests.CAT
             bll.GpsResetStatus();
             bll.GNSSSwitch();
             bll.GnssMainPower();
-            bll.GpsPositonFunc();
+            bll.GpsPositionFunc();
             bll.SetVolume();
             bll.SetSDKVolume();
 
@@ -188,7 +188,7 @@ namespace Calrebex.Debugging.Tests.CAT
                 var handlers = (System.Collections.IList)typeof(FrameHandler).GetField("handlers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server.FrameHandler);
                 var handler = (Delegate)((dynamic)Assert.Single(handlers.Cast<object>())).Key;
                 Assert.Same(bll, handler.Target);
-                Assert.Equal("DataRecieved", handler.Method.Name);
+                Assert.Equal("DataReceived", handler.Method.Name);
                 server.Stop();
                 socat.Kill();
             }

@@ -345,7 +345,7 @@ namespace Calrebex.Debugging.Tests.WiFi
         {
             bll.DataModel.PwdBaseService = new ComboBoxInfoModel<DoorLockPwdServiceEnum> { Key = DoorLockPwdServiceEnum.Open };
 
-            bll.ChcekDynamicPassword(new DynamicPasswordModel
+            bll.CheckDynamicPassword(new DynamicPasswordModel
             {
                 InputDynamicPassword = "1234",
                 AdminList = new ObservableCollection<AdminPwdModel> { new AdminPwdModel { Password = "88" } }

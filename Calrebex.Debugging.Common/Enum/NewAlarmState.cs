@@ -1,6 +1,6 @@
 namespace Calrebex.Debugging.Common.Enum
 {
-    public enum NewAlarmSate
+    public enum NewAlarmState
     {
         /// <summary>
         /// 取消报警
