@@ -124,8 +124,8 @@ namespace Calrebex.Debugging.WiFi.BLL
                 if (lastCount > 0)
                     allCount++;
                 int curCount = PackSize;
-                int slee = -1;
-                int figure = 0;
+                int retriedPackage = -1;
+                int retryCount = 0;
                 for (int i = 0; i < allCount; i++)
                 {
                     data.Clear();
@@ -159,18 +159,18 @@ namespace Calrebex.Debugging.WiFi.BLL
                     else
                     {
                         i--;
-                        if (slee == i)
+                        if (retriedPackage == i)
                         {
-                            if (figure >= 3)
+                            if (retryCount >= 3)
                             {
                                 break;
                             }
-                            ++figure;
+                            ++retryCount;
                         }
                         else
                         {
-                            slee = i;
-                            figure = 0;
+                            retriedPackage = i;
+                            retryCount = 0;
                         }
                     }
                     Thread.Sleep(GetFlowTransInterval());
