@@ -74,7 +74,7 @@ namespace Calrebex.Debugging.BLE.ViewModel
         {
             ModuleWorkStatus key = DataModel.ModuleWorkStatus?.Key ?? default(ModuleWorkStatus);
             DataModel.ModuleWorkStatusList = new ObservableCollection<ComboBoxInfoModel<ModuleWorkStatus>>(
-                GetEnumShowList<ModuleWorkStatus>().Where(p => p.Key == ModuleWorkStatus.Unbound || p.Key == ModuleWorkStatus.Unbound));
+                GetEnumShowList<ModuleWorkStatus>().Where(p => p.Key == ModuleWorkStatus.Unbound || p.Key == ModuleWorkStatus.BindedConnected));
             DataModel.ModuleWorkStatus = DataModel.ModuleWorkStatusList.FirstOrDefault(p => p.Key == key) ?? DataModel.ModuleWorkStatusList[0];
         }
 

@@ -730,7 +730,7 @@ namespace Calrebex.Debugging.CAT.BLL
 
             if (frame.Version[0] == otaVer)
             {
-                if (repeatTime >= 3)
+                if (repeatTime >= 3 && frame.Data[0] != 0x00)
                 {
                     return;
                 }

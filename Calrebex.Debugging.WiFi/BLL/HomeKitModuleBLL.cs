@@ -591,7 +591,7 @@ namespace Calrebex.Debugging.WiFi.BLL
 
             if (frame.Version[0] == otaVer)
             {
-                if (repeatTime >= 3)
+                if (repeatTime >= 3 && frame.Data[0] != 0x00)
                     return;
                 if (frame.Data[0] == 0x00)
                     repeatTime = 0;

@@ -140,7 +140,7 @@ namespace Calrebex.Debugging.WiFi.BLL
                         fileModel.Names.Add(item.FileName);
                         fileModel.Lengths.Add(item.FileSize);
                         fileModel.Types.Add((int)item.FileType.Key);
-                        if (!string.IsNullOrEmpty(item.FileCustom)) fileModel.FileInfo.Add(item.FileCustom);
+                        fileModel.FileInfo.Add(item.FileCustom ?? string.Empty);
                     }
                     fileModel.Number = fileList.Count();
                     fileModel.Operate = (int)DataModel.DownloadOper.Key;

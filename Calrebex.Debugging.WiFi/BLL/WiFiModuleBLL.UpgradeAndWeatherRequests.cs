@@ -87,7 +87,7 @@ namespace Calrebex.Debugging.WiFi.BLL
             this.mcuFileOffset += DataModel.OtaTransEveryLen;
             if (frame.Version[0] == this.otaVer)
             {
-                if (this.repeatTime >= 3)
+                if (this.repeatTime >= 3 && frame.Data[0] != 0x00)
                 {
                     return;
                 }

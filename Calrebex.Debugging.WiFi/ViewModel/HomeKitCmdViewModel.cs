@@ -111,7 +111,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
                             userlist.AddRange(resultUint32byte);
                             break;
                         case "float":
-                            if (!float.TryParse(value,out float resultFloat))
+                            if (!float.TryParse(value,out float resultFloat) || float.Parse(string.Join(".", value.Split('.').Select(short.Parse))) != resultFloat)
                             {
                                 DataModel.CheckValue = SingletonInfo.GetInstance().globalresdic["Msg_CheckHKValue"].ToString();
                                 return;

@@ -827,7 +827,7 @@ namespace Calrebex.Debugging.WiFi.ViewModel
                         strBytes.AddRange(tmpUintBytes);
                         break;
                     case "float":
-                        if (!float.TryParse(value, out float datf))
+                        if (!float.TryParse(value, out float datf) || float.Parse(string.Join(".", value.Split('.').Select(short.Parse))) != datf)
                         {
                             DataModel.InitDataModel.CheckValue = SingletonInfo.GetInstance().globalresdic["Msg_CheckHKValue"].ToString();
                             return;
